@@ -1,0 +1,29 @@
+public class VELNOZO_VELNOZOProgressbarWrap
+{
+	
+	public static void Register(LuaInterface.LuaState L)
+	{
+		L.BeginClass(typeof(VELNOZO.VELNOZOProgressbar), typeof(VELNOZO.VELNOZOProgressbarBase), null);
+		L.RegFunction("__eq", new LuaInterface.LuaCSFunction(op_Equality));
+		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		L.EndClass();
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	static int op_Equality(System.IntPtr L)
+	{
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 2);
+			UnityEngine.Object a = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 1);
+			UnityEngine.Object b = (UnityEngine.Object)LuaInterface.ToLua.ToObject(L, 2);
+			bool o = a==b;
+			LuaInterface.LuaDLL.lua_pushboolean(L, o);
+			return 1;
+		}
+		catch(System.Exception e)
+		{
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+	}
+}

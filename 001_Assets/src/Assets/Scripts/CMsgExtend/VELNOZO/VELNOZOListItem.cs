@@ -1,0 +1,11 @@
+using UnityEngine;
+using LuaInterface;
+
+namespace VELNOZO
+{
+    public class VELNOZOListItem : VELNOZOWidgetBase
+    {
+        public int Index;
+        public bool IsDirty = true;
+    }
+}

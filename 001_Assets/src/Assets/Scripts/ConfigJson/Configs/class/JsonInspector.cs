@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Configs
+{
+	public class JsonDataInspector : MonoBehaviour
+	{
+	}
+}

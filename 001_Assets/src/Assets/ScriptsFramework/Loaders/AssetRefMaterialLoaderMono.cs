@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Loaders
+{
+    public class AssetRefMaterialLoaderMono : AssetRefLoaderGenericMono<Material> { }
+}

@@ -1,0 +1,8 @@
+namespace VELNOZO
+{
+    public class VELNOZOWindowBaseState 
+    {       
+        public VELNOZOWindowLoadState LoadState;
+        public bool IsActive;              
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using LuaInterface;
+
+public class NetWorkUnit_monster_attrWrap
+{
+	public static void Register(LuaState L)
+	{
+		L.BeginClass(typeof(NetWorkUnit.monster_attr), typeof(NetWorkUnit.creature_attr));
+		L.RegFunction("New", _CreateNetWorkUnit_monster_attr);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.EndClass();
+	}
+
+	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
+	static int _CreateNetWorkUnit_monster_attr(IntPtr L)
+	{
+		try
+		{
+			int count = LuaDLL.lua_gettop(L);
+
+			if (count == 0)
+			{
+				NetWorkUnit.monster_attr obj = new NetWorkUnit.monster_attr();
+				ToLua.PushObject(L, obj);
+				return 1;
+			}
+			else
+			{
+				return LuaDLL.luaL_throw(L, "invalid arguments to ctor method: NetWorkUnit.monster_attr.New");
+			}
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace VELNOZO
+{
+    using UMTween;
+    using UnityEngine;
+    using UnityEngine.Events;
+    using UnityEngine.EventSystems;
+
+    public class VELNOZOWindowBaseTweened : VELNOZOWindowBase
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GameEffects
+{
+	public class EffectInfo : ConfigData.effectconfig
+	{
+    }
+}

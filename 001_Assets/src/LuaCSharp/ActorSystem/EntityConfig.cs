@@ -1,0 +1,8 @@
+namespace ActorSystem
+{
+	class EntityConfig
+	{
+		public static string ENTITYROOT = "EntityRoot";
+		
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using GameLogic;
+
+namespace ActionSystem
+{
+    //-------------------------------------------------------------------
+    public class IdleAction : Action
+    {
+        public override ActionType typeid
+        {
+            get
+            {
+                return ActionType.Idle;
+            }
+        }
+
+        //-------------------------------------------------------------------
+        public override void ReadActionData(ActionData data)
+        {
+            base.ReadActionData(data);
+        }
+
+        //-------------------------------------------------------------------
+        public override void OnStart()
+        {
+        }
+
+        //-------------------------------------------------------------------
+        public override ActionStatus OnUpdate()
+        {
+            return ActionStatus.Running;
+        }
+
+        //-------------------------------------------------------------------
+        public override void OnEnd()
+        {
+        }
+
+        //-------------------------------------------------------------------
+        public override void OnActionRunnerComplete()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace VELNOZO
+{
+	public class VELNOZOFlexibleList : MonoBehaviour
+	{
+		[SerializeField]
+		public Transform ItemPrefab;
+	}	
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+namespace Common
+{
+    public class GameComponent : MonoBehaviour
+    {
+        public virtual void AwakeGameComponent()
+        { }
+        public virtual void EnableGameComponent()
+        { }
+        public virtual void DisableGameComponent()
+        { }
+    }
+}

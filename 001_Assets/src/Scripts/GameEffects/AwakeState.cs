@@ -1,0 +1,12 @@
+using GameLogic;
+using GameState;
+
+namespace GameEffects
+{
+    public enum AwakeState : byte
+    {
+        eNone,
+        eAwake,
+        eSleep
+    }
+}

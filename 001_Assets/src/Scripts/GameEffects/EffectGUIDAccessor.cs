@@ -1,0 +1,9 @@
+namespace GameEffects
+{
+    public enum eEffectGUIDAccessor
+    {
+        None,
+        Set,
+        Get,
+    }
+}

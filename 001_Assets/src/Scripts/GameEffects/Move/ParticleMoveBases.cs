@@ -1,0 +1,12 @@
+using UnityEngine;
+using Framework;
+
+namespace GameEffects
+{
+    public enum eParticleLifeEndEvent
+    {
+        eNone,
+        eDestroy,
+        eCustom
+    }
+}

@@ -1,0 +1,73 @@
+namespace GameLogic
+{
+    public static class GUIWindowDefines
+    {
+        public const string UILoading = "UILoading";
+        public const string UICreateRole = "UICreateRole";
+        public const string UILogin = "UILogin";
+        public const string UIHomeMainPanel = "UIHomeMainPanel";
+        public const string UIBuild_confirm_panel = "Build_confirm_panel";
+        public const string UIbuilds_select_panel = "Builds_select_panel";
+        public const string UIsystem_panel = "UIsystem_panel";
+        public const string UIconfirm_panel = "UIconform_panel";
+        public const string UIRemoveBuildingDialog = "UIRemoveBuildingDialog";
+        public const string UIShopWin = "ShopWin";
+        public const string UIStudentSelectionForBuilding = "UIStudentSelectionForBuilding";
+        public const string UIupgradePanel = "UIupgradePanel";
+        public const string UIheadBuildPanel = "UIUIheadBuildPanel";
+        public const string UICreatBuild_select_panel = "UICreatBuild_select_panel";
+        public const string UIBuildUpGrade = "UIBuildUpPanel";
+        public const string UIManagerPanel = "UIManagerPanel";
+        public const string UIWorkBuildUpGradePanel = "UIWorkBuildUpGradePanel";
+        public const string UIWorkBuildManagerPanel = "UIWorkBuildManagerPanel";
+        public const string UIBailianlulianhuaPanel = "UIBailianlulianhuaPanel";
+        public const string UIxunxianPanel = "UIxunxianPanel";
+        public const string UITianlaoPanel = "UITianlaoPanel";
+        public const string UIHomeBackGroundPanel = "UIHomeBackGroundPanel";
+        public const string UISelectPetPanel = "UISelectPetPanel";
+        public const string UIHandPanel = "UIConform_panel";
+        public const string UIRemindPanel = "UIRemindPanel";
+        public const string UISelectPanel = "UISelectPanel";
+        public const string UILiandanPanel = "UILiandanPanel";
+        public const string UILianqiPanel = "UILianqiPanel";
+        public const string UILianfuPanel = "UILianfuPanel";
+        public const string UIShopConfirmPanel = "UIShopConfirmPanel";
+        public const string UITaskReWardWin = "UITaskReWardWin";
+        public const string UITaskDialogueWin = "UITaskDialogueWin";
+        public const string UICreatConfirmPanel = "UICreatConfirmPanel";
+        public const string LoopTaskFinishLayer = "LoopTaskFinishLayer";
+        public const string TaskDialogueLayer = "TaskDialogueLayer";
+        public const string TaskMainLayer = "TaskMainLayer";
+        public const string TaskSubmitLayer = "TaskSubmitLayer";
+        public const string UIBackGroundCmp = "UIBackGroundPanel";
+        public const string UICloseBtnCmp = "UICloseBtnPanel";
+        public const string UIGoldCmp = "UIGoldPanel";
+        public const string UIBagWin = "UIBagWin";
+        public const string UISellItemWin = "UISellItemWin";
+        public const string UIChatWin = "UIChatWin";
+        public const string UIARPGMainPanel = "UIARPGMainPanel";
+        public const string UIActorWin = "UIActorWin";
+        public const string UIActorWinBackGroundPanel = "UIActorWinBackGroundPanel";
+        public const string UIItemStageWin = "UIItemStageWin";
+        public const string UIStageTipsWin = "UIStageTipsWin";
+        public const string UIWeaponListWin = "UIWeaponListWin";
+        public const string UIExplorationPanel = "UIExplorationMainPanel";
+        public const string UIExploreStoryWin = "UIExploreStoryWin";
+        public const string UIExploreLevelWin = "UIExploreLevelWin";
+        public const string UIExploreTermAdjustWin = "UIExploreTermAdjustWin";
+        public const string UIExploreBuffWin = "UIExploreBuffWin";
+        public const string UIExploreRoleLevelTip = "UIExploreRoleLevelTip";
+        public const string UIGateCloseWin = "UIGateCloseWin";
+        public const string UIGateOpenPanel = "UIGateOpenWin";
+        public const string UITeamSelectPanel = "UITeamSelectWin";
+        public const string UIReliveWin = "UIReliveWin";
+        public const string UIUpCombatWin = "UIUpCombatWin";
+        public const string UITestWin = "UITestWin";
+        public const string UIMainCityPanel = "UIMainCityPanel";
+        public const string UITipsWin = "UITipsWin";
+        public const string UILinkWin = "UILinkWin";
+        public const string UIWeaponSysWin = "UIWeaponSysWin";
+        public const string UIWeaponActiveWin = "UIWeaponActiveWin";
+        public const string UIWeaponInfoWin = "UIWeaponInfoWin";
+    }
+}

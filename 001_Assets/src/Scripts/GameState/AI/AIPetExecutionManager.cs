@@ -1,0 +1,10 @@
+namespace GameState.AI
+{
+	public class AIPetExecutionManager : AIStateManager
+	{
+	    public AIPetExecutionManager()
+	    {
+	        
+	    }
+	}
+}

@@ -1,0 +1,11 @@
+namespace GameState.AI
+{
+    using UnityEngine;
+
+    public class AIStatePetAwareBase : AIStatePetBase
+    {
+        public AIStatePetAwareBase() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Loaders
+{
+    public delegate void NeedDownloadCallback();
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class EditorScene : MonoBehaviour 
+{
+
+	void Start () 
+	{
+		
+	}
+	
+	void Update () 
+	{
+		
+	}
+}
