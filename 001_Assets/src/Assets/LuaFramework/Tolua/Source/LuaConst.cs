@@ -1,0 +1,12 @@
+// ToLua's settings for the Lua virtual machine, set from the app config at the start.
+public static class LuaConst
+{
+    // ZeroBrane Studio folder; the remote debugger is opened only when it is set
+    public static string zbsDir = string.Empty;
+    public static bool openLuaDebugger = false;
+
+    // Lua scripts come from asset bundles (else from loose files)
+    public static bool loadFromBundle = true;
+    // Lua gets its own update loop
+    public static bool enableLuaLooper = false;
+}

@@ -1,0 +1,12 @@
+namespace UnityCommon
+{
+    // Lowest severity that GameLogger writes to its log file.
+    public enum LogLevel
+    {
+        All = 0,
+        Info = 1,
+        Warning = 2,
+        Error = 3,
+        None = 4,
+    }
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+namespace LocalPersistences
+{
+    // The player's local data (settings and small values kept between runs), one file under the
+    // engine's persistent data folder. Values are typed (EDataType); the setters change the data in
+    // memory and SaveData writes the file. Object data (EObjectData) is kept as the bytes it was saved as.
+    //
+    // File: "LPDB", int version, int count, then per entry: key (string), type (byte), value:
+    // EInt int32, EFloat float32, EString string, EObjectData data type (string) + length (int32) + bytes.
+    // Strings are length-prefixed UTF-8 (System.IO.BinaryWriter), numbers little-endian.
+    public class LocalPersistence
+    {
+        public const string FileName = "localpersistence.bytes";
+        const int FileVersion = 1;
+        static readonly byte[] Magic = { (byte)'L', (byte)'P', (byte)'D', (byte)'B' };
+
+        class Entry
+        {
+            public EDataType type;
+            public int intValue;
+            public float floatValue;
+            public string stringValue;
+            public string dataType;
+            public byte[] bytes;
+        }
+
+        Dictionary<string, Entry> m_Data = new Dictionary<string, Entry>();
+        string m_FilePath;
+
+        public string FilePath
+        {
+            get { return m_FilePath; }
+        }
+
+        public void Init()
+        {
+            m_FilePath = Path.Combine(Application.persistentDataPath, FileName);
+            m_Data.Clear();
+        }
+
+        // Reads the saved file; a missing file is an empty store, a damaged one is reported and dropped.
+        public bool LoadData()
+        {
+            if (m_FilePath == null)
+            {
+                Init();
+            }
+            m_Data.Clear();
+            if (!File.Exists(m_FilePath))
+            {
+                return false;
+            }
+            try
+            {
+                using (BinaryReader reader = new BinaryReader(File.OpenRead(m_FilePath)))
+                {
+                    byte[] magic = reader.ReadBytes(Magic.Length);
+                    if (magic.Length != Magic.Length || magic[0] != Magic[0] || magic[1] != Magic[1] || magic[2] != Magic[2] || magic[3] != Magic[3])
+                    {
+                        throw new InvalidDataException("not a local persistence file");
+                    }
+                    int version = reader.ReadInt32();
+                    if (version > FileVersion)
+                    {
+                        throw new InvalidDataException("file version " + version + " is newer than " + FileVersion);
+                    }
+                    int count = reader.ReadInt32();
+                    for (int i = 0; i < count; i++)
+                    {
+                        string key = reader.ReadString();
+                        Entry entry = new Entry();
+                        entry.type = (EDataType)reader.ReadByte();
+                        switch (entry.type)
+                        {
+                            case EDataType.EInt:
+                                entry.intValue = reader.ReadInt32();
+                                break;
+                            case EDataType.EFloat:
+                                entry.floatValue = reader.ReadSingle();
+                                break;
+                            case EDataType.EString:
+                                entry.stringValue = reader.ReadString();
+                                break;
+                            case EDataType.EObjectData:
+                                entry.dataType = reader.ReadString();
+                                entry.bytes = reader.ReadBytes(reader.ReadInt32());
+                                break;
+                            default:
+                                throw new InvalidDataException("unknown data type " + entry.type + " for " + key);
+                        }
+                        m_Data[key] = entry;
+                    }
+                }
+                return true;
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarningFormat("LocalPersistence: {0} is damaged ({1}), starting with empty data", m_FilePath, e.Message);
+                m_Data.Clear();
+                return false;
+            }
+        }
+
+        // Writes the data to a temporary file first and then replaces the saved one.
+        public bool SaveData()
+        {
+            if (m_FilePath == null)
+            {
+                Init();
+            }
+            string tmp = m_FilePath + ".tmp";
+            try
+            {
+                string dir = Path.GetDirectoryName(m_FilePath);
+                if (!string.IsNullOrEmpty(dir))
+                {
+                    Directory.CreateDirectory(dir);
+                }
+                using (BinaryWriter writer = new BinaryWriter(File.Create(tmp)))
+                {
+                    writer.Write(Magic);
+                    writer.Write(FileVersion);
+                    writer.Write(m_Data.Count);
+                    foreach (var kv in m_Data)
+                    {
+                        Entry entry = kv.Value;
+                        writer.Write(kv.Key);
+                        writer.Write((byte)entry.type);
+                        switch (entry.type)
+                        {
+                            case EDataType.EInt:
+                                writer.Write(entry.intValue);
+                                break;
+                            case EDataType.EFloat:
+                                writer.Write(entry.floatValue);
+                                break;
+                            case EDataType.EString:
+                                writer.Write(entry.stringValue ?? string.Empty);
+                                break;
+                            case EDataType.EObjectData:
+                                writer.Write(entry.dataType ?? string.Empty);
+                                byte[] bytes = entry.bytes ?? new byte[0];
+                                writer.Write(bytes.Length);
+                                writer.Write(bytes);
+                                break;
+                        }
+                    }
+                }
+                if (File.Exists(m_FilePath))
+                {
+                    File.Delete(m_FilePath);
+                }
+                File.Move(tmp, m_FilePath);
+                return true;
+            }
+            catch (Exception e)
+            {
+                Debug.LogErrorFormat("LocalPersistence: unable to save {0}: {1}", m_FilePath, e.Message);
+                return false;
+            }
+        }
+
+        public int GetInt(string key, int defaultValue)
+        {
+            Entry entry;
+            if (m_Data.TryGetValue(key, out entry) && entry.type == EDataType.EInt)
+            {
+                return entry.intValue;
+            }
+            return defaultValue;
+        }
+
+        public void SetInt(string key, int value)
+        {
+            Entry entry = Set(key, EDataType.EInt);
+            entry.intValue = value;
+        }
+
+        public string GetString(string key, string defaultValue)
+        {
+            Entry entry;
+            if (m_Data.TryGetValue(key, out entry) && entry.type == EDataType.EString)
+            {
+                return entry.stringValue;
+            }
+            return defaultValue;
+        }
+
+        public void SetString(string key, string value)
+        {
+            Entry entry = Set(key, EDataType.EString);
+            entry.stringValue = value ?? string.Empty;
+        }
+
+        Entry Set(string key, EDataType type)
+        {
+            Entry entry = new Entry();
+            entry.type = type;
+            m_Data[key] = entry;
+            return entry;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+// The GameObject that holds the application's managers (Looper, UpdateManager, loaders...).
+// It is created once at the start and kept across scene loads.
+public static class ManagerRoot
+{
+    static Transform s_Root;
+
+    public static Transform Create()
+    {
+        if (s_Root == null)
+        {
+            GameObject go = new GameObject("ManagerRoot");
+            Object.DontDestroyOnLoad(go);
+            s_Root = go.transform;
+        }
+        return s_Root;
+    }
+
+    public static Transform GetRoot()
+    {
+        if (s_Root == null)
+        {
+            return Create();
+        }
+        return s_Root;
+    }
+}

@@ -1,0 +1,70 @@
+// Stand-in for the Unity player executable (engine not available here): loads the start scene's components and runs frames.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        var components = new List<string>();
+        var scenes = new Dictionary<string, string[]>();
+        int frames = -1;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--frames" && i + 1 < args.Length)
+            {
+                frames = int.Parse(args[++i]);
+            }
+            else if (args[i] == "--scene" && i + 1 < args.Length)
+            {
+                string[] pair = args[++i].Split(new[] { '=' }, 2);
+                scenes[pair[0]] = pair.Length > 1 ? pair[1].Split(',') : new string[0];
+            }
+            else
+            {
+                components.Add(args[i]);
+            }
+        }
+        if (components.Count == 0)
+            components.Add("MainEntry");
+
+        Assembly game = Assembly.Load("Assembly-CSharp");
+        var missing = components.Concat(scenes.Values.SelectMany(t => t)).Where(n => FindType(game, n) == null).ToList();
+        if (missing.Count > 0)
+        {
+            foreach (string name in missing)
+                Console.Error.WriteLine("Player: component '" + name + "' is not in the build (Assembly-CSharp)");
+            return 1;
+        }
+
+        Engine.SceneLoading = sceneName =>
+        {
+            string[] types;
+            if (scenes.TryGetValue(sceneName, out types))
+                CreateHolder(sceneName, types.Select(t => FindType(game, t)));
+        };
+        CreateHolder(components[0], components.Select(t => FindType(game, t)));
+        int ran = Engine.Run(frames < 0 ? int.MaxValue : frames);
+        Console.WriteLine("Player: stopped after " + ran + " frames" + (Application.isPlaying ? "" : " (Application.Quit)"));
+        return 0;
+    }
+
+    static void CreateHolder(string name, IEnumerable<Type> types)
+    {
+        var holder = new GameObject(name);
+        foreach (Type type in types)
+            holder.AddComponent(type);
+    }
+
+    static Type FindType(Assembly game, string name)
+    {
+        Type type = game.GetType(name);
+        if (type == null)
+            type = game.GetTypes().FirstOrDefault(t => t.Name == name || t.FullName == name);
+        return type != null && typeof(Component).IsAssignableFrom(type) ? type : null;
+    }
+}

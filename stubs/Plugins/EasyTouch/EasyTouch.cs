@@ -1,0 +1,84 @@
+// Stand-in for EasyTouch's EasyTouch and Gesture (plug-in not available here): called members only. There is no touch screen, so nothing raises the events.
+using UnityEngine;
+
+namespace HedgehogTeam.EasyTouch
+{
+    public class Gesture
+    {
+        public int fingerIndex;
+        public Vector2 position;
+        public EasyTouch.SwipeDirection swipe;
+        public float swipeLength;
+        public Vector2 swipeVector;
+        public float deltaPinch;
+    }
+
+    public class EasyTouch : MonoBehaviour
+    {
+        public enum SwipeDirection
+        {
+            None,
+            Left,
+            Right,
+            Up,
+            Down,
+            UpLeft,
+            UpRight,
+            DownLeft,
+            DownRight,
+            Other,
+            All
+        }
+
+        public delegate void TouchStartHandler(Gesture gesture);
+        public delegate void TouchDownHandler(Gesture gesture);
+        public delegate void TouchUpHandler(Gesture gesture);
+        public delegate void SimpleTapHandler(Gesture gesture);
+        public delegate void DoubleTapHandler(Gesture gesture);
+        public delegate void SwipeStartHandler(Gesture gesture);
+        public delegate void SwipeHandler(Gesture gesture);
+        public delegate void SwipeEndHandler(Gesture gesture);
+        public delegate void PinchHandler(Gesture gesture);
+        public delegate void PinchInHandler(Gesture gesture);
+        public delegate void PinchOutHandler(Gesture gesture);
+        public delegate void PinchEndHandler(Gesture gesture);
+
+        public static event TouchStartHandler On_TouchStart;
+        public static event TouchDownHandler On_TouchDown;
+        public static event TouchUpHandler On_TouchUp;
+        public static event SimpleTapHandler On_SimpleTap;
+        public static event DoubleTapHandler On_DoubleTap;
+        public static event SwipeStartHandler On_SwipeStart;
+        public static event SwipeHandler On_Swipe;
+        public static event SwipeEndHandler On_SwipeEnd;
+        public static event PinchHandler On_Pinch;
+        public static event PinchInHandler On_PinchIn;
+        public static event PinchOutHandler On_PinchOut;
+        public static event PinchEndHandler On_PinchEnd;
+
+        public static EasyTouch instance;
+
+        public bool enableUIMode = true;
+
+        private void Awake()
+        {
+            instance = this;
+        }
+
+        private void OnDestroy()
+        {
+            if (instance == this)
+            {
+                instance = null;
+            }
+        }
+
+        public static void SetUICompatibily(bool value)
+        {
+            if (instance != null)
+            {
+                instance.enableUIMode = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,306 @@
+// Stand-in for Unity's UnityEngine.Application (engine not available here): called members only.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Net.NetworkInformation;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17,
+        WSAPlayerX86 = 18,
+        WSAPlayerX64 = 19,
+        WSAPlayerARM = 20,
+        PS4 = 25,
+        XboxOne = 27,
+        tvOS = 31,
+        Switch = 32
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans = 0,
+        Arabic = 1,
+        Basque = 2,
+        Belarusian = 3,
+        Bulgarian = 4,
+        Catalan = 5,
+        Chinese = 6,
+        Czech = 7,
+        Danish = 8,
+        Dutch = 9,
+        English = 10,
+        Estonian = 11,
+        Faroese = 12,
+        Finnish = 13,
+        French = 14,
+        German = 15,
+        Greek = 16,
+        Hebrew = 17,
+        Hungarian = 18,
+        Icelandic = 19,
+        Indonesian = 20,
+        Italian = 21,
+        Japanese = 22,
+        Korean = 23,
+        Latvian = 24,
+        Lithuanian = 25,
+        Norwegian = 26,
+        Polish = 27,
+        Portuguese = 28,
+        Romanian = 29,
+        Russian = 30,
+        SerboCroatian = 31,
+        Slovak = 32,
+        Slovenian = 33,
+        Spanish = 34,
+        Swedish = 35,
+        Thai = 36,
+        Turkish = 37,
+        Ukrainian = 38,
+        Vietnamese = 39,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
+        Unknown = 42
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public sealed class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException()
+        {
+        }
+
+        public UnityException(string message)
+            : base(message)
+        {
+        }
+
+        public UnityException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+    }
+
+    public class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public delegate void LowMemoryCallback();
+
+        public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
+
+        internal static volatile bool s_QuitRequested;
+        internal static bool s_IsPlaying = true;
+
+        public static event LogCallback logMessageReceived;
+
+        public static event LogCallback logMessageReceivedThreaded;
+
+        internal static void Reset()
+        {
+            s_QuitRequested = false;
+            s_IsPlaying = true;
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
+            runInBackground = false;
+            targetFrameRate = -1;
+        }
+
+        internal static void RaiseMain(string condition, string stackTrace, LogType type)
+        {
+            LogCallback handler = logMessageReceived;
+            if (handler != null)
+                handler(condition, stackTrace, type);
+        }
+
+        internal static void RaiseThreaded(string condition, string stackTrace, LogType type)
+        {
+            LogCallback handler = logMessageReceivedThreaded;
+            if (handler != null)
+                handler(condition, stackTrace, type);
+        }
+
+        public static string dataPath
+        {
+            get
+            {
+                string env = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+                string path = string.IsNullOrEmpty(env) ? Path.Combine(Directory.GetCurrentDirectory(), "Assets") : Path.GetFullPath(env);
+                return path.Replace('\\', '/').TrimEnd('/');
+            }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return dataPath + "/StreamingAssets"; }
+        }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string env = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_PATH");
+                string path;
+                if (!string.IsNullOrEmpty(env))
+                {
+                    path = Path.GetFullPath(env);
+                }
+                else
+                {
+                    string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+                    string root = string.IsNullOrEmpty(home) ? Path.GetTempPath() : Path.Combine(home, ".config");
+                    path = Path.Combine(root, "unity3d", companyName, productName);
+                }
+                return EnsureFolder(path);
+            }
+        }
+
+        public static string temporaryCachePath
+        {
+            get
+            {
+                string env = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_PATH");
+                string path = string.IsNullOrEmpty(env)
+                    ? Path.Combine(Path.GetTempPath(), companyName, productName)
+                    : Path.Combine(Path.GetFullPath(env), "TemporaryCache");
+                return EnsureFolder(path);
+            }
+        }
+
+        private static string EnsureFolder(string path)
+        {
+            try
+            {
+                Directory.CreateDirectory(path);
+            }
+            catch (Exception)
+            {
+            }
+            return path.Replace('\\', '/').TrimEnd('/');
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return s_IsPlaying; }
+        }
+
+        public static bool isMobilePlatform
+        {
+            get { return false; }
+        }
+
+        public static bool runInBackground { get; set; }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static string version
+        {
+            get { return "1.0"; }
+        }
+
+        public static string identifier
+        {
+            get { return "com.DefaultCompany.Game"; }
+        }
+
+        public static string productName
+        {
+            get { return "Game"; }
+        }
+
+        public static string companyName
+        {
+            get { return "DefaultCompany"; }
+        }
+
+        public static string unityVersion
+        {
+            get { return "2018.4.36f1"; }
+        }
+
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                CultureInfo culture = CultureInfo.CurrentUICulture;
+                switch (culture.TwoLetterISOLanguageName)
+                {
+                    case "zh":
+                        return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK")
+                            ? SystemLanguage.ChineseTraditional
+                            : SystemLanguage.ChineseSimplified;
+                    case "ja": return SystemLanguage.Japanese;
+                    case "ko": return SystemLanguage.Korean;
+                    case "fr": return SystemLanguage.French;
+                    case "de": return SystemLanguage.German;
+                    case "es": return SystemLanguage.Spanish;
+                    case "it": return SystemLanguage.Italian;
+                    case "pt": return SystemLanguage.Portuguese;
+                    case "ru": return SystemLanguage.Russian;
+                    default: return SystemLanguage.English;
+                }
+            }
+        }
+
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                try
+                {
+                    return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                }
+                catch (Exception)
+                {
+                    return NetworkReachability.NotReachable;
+                }
+            }
+        }
+
+        public static void Quit()
+        {
+            s_QuitRequested = true;
+        }
+
+        public static void Quit(int exitCode)
+        {
+            s_QuitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+        }
+    }
+}

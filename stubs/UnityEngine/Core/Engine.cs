@@ -1,0 +1,234 @@
+// Stand-in for the Unity player loop (engine not available here): the one driver that runs frames, used by the Player and by tests.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine.StandIn
+{
+    public static class Engine
+    {
+        private static List<KeyValuePair<int, Action>> s_Scheduled = new List<KeyValuePair<int, Action>>();
+        private static bool s_QuitDone;
+
+        // Called with the scene's name when a scene loads, after the previous scene's objects are gone
+        // and before sceneLoaded is raised: the Player sets it to create that scene's components.
+        public static Action<string> SceneLoading;
+
+        // When true, Run sleeps so that each frame lasts at least its frame time in real time.
+        public static bool Paced;
+
+        internal static int MainThreadId = Thread.CurrentThread.ManagedThreadId;
+
+        // Runs one frame: scene loads, FixedUpdate, Start, Update, coroutines and Invoke, LateUpdate, destroys, end of frame.
+        public static void Step()
+        {
+            if (Application.s_QuitRequested)
+            {
+                Quit();
+                return;
+            }
+            MainThreadId = Thread.CurrentThread.ManagedThreadId;
+            Debug.FlushThreaded();
+
+            float frame = Time.FrameLength;
+            float scaled = Math.Min(frame * Time.timeScale, Time.maximumDeltaTime);
+            Time.s_FrameCount++;
+            Time.s_UnscaledDeltaTime = frame;
+            Time.s_UnscaledTime += frame;
+            Time.s_DeltaTime = scaled;
+            Time.s_Time += scaled;
+
+            RunScheduled();
+
+            while (Time.s_FixedTime + Time.fixedDeltaTime <= Time.s_Time + 1e-6f && Time.timeScale > 0f)
+            {
+                Time.s_FixedTime += Time.fixedDeltaTime;
+                Time.s_FixedUnscaledTime += Time.fixedDeltaTime / Time.timeScale;
+                Lifecycle.RunStarts();
+                Time.s_InFixedStep = true;
+                try
+                {
+                    Lifecycle.RunPhase(Lifecycle.Phase.FixedUpdate);
+                    Scheduler.Resume(Scheduler.Wait.FixedUpdate);
+                }
+                finally
+                {
+                    Time.s_InFixedStep = false;
+                }
+            }
+
+            Lifecycle.RunStarts();
+            Lifecycle.RunPhase(Lifecycle.Phase.Update);
+            Scheduler.RunInvokes();
+            Scheduler.Resume(Scheduler.Wait.NextFrame);
+            Lifecycle.RunPhase(Lifecycle.Phase.LateUpdate);
+            Canvas.ForceUpdateCanvases();
+            Lifecycle.ProcessDestroyQueue();
+            Scheduler.Resume(Scheduler.Wait.EndOfFrame);
+            Lifecycle.ProcessDestroyQueue();
+
+            if (Application.s_QuitRequested)
+                Quit();
+        }
+
+        // Runs frames until `frames` have run or Application.Quit was called; returns the number of frames run.
+        public static int Run(int frames)
+        {
+            int ran = 0;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (ran < frames && !Application.s_QuitRequested)
+            {
+                Step();
+                ran++;
+                if (Paced)
+                {
+                    double due = ran * (double)Time.FrameLength;
+                    double ahead = due - clock.Elapsed.TotalSeconds;
+                    if (ahead > 0)
+                        Thread.Sleep(TimeSpan.FromSeconds(ahead));
+                }
+            }
+            if (Application.s_QuitRequested)
+                Quit();
+            return ran;
+        }
+
+        // Destroys every object (calling OnDisable/OnDestroy), and resets Time, scenes, the quit flag,
+        // PlayerPrefs' cache, Screen, log and scene event handlers, so that a test starts clean.
+        public static void Reset()
+        {
+            MainThreadId = Thread.CurrentThread.ManagedThreadId;
+            Lifecycle.DestroyRoots(go => true);
+            Lifecycle.Clear();
+            Scheduler.Clear();
+            Object.ResetRegistry();
+            s_Scheduled = new List<KeyValuePair<int, Action>>();
+            s_QuitDone = false;
+            Time.Reset();
+            SceneManager.Reset();
+            Application.Reset();
+            Screen.Reset();
+            PlayerPrefs.ResetCache();
+            Resources.ResetCache();
+            Debug.Reset();
+            WorldState.Reset();
+        }
+
+        // A blank placeholder asset of the asked type, named `name`: what code gets where Unity would load art.
+        // GameObjects and components come on a GameObject that is in no scene (like a prefab); null for abstract types.
+        public static Object CreatePlaceholder(Type type, string name)
+        {
+            if (type == null || !typeof(Object).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters)
+                return null;
+            if (type == typeof(GameObject))
+                return new GameObject(name, 0);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                var holder = new GameObject(name, 0);
+                if (typeof(Transform).IsAssignableFrom(type))
+                    return type.IsInstanceOfType(holder.transform) ? holder.transform : Lifecycle.ReplaceTransform(holder, type);
+                return holder.AddComponent(type);
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                ScriptableObject so = ScriptableObject.CreateUninitialised(type);
+                if (so == null)
+                    return null;
+                so.name = name;
+                ScriptableObject.Initialise(so);
+                return so;
+            }
+            Object obj = NewObject(type);
+            if (obj != null)
+                obj.name = name;
+            return obj;
+        }
+
+        private static Object NewObject(Type type)
+        {
+            const BindingFlags ctorFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            try
+            {
+                if (type.GetConstructor(ctorFlags, null, Type.EmptyTypes, null) != null)
+                    return (Object)Activator.CreateInstance(type, true);
+                ConstructorInfo best = null;
+                foreach (ConstructorInfo ctor in type.GetConstructors(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (best == null || ctor.GetParameters().Length < best.GetParameters().Length)
+                        best = ctor;
+                }
+                if (best != null)
+                {
+                    ParameterInfo[] ps = best.GetParameters();
+                    var args = new object[ps.Length];
+                    for (int i = 0; i < ps.Length; i++)
+                    {
+                        Type p = ps[i].ParameterType;
+                        if (p == typeof(int))
+                            args[i] = 1;
+                        else if (p.IsValueType)
+                            args[i] = Activator.CreateInstance(p);
+                        else if (p == typeof(string))
+                            args[i] = string.Empty;
+                    }
+                    return (Object)best.Invoke(args);
+                }
+                var obj = (Object)RuntimeHelpers.GetUninitializedObject(type);
+                obj.Register();
+                return obj;
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                return null;
+            }
+        }
+
+        // Runs `action` at the start of the frame `frames` frames from now (at least the next frame).
+        internal static void Schedule(int frames, Action action)
+        {
+            s_Scheduled.Add(new KeyValuePair<int, Action>(Time.frameCount + Math.Max(1, frames), action));
+        }
+
+        private static void RunScheduled()
+        {
+            if (s_Scheduled.Count == 0)
+                return;
+            var due = new List<Action>();
+            var keep = new List<KeyValuePair<int, Action>>();
+            foreach (KeyValuePair<int, Action> entry in s_Scheduled)
+            {
+                if (entry.Key <= Time.frameCount)
+                    due.Add(entry.Value);
+                else
+                    keep.Add(entry);
+            }
+            s_Scheduled = keep;
+            foreach (Action action in due)
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+
+        private static void Quit()
+        {
+            if (s_QuitDone)
+                return;
+            s_QuitDone = true;
+            Lifecycle.ApplicationQuit();
+            Application.s_IsPlaying = false;
+            Lifecycle.DestroyRoots(go => true);
+            PlayerPrefs.Save();
+        }
+    }
+}

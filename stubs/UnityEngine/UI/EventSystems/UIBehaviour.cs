@@ -1,0 +1,49 @@
+// Stand-in for Unity's UnityEngine.EventSystems.UIBehaviour (engine not available here): called members only.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected UIBehaviour()
+        {
+        }
+
+        protected virtual void Awake()
+        {
+        }
+
+        protected virtual void OnEnable()
+        {
+        }
+
+        protected virtual void Start()
+        {
+        }
+
+        protected virtual void OnDisable()
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+        }
+
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+
+        public bool IsDestroyed()
+        {
+            return this == null;
+        }
+
+        protected virtual void OnRectTransformDimensionsChange()
+        {
+        }
+
+        internal void SendRectTransformDimensionsChange()
+        {
+            OnRectTransformDimensionsChange();
+        }
+    }
+}
