@@ -1,4 +1,10 @@
 // Stand-in for Unity's UnityEngine.AssetBundle, AssetBundleRequest and AssetBundleCreateRequest (engine not available here): called members only.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine.StandIn;
+
 namespace UnityEngine
 {
     public class AssetBundleCreateRequest : AsyncOperation
@@ -25,15 +31,41 @@ namespace UnityEngine
         public Object[] allAssets { get; private set; }
     }
 
+    // Art is not shipped, so a bundle file here is its table of contents: one asset name a line
+    // (lines starting with '#' are comments). A file that names nothing (a real Unity bundle, or an
+    // empty file) holds one asset named after the file. Assets load as blank placeholders of the asked
+    // type named after the asset; one asset asked twice with one type is the same object.
     public sealed class AssetBundle : Object
     {
-        private AssetBundle()
+        private readonly string[] m_AssetNames;
+        private readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
+        private bool m_Unloaded;
+
+        private AssetBundle(string name, string[] assetNames)
         {
+            this.name = name;
+            m_AssetNames = assetNames;
         }
 
         public static AssetBundle LoadFromFile(string path)
         {
-            return null;
+            string file = ToFilePath(path);
+            if (string.IsNullOrEmpty(file) || !File.Exists(file))
+            {
+                Debug.LogError("Unable to open archive file: " + path);
+                return null;
+            }
+            byte[] bytes;
+            try
+            {
+                bytes = File.ReadAllBytes(file);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("Unable to open archive file: " + path + " (" + e.Message + ")");
+                return null;
+            }
+            return FromBytes(bytes, Path.GetFileName(file));
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
@@ -41,43 +73,215 @@ namespace UnityEngine
             return new AssetBundleCreateRequest(LoadFromFile(path));
         }
 
+        internal static AssetBundle FromBytes(byte[] bytes, string bundleName)
+        {
+            var names = new List<string>();
+            bool binary = bytes.Length >= 7 && Encoding.ASCII.GetString(bytes, 0, 7) == "UnityFS";
+            if (!binary)
+            {
+                string text = Encoding.UTF8.GetString(bytes);
+                if (text.IndexOf('\0') >= 0)
+                {
+                    binary = true;
+                }
+                else
+                {
+                    foreach (string raw in text.Split('\n'))
+                    {
+                        string line = raw.Trim();
+                        if (line.Length > 0 && !line.StartsWith("#"))
+                        {
+                            names.Add(line.ToLowerInvariant());
+                        }
+                    }
+                }
+            }
+            if (names.Count == 0)
+            {
+                names.Add(Path.GetFileNameWithoutExtension(bundleName ?? string.Empty).ToLowerInvariant());
+            }
+            return new AssetBundle(bundleName ?? string.Empty, names.ToArray());
+        }
+
+        private static string ToFilePath(string path)
+        {
+            if (path != null && path.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            {
+                path = path.Substring("file://".Length);
+            }
+            return path;
+        }
+
         public string[] GetAllAssetNames()
         {
-            return new string[0];
+            return (string[])m_AssetNames.Clone();
+        }
+
+        public bool Contains(string name)
+        {
+            return Find(name) != null;
+        }
+
+        // Unity matches the full asset path or the bare file name, ignoring case.
+        private string Find(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            string lower = name.ToLowerInvariant();
+            foreach (string asset in m_AssetNames)
+            {
+                if (asset == lower || ShortName(asset) == lower || Path.GetFileName(asset) == lower)
+                {
+                    return asset;
+                }
+            }
+            return null;
+        }
+
+        private static string ShortName(string asset)
+        {
+            return Path.GetFileNameWithoutExtension(asset);
+        }
+
+        private static Type TypeFromExtension(string asset)
+        {
+            switch (Path.GetExtension(asset))
+            {
+                case ".png":
+                case ".jpg":
+                case ".tga":
+                case ".psd":
+                    return typeof(Texture2D);
+                case ".mat":
+                    return typeof(Material);
+                case ".shader":
+                    return typeof(Shader);
+                case ".txt":
+                case ".bytes":
+                case ".json":
+                case ".xml":
+                case ".lua":
+                    return typeof(TextAsset);
+                default:
+                    return typeof(GameObject);
+            }
+        }
+
+        private Object Load(string asset, Type type)
+        {
+            if (m_Unloaded)
+            {
+                Debug.LogError("AssetBundle " + name + " was unloaded; its assets cannot be loaded");
+                return null;
+            }
+            string key = asset + "|" + type.FullName;
+            Object obj;
+            if (m_Loaded.TryGetValue(key, out obj) && obj != null)
+            {
+                return obj;
+            }
+            obj = Engine.CreatePlaceholder(type, ShortName(asset));
+            if (obj != null)
+            {
+                m_Loaded[key] = obj;
+            }
+            return obj;
+        }
+
+        public Object LoadAsset(string name, Type type)
+        {
+            string asset = Find(name);
+            return asset == null || type == null ? null : Load(asset, type);
         }
 
         public T LoadAsset<T>(string name) where T : Object
         {
-            return null;
+            return LoadAsset(name, typeof(T)) as T;
         }
 
         public Object[] LoadAllAssets()
         {
-            return new Object[0];
+            var result = new List<Object>();
+            foreach (string asset in m_AssetNames)
+            {
+                Object obj = Load(asset, TypeFromExtension(asset));
+                if (obj != null)
+                {
+                    result.Add(obj);
+                }
+            }
+            return result.ToArray();
         }
 
         public T[] LoadAllAssets<T>() where T : Object
         {
-            return new T[0];
+            var result = new List<T>();
+            foreach (string asset in m_AssetNames)
+            {
+                T obj = Load(asset, typeof(T)) as T;
+                if (obj != null)
+                {
+                    result.Add(obj);
+                }
+            }
+            return result.ToArray();
         }
 
         public AssetBundleRequest LoadAssetAsync<T>(string name)
         {
-            return new AssetBundleRequest(null, new Object[0]);
+            Object asset = LoadAsset(name, typeof(T));
+            return new AssetBundleRequest(asset, asset == null ? new Object[0] : new Object[] { asset });
         }
 
         public AssetBundleRequest LoadAllAssetsAsync()
         {
-            return new AssetBundleRequest(null, new Object[0]);
+            Object[] all = LoadAllAssets();
+            return new AssetBundleRequest(all.Length > 0 ? all[0] : null, all);
         }
 
+        // allAssets is an array of T, so that callers may cast it to T[].
         public AssetBundleRequest LoadAllAssetsAsync<T>()
         {
-            return new AssetBundleRequest(null, new T[0] as Object[] ?? new Object[0]);
+            var list = new List<Object>();
+            foreach (string asset in m_AssetNames)
+            {
+                Object obj = m_Unloaded ? null : Load(asset, typeof(T));
+                if (obj != null)
+                {
+                    list.Add(obj);
+                }
+            }
+            Array typed = Array.CreateInstance(typeof(T).IsSubclassOf(typeof(Object)) || typeof(T) == typeof(Object) ? typeof(T) : typeof(Object), list.Count);
+            for (int i = 0; i < list.Count; i++)
+            {
+                typed.SetValue(list[i], i);
+            }
+            var all = (Object[])typed;
+            return new AssetBundleRequest(all.Length > 0 ? all[0] : null, all);
         }
 
+        // unloadAllLoadedObjects also destroys what was loaded from the bundle.
         public void Unload(bool unloadAllLoadedObjects)
         {
+            if (m_Unloaded)
+            {
+                return;
+            }
+            m_Unloaded = true;
+            if (unloadAllLoadedObjects)
+            {
+                foreach (Object obj in m_Loaded.Values)
+                {
+                    if (obj != null)
+                    {
+                        DestroyImmediate(obj, true);
+                    }
+                }
+            }
+            m_Loaded.Clear();
+            DestroyImmediate(this, true);
         }
     }
 }

@@ -1,6 +1,12 @@
+using UnityEngine;
+
 // ToLua's settings for the Lua virtual machine, set from the app config at the start.
 public static class LuaConst
 {
+    // Folder of the game's Lua scripts, and the main script that LuaManager runs first
+    public static string luaDir = Application.streamingAssetsPath + "/Lua";
+    public static string mainScript = "Main.lua";
+
     // ZeroBrane Studio folder; the remote debugger is opened only when it is set
     public static string zbsDir = string.Empty;
     public static bool openLuaDebugger = false;

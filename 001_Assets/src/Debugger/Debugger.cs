@@ -1,0 +1,4 @@
+// The game's debugging helpers' namespace, which many files import.
+namespace Debugger
+{
+}

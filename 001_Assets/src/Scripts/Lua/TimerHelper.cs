@@ -1,0 +1,44 @@
+using UnityCommon;
+using UnityEngine;
+
+namespace Lua
+{
+    // The timers that Lua scripts use; lives on the game mode object and hears the application's state changes.
+    public class TimerHelper : MonoBehaviour, IGameStateListener
+    {
+        public static TimerHelper Instance
+        {
+            get;
+            private set;
+        }
+
+        void Awake()
+        {
+            Instance = this;
+        }
+
+        void OnDestroy()
+        {
+            if (Instance == this)
+            {
+                Instance = null;
+            }
+        }
+
+        public void StartupApplication()
+        {
+        }
+
+        public void EnterGameState()
+        {
+        }
+
+        public void LeaveGameState()
+        {
+        }
+
+        public void QuitApplication()
+        {
+        }
+    }
+}

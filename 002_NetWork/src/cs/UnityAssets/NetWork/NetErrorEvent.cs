@@ -1,0 +1,19 @@
+namespace NetWorkUnit
+{
+    using System.Net.Sockets;
+
+    // The argument of GlobalEventType.SOCKET_ERROR_EVENT.
+    public class NetErrorEvent
+    {
+        public NetRet m_errorType;
+        public SocketError m_errorCode;
+        public string m_errorMsg;
+
+        public NetErrorEvent(NetRet type, SocketError code, string msg)
+        {
+            m_errorType = type;
+            m_errorCode = code;
+            m_errorMsg = msg;
+        }
+    }
+}

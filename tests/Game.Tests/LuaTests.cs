@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using LuaInterface;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class LuaTests : EngineTest
+    {
+        readonly LuaState state = new LuaState();
+
+        public override void Dispose()
+        {
+            state.Dispose();
+            base.Dispose();
+        }
+
+        [Fact]
+        public void LuaCallsARegisteredWrapAndItsFunctionBecomesACSharpDelegate()
+        {
+            LuaBinder.Bind(state);
+            state.DoString("DeviceHelper.SetCallbacks(function(e, a) lastEvent = e .. ':' .. a end, function(key) lastKey = key end)");
+
+            Helpers.DeviceHelper.OnKeyPressEvent("F1");
+
+            Assert.Equal("F1", state["lastKey"]);
+            Assert.True(state.DoString<bool>("return DeviceHelper.onKeyPressEvent ~= nil"));
+        }
+
+        [Fact]
+        public void CSharpCallsATableFunctionThroughLuaFunctionTable()
+        {
+            state.DoString("LuaApplication = { scale = 3 } function LuaApplication:Mul(a, b) return a * b * self.scale end");
+            var table = new Lua.LuaFunctionTable(state.GetTable("LuaApplication"), 1);
+            table.SetMethod(0, "Mul");
+
+            Assert.Equal(42, table.CallIntRet(0, 2, 7));
+            table.Dispose();
+        }
+
+        [Fact]
+        public void ALuaErrorSurfacesAsLuaExceptionWithItsMessage()
+        {
+            state.DoString("function Fail() error('boom from lua') end");
+            LuaFunction fail = state.GetFunction("Fail");
+
+            var e = Assert.Throws<LuaException>(() => fail.Call());
+            Assert.Contains("boom from lua", e.Message);
+        }
+
+        [Fact]
+        public void ACSharpExceptionInAWrapReachesLuaAsAnError()
+        {
+            LuaBinder.Bind(state);
+
+            var e = Assert.Throws<LuaException>(() => state.DoString("DeviceHelper.ExecCmd('only one')"));
+            Assert.Contains("arguments", e.Message);
+            Assert.Equal("caught", state.DoString<string>("local ok = pcall(DeviceHelper.ExecCmd, 1) return ok and 'no' or 'caught'"));
+        }
+
+        [Fact]
+        public void TheMainScriptAnswersLuaApplicationByIndex()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            state.AddSearchPath(Path.Combine(root, "Assets", "StreamingAssets", "Lua"));
+            state.DoFile(LuaConst.mainScript);
+            var app = new Lua.LuaFunctionTable(state.GetTable("LuaApplication"), 5);
+            for (int i = 0; i < 5; i++)
+            {
+                app.SetMethod(i, ((GameState.LuaAppEvent)i).ToString());
+            }
+
+            Assert.True(app.Call(3));
+            Assert.NotNull(state.GetFunction("OnRecvPacket"));
+            app.Dispose();
+        }
+
+        [Fact]
+        public void DelegateFactoryMakesADelegateOfALuaFunction()
+        {
+            state.DoString("function Add(a, b) return a + b end");
+            var add = (Func<int, int, int>)DelegateFactory.CreateDelegate(typeof(Func<int, int, int>), state.GetFunction("Add"));
+
+            Assert.Equal(5, add(2, 3));
+        }
+    }
+}
