@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using ConfigData;
 using UnityEngine;
 
 namespace LocalPersistences
@@ -12,9 +14,11 @@ namespace LocalPersistences
     // File: "LPDB", int version, int count, then per entry: key (string), type (byte), value:
     // EInt int32, EFloat float32, EString string, EObjectData data type (string) + length (int32) + bytes.
     // Strings are length-prefixed UTF-8 (System.IO.BinaryWriter), numbers little-endian.
+    // An EObjectData's bytes are what its DataObject.Write put into a RawFile.
     public class LocalPersistence
     {
         public const string FileName = "localpersistence.bytes";
+        public const string keySystemSettingData = "SystemSettingData";
         const int FileVersion = 1;
         static readonly byte[] Magic = { (byte)'L', (byte)'P', (byte)'D', (byte)'B' };
 
@@ -26,7 +30,10 @@ namespace LocalPersistences
             public string stringValue;
             public string dataType;
             public byte[] bytes;
+            public DataObject dataObject;
         }
+
+        static Dictionary<string, Type> s_DataObjectTypes;
 
         Dictionary<string, Entry> m_Data = new Dictionary<string, Entry>();
         string m_FilePath;
@@ -110,7 +117,7 @@ namespace LocalPersistences
         {
             if (m_FilePath == null)
             {
-                Init();
+                m_FilePath = Path.Combine(Application.persistentDataPath, FileName);
             }
             string tmp = m_FilePath + ".tmp";
             try
@@ -142,6 +149,10 @@ namespace LocalPersistences
                                 writer.Write(entry.stringValue ?? string.Empty);
                                 break;
                             case EDataType.EObjectData:
+                                if (entry.dataObject != null)
+                                {
+                                    entry.bytes = ToBytes(entry.dataObject);
+                                }
                                 writer.Write(entry.dataType ?? string.Empty);
                                 byte[] bytes = entry.bytes ?? new byte[0];
                                 writer.Write(bytes.Length);
@@ -194,6 +205,93 @@ namespace LocalPersistences
         {
             Entry entry = Set(key, EDataType.EString);
             entry.stringValue = value ?? string.Empty;
+        }
+
+
+        // The object saved under key, rebuilt from its bytes the first time it is asked for; null when
+        // there is none or its kind is unknown.
+        public DataObject GetDBData(string key)
+        {
+            Entry entry;
+            if (!m_Data.TryGetValue(key, out entry) || entry.type != EDataType.EObjectData)
+            {
+                return null;
+            }
+            if (entry.dataObject == null)
+            {
+                entry.dataObject = CreateDataObject(entry.dataType);
+                if (entry.dataObject == null)
+                {
+                    Debug.LogWarningFormat("LocalPersistence: unknown data type {0} for {1}", entry.dataType, key);
+                    return null;
+                }
+                try
+                {
+                    RawFile file = new RawFile();
+                    file.ReadFromBytes(entry.bytes ?? new byte[0]);
+                    entry.dataObject.Read(file);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogWarningFormat("LocalPersistence: {0} ({1}) is damaged: {2}", key, entry.dataType, e.Message);
+                    entry.dataObject = null;
+                    return null;
+                }
+            }
+            return entry.dataObject;
+        }
+
+        // Keeps data under key (written out again at each SaveData); an existing value is only replaced when replace is set.
+        public void SetDBData(string key, DataObject data, bool replace)
+        {
+            if (data == null)
+            {
+                m_Data.Remove(key);
+                return;
+            }
+            if (!replace && m_Data.ContainsKey(key))
+            {
+                return;
+            }
+            Entry entry = Set(key, EDataType.EObjectData);
+            entry.dataType = data.DBType;
+            entry.bytes = ToBytes(data);
+            entry.dataObject = data;
+        }
+
+        static byte[] ToBytes(DataObject data)
+        {
+            RawFile file = new RawFile();
+            file.StartWrite(256);
+            data.Write(file);
+            return file.GetBytes();
+        }
+
+
+        static DataObject CreateDataObject(string dataType)
+        {
+            if (s_DataObjectTypes == null)
+            {
+                s_DataObjectTypes = new Dictionary<string, Type>();
+                foreach (Type type in typeof(DataObject).Assembly.GetTypes())
+                {
+                    if (type.IsAbstract || !typeof(DataObject).IsAssignableFrom(type))
+                    {
+                        continue;
+                    }
+                    MethodInfo getDataType = type.GetMethod("GetDataType", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+                    if (getDataType != null && getDataType.ReturnType == typeof(string))
+                    {
+                        s_DataObjectTypes[(string)getDataType.Invoke(null, null)] = type;
+                    }
+                }
+            }
+            Type found;
+            if (dataType == null || !s_DataObjectTypes.TryGetValue(dataType, out found))
+            {
+                return null;
+            }
+            return Activator.CreateInstance(found) as DataObject;
         }
 
         Entry Set(string key, EDataType type)
