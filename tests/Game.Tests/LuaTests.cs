@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using LuaInterface;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -19,12 +20,12 @@ namespace Game.Tests
         public void LuaCallsARegisteredWrapAndItsFunctionBecomesACSharpDelegate()
         {
             LuaBinder.Bind(state);
-            state.DoString("DeviceHelper.SetCallbacks(function(e, a) lastEvent = e .. ':' .. a end, function(key) lastKey = key end)");
+            state.DoString("Helpers.DeviceHelper.SetCallbacks(function(e, a) lastEvent = e .. ':' .. a end, function(key) lastKey = key end)");
 
             Helpers.DeviceHelper.OnKeyPressEvent("F1");
 
             Assert.Equal("F1", state["lastKey"]);
-            Assert.True(state.DoString<bool>("return DeviceHelper.onKeyPressEvent ~= nil"));
+            Assert.True(state.DoString<bool>("return Helpers.DeviceHelper.onKeyPressEvent ~= nil"));
         }
 
         [Fact]
@@ -53,9 +54,9 @@ namespace Game.Tests
         {
             LuaBinder.Bind(state);
 
-            var e = Assert.Throws<LuaException>(() => state.DoString("DeviceHelper.ExecCmd('only one')"));
+            var e = Assert.Throws<LuaException>(() => state.DoString("Helpers.DeviceHelper.ExecCmd('only one')"));
             Assert.Contains("arguments", e.Message);
-            Assert.Equal("caught", state.DoString<string>("local ok = pcall(DeviceHelper.ExecCmd, 1) return ok and 'no' or 'caught'"));
+            Assert.Equal("caught", state.DoString<string>("local ok = pcall(Helpers.DeviceHelper.ExecCmd, 1) return ok and 'no' or 'caught'"));
         }
 
         [Fact]
@@ -77,6 +78,62 @@ namespace Game.Tests
             Assert.True(app.Call(3));
             Assert.NotNull(state.GetFunction("OnRecvPacket"));
             app.Dispose();
+        }
+
+        [Fact]
+        public void LuaManagerRunsTheMainScriptAndCSharpCallsLuaApplication()
+        {
+            string luaDir = LuaConst.luaDir;
+            LuaConst.luaDir = Path.Combine(RepositoryRoot(), "Assets", "StreamingAssets", "Lua");
+            try
+            {
+                Lua.LuaManager manager = Lua.LuaManager.Create(new GameObject("Managers").transform, false);
+                Assert.Same(manager, Lua.LuaManager.Singleton);
+                Assert.Same(manager, Lua.LuaManager.Create(null, false));
+                var reference = new Reference();
+                manager.AddLuaReference(reference);
+                var app = new Lua.LuaFunctionTable(reference.State.GetTable("LuaApplication"), (int)GameState.LuaAppEvent.Max);
+                for (int i = 0; i < (int)GameState.LuaAppEvent.Max; i++)
+                {
+                    app.SetMethod(i, ((GameState.LuaAppEvent)i).ToString());
+                }
+
+                Assert.True(app.Call((int)GameState.LuaAppEvent.onAppStart));
+                Assert.True(reference.State.DoString<bool>("return LuaApplication.started"));
+
+                manager.DOApplicationQuit();
+                Assert.Null(reference.State);
+                Assert.Null(Lua.LuaManager.Singleton);
+            }
+            finally
+            {
+                LuaConst.luaDir = luaDir;
+            }
+        }
+
+        class Reference : Lua.ILuaReference
+        {
+            public LuaState State;
+
+            public void AttachLuaReference(LuaState state)
+            {
+                State = state;
+            }
+
+            public void DestroyLuaReference()
+            {
+                State = null;
+            }
+        }
+
+        static string RepositoryRoot()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            return root;
         }
 
         [Fact]

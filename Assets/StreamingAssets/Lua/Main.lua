@@ -16,6 +16,7 @@ function LuaApplication:onAppResume()
 end
 
 function LuaApplication:onAppStart()
+    self.started = true
     print("LuaApplication.onAppStart")
 end
 

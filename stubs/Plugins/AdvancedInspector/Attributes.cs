@@ -21,6 +21,7 @@ namespace AdvancedInspector
         public InspectAttribute(InspectorFlags flags) { Flags = flags; }
         public InspectorFlags Flags { get; set; }
         public int Priority { get; set; }
+        public bool Expandable { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
@@ -28,9 +29,11 @@ namespace AdvancedInspector
     {
         public GroupAttribute(string name) { Name = name; }
         public GroupAttribute(string name, int priority) { Name = name; Priority = priority; }
+        public GroupAttribute(string name, bool expandable, string description, params object[] args) { Name = name; Expandable = expandable; Description = description; }
         public string Name { get; set; }
         public string Description { get; set; }
         public int Priority { get; set; }
+        public bool Expandable { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]

@@ -27,6 +27,11 @@ namespace DG.Tweening
             return Tweeners.Property(() => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration, ValueOps.Vector2, target, snapping);
         }
 
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        {
+            return Tweeners.Property(() => target.anchoredPosition.x, x => { Vector2 p = target.anchoredPosition; p.x = x; target.anchoredPosition = p; }, endValue, duration, ValueOps.Float, target, snapping);
+        }
+
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
             return Tweeners.Property(() => target.anchoredPosition.y, x => { Vector2 p = target.anchoredPosition; p.y = x; target.anchoredPosition = p; }, endValue, duration, ValueOps.Float, target, snapping);

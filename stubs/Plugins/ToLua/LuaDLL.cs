@@ -315,6 +315,21 @@ namespace LuaInterface
             return (uint)(long)luaL_checknumber(L, idx);
         }
 
+        public static long tolua_checkint64(IntPtr L, int idx)
+        {
+            KLua l = S(L);
+            if (l.IsInteger(idx))
+            {
+                return l.ToInteger(idx);
+            }
+            return (long)luaL_checknumber(L, idx);
+        }
+
+        public static ulong tolua_checkuint64(IntPtr L, int idx)
+        {
+            return (ulong)tolua_checkint64(L, idx);
+        }
+
         public static void tolua_pushint(IntPtr L, int n)
         {
             S(L).PushInteger(n);

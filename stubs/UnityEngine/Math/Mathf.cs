@@ -86,6 +86,11 @@ namespace UnityEngine
             return (int)Math.Ceiling(f);
         }
 
+        public static int RoundToInt(float f)
+        {
+            return (int)Math.Round(f);
+        }
+
         public static float Clamp(float value, float min, float max)
         {
             if (value < min)

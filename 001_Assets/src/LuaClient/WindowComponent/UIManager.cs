@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Lua
 {
     // The UI entry points that Lua uses (bound by Lua_UIManagerWrap).
-    public static class UIManager
+    public static partial class UIManager
     {
         public delegate void GameObjectLoaded(string name, GameObject go, string abname);
 

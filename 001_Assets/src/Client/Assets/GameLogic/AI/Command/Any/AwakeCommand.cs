@@ -1,5 +1,5 @@
 using GameLogic;
-using GameState.SkillControl;
+using static GameState.SkillControl;
 using GameState.Command;
 using GameState;
 

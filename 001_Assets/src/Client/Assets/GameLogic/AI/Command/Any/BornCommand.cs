@@ -1,6 +1,6 @@
 using GameLogic;
 using UnityEngine;
-using GameState.SkillControl;
+using static GameState.SkillControl;
 
 namespace GameState.Command
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameState.SkillControl;
+using static GameState.SkillControl;
 using ConfigData;
 using ActionSystem;
 using Pathfinding;

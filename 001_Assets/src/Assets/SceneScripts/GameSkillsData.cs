@@ -1,0 +1,4 @@
+// The skill data namespace, which the entity-attribute tasks import.
+namespace GameSkills.Data
+{
+}

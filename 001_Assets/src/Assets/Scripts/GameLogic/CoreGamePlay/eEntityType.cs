@@ -1,0 +1,79 @@
+namespace ConfigData
+{
+    public enum eEntityType
+    {
+        eNone = 0,
+
+        eMonster = 1,
+        MONSTER = eMonster,
+        Monster = eMonster,
+        ENTITY_MONSTER = eMonster,
+        ENTITYTYPE_普通怪 = eMonster,
+
+        eHUMANPLAYER = 2,
+        ePlayer = eHUMANPLAYER,
+        PLAYER = eHUMANPLAYER,
+        Player = eHUMANPLAYER,
+        HERO = eHUMANPLAYER,
+        ENTITY_AVATAR = eHUMANPLAYER,
+        ENTITY_TYPE_AVATAR = eHUMANPLAYER,
+        eEntityType_Player = eHUMANPLAYER,
+        ePlayerTeam = eHUMANPLAYER,
+
+        ePlayerAvatar = 3,
+        PlayerAvatar = ePlayerAvatar,
+        MAIN_PLAYER = ePlayerAvatar,
+        EntityType_HostPlayer = ePlayerAvatar,
+
+        eNPC = 4,
+        NPC = eNPC,
+        ENTITY_NPC = eNPC,
+        eNPCTeam = eNPC,
+
+        eREPRESENTATION_NPC = 5,
+        FunctionNPC = eREPRESENTATION_NPC,
+        ENTITY_NPC_FOR_TASK = eREPRESENTATION_NPC,
+
+        eFAMILIAR = 6,
+        ePet = eFAMILIAR,
+        Pet = eFAMILIAR,
+        ENTITY_PET = eFAMILIAR,
+        ENTITY_TYPE_PET = eFAMILIAR,
+
+        eHENCHMAN_NPC = 7,
+        ENTITY_TYPE_PET_BABY = eHENCHMAN_NPC,
+        eEntityType_Ally = eHENCHMAN_NPC,
+
+        eDOOR = 8,
+        ENTITY_MAP_OBJECT_TRANSMIT = eDOOR,
+
+        eBOX = 9,
+        ENTITY_MAP_OBJECT_COLLECT = eBOX,
+
+        eMAPOBJECT = 10,
+        ENTITY_MAP_OBJECT_CAMERALINE = eMAPOBJECT,
+
+        eSCENE_TRAP = 11,
+        SceneTrap = eSCENE_TRAP,
+        ENTITY_SCENE_TRAP = eSCENE_TRAP,
+
+        eCOLLECTABLE_CREATURE = 12,
+        ENTITY_MAP_OBJECT_MONSTER = eCOLLECTABLE_CREATURE,
+
+        eDROP_OBJECT = 13,
+        DropObject = eDROP_OBJECT,
+        DROP_OBJECT = eDROP_OBJECT,
+        ENTITY_SPRITE_DROP_PACKAGE = eDROP_OBJECT,
+
+        BOSS = 14,
+        Boss = BOSS,
+
+        ELITE = 15,
+
+        ENTITY_MONSTERHUMAN = 16,
+
+        eBeCarry = 17,
+
+        ET_ANIMAL = 18,
+    }
+}

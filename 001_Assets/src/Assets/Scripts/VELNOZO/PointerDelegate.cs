@@ -1,0 +1,3 @@
+using UnityEngine.EventSystems;
+
+public delegate void PointerDelegate(PointerEventData eventData);

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine.Events;
+
+namespace VELNOZO
+{
+    [Serializable]
+    public class OnClickHandler : UnityEvent
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace VELNOZO
+{
+    // Where VELNOZORawImageLoader reads its texture from.
+    public enum PathType
+    {
+        streamingAsset,
+        localFiles,
+        absoluteURL,
+    }
+}

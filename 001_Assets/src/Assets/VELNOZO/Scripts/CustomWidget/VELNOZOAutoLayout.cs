@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace VELNOZO
+{
+    public class VELNOZOAutoLayout : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VELNOZO
+{
+    public enum VELNOZOWindowLoadState
+    {
+        eNone,
+        eLoading,
+        eLoaded,
+    }
+}

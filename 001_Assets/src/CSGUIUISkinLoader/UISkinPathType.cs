@@ -1,0 +1,9 @@
+namespace VELNOZO
+{
+    // Where CSGUIUISkinLoader reads its skin image from.
+    public enum UISkinPathType
+    {
+        StreamingAsset,
+        LocalFiles,
+    }
+}

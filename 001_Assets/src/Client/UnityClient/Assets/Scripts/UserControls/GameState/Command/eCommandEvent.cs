@@ -1,0 +1,13 @@
+namespace ConfigData
+{
+    // Events that a creature's behaviour tree or actions send to its running command.
+    public enum eCommandEvent
+    {
+        Hit = 0,
+        Kick = 1,
+        HitCalc = 2,
+        KickCalc = 3,
+        PlayMainEffect = 4,
+        eReceiveDmg = 5,
+    }
+}

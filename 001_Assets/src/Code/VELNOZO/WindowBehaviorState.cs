@@ -1,0 +1,10 @@
+namespace VELNOZO
+{
+    // The window's last played behaviour animation.
+    public enum WindowBehaviorState
+    {
+        eNone,
+        eShow,
+        eHide,
+    }
+}

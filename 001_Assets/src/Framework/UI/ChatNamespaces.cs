@@ -1,0 +1,7 @@
+namespace ChatCommon
+{
+}
+
+namespace referenceNamespace
+{
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace Framework
+{
+    // A chat message from an actor (public or private).
+    public class ChatStruct : ChatMessageBase
+    {
+        public string msg;
+        public int channelID;
+        public ChatActorInfo actorInfo;
+        public DateTime receiveTime;
+
+        public ChatStruct(eChatMessageType type)
+        {
+            Reset(type);
+        }
+
+        public void Reset(eChatMessageType type)
+        {
+            _msgType = type;
+            id = 0;
+            msg = string.Empty;
+            channelID = 0;
+            actorInfo = null;
+            receiveTime = DateTime.Now;
+        }
+    }
+}

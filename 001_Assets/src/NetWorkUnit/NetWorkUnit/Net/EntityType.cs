@@ -1,0 +1,7 @@
+namespace NetWorkUnit
+{
+    public enum EntityType
+    {
+        None = 0,
+    }
+}

@@ -1,0 +1,6 @@
+namespace NetWorkUnit
+{
+    public class EntityUnion
+    {
+    }
+}

@@ -1,0 +1,4 @@
+// The game state's caches' namespace, which entity modules import.
+namespace GameState.Cache
+{
+}

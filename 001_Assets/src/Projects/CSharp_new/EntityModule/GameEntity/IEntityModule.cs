@@ -1,0 +1,7 @@
+namespace EntityModule
+{
+    public interface IEntityModule
+    {
+        void OnRecycle();
+    }
+}

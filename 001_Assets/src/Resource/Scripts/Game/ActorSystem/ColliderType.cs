@@ -1,0 +1,9 @@
+namespace ActorSystem
+{
+    public enum ColliderType
+    {
+        eCircle = 0,
+        eRect = 1,
+        eFan = 2,
+    }
+}

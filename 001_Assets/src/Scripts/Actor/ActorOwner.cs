@@ -1,0 +1,7 @@
+namespace UnityCommon
+{
+    public interface ActorOwner
+    {
+        bool StateIsMoving();
+    }
+}

@@ -1,0 +1,7 @@
+namespace ConfigData
+{
+    // Which of a creature's behaviour-tree groups an external-behaviour task starts or stops.
+    public enum eBehaviorTreeType
+    {
+    }
+}

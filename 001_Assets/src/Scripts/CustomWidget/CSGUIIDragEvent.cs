@@ -1,0 +1,8 @@
+using UnityEngine.EventSystems;
+
+namespace VELNOZO
+{
+    public interface CSGUIIDragEvent : IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+    }
+}

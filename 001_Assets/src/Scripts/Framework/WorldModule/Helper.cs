@@ -1,0 +1,4 @@
+// The helpers' namespace, which the world module and the skill definitions import.
+namespace Helper
+{
+}

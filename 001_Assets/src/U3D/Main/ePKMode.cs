@@ -1,0 +1,14 @@
+namespace ConfigData
+{
+    // The main player's PK mode (actor attribute P_PK_MOD).
+    public enum ePKMode
+    {
+        FRIENDLY = 0,
+        TEAM = 1,
+        HOSTILE = 2,
+        GUILD = 3,
+        GoodAndEvil = 4,
+        SERVER = 5,
+        STANDPOINTMODE = 6,
+    }
+}
