@@ -43,6 +43,7 @@ public static class Program
 
         Engine.SceneLoading = sceneName =>
         {
+            Console.WriteLine("Player: scene '" + sceneName + "' loaded");
             string[] types;
             if (scenes.TryGetValue(sceneName, out types))
                 CreateHolder(sceneName, types.Select(t => FindType(game, t)));

@@ -175,7 +175,7 @@ namespace Cameras
             }
             set
             {
-                mTarget = new Common.CreaturePtr(value);
+                mTarget = new CreaturePtr(value);
             }
         }
 
