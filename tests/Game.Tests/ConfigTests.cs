@@ -22,6 +22,7 @@ namespace Game.Tests
                 dir = Path.GetDirectoryName(dir);
             }
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(dir, "Assets"));
+            Common.GamePath.Init();
             RawDataConfig.s_RootPath = PersistentPath + "/";
             RawFile.s_IsCheckKeyCRC = true;
             DataLoader.LoadStartupBundles();

@@ -528,7 +528,7 @@ namespace SceneMap
         {
             LoadScene.sceneID = id;
 
-            MapManager.Instance.PrepareForLoading();
+            MapManager.Instance.PrepareForLoading(false);
 
             StartCoroutine(InitSceneDataExternal());
         }

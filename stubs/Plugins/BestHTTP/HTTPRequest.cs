@@ -104,6 +104,8 @@ namespace BestHTTP
 
         public Exception Exception { get; internal set; }
 
+        public byte[] RawData { get; set; }
+
         public void SetFields(WWWForm wwwForm)
         {
             if (wwwForm == null)
@@ -126,7 +128,11 @@ namespace BestHTTP
         {
             var message = new HttpRequestMessage(new HttpMethod(MethodName(MethodType)), Uri);
             HttpContent content = null;
-            if (formData != null)
+            if (RawData != null)
+            {
+                content = new ByteArrayContent(RawData);
+            }
+            else if (formData != null)
             {
                 content = new ByteArrayContent(formData);
                 content.Headers.TryAddWithoutValidation("Content-Type", formContentType);

@@ -673,6 +673,16 @@ namespace LuaInterface
                 func.Dispose();
             }
         }
+
+        public void Call<T1, T2>(string key, T1 a1, T2 a2)
+        {
+            LuaFunction func = GetLuaFunction(key);
+            if (func != null)
+            {
+                func.Call(a1, a2);
+                func.Dispose();
+            }
+        }
     }
 
     // A Lua function (and its optional self table) behind a C# delegate.

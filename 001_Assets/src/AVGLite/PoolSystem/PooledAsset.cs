@@ -15,7 +15,7 @@ namespace PoolSystem
             get { return mSpawnPool; }
         }
 
-        public bool isSpawned { get; private set; }
+        public bool IsSpawned { get; private set; }
 
         public static T Create<T>(SpawnPool pool, Transform t) where T : PooledAsset
         {
@@ -28,7 +28,7 @@ namespace PoolSystem
             {
                 asset = t.gameObject.AddComponent<T>();
             }
-            asset.isSpawned = true;
+            asset.IsSpawned = true;
             if (!asset.mCreated || asset.mSpawnPool != pool)
             {
                 asset.mCreated = true;
@@ -52,11 +52,11 @@ namespace PoolSystem
 
         public virtual void Despawn()
         {
-            if (!isSpawned)
+            if (!IsSpawned)
             {
                 return;
             }
-            isSpawned = false;
+            IsSpawned = false;
             if (mSpawnPool != null && !IsApplicationQuited && mSpawnPool.Despawn(transform))
             {
                 return;

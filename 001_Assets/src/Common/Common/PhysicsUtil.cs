@@ -20,7 +20,7 @@ namespace Common
 
         public static float GetTerrainHeight(Vector3 pos)
         {
-            AStarPathFinder.GridMap.Instance.DetectGround(pos.x, pos.z, out pos.y);
+            AStarPathFinder.GridMap.Instance.DetectGround(pos.x, pos.z, ref pos.y);
             return pos.y;
         }
 

@@ -483,7 +483,7 @@ namespace ActorSystem
                 {
                     mLoadedGameObject = newGO;
                     Transform hp = null;
-                    if (mModelBuilder.GetHardPoint(hpName, out hp))
+                    if (mModelBuilder.GetHardPoint(hpName, out hp, true))
                     {
                         mLoadedGameObject.transform.SetParent(hp, false);
                     }

@@ -121,6 +121,16 @@ namespace ConfigData
             return BitConverter.ToSingle(Ordered(_position - 4, 4), 0);
         }
 
+        public int intRead()
+        {
+            return ReadInt();
+        }
+
+        public float floatRead()
+        {
+            return ReadFloat();
+        }
+
         public string ReadString()
         {
             int count = ReadInt();

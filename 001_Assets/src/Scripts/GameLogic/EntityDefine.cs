@@ -39,6 +39,7 @@ namespace GameLogic
         eFrozenMotion,
         eForbidTurnDir,
         eForbidAwake,
+        eMountHidden,
         eMax,
     }
 

@@ -52,7 +52,7 @@ namespace VELNOZO
                 }
             }
             var tmpVec = _curTipText.rectTransform().sizeDelta;
-            tmpVec.y = msgText.rectTransform().sizeDelta.y;
+            tmpVec.y = msgText.rectTransform.sizeDelta.y;
             _curTipText.rectTransform().sizeDelta = tmpVec;
         }
 

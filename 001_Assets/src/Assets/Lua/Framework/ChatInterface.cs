@@ -1659,7 +1659,7 @@ namespace Framework
 
             if (GameLogic.GUI.ChatWindow.Instance != null)
             {
-                GameLogic.GUI.ChatWindow.Instance.LianXiRenAddRedPoint(actorid);
+                GameLogic.GUI.ChatWindow.Instance.LianXiRenAddRedPoint(actorid, null);
                 if ((actorid != Instance.actorId) || Framework.ChatInterface.chatwinIsHide) //聊天界面未打开
                 {
                     Instance._ShowXiaoXiTongZhi2(true, item.ActorId, item.Name, item.Icon, item.Job, (UInt16)item.Level);

@@ -148,7 +148,7 @@ namespace SceneMap
             for (int i = 0; i < mSelectiveObstacleList.Count; i++)
             {
                 SelectiveObstacle so = mSelectiveObstacleList[i];
-                if (so.mType == type && so.mValue == value)
+                if ((int)so.mType == type && so.mValue == value)
                 {
                     so.SetActive(false);
                 }
@@ -165,7 +165,7 @@ namespace SceneMap
             for (int i = 0; i < mSelectiveObstacleList.Count; i++)
             {
                 SelectiveObstacle so = mSelectiveObstacleList[i];
-                if (so.mType == type && so.mValue == value)
+                if ((int)so.mType == type && so.mValue == value)
                 {
                     so.SetActive(true);
                 }

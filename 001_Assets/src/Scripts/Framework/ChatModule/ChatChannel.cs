@@ -9,6 +9,8 @@ namespace Framework {
         ePrivate,		// 私聊
         eUniverse,		// 天下
         eMap,			// 同地图
+        eFans,
+        eCountry,
         eAll = 100,		// 所有聊天消息
     }
 }

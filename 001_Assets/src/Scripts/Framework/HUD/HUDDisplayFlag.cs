@@ -10,5 +10,7 @@ namespace Framework {
         eOnSelect,
         eOnSelect_OnHarm,
         eOnSelect_OnChangeHP,
+        eInherit,
+        eDisplayByConfig,
     }
 }

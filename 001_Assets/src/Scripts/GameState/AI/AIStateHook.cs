@@ -6,6 +6,7 @@ namespace GameState.AI
     using Command;
     using ConfigData;
     using GameLogic;
+    using eAIExectureState = AIStateManager.eAIExectureState;
 
     public class AIPlayerStateHook : AIPlayerStateManager
     {

@@ -133,7 +133,7 @@ namespace VELNOZO
                         m_colorTween = IconImage.DOColor(fadeColor, -fadeTime);
                     }
 
-                    UpdateSystem.WWWLoader.Instance.StartDownload(abInfo, 5);
+                    UpdateSystem.WWWLoader.Instance.StartDownload(abInfo, 5, true);
                     return;
                 }
                 else

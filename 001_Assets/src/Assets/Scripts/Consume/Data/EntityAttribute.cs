@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using LuaInterface;
-using NetWorkProtocolParser;
+using static NetWorkUnit.NetWorkProtocolParser;
 using Protocols;
 using UnityEngine;
 

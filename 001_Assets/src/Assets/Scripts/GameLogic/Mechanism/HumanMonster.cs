@@ -8,7 +8,6 @@ using ConfigData;
 using Common;
 using NetWorkUnit;
 using AdvancedInspector;
-using GameInterface;
 using Framework;
 
 namespace GameLogic

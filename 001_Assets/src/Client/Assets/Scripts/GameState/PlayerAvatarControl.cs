@@ -65,7 +65,7 @@ namespace GameState
         {
             if (_s_PlayerHandle != 0)
             {
-                SharedSingletonBehaviour<EntityBuffManager>.Instance.OnClearBuff(_s_PlayerHandle);
+                SharedSingletonBehaviour<EntityBuffManager>.Instance.OnClearBuff(_s_PlayerHandle, true);
             }
             PlayerAvatarControl._playerAvatar = null;
             _s_hasPlayer = false;
@@ -657,7 +657,7 @@ namespace GameState
         {
             if (_s_PlayerHandle != 0)
             {
-                SharedSingletonBehaviour<EntityBuffManager>.Instance.OnClearBuff(_s_PlayerHandle);
+                SharedSingletonBehaviour<EntityBuffManager>.Instance.OnClearBuff(_s_PlayerHandle, true);
             }
             PlayerAvatarControl._playerAvatar = player;
 

@@ -11,7 +11,7 @@ using GameState.AI;
 using ConfigData;
 using Framework;
 using UnityCommon;
-using MapLoader;
+using SceneMap;
 
 namespace GameLogic
 {

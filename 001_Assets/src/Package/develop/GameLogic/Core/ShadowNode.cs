@@ -1,7 +1,7 @@
 using UnityEngine;
 using AdvancedInspector;
 
-using MapLoader;
+using SceneMap;
 using AStarPathFinder;
 
 namespace GameLogic

@@ -1,0 +1,18 @@
+namespace WebHelper
+{
+    // One file download handed to the CDN manager; StateCode is the HTTP status of the answer.
+    public class DownloadTask
+    {
+        public string Url;
+        public string SavePath;
+        public string CustomID;
+        public long FileLength;
+        public string FileCRC;
+        public int StateCode;
+        public string LastError;
+    }
+
+    public delegate void OnDownloadDelegate(DownloadTask task, HTTPResponseStates code);
+
+    public delegate void OnProgressDelegate(DownloadTask task, int downloaded, int total);
+}

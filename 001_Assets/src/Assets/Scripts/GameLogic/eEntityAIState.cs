@@ -1,0 +1,8 @@
+namespace ConfigData
+{
+    // Client-side AI state of an entity.
+    public enum eEntityAIState
+    {
+        eNone = 0,
+    }
+}

@@ -1,0 +1,11 @@
+namespace ConfigData
+{
+    // Bits of an NPC's network state (P_STATE); DEAD is eEntityState.Die.
+    public enum eEntityBaseAdkType
+    {
+        ENTITY_ADK_DEAD = 1,
+        ENTITY_ADK_BATTLE = 8,
+        ENTITY_ADK_KICKBACK = 16,
+        ENTITY_ADK_ALWAYSVISIBLE = 32,
+    }
+}

@@ -1,0 +1,7 @@
+namespace PureMVC.Global
+{
+}
+
+namespace Message
+{
+}

@@ -1,0 +1,8 @@
+namespace AStarPathFinder
+{
+    public enum PathResultType
+    {
+        FIND_FAILED,
+        FIND_SUCCESS,
+    }
+}

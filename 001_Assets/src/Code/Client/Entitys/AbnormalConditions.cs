@@ -1,0 +1,10 @@
+namespace GameLogic
+{
+    // The player's control locks, as indexes into the creature's abnormal conditions (eAbnormalConditions).
+    public static class AbnormalConditions
+    {
+        public const int CANNOT_MOVE = (int)eAbnormalConditions.eForbidMove;
+        public const int DISABLE_SKILL = (int)eAbnormalConditions.eUnableSkill;
+        public const int DISABLE_ROTATE = (int)eAbnormalConditions.eForbidTurnDir;
+    }
+}

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+namespace Common
+{
+    // A plain class that reuses its instances: _Create hands out a recycled one (or a new one), Recycle
+    // takes one back. Initialize empties the pool.
+    public class PoolAbleObject<T> where T : PoolAbleObject<T>, new()
+    {
+        private static readonly Stack<T> sFree = new Stack<T>();
+
+        public static int freeCount
+        {
+            get { return sFree.Count; }
+        }
+
+        public static void Initialize()
+        {
+            sFree.Clear();
+        }
+
+        protected static T _Create()
+        {
+            return sFree.Count > 0 ? sFree.Pop() : new T();
+        }
+
+        public static void Recycle(T obj)
+        {
+            if (obj == null || sFree.Contains(obj))
+            {
+                return;
+            }
+            sFree.Push(obj);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace NetWorkUnit
+{
+    // Attribute keys of creature_attr (the index its properties read and write).
+    public enum creature_def
+    {
+        P_LEVEL = 7,
+        P_HP = 8,
+        P_SPEED = 11,
+        P_MAXHP = 12,
+        P_STATE = 47,
+        P_MODELID = 48,
+    }
+}

@@ -1,0 +1,5 @@
+// Shared constant values.
+public static class CommonDefines
+{
+    public static readonly string[] emptyStringArray = new string[0];
+}

@@ -1,0 +1,7 @@
+namespace Priveza
+{
+}
+
+namespace Rennolia.Game
+{
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+namespace GameEffects
+{
+    // A scene object that others hold through a weak pointer (the click marker, selection rings): the
+    // pointer stops being valid once the object is killed.
+    public class RefHolder : MonoBehaviour
+    {
+        protected RefHolderPtr _mWeakPtr;
+
+        public RefHolderPtr ThisWeakPtr
+        {
+            get
+            {
+                if (_mWeakPtr == null)
+                {
+                    _mWeakPtr = new RefHolderPtr(this);
+                }
+                return _mWeakPtr;
+            }
+        }
+
+        protected virtual void Awake()
+        {
+            if (_mWeakPtr == null)
+            {
+                _mWeakPtr = new RefHolderPtr(this);
+            }
+        }
+
+        public virtual void KillSelf()
+        {
+            if (_mWeakPtr != null)
+            {
+                _mWeakPtr.Clean();
+            }
+            Destroy(gameObject);
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (_mWeakPtr != null)
+            {
+                _mWeakPtr.Clean();
+            }
+        }
+    }
+}
