@@ -384,7 +384,7 @@ namespace GameLogic
             bool swimScene = ((newvalue >> 5) & 1) == 1 ? true : false;
             if (isSwimScene && !swimScene)
             {
-                m_actor.SetAnimationPose();
+                m_actor.SetAnimationPose(0);
             }
             
             isSwimScene = swimScene;
@@ -415,7 +415,7 @@ namespace GameLogic
             {
                 if(isSwimState)
                 {
-                    m_actor.SetAnimationPose();
+                    m_actor.SetAnimationPose(0);
                     isSwimState = false;
                 }
                 

@@ -91,6 +91,11 @@ namespace UnityEngine
             return (int)Math.Round(f);
         }
 
+        public static float Round(float f)
+        {
+            return (float)Math.Round(f);
+        }
+
         public static float Clamp(float value, float min, float max)
         {
             if (value < min)

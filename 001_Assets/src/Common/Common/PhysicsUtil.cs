@@ -10,6 +10,7 @@ namespace Common
         public const float sMinDistance2Edge = 0.05f;
         public const float sValidDistance2Edge = 0.02f;
         public const float SampleRange = 0.25f;
+        public const float MaxRaycastDistance = RayDistance;
 
         public static Vector3 GetTerrainPosition(Vector3 pos)
         {

@@ -236,8 +236,8 @@ namespace Helpers
         {
             float result0 = 0;
             float result1 = 0;
-            GridMap.Instance.DetectGround(x0,y0,out result0);
-            GridMap.Instance.DetectGround(x1,y1,out result1);
+            GridMap.Instance.DetectGround(x0,y0,ref result0);
+            GridMap.Instance.DetectGround(x1,y1,ref result1);
 
             return Mathf.Abs(result0 - result1) - height;
         }

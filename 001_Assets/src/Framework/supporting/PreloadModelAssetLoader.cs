@@ -79,14 +79,14 @@ namespace Framework
                     if (!CheckModelIsNeedDowloadOnly(abName) && !string.IsNullOrEmpty(abName))
                     {
                         spawnPoolRegsitInfo.Add(abName);
-                        Loaders.AssetPoolLoader.Preload(spawnPoolName, abName);
+                        Loaders.AssetPoolLoader.Preload(spawnPoolName, abName, null);
                     }
 
                     if(!CheckModelIsNeedDowloadOnly(skinName)&&
                         !string.IsNullOrEmpty(skinName))
                     {
                         spawnPoolRegsitInfo.Add(skinName);
-                        Loaders.AssetPoolLoader.Preload(spawnPoolName, skinName);
+                        Loaders.AssetPoolLoader.Preload(spawnPoolName, skinName, null);
                     }
                 }
             }

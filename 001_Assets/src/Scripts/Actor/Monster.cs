@@ -47,7 +47,7 @@ namespace GameLogic
             if (0 < footEffect)
             {
                 StopFootEffect();
-                mFootEffectHandle = Framework.EffectInterface.PlayEffect_Creature_Transform(this, footEffect, eEffectLODLevel.EffectLOD0, ispooded);
+                mFootEffectHandle = Framework.EffectInterface.PlayEffect_Creature_Transform(this, footEffect, eEffectLODLevel.EffectLOD0, ispooded, null, false);
             }
         }
 
@@ -154,7 +154,7 @@ namespace GameLogic
 
             GameState.Command.BornCommand bc = GameState.Command.BornCommand.Create();
             float delay = mMonsterConfig.playTime * OptionInterface.Thousandths;
-            bc.Init(this, spawnBehavior, 7, delay);
+            bc.Init(this, spawnBehavior, 7, delay, 0);
 
             RunCommand(bc);
 

@@ -1,6 +1,6 @@
 namespace ActorSystem
 {
-    // Life of an attachment slot: loading its model, loaded, shown on the actor, hidden, or parked.
+    // Life of an attachment slot: loading its model, loaded, shown on the actor, hidden, parked, or taken off the actor.
     public enum AttachmentState
     {
         eNone,
@@ -9,5 +9,6 @@ namespace ActorSystem
         eInActive,
         eActive,
         eHide,
+        eRemove,
     }
 }

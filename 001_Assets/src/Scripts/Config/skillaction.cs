@@ -223,6 +223,11 @@ namespace ConfigData
                 return (eSkillRangeCenter)alarmRegion[0];
         }
 
+        public enum result_types
+        {
+            eToFixedPosition = 34,
+        }
+
         public enum eDelayType
         {
             eDelayByClient = 0,   // 延迟时间，由客户端来控制。

@@ -63,5 +63,6 @@ namespace GameLogic
         eOK,
         eError,
         eBlockBySkill,
+        eSuccess = eOK,
     }
 }

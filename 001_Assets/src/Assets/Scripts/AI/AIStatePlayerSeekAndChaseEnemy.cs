@@ -91,7 +91,7 @@ namespace GameState.AI
 			}
 			if (this.mCreature.mSkillModule.HasDartSkill > 0)
 			{
-				SkillControl.SkillUsage skillUsage = this.mCreature.FindSkillByTags(SkillModel.GetAIDartTags(), null);
+				SkillControl.SkillUsage skillUsage = this.mCreature.FindSkillByTags(SkillModel.GetAIDartTags());
 				if (skillUsage != null && this.mCreature.CheckUsageDartSkill(skillUsage))
 				{
 					this.mCreature.SetUsableDartSkill(skillUsage);

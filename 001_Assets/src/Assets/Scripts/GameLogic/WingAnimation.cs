@@ -152,7 +152,7 @@ public class WingAnimation : MonoBehaviour
 	{
 		if(animCtrl)
 		{
-			animCtrl.SetAnimationState(10000, true);
+			animCtrl.SetAnimationState(10000, true, 1f);
 		}
 	}
 
@@ -180,7 +180,7 @@ public class WingAnimation : MonoBehaviour
 	{
 		if(animCtrl)
 		{
-			animCtrl.SetAnimationState(10001, true);
+			animCtrl.SetAnimationState(10001, true, 1f);
 		}
 	}
 

@@ -259,7 +259,7 @@ namespace VELNOZO
             UpdateProgressbar();
         }
 
-        public void Fade(eFading type, float dur, float delay, float targetValue)
+        public void Fade(eFading type, float dur, float delay, float targetValue = 0f)
         {
             Image img = GetComponent<Image>();
             IsFading = type;

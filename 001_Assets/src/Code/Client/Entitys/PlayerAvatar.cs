@@ -1082,7 +1082,7 @@ namespace GameLogic
         protected void UpdateAudioListener()
         {
             if ((this.ThisTransform.position - lastPos).sqrMagnitude > 0.0001f)
-                SceneMap.MapManager.Instance.UpdateAudioObj(ThisTransform.position);
+                SceneMap.MapManager.Instance.UpdateAudioObj(ThisTransform.position, 0);
             lastPos = ThisTransform.position;
         }
 

@@ -7,6 +7,8 @@ namespace Framework
 {
     public static class OptionInterface
     {
+        public const float Thousandths = 0.001f;
+
         public static bool EnablePlayerShadow;
         public static bool EnableEntityShadow;
 

@@ -11,7 +11,7 @@ namespace SceneRender
     }
 
     // The projected shadow of the scene: its kind (set by the graphics quality option) and the sun's
-    // direction that the map's light gives. Off (disabled) when the kind is eNone.
+    // direction that the map's light gives, kept over the creature it follows. Off (disabled) when the kind is eNone.
     public class ShadowMgr : SharedSingletonBehaviour<ShadowMgr>
     {
         public Vector3 m_shadowSunDir;
@@ -22,6 +22,21 @@ namespace SceneRender
         {
             m_ShadowType = type;
             enabled = type != ProjectorShadowType.eNone;
+        }
+
+        CreaturePtr m_followTarget;
+
+        public void SetFollowTarget(CreaturePtr target)
+        {
+            m_followTarget = target;
+        }
+
+        void LateUpdate()
+        {
+            if (m_followTarget != null && m_followTarget.IsVaild)
+            {
+                transform.position = m_followTarget.ThisTransform.position;
+            }
         }
     }
 }

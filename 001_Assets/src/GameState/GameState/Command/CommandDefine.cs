@@ -31,6 +31,9 @@ namespace GameState.Command
         eDisabled,
         eBorn,
         eDead,
+        eAdd,
+        ePassiveSkill,
+        eCPtrigger,
     }
 
     public enum eCommandState

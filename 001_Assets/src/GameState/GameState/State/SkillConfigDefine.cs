@@ -66,6 +66,7 @@ namespace GameState
         eNoTarget,
         ePreferTarget,
         eNeedTarget,
+        eSkillTarge_none = eNoTarget,
     }
 
     public enum eSkillActionResultTypes
@@ -196,6 +197,7 @@ namespace GameState
         callmon,
         cure,
         channelskill,
+        triggered = eSkillActionResultTypes.callskill,
     }
 
     public enum eSpecialBuffCond

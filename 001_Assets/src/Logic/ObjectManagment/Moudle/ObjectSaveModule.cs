@@ -96,7 +96,7 @@ namespace GameLogic
             {
                 ResSaveData data = item.Value;
                 CREATURE_RES_TYPE ResType = data.m_ResType;
-                if (ResType == CREATURE_RES_TYPE.CRT_EFFECT)
+                if (ResType == CREATURE_RES_TYPE.RES_UIEFFECT)
                 {
                     GameEffects.GameEffectMgr.Instance.StopEffect((int)item.Value.m_Handle);
                 }

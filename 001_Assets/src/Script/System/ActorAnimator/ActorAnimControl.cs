@@ -254,6 +254,19 @@ namespace ActorAnimator
 
         }
 
+        // Switches to one of the override controllers (weapon sets); the animation keeps playing.
+        public void SetAnimatorOverrideController(int index)
+        {
+            if (!m_hasAnimator || AnimatorOverrideControllerList == null || index < 0 || index >= AnimatorOverrideControllerList.Count)
+                return;
+            AnimatorOverrideController aoc = AnimatorOverrideControllerList[index];
+            if (aoc == null)
+                return;
+            m_animatorOverrideControllerID = index;
+            ThisAnimator.runtimeAnimatorController = aoc;
+            SetAnimationState(AnimationID, false, 1.0f, true);
+        }
+
         //UnityEvent回调还原动作
         public void ResetAnimation()
         {

@@ -197,7 +197,7 @@ namespace ActorSystem
             _modelBuilder.StopAnimator();
         }
 
-        public void SetAnimator(int animationID, bool leaving)
+        public void SetAnimator(int animationID, bool leaving = false)
         {
             _modelBuilder.SetAnimator(animationID, leaving, 1, true);
             if (mActiveMountActor != null)
@@ -620,7 +620,7 @@ namespace ActorSystem
             _modelBuilder.LoadMainAsset(config, queueLoad);
         }
 
-        public void LoadAttachment(eBodyParts part, int id, bool queueLoad)
+        public void LoadAttachment(eBodyParts part, int id, bool queueLoad = false)
         {
             _modelBuilder.LoadAttachment(part, id, queueLoad);
         }

@@ -151,7 +151,7 @@ namespace GameLogic
             base.InitVisible();
             if (OptionInterface.OtherPlayer_Enable_Dust)
             {
-                mStateEffect.EnableEffect(1005, eEffectLODLevel.EffectLOD0);
+                mStateEffect.EnableEffect(1005, eEffectLODLevel.EffectLOD0, null);
             }
         }
 

@@ -72,7 +72,7 @@ namespace GameState.AI
             {
 
                 
-                SkillModel.Skill conf = UnityCommon.Singleton<SkillModel>.Instance().GetSkill(useSkill.ID, true);
+                var conf = UnityCommon.Singleton<SkillModel>.Instance().GetSkill(useSkill.ID, true);
                 string skillName = conf.name;
             }
 

@@ -272,7 +272,7 @@ namespace GameState.AI
 	       {
 		       for (int i = 0; i < this.TeamMembers.Count; i++)
 		       {
-			       this.TeamMembers[i].StopMove();
+			       this.TeamMembers[i].StopMove(true);
 		       }
 	       }
 

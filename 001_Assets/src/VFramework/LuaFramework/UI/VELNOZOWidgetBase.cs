@@ -327,9 +327,9 @@ namespace VELNOZO
             VELNOZOProgressbarBase progress = this.ChildTransformArray[index].gameObject.GetComponent<VELNOZOProgressbarBase>();
             progress.Max = max;
             progress.Speed = 1f / ((float) max);
-            progress.Value = (float) current;
+            progress.Value = (int) current;
             progress.ProgressTextValue = max;
-            progress.Animate((float) target, -1f);
+            progress.Animate((int) target, -1f);
         }
 
         public void SetChildProgress(int index, int val, int max)
@@ -337,7 +337,7 @@ namespace VELNOZO
             VELNOZOProgressbarBase progress = this.ChildTransformArray[index].gameObject.GetComponent<VELNOZOProgressbarBase>();
             float percentage = ((float) val) / ((float) max);
             int animateTarget = (int) (percentage * progress.Max);
-            progress.Animate((float) animateTarget, -1f);
+            progress.Animate((int) animateTarget, -1f);
         }
 
         public void SetProgressOnValueChang(int index, VELNOZOProgressbarBase.OnValueChangeDelegate Action)
@@ -351,7 +351,7 @@ namespace VELNOZO
             double percentagedouble = ((double) val) / ((double) max);
             VELNOZOProgressbarBase progress = this.ChildTransformArray[index].gameObject.GetComponent<VELNOZOProgressbarBase>();
             int animateTarget = (int) (((float) percentagedouble) * progress.Max);
-            progress.Animate((float) animateTarget, -1f);
+            progress.Animate((int) animateTarget, -1f);
         }
 
         public void SetChildProgressUInt64(int index, ulong val, ulong max)
@@ -359,14 +359,14 @@ namespace VELNOZO
             double percentagedouble = ((double) val) / ((double) max);
             VELNOZOProgressbarBase progress = this.ChildTransformArray[index].gameObject.GetComponent<VELNOZOProgressbarBase>();
             int animateTarget = (int) (((float) percentagedouble) * progress.Max);
-            progress.Animate((float) animateTarget, -1f);
+            progress.Animate((int) animateTarget, -1f);
         }
 
         public void SetChildProgressValue(int index, int val, int max)
         {
             VELNOZOProgressbarBase progress = this.ChildTransformArray[index].gameObject.GetComponent<VELNOZOProgressbarBase>();
             progress.Max = max;
-            progress.Value = (float) val;
+            progress.Value = (int) val;
         }
 
         public void SetChildTMProText(int index, string txt)

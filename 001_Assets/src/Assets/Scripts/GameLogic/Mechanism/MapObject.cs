@@ -68,7 +68,7 @@ namespace GameLogic
         {
             base.InitProperty();
 
-            ChangeDir(attribute.dir);
+            ChangeDir(attribute.dir, true);
 
             Relocate();
         }

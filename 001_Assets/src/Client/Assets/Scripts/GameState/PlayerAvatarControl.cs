@@ -679,7 +679,7 @@ namespace GameState
                 }
 
                 HUDCanvasConditionConfig.Instance.RefreshHUDCondition();
-                Framework.ChatInterface.Instance.LoadLocalPricateChatMsg((ulong)player.attribute.id);
+                Framework.ChatInterface.Instance.LoadLocalPricateChatMsg((int)player.attribute.id);
             }
             else
             {

@@ -11,6 +11,9 @@ namespace GameState.AI
 {
     public class AIState
     {
+        // Index of a pet's waiting state manager (the second one it adds to its AIStateManagerBehavior).
+        public const int Wait = 1;
+
         [Inspect]
         protected string mName;
         protected Creature mCreature;

@@ -144,7 +144,7 @@ namespace GameLogic
         public override void SetCampValue(int val)
         {
             _mCampValue = EntityDefines.CampPlayerFriendlyValue + EntityDefines.CampPlayerOwnFlag;
-            SetCollider2DFlag();
+            SetCollider2DFlag(_mCampValue | 1 << (int)mEntityAttr.type);
         }
 
     }

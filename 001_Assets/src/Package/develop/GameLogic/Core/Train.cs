@@ -152,7 +152,7 @@ namespace GameLogic
 
         public void PlayEffect(int id)
         {
-            var effect = SharedSingletonBehaviour<GameEffects.GameEffectMgr>.Instance.PlayEffect(id);
+            var effect = SharedSingletonBehaviour<GameEffects.GameEffectMgr>.Instance.PlayEffect(id, 0);
             if (effect != null)
             {
                 effect.transform.position = Carriage.position;

@@ -186,7 +186,7 @@ namespace ActorSystem
             float angle = 0.0f;
             if ((obj.Collider2DFlag & _mFlag) != 0)
             {
-                return circle.IntersectCircle(obj.transform.position, obj.RadiusForSkillCollision, out angle);
+                return circle.IntersectCircle(obj.transform.position, obj.RadiusForSkillCollision, ref angle);
             }
             return false;
         }
@@ -197,7 +197,7 @@ namespace ActorSystem
             float distance = 0.0f;
             if ((obj.Collider2DFlag & _mFlag) != 0)
             {
-                return fan.IntersectCircle(obj.transform.position, obj.RadiusForSkillCollision, out distance, out angle);
+                return fan.IntersectCircle(obj.transform.position, obj.RadiusForSkillCollision, ref distance, ref angle);
             }
 
             return false;
@@ -208,7 +208,7 @@ namespace ActorSystem
             float angle = 0.0f;
             if ((obj.Collider2DFlag & _mFlag) != 0)
             {
-                return rectangle.IntersectCircle(obj.transform.position, obj.RadiusForSkillCollision, out angle);
+                return rectangle.IntersectCircle(obj.transform.position, obj.RadiusForSkillCollision, ref angle);
             }
             return false;
         }
@@ -523,14 +523,14 @@ namespace ActorSystem
                 float angle = 0.0f;
                 if (ent.RadiusForSkillCollision > 0)
                 {
-                    if (fan.IntersectCircle(ent.transform.position, ent.RadiusForSkillCollision, out angle, out distance))
+                    if (fan.IntersectCircle(ent.transform.position, ent.RadiusForSkillCollision, ref angle, ref distance))
                     {
                         Hitted.Add(new CollideInfo(ent, angle, distance));
                     }
                 }
                 else
                 {
-                    if (fan.Intersect(ent.transform.position, out angle, out distance))
+                    if (fan.Intersect(ent.transform.position, ref angle, ref distance))
                     {
                         Hitted.Add(new CollideInfo(ent, angle, distance));
                     }
@@ -566,14 +566,14 @@ namespace ActorSystem
                 float distance = 0.0f;
                 if (ent.RadiusForSkillCollision > 0)
                 {
-                    if (rectangle.IntersectCircle(ent.transform.position, ent.RadiusForSkillCollision, out distance))
+                    if (rectangle.IntersectCircle(ent.transform.position, ent.RadiusForSkillCollision, ref distance))
                     {
                         Hitted.Add(new CollideInfo(ent, 0, distance));
                     }
                 }
                 else
                 {
-                    if (rectangle.Intersect(ent.transform.position, out distance))
+                    if (rectangle.Intersect(ent.transform.position, ref distance))
                     {
                         Hitted.Add(new CollideInfo(ent, 0, distance));
                     }
@@ -611,14 +611,14 @@ namespace ActorSystem
 
                 if (ent.RadiusForSkillCollision > 0)
                 {
-                    if (circle.IntersectCircle(ent.transform.position, ent.RadiusForSkillCollision, out angle))
+                    if (circle.IntersectCircle(ent.transform.position, ent.RadiusForSkillCollision, ref angle))
                     {
                         Hitted.Add(new CollideInfo(ent, 0, angle));
                     }
                 }
                 else
                 {
-                    if (circle.Intersect(ent.transform.position.x, ent.transform.position.z, out angle))
+                    if (circle.Intersect(ent.transform.position.x, ent.transform.position.z, ref angle))
                     {
                         Hitted.Add(new CollideInfo(ent, 0, angle));
                     }
@@ -755,7 +755,7 @@ namespace ActorSystem
                 float height = 0;
                 Vector3 pos = unit.mPosition;
                 int type = unit.mType;
-                AStarPathFinder.GridMap.Instance.DetectGround(pos.x, pos.z, out height);
+                AStarPathFinder.GridMap.Instance.DetectGround(pos.x, pos.z, ref height);
 
                 Color c = Color.red;
                 switch (type)

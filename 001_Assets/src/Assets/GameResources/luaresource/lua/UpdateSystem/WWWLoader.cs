@@ -13,6 +13,11 @@ namespace UpdateSystem
 {
 public class WWWLoader : SharedSingletonBehaviour<WWWLoader>
 {
+    public static class ePriority
+    {
+        public const sbyte RUNTIME_PRELOAD = 10;
+    }
+
     public class WWWLoaderEntry : PriorityData
     {
         public AssetBundleInfo dlc_info = null;

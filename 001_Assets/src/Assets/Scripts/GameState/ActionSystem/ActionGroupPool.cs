@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ActionSystem
+{
+    // The action trees of the game by name (one ActionDataSource per asset of "actions.ab"), and the trees
+    // already built from them, kept for reuse by the next runner of the same name.
+    public class ActionGroupPool
+    {
+        private readonly Dictionary<string, ActionDataSource> mSources = new Dictionary<string, ActionDataSource>();
+        private readonly Dictionary<string, Stack<Action>> mTrees = new Dictionary<string, Stack<Action>>();
+
+        public ActionDataSource CreateActionDataSource(TextAsset asset)
+        {
+            ActionDataSource source = ActionDataSource.CreateTextAsset(asset);
+            AddActionDataSource(source);
+            return source;
+        }
+
+        public void AddActionDataSource(ActionDataSource source)
+        {
+            mSources[source.name] = source;
+            mTrees.Remove(source.name);
+        }
+
+        public ActionDataSource GetActionDataSource(string name)
+        {
+            ActionDataSource source;
+            if (name != null && mSources.TryGetValue(name, out source))
+            {
+                return source;
+            }
+            return null;
+        }
+
+        // A tree of the named source: a freed one when there is, else a new one; null when there is no such source.
+        public Action Alloc(string name)
+        {
+            Stack<Action> trees;
+            if (mTrees.TryGetValue(name, out trees) && trees.Count > 0)
+            {
+                return trees.Pop();
+            }
+            ActionDataSource source = GetActionDataSource(name);
+            if (source == null)
+            {
+                return null;
+            }
+            return source.Create();
+        }
+
+        public void Free(string name, Action root)
+        {
+            if (root == null)
+            {
+                return;
+            }
+            if (name == null || !mSources.ContainsKey(name))
+            {
+                root.KillSelf();
+                return;
+            }
+            Stack<Action> trees;
+            if (!mTrees.TryGetValue(name, out trees))
+            {
+                trees = new Stack<Action>();
+                mTrees.Add(name, trees);
+            }
+            if (!trees.Contains(root))
+            {
+                trees.Push(root);
+            }
+        }
+
+        // Gives the kept trees' nodes back to the ActionPool; the sources stay.
+        public void ClearCache()
+        {
+            foreach (var trees in mTrees.Values)
+            {
+                foreach (Action root in trees)
+                {
+                    root.KillSelf();
+                }
+            }
+            mTrees.Clear();
+        }
+    }
+}

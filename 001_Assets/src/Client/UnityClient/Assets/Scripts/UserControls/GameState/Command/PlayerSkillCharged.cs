@@ -1,0 +1,31 @@
+using ActionSystem;
+
+namespace GameState.Command
+{
+    // A charged skill: it charges until the charge is ended, then releases toward the target point.
+    public class PlayerSkillCharged : CastSkillCommand
+    {
+        public PlayerSkillCharged() { mType = eCommandType.ePlayerSkillCharged; }
+
+        public static new PlayerSkillCharged Create()
+        {
+            return CommandPool.Spawn<PlayerSkillCharged>(eCommandType.ePlayerSkillCharged);
+        }
+
+        public override eCommandTag CommandTag
+        {
+            get { return eCommandTag.eChargeSkill; }
+        }
+
+        // The server ends the charge: release toward (moveX, moveZ).
+        public void ServerChargeEnd(float moveX, float moveZ)
+        {
+            mTargetPositionX = moveX;
+            mTargetPositionZ = moveZ;
+            if (mActionManager != null)
+            {
+                mActionManager.SetSharedVariable((int)eSharedVariableType.eSV_ForceFinish, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameState
+{
+    // Why the server interrupted a skill being cast.
+    public enum eSkillInterruptRet
+    {
+        SIRT_NONE = 0,
+        SIRT_STIFF = 1,
+        SIRT_CHANNEL = 2,
+    }
+}

@@ -1,0 +1,4 @@
+namespace ActorSystem
+{
+    public delegate void OnAttachmentSlotLoadFinish(AttachmentSlot slot, bool changeSkeleton);
+}

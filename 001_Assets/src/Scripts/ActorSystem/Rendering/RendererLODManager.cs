@@ -1,0 +1,40 @@
+using UnityEngine;
+
+namespace Rendering
+{
+    // The level of detail shared by every LODBase model: the game's quality setting picks it.
+    // Until a level is set explicitly, the default level applies.
+    public class RendererLODManager
+    {
+        private int mGlobalLOD = -1;
+        private int mDefaultLOD = 0;
+
+        private int GlobalLOD
+        {
+            get { return mGlobalLOD >= 0 ? mGlobalLOD : mDefaultLOD; }
+        }
+
+        public void SetGlobalLOD(int lodLevel)
+        {
+            mGlobalLOD = lodLevel;
+            Apply();
+        }
+
+        public void SetGlobalLODDefaultValue(int lodLevel)
+        {
+            mDefaultLOD = lodLevel;
+            if (mGlobalLOD < 0)
+            {
+                Apply();
+            }
+        }
+
+        private void Apply()
+        {
+            foreach (LODBase lod in Object.FindObjectsOfType<LODBase>())
+            {
+                lod.SetLOD(GlobalLOD);
+            }
+        }
+    }
+}
