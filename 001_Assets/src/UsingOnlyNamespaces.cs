@@ -1,5 +1,5 @@
 // Namespaces that first-commit files name only in `using` lines, while no file of this snapshot
-// declares anything in them (their classes belonged to parts of the game that are not here).
+// declares anything in them (their classes belonged to parts of the game, or to plug-ins, that are not here).
 namespace Assets.Scripts.Common { }
 namespace CSEventGroup { }
 namespace CSG { }
@@ -55,3 +55,12 @@ namespace UtilTools { }
 namespace WeldaNix { }
 namespace _UI { }
 namespace configs { }
+namespace FixMath.NET { }
+namespace HellTap.MessagePackLib { }
+namespace RAIN.Core { }
+namespace SimpleJSON { }
+namespace Spine.Unity { }
+namespace XLua { }
+namespace UIWidgets { }
+namespace Ender { }
+namespace EnhanceScrollView { }
