@@ -1,41 +1,7 @@
-using System;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-
 namespace VELNOZO
 {
-    // Raises its events when the pointer goes down on it, clicks it, goes up or leaves it.
-    public class VELNOZOClicker : MonoBehaviour, IPointerDownHandler, IPointerClickHandler, IPointerUpHandler, IPointerExitHandler
+    // The clicker that VELNOZOWidgetBase.SetClickerEvent finds by this name: VELNOZOImageClicker's down/click/up/exit events.
+    public class VELNOZOClicker : VELNOZOImageClicker
     {
-        [Serializable]
-        public class OnEventHandler : UnityEvent
-        {
-        }
-
-        public OnEventHandler OnDownEvent = new OnEventHandler();
-        public OnEventHandler OnClickEvent = new OnEventHandler();
-        public OnEventHandler OnUpEvent = new OnEventHandler();
-        public OnEventHandler OnExitEvent = new OnEventHandler();
-
-        public void OnPointerDown(PointerEventData eventData)
-        {
-            OnDownEvent.Invoke();
-        }
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            OnClickEvent.Invoke();
-        }
-
-        public void OnPointerUp(PointerEventData eventData)
-        {
-            OnUpEvent.Invoke();
-        }
-
-        public void OnPointerExit(PointerEventData eventData)
-        {
-            OnExitEvent.Invoke();
-        }
     }
 }
