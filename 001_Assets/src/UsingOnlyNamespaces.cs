@@ -21,6 +21,7 @@ namespace FileUtility { }
 namespace FogSystem { }
 namespace Framework.WorldStage { }
 namespace GALTEVIO { }
+namespace Game { }
 namespace GameAttr { }
 namespace GameBase.UI.Node { }
 namespace GameBase.UI.Utility { }

@@ -12,6 +12,7 @@ public static class Program
     {
         var components = new List<string>();
         var scenes = new Dictionary<string, string[]>();
+        var objects = new Dictionary<string, List<string>>();
         int frames = -1;
         for (int i = 0; i < args.Length; i++)
         {
@@ -23,6 +24,15 @@ public static class Program
             {
                 string[] pair = args[++i].Split(new[] { '=' }, 2);
                 scenes[pair[0]] = pair.Length > 1 ? pair[1].Split(',') : new string[0];
+            }
+            else if (args[i] == "--object" && i + 1 < args.Length)
+            {
+                string[] pair = args[++i].Split(new[] { '=' }, 2);
+                string scene = pair.Length > 1 ? pair[0] : string.Empty;
+                List<string> names;
+                if (!objects.TryGetValue(scene, out names))
+                    objects[scene] = names = new List<string>();
+                names.AddRange(pair[pair.Length - 1].Split(','));
             }
             else
             {
@@ -44,10 +54,12 @@ public static class Program
         Engine.SceneLoading = sceneName =>
         {
             Console.WriteLine("Player: scene '" + sceneName + "' loaded");
+            CreateObjects(objects, sceneName);
             string[] types;
             if (scenes.TryGetValue(sceneName, out types))
                 CreateHolder(sceneName, types.Select(t => FindType(game, t)));
         };
+        CreateObjects(objects, string.Empty);
         CreateHolder(components[0], components.Select(t => FindType(game, t)));
         int ran = Engine.Run(frames < 0 ? int.MaxValue : frames);
         Console.WriteLine("Player: stopped after " + ran + " frames" + (Application.isPlaying ? "" : " (Application.Quit)"));
@@ -59,6 +71,16 @@ public static class Program
         var holder = new GameObject(name);
         foreach (Type type in types)
             holder.AddComponent(type);
+    }
+
+    static void CreateObjects(Dictionary<string, List<string>> objects, string sceneName)
+    {
+        List<string> names;
+        if (objects.TryGetValue(sceneName, out names))
+        {
+            foreach (string name in names)
+                new GameObject(name);
+        }
     }
 
     static Type FindType(Assembly game, string name)

@@ -85,6 +85,60 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LuaConnectsAndSendsThroughTheBindingAndTheEchoReachesOnRecvPacket()
+        {
+            int port = StartServer();
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "Assets"));
+            Common.GamePath.Init();
+            ConfigData.RawDataConfig.s_RootPath = PersistentPath + "/";
+            bool ready = false;
+            MsgDispatcher.EventHandler onReady = args => ready |= args[0] == _service;
+            MsgDispatcher.AddEventListener(GlobalEventType.SOCKET_COMMUNICATE, onReady);
+            var lua = new GameObject("lua").AddComponent<BoundLuaClient>();
+            LuaInterface.LuaState state = LuaClient.GetMainState();
+            try
+            {
+                state.DoString(@"
+                    function OnRecvPacket(sid, pid, n, text) got = sid .. '/' .. pid .. '/' .. n .. '/' .. text end
+                    local parser = NetWorkUnit.NetWorkProtocolParser.Instance()
+                    parser:Load('config/protocol/protocols.bytes')
+                    parser:Init()
+                    NetWorkUnit.NetworkManager.Instance:Connect('127.0.0.1', " + port + ")");
+                Assert.True(PumpUntil(() => ready));
+                state.DoString("NetWorkUnit.NetWorkProtocolParser.SendNetPacket(250, 1, 0, 42, 'hello')");
+
+                Assert.True(PumpUntil(() => state["got"] != null));
+                Assert.Equal("250/1/42/hello", state["got"]);
+            }
+            finally
+            {
+                MsgDispatcher.RemoveEventListener(GlobalEventType.SOCKET_COMMUNICATE, onReady);
+                NetworkManager.Instance.SetOnSocketReceviePacketDelegate(null);
+                UnityCommon.Singleton<NetWorkProtocolParser>.Instance().OnLuaQuit();
+                lua.Destroy();
+                Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+            }
+        }
+
+        // The Lua machine with the game's wraps bound, without the main script.
+        class BoundLuaClient : LuaClient
+        {
+            protected override void Bind()
+            {
+                LuaBinder.Bind(luaState);
+            }
+
+            protected override void LoadLuaFiles()
+            {
+            }
+        }
+
+        [Fact]
         public void FramingSkipsBytesBeforeTheTagAndWaitsForTheRestOfASplitPacket()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

@@ -79,6 +79,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InstallFinishesAndTheNextStartGoesToLoading()
+        {
+            Engine.SceneLoading = scene =>
+            {
+                if (scene == "FirstInstall")
+                {
+                    new GameObject(scene).AddComponent<FirstInstallScript>();
+                }
+            };
+            try
+            {
+                Assert.Equal(ApplicationStateController.eApplicationState.eLoading, RunStart());
+            }
+            finally
+            {
+                Engine.SceneLoading = null;
+            }
+            Assert.Equal(1, AppDataModel.GetResourceVersion());
+            Assert.Equal(1, AppDataModel.GetVersionJsonByKey("INSTALL_FLAG", 0));
+            Assert.True(File.Exists(GamePath.WritableAssetBundlePath + "assetbundleServerInfo.bytes"));
+            Assert.Empty(errors);
+
+            Engine.Reset();
+            Singleton<LocalPersistence>._mInstance = null;
+            ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
+            Assert.Equal(ApplicationStateController.eApplicationState.eLoading, RunStart());
+            Assert.Equal(2, Reopen().GetInt(AppDataModel.OpenAppCountKey, 0));
+        }
+
+        [Fact]
         public void WritableAppConfigOverridesThePackagedOne()
         {
             AppDataModel.SetResourceVersion(1);

@@ -6,7 +6,6 @@ using GameLogic;
 using ConfigData;
 using GameState;
 using UserInput;
-using Utility;
 using UnityCommon;
 using VELNOZO;
 using LuaInterface;
@@ -82,7 +81,7 @@ using System.Collections.Generic;
 			buffName.text = BuffConfig.name;
 			
 			Text buffCount = UI.transform.Find("BuffLevel").GetComponent<Text>();
-			buffCount.text = string.Format(Utility.Language.Get("buff_layer_count_fmt"), Data.layer);
+			buffCount.text = string.Format(Language.Get("buff_layer_count_fmt"), Data.layer);
 			
 			SetIteamTime(UI, Data.GetRemainTime());
 			

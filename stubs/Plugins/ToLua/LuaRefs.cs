@@ -653,6 +653,24 @@ namespace LuaInterface
             return t;
         }
 
+        public LuaDictTable ToDictTable()
+        {
+            var l = luaState.lua;
+            int top = l.GetTop();
+            var entries = new List<System.Collections.DictionaryEntry>();
+            Push();
+            l.PushNil();
+            while (l.Next(-2))
+            {
+                object value = ToLua.ToVarObject(L, -1);
+                object key = ToLua.ToVarObject(L, -2);
+                entries.Add(new System.Collections.DictionaryEntry(key, value));
+                l.Pop(1);
+            }
+            l.SetTop(top);
+            return new LuaDictTable(entries);
+        }
+
         public object[] ToArray()
         {
             int n = Length;

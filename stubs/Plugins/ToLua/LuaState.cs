@@ -151,6 +151,10 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
             loaderFunction = LoadModule;
             InstallLoader();
 
+            // as in ToLua, print goes to the engine's log
+            PushNative(Print);
+            lua.SetGlobal("print");
+
             lua.NewTable();
             objectClassRef = lua.Ref(LuaRegistry.Index);
             PrepareClassTable(objectClassRef, typeof(object));
@@ -624,6 +628,23 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
         public void PushVariant(object o)
         {
             ToLua.Push(L, o);
+        }
+
+        static int Print(IntPtr ptr)
+        {
+            KLua l = KLua.FromIntPtr(ptr);
+            int n = l.GetTop();
+            var text = new System.Text.StringBuilder();
+            for (int i = 1; i <= n; i++)
+            {
+                if (i > 1)
+                {
+                    text.Append('\t');
+                }
+                text.Append(l.ToString(i, true));
+            }
+            UnityEngine.Debug.Log(text.ToString());
+            return 0;
         }
 
         internal void PushNative(NativeFn fn)

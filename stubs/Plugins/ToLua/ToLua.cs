@@ -256,6 +256,21 @@ namespace LuaInterface
             return ToVarObject(L, idx);
         }
 
+        // The count values from stackPos on, as a params array.
+        public static object[] ToParamsObject(IntPtr L, int stackPos, int count)
+        {
+            if (count <= 0)
+            {
+                return new object[0];
+            }
+            object[] list = new object[count];
+            for (int i = 0; i < count; i++)
+            {
+                list[i] = ToVarObject(L, stackPos + i);
+            }
+            return list;
+        }
+
         public static string ToString(IntPtr L, int idx)
         {
             return LuaDLL.lua_tostring(L, idx);

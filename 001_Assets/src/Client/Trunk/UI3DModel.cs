@@ -56,7 +56,7 @@ using UserInput;
 	
 	public void InitPlayer(float offSetX = 0, float scale = 1f)
 	{
-		var attr = Singleton<PlayerAvatarModel>.Instance().Attributes;
+		var attr = PlayerAvatarModel.Instance().Attributes;
 		_modelID = attr.body;
 		_offSetX = offSetX;
 		_scale = scale;

@@ -48,6 +48,12 @@ namespace Common
             WritableAssetBundlePath = WritablePath + sub;
             StreamingAssetsAssetBundlePath = StreamingAssetsPath + sub;
             StreamingAssetsAssetBundleURL = StreamingAssetsURL + sub;
+
+            // the update system writes its bundle lists straight into this folder
+            if (!Directory.Exists(WritableAssetBundlePath))
+            {
+                Directory.CreateDirectory(WritableAssetBundlePath);
+            }
         }
 
         public static void DumpPaths()

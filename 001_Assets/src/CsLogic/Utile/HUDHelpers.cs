@@ -1,4 +1,3 @@
-using Coroutine;
 using GameBase.UI;
 using GameBase.UI.Node;
 using GameBase.UI.Utility;

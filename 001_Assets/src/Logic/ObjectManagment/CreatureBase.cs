@@ -66,7 +66,7 @@ namespace GameLogic
         public void SwitchToAnimator(int id, UnityEngine.AnimatorCullingMode mode) { if (m_hasActor) { m_actor.SwitchToAnimator(id, mode); } }
         //////////////////////////////////////////////////////////////////////////
         [NoToLua(Bridge = true)]
-        public virtual void RunAnimator(int animationID, bool bLeaveState, float PlaySpeed)
+        public virtual void RunAnimator(int animationID, bool bLeaveState = false, float PlaySpeed = 1.0f)
         {
             if (animationID >= 0 && m_hasActor)
                 m_actor.RunAnimator(animationID, bLeaveState, PlaySpeed);

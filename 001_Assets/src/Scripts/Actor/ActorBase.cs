@@ -32,7 +32,7 @@ namespace ActorSystem
 
 
         //设置 不同部位 换装时候 回调
-        public void SetBodyLoadCallback(OnAttachmentSlotLoadFinish cb0, OnAttachmentSlotLoadFinish cb1)
+        public void SetBodyLoadCallback(OnAttachmentSlotLoadFinish cb0, OnAttachmentSlotLoadFinish cb1 = null)
         {
             bodyChangeCallback = cb0;
             partChangeCallback = cb1;

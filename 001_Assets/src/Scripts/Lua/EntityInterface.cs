@@ -32,7 +32,7 @@ namespace Lua
                 UnityEngine.Debug.LogErrorFormat("Creature_CommandAny unable to find creatue {0}", cid);
                 return;
             }
-            object0.CommandAny((int)id, (System.Object)p, updatecallback, endcallback, completecallback);
+            object0.CommandAny((int)id, p, updatecallback, endcallback, completecallback);
         }
 
         public static bool Creature_IsChatDialogueAvailable(int id)

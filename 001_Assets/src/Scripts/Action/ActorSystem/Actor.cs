@@ -155,7 +155,7 @@ namespace ActorSystem
             _modelBuilder = null;
         }
 
-        public void RunAnimator(int animationID, bool leaveState, float speed)
+        public void RunAnimator(int animationID, bool leaveState = false, float speed = 1.0f)
         {
             _modelBuilder.SetAnimator(animationID, leaveState, speed, true);
             if (mActiveMountActor != null)
@@ -605,7 +605,7 @@ namespace ActorSystem
             SetMainAsset(asset);
         }
 
-        public void LoadMainAsset(int id, bool queueLoad)
+        public void LoadMainAsset(int id, bool queueLoad = false)
         {
             charModelInfo t = ActorModelBuilder.s_bodyConfig.Get(id, true);
             if (t == null)

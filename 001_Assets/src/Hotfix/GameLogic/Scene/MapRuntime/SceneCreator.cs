@@ -51,7 +51,7 @@ namespace SceneMap
         {
             if (GUI.Button(new Rect(0, 80, 120, 60), new GUIContent("加载场景")))
             {
-                MapManager.Instance.LoadLevel(jsonScene, String.Empty);
+                MapManager.Instance.LoadLevel(jsonScene, String.Empty, 0);
             }
         }
 
@@ -67,7 +67,7 @@ namespace SceneMap
 
         protected IEnumerator InitAssetBundleLoader()
         {
-            Looper looper = Looper.CreateForTest();
+            Looper.CreateForTest();
             GamePath.Init();
 
             string subPath = Utility.GetPlatformName() + "/";

@@ -80,7 +80,7 @@ namespace VELNOZO
                 SetIconActive(false);
                 return;
             }
-            spriteLoader.LoadSpriteAsset(qualityIcon.GetComponent<Image>(), assetbundleName, imageName, bSetNativeSize: false);
+            spriteLoader.LoadSpriteAsset(qualityIcon.GetComponent<Image>(), assetbundleName, imageName, native: false);
         }
 
         public void SetQualityIcon(int quality)
@@ -103,7 +103,7 @@ namespace VELNOZO
             }
 
             SetIconActive(true);
-            spriteLoader.LoadSpriteAsset(qualityIcon.GetComponent<Image>(), assetbundleName, imageName, bSetNativeSize: false);
+            spriteLoader.LoadSpriteAsset(qualityIcon.GetComponent<Image>(), assetbundleName, imageName, native: false);
         }
 
         public void SetIcon(string iconName)
@@ -115,7 +115,7 @@ namespace VELNOZO
                 return;
             }
 
-            spriteLoader.LoadIconAsset(icon.GetComponent<Image>(), iconName, bSetNativeSize: false);
+            spriteLoader.LoadIconAsset(icon.GetComponent<Image>(), iconName, native: false);
         }
 
         public void SetIconNoQuality(string iconName)
@@ -127,7 +127,7 @@ namespace VELNOZO
                 return;
             }
 
-            spriteLoader.LoadIconAsset(qualityIcon.GetComponent<Image>(), iconName, bSetNativeSize: false);
+            spriteLoader.LoadIconAsset(qualityIcon.GetComponent<Image>(), iconName, native: false);
         }
         #endregion
         public void SetIcon(int id)
@@ -140,7 +140,7 @@ namespace VELNOZO
                 return;
             }
 
-            spriteLoader.LoadIconAsset(icon.GetComponent<Image>(), iconName, bSetNativeSize: false);
+            spriteLoader.LoadIconAsset(icon.GetComponent<Image>(), iconName, native: false);
         }
 
         public void SetItemCount(string str)

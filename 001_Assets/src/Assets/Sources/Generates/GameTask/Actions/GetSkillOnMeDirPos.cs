@@ -3,7 +3,6 @@ using UnityEngine;
 using Helpers;
 using FixMath.NET;
 using static ActionSystem.ActionStandard;
-using Framework.EventSystem;
 using LevelSystem;
 using HellTap.MessagePackLib;
 using ActionSystem.Actions;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLogic;
-using Utils;
 using UnityEngine.UI;
 using Util.Debugger;
 using VELNOZO;

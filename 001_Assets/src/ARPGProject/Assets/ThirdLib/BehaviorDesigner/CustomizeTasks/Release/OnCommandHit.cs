@@ -31,10 +31,10 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override TaskStatus OnUpdate()
         {
             if(HitEvent)
-                creature.OnCommandEvent(ConfigData.eCommandEvent.HitCalc);
+                creature.OnCommandEvent(ConfigData.eCommandEvent.HitCalc, 0);
 
             if(KickEvent)
-                creature.OnCommandEvent(ConfigData.eCommandEvent.KickCalc);
+                creature.OnCommandEvent(ConfigData.eCommandEvent.KickCalc, 0);
 
             return TaskStatus.Success;
         }

@@ -1,0 +1,9 @@
+namespace GameCore
+{
+    // The map windows' names for the transfer-point events of GlobalEventType.
+    public enum GlobalEvents
+    {
+        GetAllTransferPoint = (int)GlobalEventType.MINIMAP_GET_TRANSFER_LIST,
+        ArriveTransferPoint = (int)GlobalEventType.MINIMAP_ARRIVE_NEXT_TRANSFER_POINT,
+    }
+}

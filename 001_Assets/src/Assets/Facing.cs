@@ -1,0 +1,9 @@
+namespace BehaviorDesigner.Runtime.Tasks
+{
+    public enum Facing
+    {
+        eNone,
+        eDest,
+        eSrc,
+    }
+}
