@@ -37,7 +37,7 @@ public class ActorCloneEffectManager : MonoBehaviour
         }
     }
 
-    public void ShowOrHideTargetEffect(bool isShow,int[] idList)
+    public void ShowOrHideTargetEffect(bool isShow,params int[] idList)
     {
         if (idList != null)
         {

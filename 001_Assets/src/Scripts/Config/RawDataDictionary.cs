@@ -36,6 +36,18 @@ namespace ConfigData
             get { return GetData().Count; }
         }
 
+        // The rows by key (read on first use); callers may add and remove rows.
+        public Dictionary<K, V> Data
+        {
+            get { return GetData(); }
+        }
+
+        // Drops every row (until ReadAll reads the table again).
+        public void Clear()
+        {
+            _data = new Dictionary<K, V>();
+        }
+
         public Dictionary<K, V> GetData()
         {
             if (_data == null)

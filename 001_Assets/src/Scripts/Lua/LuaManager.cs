@@ -63,6 +63,7 @@ namespace Lua
         protected override void Bind()
         {
             LuaBinder.Bind(luaState);
+            DelegateFactory.Init();
         }
 
         protected override void StartMain()

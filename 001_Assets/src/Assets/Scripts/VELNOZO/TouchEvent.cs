@@ -1,39 +1,36 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-namespace VELNOZO
+// Forwards the pointer's press, release and click on this object to the callbacks set by code.
+public class TouchEvent : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 {
-    // Forwards the pointer's press, release and click on this object to the callbacks set by code.
-    public class TouchEvent : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
+    public delegate void TouchEventListener(GameObject go);
+
+    public TouchEventListener OnPressDown;
+    public TouchEventListener OnPressUp;
+    public TouchEventListener OnClickListen;
+
+    public void OnPointerDown(PointerEventData eventData)
     {
-        public delegate void TouchDelegate(GameObject go);
-
-        public TouchDelegate OnPressDown;
-        public TouchDelegate OnPressUp;
-        public TouchDelegate OnClickListen;
-
-        public void OnPointerDown(PointerEventData eventData)
+        if (OnPressDown != null)
         {
-            if (OnPressDown != null)
-            {
-                OnPressDown(gameObject);
-            }
+            OnPressDown(gameObject);
         }
+    }
 
-        public void OnPointerUp(PointerEventData eventData)
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        if (OnPressUp != null)
         {
-            if (OnPressUp != null)
-            {
-                OnPressUp(gameObject);
-            }
+            OnPressUp(gameObject);
         }
+    }
 
-        public void OnPointerClick(PointerEventData eventData)
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (OnClickListen != null)
         {
-            if (OnClickListen != null)
-            {
-                OnClickListen(gameObject);
-            }
+            OnClickListen(gameObject);
         }
     }
 }

@@ -1588,7 +1588,7 @@ namespace GameLogic
             StopMove(true, true);
         }
 
-        public virtual void StopCommand(int commandLayer, Command stopByCommand)
+        public virtual void StopCommand(int commandLayer, Command stopByCommand = null)
         {
             if (mCommandLayers == null)
             {

@@ -1273,7 +1273,7 @@ namespace GameLogic
                 cc.InitComponents(scriptoptions.behaviorCount, scriptoptions.collider2D, scriptoptions.collider3D);
         }
 
-        public static void SpawnCreature(Creature cc, int entityoption, int teamID) //entityoption 与 配置 entityscriptoptions.Instance表中 key 对应
+        public static void SpawnCreature(Creature cc, int entityoption, int teamID = -1) //entityoption 与 配置 entityscriptoptions.Instance表中 key 对应
         {
             ConfigData.entityscriptoptions scriptoptions = CommonConfigModel.GetEntityscriptoptions(entityoption);
             cc.entityScriptOptions = scriptoptions;

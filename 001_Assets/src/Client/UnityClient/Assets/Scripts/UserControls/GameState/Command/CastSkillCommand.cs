@@ -742,7 +742,7 @@ namespace GameState.Command
         }
 
 
-        public static CastSkillCommand CreatePlayerSkillCommad(int SkillID, bool isClient)
+        public static CastSkillCommand CreatePlayerSkillCommad(int SkillID, bool isClient = true)
         {
             skillconfig config = UnityCommon.Singleton<SkillModel>.Instance().GetSkill(SkillID, true);
             CastSkillCommand newCommand = null;
