@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using AssetBundleBuilder;
+using CustomShaders;
+using GameState;
 using Loaders;
 using PoolSystem;
 using UnityEngine;
@@ -185,6 +188,26 @@ namespace Game.Tests
             Engine.Run(1);
             Assert.Null(AssetBundleCacheManager.GetLoaded("ui.ab"));
             Assert.Null(AssetBundleCacheManager.GetLoaded("shared.ab"));
+        }
+
+        // LoadingScript's first bundle: the shipped shader.ab gives ShaderManager its ShaderLoader (a blank
+        // placeholder), whose warm-up runs on the GameModeManager and marks the shaders loaded.
+        [Fact]
+        public void TheShippedShaderBundleLoadsItsPlaceholderLoaderAndFinishes()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            AssetBundleCacheManager.SetAssetBundleStreamingPath(Path.Combine(root, "Assets", "StreamingAssets", "LinuxPlayer"));
+            new GameObject("#GameModeManager").AddComponent<GameModeManager>();
+
+            ShaderLoadRequest request = ShaderManager.Instance.LoadShader("shader.ab", 2);
+            Engine.Run(10);
+
+            Assert.False(request.MoveNext());
+            Assert.NotNull(AssetBundleCacheManager.GetLoaded("shader.ab"));
         }
     }
 }

@@ -187,10 +187,14 @@ namespace Game.Tests
         [Fact]
         public void DelegateFactoryMakesADelegateOfALuaFunction()
         {
-            state.DoString("function Add(a, b) return a + b end");
-            var add = (Func<int, int, int>)DelegateFactory.CreateDelegate(typeof(Func<int, int, int>), state.GetFunction("Add"));
+            DelegateFactory.Init();
+            state.DoString("function Compare(a, b) return b - a end");
+            var compare = (Comparison<int>)DelegateFactory.CreateDelegate(typeof(Comparison<int>), state.GetFunction("Compare"));
 
-            Assert.Equal(5, add(2, 3));
+            Assert.Equal("System_Comparison_int_Event", compare.Target.GetType().Name);
+            var list = new System.Collections.Generic.List<int> { 1, 3, 2 };
+            list.Sort(compare);
+            Assert.Equal(new[] { 3, 2, 1 }, list);
         }
     }
 }

@@ -130,7 +130,9 @@ namespace UnityEngine.StandIn
                 var holder = new GameObject(name, 0);
                 if (typeof(Transform).IsAssignableFrom(type))
                     return type.IsInstanceOfType(holder.transform) ? holder.transform : Lifecycle.ReplaceTransform(holder, type);
-                return holder.AddComponent(type);
+                Component component = holder.AddComponent(type);
+                FillSerializedFields(component, 0);
+                return component;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -138,6 +140,7 @@ namespace UnityEngine.StandIn
                 if (so == null)
                     return null;
                 so.name = name;
+                FillSerializedFields(so, 0);
                 ScriptableObject.Initialise(so);
                 return so;
             }
@@ -145,6 +148,53 @@ namespace UnityEngine.StandIn
             if (obj != null)
                 obj.name = name;
             return obj;
+        }
+
+        // A loaded asset is deserialized: its serialized fields that are strings, arrays, lists or
+        // [Serializable] classes are never null (empty when the asset holds nothing); object references stay null.
+        private static void FillSerializedFields(object target, int depth)
+        {
+            if (target == null || depth > 7)
+                return;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            for (Type t = target.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(flags | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), true);
+                    if (!serialized || f.IsInitOnly || f.IsLiteral || f.GetValue(target) != null)
+                        continue;
+                    object value = SerializedDefault(f.FieldType);
+                    if (value == null)
+                        continue;
+                    f.SetValue(target, value);
+                    if (!(value is string) && !(value is Array) && !(value is System.Collections.IList))
+                        FillSerializedFields(value, depth + 1);
+                }
+            }
+        }
+
+        private static object SerializedDefault(Type type)
+        {
+            if (type == typeof(string))
+                return string.Empty;
+            if (type.IsArray && type.GetArrayRank() == 1)
+                return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                return Activator.CreateInstance(type);
+            if (type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                && (type.Attributes & TypeAttributes.Serializable) != 0 && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                try
+                {
+                    return Activator.CreateInstance(type);
+                }
+                catch (TargetInvocationException)
+                {
+                    return null;
+                }
+            }
+            return null;
         }
 
         private static Object NewObject(Type type)

@@ -32,8 +32,8 @@ namespace UnityEngine
     }
 
     // Art is not shipped, so a bundle file here is its table of contents: one asset name a line
-    // (lines starting with '#' are comments). A file that names nothing (a real Unity bundle, or an
-    // empty file) holds one asset named after the file. Assets load as blank placeholders of the asked
+    // (lines starting with '#' are comments; a listing of comments alone holds no asset). A file that
+    // lists nothing (a real Unity bundle, or an empty file) holds one asset named after the file. Assets load as blank placeholders of the asked
     // type named after the asset; one asset asked twice with one type is the same object.
     public sealed class AssetBundle : Object
     {
@@ -76,6 +76,7 @@ namespace UnityEngine
         internal static AssetBundle FromBytes(byte[] bytes, string bundleName)
         {
             var names = new List<string>();
+            bool listed = false;
             bool binary = bytes.Length >= 7 && Encoding.ASCII.GetString(bytes, 0, 7) == "UnityFS";
             if (!binary)
             {
@@ -89,6 +90,7 @@ namespace UnityEngine
                     foreach (string raw in text.Split('\n'))
                     {
                         string line = raw.Trim();
+                        listed |= line.Length > 0;
                         if (line.Length > 0 && !line.StartsWith("#"))
                         {
                             names.Add(line.ToLowerInvariant());
@@ -96,7 +98,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (names.Count == 0)
+            if (names.Count == 0 && (binary || !listed))
             {
                 names.Add(Path.GetFileNameWithoutExtension(bundleName ?? string.Empty).ToLowerInvariant());
             }
@@ -186,6 +188,7 @@ namespace UnityEngine
             if (obj != null)
             {
                 m_Loaded[key] = obj;
+                Debug.Log("AssetBundle " + name + ": " + asset + " loaded as a blank " + type.Name);
             }
             return obj;
         }
