@@ -1,0 +1,336 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Common;
+using Framework;
+using GameLogic;
+using GameState;
+using NetWorkUnit;
+using UnityCommon;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using VELNOZO;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class UiTests : EngineTest
+    {
+        // A widget as a prefab holds it: built inactive, its fields set, then woken by activation.
+        static T Widget<T>(GameObject go, System.Action<T> setup) where T : Component
+        {
+            go.SetActive(false);
+            T widget = go.AddComponent<T>();
+            setup(widget);
+            go.SetActive(true);
+            return widget;
+        }
+
+        [Fact]
+        public void ProgressbarAnimatesToTheTargetAtItsSpeedAndRaisesItsFinishEvent()
+        {
+            var mask = new GameObject("mask", typeof(RectTransform)).GetComponent<RectTransform>();
+            mask.sizeDelta = new Vector2(200, 20);
+            var bar = Widget<VELNOZOProgressbarTiled>(new GameObject("bar"), b => { b.progressMask = mask; b.Speed = 0.5f; });
+            int finished = 0;
+            bar.OnAnimateFinish.AddListener(() => finished++);
+            bar.Value = 20;
+            Assert.Equal(40f, mask.sizeDelta.x, 3);
+
+            bar.Animate(80);
+            Engine.Run(20);
+            Assert.InRange(bar.Value, 21, 79);
+            Assert.Equal(bar.Value * 2f, mask.sizeDelta.x, 3);
+            Engine.Run(200);
+
+            Assert.Equal(80, bar.Value);
+            Assert.Equal(160f, mask.sizeDelta.x, 3);
+            Assert.Equal(1, finished);
+            Assert.False(bar.enabled);
+        }
+
+        [Fact]
+        public void ProgressbarNeverSetJumpsStraightToTheClampedValue()
+        {
+            var mask = new GameObject("mask", typeof(RectTransform)).GetComponent<RectTransform>();
+            mask.sizeDelta = new Vector2(200, 20);
+            var bar = Widget<VELNOZOProgressbarTiled>(new GameObject("bar"), b => b.progressMask = mask);
+
+            bar.Animate(150);
+
+            Assert.Equal(100, bar.Value);
+            Assert.Equal(200f, mask.sizeDelta.x, 3);
+            Assert.False(bar.enabled);
+        }
+
+        [Fact]
+        public void RollNumTextSetThroughItsWidgetRollsToTheNewNumber()
+        {
+            var widget = new GameObject("widget", typeof(RectTransform));
+            var child = new GameObject("gold", typeof(RectTransform));
+            child.transform.SetParent(widget.transform, false);
+            var roll = child.AddComponent<RollNumText>();
+            var owner = Widget<VELNOZOWidgetBase>(widget, w => w.ChildTransformArray = new[] { child.transform });
+            owner.SetChildRollNumText(0, 0);
+
+            owner.SetChildRollNumText(0, 100);
+            Engine.Run(10);
+            int shown = int.Parse(roll.text);
+            Assert.InRange(shown, 1, 99);
+            Engine.Run(60);
+
+            Assert.Equal("100", roll.text);
+            Assert.Equal(100, roll.Value);
+        }
+
+        [Fact]
+        public void ClickerEventsSetByTheWidgetRunOnPointerEvents()
+        {
+            var widget = new GameObject("widget", typeof(RectTransform));
+            var button = new GameObject("Btn", typeof(RectTransform));
+            button.transform.SetParent(widget.transform, false);
+            button.AddComponent<VELNOZOClicker>();
+            var owner = widget.AddComponent<VELNOZOWidgetBase>();
+            var log = new List<string>();
+            owner.SetClickerEvent("Btn", () => log.Add("down"), () => log.Add("click"), () => log.Add("up"), () => log.Add("exit"));
+
+            var data = new PointerEventData(null);
+            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.Execute(button, data, ExecuteEvents.pointerExitHandler);
+
+            Assert.Equal(new[] { "down", "up", "click", "exit" }, log);
+        }
+
+        [Fact]
+        public void TouchEventHandsThePressedObjectToItsListeners()
+        {
+            var speak = new GameObject("BtnSpeak");
+            TouchEvent touch = speak.AddComponent<TouchEvent>();
+            var log = new List<string>();
+            touch.OnPressDown = go => log.Add("down:" + go.name);
+            touch.OnPressUp = go => log.Add("up:" + go.name);
+
+            var data = new PointerEventData(null);
+            ExecuteEvents.Execute(speak, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(speak, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.Execute(speak, data, ExecuteEvents.pointerUpHandler);
+
+            Assert.Equal(new[] { "down:BtnSpeak", "up:BtnSpeak" }, log);
+        }
+
+        [Fact]
+        public void ScrollViewLaysOutItsSlotsAndBindsThemToData()
+        {
+            var slot = new GameObject("slot", typeof(RectTransform));
+            slot.AddComponent<Text>();
+            var content = new GameObject("content", typeof(RectTransform));
+            var view = new GameObject("view").AddComponent<VELNOZOScrollViewBase>();
+            view.slotItem = slot;
+            view.content = content;
+            view.cachRrect = content.GetComponent<RectTransform>();
+
+            view.CreateGrids(2, 3);
+            view.BindData(slots => { for (int i = 0; i < slots.Count; i++) slots[i].GetComponent<Text>().text = "item" + i; });
+
+            Assert.Equal(6, content.transform.childCount);
+            Assert.Equal("item4", content.transform.GetChild(4).GetComponent<Text>().text);
+            Assert.Equal(new Vector3(104 + 3, -104 - 3, 0), content.transform.GetChild(4).localPosition);
+            Assert.Equal(new Vector2(3 * 104 + 3, 2 * 104 - 3), view.cachRrect.sizeDelta);
+            view.ReCreateGrids(3);
+            Assert.Equal(9, content.transform.childCount);
+        }
+
+        [Fact]
+        public void SystemTipsQueueShowOneAfterAnotherFadeAndReportTheEnd()
+        {
+            var prefab = new GameObject("tip", typeof(RectTransform));
+            prefab.SetActive(false);
+            var tipText = prefab.AddComponent<TipText>();
+            tipText._tipText = prefab.AddComponent<Text>();
+            tipText._canvasGroup = prefab.AddComponent<CanvasGroup>();
+            bool over = false;
+            var tips = Widget<SystemWarnTip>(new GameObject("notify", typeof(RectTransform)), t => t._tipTextPrefab = prefab);
+            tips.SetNoticeShowOver(() => over = true);
+
+            tips.AddTip("first", false);
+            tips.AddTip("second", false);
+            Engine.Step();
+            Assert.Single(tips._tipTexts);
+            Assert.Equal("first", tips._tipTexts[0]._tipText.text);
+            Engine.Run(70);
+            Assert.Equal(2, tips._tipTexts.Count);
+            Assert.False(over);
+
+            Engine.Run(300);
+            Assert.Empty(tips._tipTexts);
+            Assert.Equal(2, tips._tipTextsCache.Count);
+            Assert.False(tips._tipTextsCache[0].gameObject.activeSelf);
+            Assert.True(over);
+        }
+
+        [Fact]
+        public void MaskWindowHidesTheChosenWindowGroupsAndUnmaskShowsThemAgain()
+        {
+            new GameObject("masks").AddComponent<VELNOZOMaskManager>();
+            var canvas = new GameObject("canvas", typeof(RectTransform));
+            var manager = Widget<VELNOZOManager>(new GameObject("ui"), m => m.UICanvas.Add(canvas.transform));
+            var window = new GameObject("window");
+            window.AddComponent<GUIMaskGameObject>().windowType = GUIWindowType.WindowUI;
+            var hud = new GameObject("hud");
+            var hudCanvas = hud.AddComponent<Canvas>();
+            hud.AddComponent<GUIMaskByCanvasActive>().windowType = GUIWindowType.HUDName;
+            var bottom = new GameObject("bottom");
+            bottom.AddComponent<GUIMaskGameObject>().windowType = GUIWindowType.BottomUI;
+            Engine.Step();
+
+            int masked = manager.MaskWindow(GUIWindowType.WindowUI, GUIWindowType.HUDName);
+            Assert.Equal((int)(GUIWindowType.WindowUI | GUIWindowType.HUDName), masked);
+            Assert.False(window.activeSelf);
+            Assert.False(hudCanvas.enabled);
+            Assert.True(bottom.activeSelf);
+
+            manager.UnMaskWindow(GUIWindowType.WindowUI, GUIWindowType.HUDName);
+            Assert.True(window.activeSelf);
+            Assert.True(hudCanvas.enabled);
+            Assert.Equal(0, VELNOZOMaskManager.Instance.currentMaskValue);
+        }
+
+        [Fact]
+        public void AMaskMadeWhileItsGroupIsMaskedHidesItselfAtStart()
+        {
+            new GameObject("masks").AddComponent<VELNOZOMaskManager>();
+            VELNOZOMaskManager.Instance.MaskWindow(GUIWindowType.SceneUI);
+            var late = new GameObject("late");
+            var mask = late.AddComponent<GUIMaskGameObject>();
+            mask.windowType = GUIWindowType.SceneUI;
+            mask.isMaskInStart = true;
+
+            Engine.Step();
+
+            Assert.False(late.activeSelf);
+        }
+
+        // ---- chat ----
+
+        class Receiver : ChatHandlerBase
+        {
+            public readonly List<string> Chats = new List<string>();
+            public readonly List<string> Notices = new List<string>();
+
+            public override void OnRecvChatMessage(ChatStruct o, string handlerName = "") { Chats.Add(o.msg); }
+            public override void OnRecvSystemMessage(SystemMessage o, string handlerName = "") { Notices.Add(o.msg); }
+            protected override void regEvent()
+            {
+                if (!registerEvent)
+                {
+                    ChatInterface.RegisterChatMessageHandlers(this);
+                    ChatInterface.RegisterSystemMessageHandlers(this);
+                    registerEvent = true;
+                }
+            }
+            protected override void unregEvent() { }
+        }
+
+        static ChatInterface StartChatAndLogIn(int playerId, int level)
+        {
+            var chat = new GameObject("#GameModeManager").AddComponent<ChatInterface>();
+            chat.StartupApplication();
+            ChatInterface.Initialize();
+            new GameObject("entities").AddComponent<EntityManager>();
+            new GameObject("hud").AddComponent<HUDCanvasConditionConfig>();
+            var player = new GameObject("player").AddComponent<PlayerAvatar>();
+            player.attribute = new actor_attr();
+            player.attribute.id = playerId;
+            player.attribute.level = level;
+            PlayerAvatarControl.SetPlayerAvatar(player);
+            return chat;
+        }
+
+        static void Receive(NetPacket packet)
+        {
+            Singleton<NetPoolManager>.Instance().AddRecvPacket(packet, 0);
+            Engine.Step();
+        }
+
+        static string[] Texts(RefList<ChatMessageBase> list)
+        {
+            var texts = new List<string>();
+            for (int i = 0; i < list.Count; i++)
+            {
+                texts.Add(list[i] is ChatStruct ? ((ChatStruct)list[i]).msg : ((SystemMessage)list[i]).msg);
+            }
+            return texts.ToArray();
+        }
+
+        [Fact]
+        public void SystemMessagePacketReachesTheSystemChannelAndTheReceiversUnlessAboveThePlayersLevel()
+        {
+            var service = new NetWorkService(0u);
+            NetworkManager.Instance.SetNetWorkService(service);
+            new GameObject("net").AddComponent<Looper>().AddLoopAble(service);
+            ChatInterface chat = StartChatAndLogIn(7, 20);
+            ChatInterface.InitSysShowPos(new[] { 5 }, new[] { 0 }, new[] { (int)SystemMessageType.eChatWindow });
+            var receiver = new GameObject("chatbox").AddComponent<Receiver>();
+
+            foreach (var notice in new[] { new { lvl = (byte)10, msg = "boss appears" }, new { lvl = (byte)30, msg = "for veterans" } })
+            {
+                NetPacket packet = NetworkManager.Instance.CreatePacket(9, 2);
+                packet.WriteByte(notice.lvl);
+                packet.WriteByte(5);
+                packet.WriteString(notice.msg);
+                Receive(packet);
+            }
+
+            Assert.Equal(new[] { "boss appears" }, receiver.Notices);
+            Assert.Equal(new[] { "boss appears" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eSystem)));
+            Assert.Equal(new[] { "boss appears" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eAll)));
+        }
+
+        [Fact]
+        public void PublicChatReachesTheChannelsThatShowItAndTheReceiverOnThatChannel()
+        {
+            ChatInterface chat = StartChatAndLogIn(7, 20);
+            var world = new GameObject("world").AddComponent<Receiver>();
+            world.CurrentChannel = (int)eChatChannel.eWorld;
+            var team = new GameObject("team").AddComponent<Receiver>();
+            team.CurrentChannel = (int)eChatChannel.eTeam;
+            var info = new ChatStruct(eChatMessageType.ePublic) { msg = "hello world", channelID = (int)eChatChannel.eWorld };
+            info.actorInfo = chat.AllocChatActorInfo(42);
+
+            chat.HandelChatPublicMessage(info);
+
+            Assert.Equal(new[] { "hello world" }, world.Chats);
+            Assert.Empty(team.Chats);
+            Assert.Equal(new[] { "hello world" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eWorld)));
+            Assert.Equal(new[] { "hello world" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eAll)));
+            Assert.Empty(Texts(chat.GetPublicChatMessageList((int)eChatChannel.eTeam)));
+            Assert.True(chat.ChannelNewMessage[(int)eChatChannel.eWorld]);
+        }
+
+        [Fact]
+        public void PrivateChatIsSavedOnLeavingAndLoadedBackAtTheNextLogin()
+        {
+            ChatInterface chat = StartChatAndLogIn(7, 20);
+            var info = ChatInterface.CreatePrivateChatStruct();
+            info.msg = "meet at the gate";
+            info.channelID = (int)eChatChannel.ePrivate;
+            info.actorInfo = chat.AllocChatActorInfo(42);
+            info.actorInfo.actorName = "Lin";
+            chat.HandelChatPrivateMessage(info);
+            chat.mLianXiRenList[42] = new LianXiRenItem { ActorId = 42, Name = "Lin", Level = 9, LastChatTime = System.DateTime.Now };
+            chat.LeaveGameState();
+            Engine.Reset();
+
+            chat = StartChatAndLogIn(7, 20);
+
+            Assert.Equal("Lin", chat.mLianXiRenList[42].Name);
+            Assert.Equal("Lin", chat.RecentChatActorInfoList[0].actorName);
+            chat.CurrentPrivateChatTarget = chat.RecentChatActorInfoList[0];
+            var list = (RefList<ChatMessageBase>)typeof(ChatInterface).GetMethod("GetPrivateChatMessageList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chat, null);
+            Assert.Equal(new[] { "meet at the gate" }, Texts(list));
+        }
+    }
+}
