@@ -41,6 +41,8 @@ namespace Game.Tests
         {
             Application.logMessageReceived -= OnLog;
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+            // GridMap is a process-wide singleton: drop the grid this class fed it, so later tests stand on no ground.
+            typeof(GridMap).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             base.Dispose();
         }
 
