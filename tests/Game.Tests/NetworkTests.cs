@@ -110,10 +110,10 @@ namespace Game.Tests
                     parser:Init()
                     NetWorkUnit.NetworkManager.Instance:Connect('127.0.0.1', " + port + ")");
                 Assert.True(PumpUntil(() => ready));
-                state.DoString("NetWorkUnit.NetWorkProtocolParser.SendNetPacket(250, 1, 0, 42, 'hello')");
+                state.DoString("NetWorkUnit.NetWorkProtocolParser.SendNetPacket(250, 1, 0, 42, '你好')");
 
                 Assert.True(PumpUntil(() => state["got"] != null));
-                Assert.Equal("250/1/42/hello", state["got"]);
+                Assert.Equal("250/1/42/你好", state["got"]);
             }
             finally
             {

@@ -129,6 +129,7 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
         public LuaState()
         {
             lua = new KLua(true);
+            lua.Encoding = System.Text.Encoding.UTF8;
             L = lua.Handle;
             states[L] = this;
 
