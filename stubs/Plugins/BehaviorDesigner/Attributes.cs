@@ -29,10 +29,6 @@ namespace BehaviorDesigner.Runtime.Tasks
             mCategory = category;
         }
 
-        public string Category
-        {
-            get { return mCategory; }
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
@@ -45,10 +41,6 @@ namespace BehaviorDesigner.Runtime.Tasks
             mIconPath = iconPath;
         }
 
-        public string IconPath
-        {
-            get { return mIconPath; }
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]

@@ -128,12 +128,6 @@ namespace BehaviorDesigner.Runtime
             set { startWhenEnabled = value; }
         }
 
-        public bool PauseWhenDisabled
-        {
-            get { return pauseWhenDisabled; }
-            set { pauseWhenDisabled = value; }
-        }
-
         public bool RestartWhenComplete
         {
             get { return restartWhenComplete; }

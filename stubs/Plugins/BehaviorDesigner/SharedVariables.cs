@@ -9,20 +9,12 @@ namespace BehaviorDesigner.Runtime
         [SerializeField]
         private bool mIsShared;
         [SerializeField]
-        private bool mIsGlobal;
-        [SerializeField]
         private string mName;
 
         public bool IsShared
         {
             get { return mIsShared; }
             set { mIsShared = value; }
-        }
-
-        public bool IsGlobal
-        {
-            get { return mIsGlobal; }
-            set { mIsGlobal = value; }
         }
 
         public string Name

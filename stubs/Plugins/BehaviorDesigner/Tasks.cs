@@ -21,15 +21,8 @@ namespace BehaviorDesigner.Runtime.Tasks
         private string friendlyName = "";
 
         internal bool isRunning;
-        internal bool awakeDone;
 
         public Behavior Owner { get; set; }
-
-        public string FriendlyName
-        {
-            get { return friendlyName; }
-            set { friendlyName = value; }
-        }
 
         public virtual void OnAwake()
         {

@@ -127,15 +127,6 @@ namespace DG.Tweening
             return found.Count;
         }
 
-        public static int KillAll(bool complete = false)
-        {
-            List<Tween> found = TweenManager.Find(null);
-            foreach (Tween t in found)
-            {
-                TweenManager.Kill(t, complete);
-            }
-            return found.Count;
-        }
     }
 
     public static class DOVirtual

@@ -80,30 +80,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static void PlayBackwards(this Tween t)
-        {
-            if (Controllable(t))
-            {
-                t.isBackwards = true;
-                if (t.fullPosition > 0f)
-                {
-                    t.isComplete = false;
-                    t.isPlaying = true;
-                }
-            }
-        }
-
-        public static void PlayForward(this Tween t)
-        {
-            if (Controllable(t))
-            {
-                t.isBackwards = false;
-                if (!t.isComplete)
-                {
-                    t.isPlaying = true;
-                }
-            }
-        }
 
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
         {

@@ -177,18 +177,6 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string env = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_PATH");
-                string path = string.IsNullOrEmpty(env)
-                    ? Path.Combine(Path.GetTempPath(), companyName, productName)
-                    : Path.Combine(Path.GetFullPath(env), "TemporaryCache");
-                return EnsureFolder(path);
-            }
-        }
-
         private static string EnsureFolder(string path)
         {
             try
@@ -206,19 +194,9 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxPlayer; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static bool isPlaying
         {
             get { return s_IsPlaying; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
         }
 
         public static bool runInBackground { get; set; }
@@ -228,11 +206,6 @@ namespace UnityEngine
         public static string version
         {
             get { return "1.0"; }
-        }
-
-        public static string identifier
-        {
-            get { return "com.DefaultCompany.Game"; }
         }
 
         public static string productName
@@ -245,34 +218,6 @@ namespace UnityEngine
             get { return "DefaultCompany"; }
         }
 
-        public static string unityVersion
-        {
-            get { return "2018.4.36f1"; }
-        }
-
-        public static SystemLanguage systemLanguage
-        {
-            get
-            {
-                CultureInfo culture = CultureInfo.CurrentUICulture;
-                switch (culture.TwoLetterISOLanguageName)
-                {
-                    case "zh":
-                        return culture.Name.Contains("Hant") || culture.Name.EndsWith("TW") || culture.Name.EndsWith("HK")
-                            ? SystemLanguage.ChineseTraditional
-                            : SystemLanguage.ChineseSimplified;
-                    case "ja": return SystemLanguage.Japanese;
-                    case "ko": return SystemLanguage.Korean;
-                    case "fr": return SystemLanguage.French;
-                    case "de": return SystemLanguage.German;
-                    case "es": return SystemLanguage.Spanish;
-                    case "it": return SystemLanguage.Italian;
-                    case "pt": return SystemLanguage.Portuguese;
-                    case "ru": return SystemLanguage.Russian;
-                    default: return SystemLanguage.English;
-                }
-            }
-        }
 
         public static NetworkReachability internetReachability
         {
@@ -299,8 +244,5 @@ namespace UnityEngine
             s_QuitRequested = true;
         }
 
-        public static void OpenURL(string url)
-        {
-        }
     }
 }

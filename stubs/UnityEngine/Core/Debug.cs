@@ -74,11 +74,6 @@ namespace UnityEngine
         private static readonly object s_Lock = new object();
         private static List<KeyValuePair<LogType, string[]>> s_Pending = new List<KeyValuePair<LogType, string[]>>();
 
-        public static ILogger unityLogger
-        {
-            get { return s_Logger; }
-        }
-
         public static ILogger logger
         {
             get { return s_Logger; }
@@ -288,8 +283,5 @@ namespace UnityEngine
         {
         }
 
-        public static void Break()
-        {
-        }
     }
 }

@@ -383,11 +383,6 @@ namespace UnityEngine
             return Lifecycle.FindGameObject(name);
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in Lifecycle.SceneGameObjects())
@@ -398,15 +393,5 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in Lifecycle.SceneGameObjects())
-            {
-                if (go.activeInHierarchy && go.m_Tag == tag)
-                    list.Add(go);
-            }
-            return list.ToArray();
-        }
     }
 }

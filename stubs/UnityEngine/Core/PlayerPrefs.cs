@@ -156,20 +156,6 @@ namespace UnityEngine
             return Get(key, defaultValue);
         }
 
-        public static bool HasKey(string key)
-        {
-            lock (s_Lock)
-                return key != null && Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (s_Lock)
-            {
-                if (key != null && Values.Remove(key))
-                    s_Dirty = true;
-            }
-        }
 
         public static void DeleteAll()
         {

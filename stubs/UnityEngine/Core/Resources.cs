@@ -266,20 +266,6 @@ namespace UnityEngine
             return op;
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            if (ReferenceEquals(assetToUnload, null))
-                return;
-            var keys = new List<string>();
-            foreach (KeyValuePair<string, Object> pair in s_Cache)
-            {
-                if (ReferenceEquals(pair.Value, assetToUnload))
-                    keys.Add(pair.Key);
-            }
-            foreach (string key in keys)
-                s_Cache.Remove(key);
-        }
-
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
             return Lifecycle.FindObjects(type, true);

@@ -31,15 +31,6 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        public int buildIndex
-        {
-            get
-            {
-                SceneManager.SceneData data = SceneManager.Data(m_Handle);
-                return data == null ? -1 : data.BuildIndex;
-            }
-        }
-
         public bool isLoaded
         {
             get { return SceneManager.Data(m_Handle) != null; }

@@ -56,16 +56,6 @@ namespace UnityEngine
             get { return s_Height; }
         }
 
-        public static float dpi
-        {
-            get { return 96f; }
-        }
-
-        public static bool fullScreen
-        {
-            get { return s_FullScreen; }
-            set { s_FullScreen = value; }
-        }
 
         public static Resolution currentResolution
         {
@@ -150,24 +140,10 @@ namespace UnityEngine
             get { return DeviceType.Desktop; }
         }
 
-        public static string deviceUniqueIdentifier
-        {
-            get { return ReadFirstLine("/etc/machine-id") ?? Environment.MachineName; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return RuntimeInformation.OSDescription; }
-        }
 
         public static int systemMemorySize
         {
             get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); }
-        }
-
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
         }
 
         public static int processorFrequency
@@ -180,19 +156,9 @@ namespace UnityEngine
             }
         }
 
-        public static string processorType
-        {
-            get { return CpuInfo("model name") ?? RuntimeInformation.ProcessArchitecture.ToString(); }
-        }
-
         public static int graphicsMemorySize
         {
             get { return 0; }
-        }
-
-        public static string graphicsDeviceName
-        {
-            get { return "Null Device"; }
         }
 
         public static bool supportsImageEffects

@@ -60,15 +60,6 @@ namespace UnityEngine
             get { return s_InFixedStep ? s_FixedDeltaTime : s_UnscaledDeltaTime; }
         }
 
-        public static float smoothDeltaTime
-        {
-            get { return s_DeltaTime; }
-        }
-
-        public static float fixedTime
-        {
-            get { return s_FixedTime; }
-        }
 
         public static float fixedDeltaTime
         {

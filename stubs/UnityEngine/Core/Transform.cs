@@ -162,11 +162,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         public Vector3 TransformVector(Vector3 vector)
         {
             Vector3 v = m_LocalRotation * Mul(m_LocalScale, vector);
@@ -379,12 +374,6 @@ namespace UnityEngine
                     return true;
             }
             return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-                child.SetParent(null, true);
         }
 
         public int GetSiblingIndex()

@@ -326,9 +326,5 @@ namespace UnityEngine
             return s == null ? null : WebUtility.UrlEncode(s);
         }
 
-        public static string UnEscapeURL(string s)
-        {
-            return s == null ? null : WebUtility.UrlDecode(s);
-        }
     }
 }

@@ -83,17 +83,6 @@ namespace UnityEngine
                 && point.z >= lo.z && point.z <= hi.z;
         }
 
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            Vector3 otherLo = bounds.min;
-            Vector3 otherHi = bounds.max;
-            return lo.x <= otherHi.x && hi.x >= otherLo.x
-                && lo.y <= otherHi.y && hi.y >= otherLo.y
-                && lo.z <= otherHi.z && hi.z >= otherLo.z;
-        }
-
         public static bool operator ==(Bounds lhs, Bounds rhs)
         {
             return lhs.center == rhs.center && lhs.extents == rhs.extents;

@@ -25,15 +25,6 @@ namespace UnityEngine
             return mask;
         }
 
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= s_LayerNames.Length)
-            {
-                return "";
-            }
-            return s_LayerNames[layer];
-        }
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName))

@@ -106,19 +106,6 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 t;
-                t.m00 = m00; t.m01 = m10; t.m02 = m20; t.m03 = m30;
-                t.m10 = m01; t.m11 = m11; t.m12 = m21; t.m13 = m31;
-                t.m20 = m02; t.m21 = m12; t.m22 = m22; t.m23 = m32;
-                t.m30 = m03; t.m31 = m13; t.m32 = m23; t.m33 = m33;
-                return t;
-            }
-        }
-
         public Matrix4x4 inverse
         {
             get { return Inverse(this); }
@@ -168,58 +155,8 @@ namespace UnityEngine
             return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
         }
 
-        public Vector4 GetRow(int index)
-        {
-            return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        }
 
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
 
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
-
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            Vector3 res;
-            res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            float w = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-            w = 1f / w;
-            res.x *= w;
-            res.y *= w;
-            res.z *= w;
-            return res;
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 point)
-        {
-            Vector3 res;
-            res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            return res;
-        }
-
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            Vector3 res;
-            res.x = m00 * vector.x + m01 * vector.y + m02 * vector.z;
-            res.y = m10 * vector.x + m11 * vector.y + m12 * vector.z;
-            res.z = m20 * vector.x + m21 * vector.y + m22 * vector.z;
-            return res;
-        }
 
         public static Matrix4x4 Translate(Vector3 vector)
         {

@@ -59,16 +59,6 @@ namespace UnityEngine
             return minInclusive;
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * Mathf.PI * 2f;
-                float radius = (float)Math.Sqrt(value);
-                return new Vector2(radius * (float)Math.Cos(angle), radius * (float)Math.Sin(angle));
-            }
-        }
-
         public static Vector3 onUnitSphere
         {
             get
@@ -78,11 +68,6 @@ namespace UnityEngine
                 float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
                 return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
             }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); }
         }
 
         public static Quaternion rotation

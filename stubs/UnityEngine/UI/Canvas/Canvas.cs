@@ -149,9 +149,5 @@ namespace UnityEngine
             m_Color = new Color(m_Color.r, m_Color.g, m_Color.b, alpha);
         }
 
-        public float GetAlpha()
-        {
-            return m_Color.a;
-        }
     }
 }

@@ -156,51 +156,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 parentSize = ParentSize();
-            Vector2 delta = m_SizeDelta;
-            if (axis == Axis.Horizontal)
-            {
-                delta.x = size - parentSize.x * (m_AnchorMax.x - m_AnchorMin.x);
-            }
-            else
-            {
-                delta.y = size - parentSize.y * (m_AnchorMax.y - m_AnchorMin.y);
-            }
-            sizeDelta = delta;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            bool vertical = edge == Edge.Top || edge == Edge.Bottom;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 min = m_AnchorMin;
-            Vector2 max = m_AnchorMax;
-            Vector2 delta = m_SizeDelta;
-            List<KeyValuePair<RectTransform, Vector2>> saved = SaveAnchoredPositions();
-            Vector2 position = saved[0].Value;
-            if (vertical)
-            {
-                min.y = anchor;
-                max.y = anchor;
-                delta.y = size;
-                position.y = end ? -inset - size * (1f - m_Pivot.y) : inset + size * m_Pivot.y;
-            }
-            else
-            {
-                min.x = anchor;
-                max.x = anchor;
-                delta.x = size;
-                position.x = end ? -inset - size * (1f - m_Pivot.x) : inset + size * m_Pivot.x;
-            }
-            m_AnchorMin = min;
-            m_AnchorMax = max;
-            m_SizeDelta = delta;
-            saved[0] = new KeyValuePair<RectTransform, Vector2>(this, position);
-            RestoreAnchoredPositions(saved);
-        }
 
         // Corners in the order bottom-left, top-left, top-right, bottom-right.
         public void GetLocalCorners(Vector3[] fourCornersArray)

@@ -46,16 +46,10 @@ namespace UnityEngine.EventSystems
             button = InputButton.Left;
         }
 
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public int clickCount { get; set; }
-        public bool dragging { get; set; }
         public InputButton button { get; set; }
     }
 

@@ -17,35 +17,19 @@ namespace UnityEngine.EventSystems
             return validated;
         }
 
-        private static readonly EventFunction<IPointerEnterHandler> s_PointerEnterHandler = (handler, eventData) => handler.OnPointerEnter(ValidateEventData<PointerEventData>(eventData));
         private static readonly EventFunction<IPointerExitHandler> s_PointerExitHandler = (handler, eventData) => handler.OnPointerExit(ValidateEventData<PointerEventData>(eventData));
         private static readonly EventFunction<IPointerDownHandler> s_PointerDownHandler = (handler, eventData) => handler.OnPointerDown(ValidateEventData<PointerEventData>(eventData));
         private static readonly EventFunction<IPointerUpHandler> s_PointerUpHandler = (handler, eventData) => handler.OnPointerUp(ValidateEventData<PointerEventData>(eventData));
         private static readonly EventFunction<IPointerClickHandler> s_PointerClickHandler = (handler, eventData) => handler.OnPointerClick(ValidateEventData<PointerEventData>(eventData));
-        private static readonly EventFunction<IInitializePotentialDragHandler> s_InitializePotentialDragHandler = (handler, eventData) => handler.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(eventData));
-        private static readonly EventFunction<IBeginDragHandler> s_BeginDragHandler = (handler, eventData) => handler.OnBeginDrag(ValidateEventData<PointerEventData>(eventData));
-        private static readonly EventFunction<IDragHandler> s_DragHandler = (handler, eventData) => handler.OnDrag(ValidateEventData<PointerEventData>(eventData));
-        private static readonly EventFunction<IEndDragHandler> s_EndDragHandler = (handler, eventData) => handler.OnEndDrag(ValidateEventData<PointerEventData>(eventData));
-        private static readonly EventFunction<IDropHandler> s_DropHandler = (handler, eventData) => handler.OnDrop(ValidateEventData<PointerEventData>(eventData));
-        private static readonly EventFunction<IScrollHandler> s_ScrollHandler = (handler, eventData) => handler.OnScroll(ValidateEventData<PointerEventData>(eventData));
         private static readonly EventFunction<ISelectHandler> s_SelectHandler = (handler, eventData) => handler.OnSelect(eventData);
         private static readonly EventFunction<IDeselectHandler> s_DeselectHandler = (handler, eventData) => handler.OnDeselect(eventData);
-        private static readonly EventFunction<ISubmitHandler> s_SubmitHandler = (handler, eventData) => handler.OnSubmit(eventData);
 
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get { return s_PointerEnterHandler; } }
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get { return s_PointerExitHandler; } }
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get { return s_PointerDownHandler; } }
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get { return s_PointerUpHandler; } }
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return s_PointerClickHandler; } }
-        public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get { return s_InitializePotentialDragHandler; } }
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get { return s_BeginDragHandler; } }
-        public static EventFunction<IDragHandler> dragHandler { get { return s_DragHandler; } }
-        public static EventFunction<IEndDragHandler> endDragHandler { get { return s_EndDragHandler; } }
-        public static EventFunction<IDropHandler> dropHandler { get { return s_DropHandler; } }
-        public static EventFunction<IScrollHandler> scrollHandler { get { return s_ScrollHandler; } }
         public static EventFunction<ISelectHandler> selectHandler { get { return s_SelectHandler; } }
         public static EventFunction<IDeselectHandler> deselectHandler { get { return s_DeselectHandler; } }
-        public static EventFunction<ISubmitHandler> submitHandler { get { return s_SubmitHandler; } }
 
         // Calls the handler on every component of the target that implements T and is active and enabled, as Unity does.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler

@@ -33,15 +33,6 @@ namespace UnityEngine.UI
         private static readonly List<ICanvasElement> s_GraphicRebuildQueue = new List<ICanvasElement>();
         private static bool s_Hooked;
 
-        public static void RegisterCanvasElementForLayoutRebuild(ICanvasElement element)
-        {
-            Hook();
-            if (!s_LayoutRebuildQueue.Contains(element))
-            {
-                s_LayoutRebuildQueue.Add(element);
-            }
-        }
-
         public static void RegisterCanvasElementForGraphicRebuild(ICanvasElement element)
         {
             Hook();

@@ -61,25 +61,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public Text captionText
-        {
-            get { return m_CaptionText; }
-            set
-            {
-                m_CaptionText = value;
-                RefreshShownValue();
-            }
-        }
-
-        public Image captionImage
-        {
-            get { return m_CaptionImage; }
-            set
-            {
-                m_CaptionImage = value;
-                RefreshShownValue();
-            }
-        }
 
         public List<OptionData> options
         {
@@ -148,13 +129,6 @@ namespace UnityEngine.UI
             {
                 this.options.Add(new OptionData(options[i]));
             }
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
             RefreshShownValue();
         }
 

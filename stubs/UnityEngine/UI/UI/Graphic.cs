@@ -51,12 +51,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
-        }
-
         protected bool useLegacyMeshGeneration { get; set; }
 
         public RectTransform rectTransform

@@ -75,34 +75,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool preserveAspect
-        {
-            get { return m_PreserveAspect; }
-            set
-            {
-                if (m_PreserveAspect == value)
-                {
-                    return;
-                }
-                m_PreserveAspect = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public FillMethod fillMethod
-        {
-            get { return m_FillMethod; }
-            set
-            {
-                if (m_FillMethod == value)
-                {
-                    return;
-                }
-                m_FillMethod = value;
-                SetVerticesDirty();
-                m_FillOrigin = 0;
-            }
-        }
 
         public float fillAmount
         {
@@ -115,20 +87,6 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_FillAmount = clamped;
-                SetVerticesDirty();
-            }
-        }
-
-        public int fillOrigin
-        {
-            get { return m_FillOrigin; }
-            set
-            {
-                if (m_FillOrigin == value)
-                {
-                    return;
-                }
-                m_FillOrigin = value;
                 SetVerticesDirty();
             }
         }

@@ -55,51 +55,17 @@ namespace UnityEngine.UI
             set { SetText(value, true); }
         }
 
-        public Text textComponent
-        {
-            get { return m_TextComponent; }
-            set
-            {
-                m_TextComponent = value;
-                UpdateLabel();
-            }
-        }
-
         public ContentType contentType
         {
             get { return m_ContentType; }
             set { m_ContentType = value; }
         }
 
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set
-            {
-                m_CharacterLimit = Math.Max(0, value);
-                if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit)
-                {
-                    SetText(m_Text.Substring(0, m_CharacterLimit), true);
-                }
-            }
-        }
-
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
 
         public OnChangeEvent onValueChanged
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
-        }
-
-        public OnValidateInput onValidateInput
-        {
-            get { return m_OnValidateInput; }
-            set { m_OnValidateInput = value; }
         }
 
         public int caretPosition

@@ -12,12 +12,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public bool showMaskGraphic
-        {
-            get { return m_ShowMaskGraphic; }
-            set { m_ShowMaskGraphic = value; }
-        }
-
         public Graphic graphic
         {
             get { return GetComponent<Graphic>(); }

@@ -77,19 +77,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool useGraphicAlpha
-        {
-            get { return m_UseGraphicAlpha; }
-            set
-            {
-                m_UseGraphicAlpha = value;
-                if (graphic != null)
-                {
-                    graphic.SetVerticesDirty();
-                }
-            }
-        }
-
         // Copies the vertices in [start, end) to the end of the list, offset and tinted; the originals stay on top.
         protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
         {

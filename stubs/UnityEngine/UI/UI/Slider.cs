@@ -49,37 +49,10 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set
-            {
-                if (m_WholeNumbers == value)
-                {
-                    return;
-                }
-                m_WholeNumbers = value;
-                Set(m_Value);
-            }
-        }
-
         public virtual float value
         {
             get { return m_WholeNumbers ? (float)Math.Round(m_Value) : m_Value; }
             set { Set(value); }
-        }
-
-        public float normalizedValue
-        {
-            get
-            {
-                if (minValue == maxValue)
-                {
-                    return 0f;
-                }
-                return Mathf.Clamp01((value - minValue) / (maxValue - minValue));
-            }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
         }
 
         public SliderEvent onValueChanged

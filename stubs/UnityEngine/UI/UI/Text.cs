@@ -57,21 +57,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public TextAnchor alignment
-        {
-            get { return m_Alignment; }
-            set
-            {
-                if (m_Alignment == value)
-                {
-                    return;
-                }
-                m_Alignment = value;
-                SetVerticesDirty();
-                SetLayoutDirty();
-            }
-        }
-
         // The width of the longest line, unwrapped.
         public virtual float preferredWidth
         {

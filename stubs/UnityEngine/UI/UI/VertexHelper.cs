@@ -14,18 +14,8 @@ namespace UnityEngine
         public Vector2 uv0;
         public Vector2 uv1;
 
-        private static readonly Color32 s_DefaultColor = new Color32(255, 255, 255, 255);
         private static readonly Vector4 s_DefaultTangent = new Vector4(1f, 0f, 0f, -1f);
 
-        public static UIVertex simpleVert = new UIVertex
-        {
-            position = new Vector3(0f, 0f, 0f),
-            normal = new Vector3(0f, 0f, -1f),
-            tangent = s_DefaultTangent,
-            color = s_DefaultColor,
-            uv0 = new Vector2(0f, 0f),
-            uv1 = new Vector2(0f, 0f)
-        };
     }
 }
 
@@ -63,11 +53,6 @@ namespace UnityEngine.UI
         public int currentVertCount
         {
             get { return m_Positions.Count; }
-        }
-
-        public int currentIndexCount
-        {
-            get { return m_Indices.Count; }
         }
 
         public void PopulateUIVertex(ref UIVertex vertex, int i)
@@ -115,17 +100,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx0);
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
-        }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int startIndex = currentVertCount;
-            for (int i = 0; i < 4; i++)
-            {
-                AddVert(verts[i]);
-            }
-            AddTriangle(startIndex, startIndex + 1, startIndex + 2);
-            AddTriangle(startIndex + 2, startIndex + 3, startIndex);
         }
 
         public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)

@@ -19,11 +19,6 @@ namespace UnityEngine
 
     public sealed class AnimationEvent
     {
-        public string functionName { get; set; } = string.Empty;
-        public string stringParameter { get; set; } = string.Empty;
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
         public float time { get; set; }
     }
 
@@ -62,9 +57,6 @@ namespace UnityEngine
             }
         }
 
-        public void SampleAnimation(GameObject go, float time)
-        {
-        }
     }
 
     public sealed class AnimationState

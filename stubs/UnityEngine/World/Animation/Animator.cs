@@ -23,9 +23,6 @@ namespace UnityEngine
         public string name { get; set; } = string.Empty;
         public int nameHash { get { return Animator.StringToHash(name); } }
         public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -55,15 +52,7 @@ namespace UnityEngine
         public float normalizedTime { get { return m_normalizedTime; } }
         public float length { get { return m_length; } }
         public float speed { get { return m_speed; } }
-        public float speedMultiplier { get { return 1f; } }
-        public int tagHash { get { return m_tag; } }
         public bool loop { get { return m_loop; } }
-
-        public bool IsName(string name)
-        {
-            int hash = Animator.StringToHash(name);
-            return hash == m_fullPath || hash == m_shortName;
-        }
 
         public bool IsTag(string tag)
         {
@@ -91,9 +80,7 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; } = AnimatorCullingMode.AlwaysAnimate;
-        public int layerCount { get { return 1; } }
 
         public bool isInitialized
         {
@@ -260,15 +247,6 @@ namespace UnityEngine
             return new AnimatorStateInfo(state.fullPathHash, state.shortNameHash, state.normalizedTime, 1f, 1f, 0, false);
         }
 
-        public float GetLayerWeight(int layerIndex)
-        {
-            return Layer(layerIndex).weight;
-        }
-
-        public void SetLayerWeight(int layerIndex, float weight)
-        {
-            Layer(layerIndex).weight = weight;
-        }
 
         public void Update(float deltaTime)
         {
@@ -276,11 +254,6 @@ namespace UnityEngine
             {
                 state.normalizedTime += deltaTime * speed;
             }
-        }
-
-        public void Rebind()
-        {
-            m_layers.Clear();
         }
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour
@@ -369,8 +342,6 @@ namespace UnityEngine
             return runtimeAnimatorController != null ? runtimeAnimatorController.GetParameters() : base.GetParameters();
         }
 
-        public int overridesCount { get { return Originals().Count; } }
-
         public AnimationClip this[AnimationClip clip]
         {
             get
@@ -452,11 +423,7 @@ namespace UnityEngine
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
         public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 }

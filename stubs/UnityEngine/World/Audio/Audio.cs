@@ -80,7 +80,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
-        public float spatialBlend { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
         public float time { get; set; }
@@ -122,11 +121,6 @@ namespace UnityEngine
             {
                 m_paused = true;
             }
-        }
-
-        public void UnPause()
-        {
-            m_paused = false;
         }
 
         public void Stop()

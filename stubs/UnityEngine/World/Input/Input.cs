@@ -118,28 +118,18 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public class Input
     {
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey { get { return false; } }
         public static bool anyKeyDown { get { return false; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-
-        public static Touch GetTouch(int index)
-        {
-            throw new System.ArgumentException("Index out of bounds.");
-        }
 
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
@@ -147,13 +137,8 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
         public static bool GetButton(string buttonName) { return false; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
     }
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
         private bool m_loop = true;
         private bool m_prewarm;
         private MinMaxCurve m_startDelay = 0f;
-        private MinMaxCurve m_startLifetime = 5f;
-        private float m_simulationSpeed = 1f;
         private bool m_playOnAwake = true;
 
         public struct MinMaxCurve
@@ -50,8 +48,6 @@ namespace UnityEngine
 
             public ParticleSystemCurveMode mode { get { return m_mode; } set { m_mode = value; } }
             public float constant { get { return m_constantMax; } set { m_constantMin = value; m_constantMax = value; } }
-            public float constantMin { get { return m_constantMin; } set { m_constantMin = value; } }
-            public float constantMax { get { return m_constantMax; } set { m_constantMax = value; } }
 
             public static implicit operator MinMaxCurve(float constant)
             {
@@ -72,8 +68,6 @@ namespace UnityEngine
             public bool loop { get { return m_system.m_loop; } set { m_system.m_loop = value; } }
             public bool prewarm { get { return m_system.m_prewarm; } set { m_system.m_prewarm = value; } }
             public MinMaxCurve startDelay { get { return m_system.m_startDelay; } set { m_system.m_startDelay = value; } }
-            public MinMaxCurve startLifetime { get { return m_system.m_startLifetime; } set { m_system.m_startLifetime = value; } }
-            public float simulationSpeed { get { return m_system.m_simulationSpeed; } set { m_system.m_simulationSpeed = value; } }
             public bool playOnAwake { get { return m_system.m_playOnAwake; } set { m_system.m_playOnAwake = value; } }
         }
 
@@ -98,8 +92,6 @@ namespace UnityEngine
 
         public bool isPlaying { get { return m_playing && !m_paused; } }
         public bool isPaused { get { return m_paused; } }
-        public bool isStopped { get { return !m_playing && !m_paused; } }
-        public int particleCount { get { return 0; } }
         public float time { get; set; }
 
         private ParticleSystem[] Targets(bool withChildren)
@@ -175,13 +167,5 @@ namespace UnityEngine
         {
         }
 
-        public void Simulate(float t, bool withChildren = true, bool restart = true)
-        {
-            foreach (var system in Targets(withChildren))
-            {
-                system.time = restart ? t : system.time + t;
-                system.m_paused = true;
-            }
-        }
     }
 }

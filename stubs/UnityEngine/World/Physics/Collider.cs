@@ -200,7 +200,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         internal override Bounds WorldBounds(Transform t)
         {
@@ -227,7 +226,6 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public bool isGrounded { get { return false; } }
 
         internal override Bounds WorldBounds(Transform t)
         {

@@ -60,11 +60,6 @@ namespace UnityEngine
             return (Vector2[])m_paths[index].Clone();
         }
 
-        public void SetPath(int index, Vector2[] points)
-        {
-            m_paths[index] = points != null ? (Vector2[])points.Clone() : new Vector2[0];
-        }
-
         internal override bool ContainsLocal(Vector2 point)
         {
             int crossings = 0;

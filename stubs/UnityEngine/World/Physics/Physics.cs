@@ -51,24 +51,6 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
-            {
-                return;
-            }
-            s_ignoredLayers[layer1, layer2] = ignore;
-            s_ignoredLayers[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
-            {
-                return false;
-            }
-            return s_ignoredLayers[layer1, layer2];
-        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -90,12 +72,6 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return new RaycastHit[0];
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            hitInfo = new RaycastHit();
-            return false;
         }
 
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)

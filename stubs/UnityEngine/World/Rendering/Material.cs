@@ -80,7 +80,6 @@ namespace UnityEngine
         }
 
         private static readonly int s_colorId = Shader.PropertyToID("_Color");
-        private static readonly int s_mainTexId = Shader.PropertyToID("_MainTex");
 
         internal readonly PropertyTable m_properties = new PropertyTable();
         private readonly HashSet<string> m_keywords = new HashSet<string>();
@@ -109,12 +108,6 @@ namespace UnityEngine
         {
             get { return GetColor(s_colorId); }
             set { SetColor(s_colorId, value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture(s_mainTexId); }
-            set { SetTexture(s_mainTexId, value); }
         }
 
         public int renderQueue
@@ -191,8 +184,6 @@ namespace UnityEngine
     public sealed class MaterialPropertyBlock
     {
         internal readonly Material.PropertyTable m_properties = new Material.PropertyTable();
-
-        public bool isEmpty { get { return m_properties.IsEmpty; } }
 
         public void Clear() { m_properties.Clear(); }
 

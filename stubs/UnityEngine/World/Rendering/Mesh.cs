@@ -18,18 +18,10 @@ namespace UnityEngine
 
         public Bounds bounds { get; set; }
 
-        public int vertexCount { get { return m_vertices.Length; } }
-
         public Vector3[] vertices
         {
             get { return (Vector3[])m_vertices.Clone(); }
             set { m_vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
-        }
-
-        public Vector3[] normals
-        {
-            get { return (Vector3[])m_normals.Clone(); }
-            set { m_normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
         }
 
         public Vector2[] uv
@@ -87,26 +79,6 @@ namespace UnityEngine
                 max = Vector3.Max(max, m_vertices[i]);
             }
             bounds = new Bounds((min + max) * 0.5f, max - min);
-        }
-
-        public void RecalculateNormals()
-        {
-            var result = new Vector3[m_vertices.Length];
-            for (int i = 0; i + 2 < m_triangles.Length; i += 3)
-            {
-                int a = m_triangles[i];
-                int b = m_triangles[i + 1];
-                int c = m_triangles[i + 2];
-                Vector3 faceNormal = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
-                result[a] += faceNormal;
-                result[b] += faceNormal;
-                result[c] += faceNormal;
-            }
-            for (int i = 0; i < result.Length; i++)
-            {
-                result[i] = result[i].normalized;
-            }
-            m_normals = result;
         }
 
         internal void CopyFrom(Mesh source)

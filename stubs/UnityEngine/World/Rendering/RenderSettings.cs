@@ -60,8 +60,6 @@ namespace UnityEngine
 
     public sealed class LightmapData
     {
-        public Texture2D lightmapColor { get; set; }
-        public Texture2D lightmapDir { get; set; }
     }
 
     public sealed class LightmapSettings : Object
@@ -73,11 +71,6 @@ namespace UnityEngine
             s_lightmaps = new LightmapData[0];
         }
 
-        public static LightmapData[] lightmaps
-        {
-            get { return (LightmapData[])s_lightmaps.Clone(); }
-            set { s_lightmaps = value != null ? (LightmapData[])value.Clone() : new LightmapData[0]; }
-        }
     }
 
     public sealed class QualitySettings : Object

@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool isVisible { get { return false; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public int lightmapIndex { get; set; } = -1;

@@ -76,7 +76,6 @@ namespace UnityEngine
         private int m_width;
         private int m_height;
         private Color[] m_pixels;
-        private byte[] m_imageData;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
@@ -105,30 +104,6 @@ namespace UnityEngine
             set { throw new InvalidOperationException("Texture2D height is read-only."); }
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            if (m_width == 0 || m_height == 0)
-            {
-                return new Color(0f, 0f, 0f, 0f);
-            }
-            x = Mathf.Clamp(x, 0, m_width - 1);
-            y = Mathf.Clamp(y, 0, m_height - 1);
-            return m_pixels[y * m_width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_width || y >= m_height)
-            {
-                return;
-            }
-            m_pixels[y * m_width + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_pixels.Clone();
-        }
 
         public void SetPixels(Color[] colors)
         {
@@ -147,59 +122,6 @@ namespace UnityEngine
         {
         }
 
-        public bool LoadImage(byte[] data)
-        {
-            int imageWidth;
-            int imageHeight;
-            if (data == null || !ReadImageSize(data, out imageWidth, out imageHeight))
-            {
-                return false;
-            }
-            m_imageData = (byte[])data.Clone();
-            m_width = imageWidth;
-            m_height = imageHeight;
-            m_pixels = new Color[m_width * m_height];
-            return true;
-        }
-
-        private static int BigEndian(byte[] data, int offset, int count)
-        {
-            int value = 0;
-            for (int i = 0; i < count; i++)
-            {
-                value = (value << 8) | data[offset + i];
-            }
-            return value;
-        }
-
-        private static bool ReadImageSize(byte[] data, out int imageWidth, out int imageHeight)
-        {
-            imageWidth = 0;
-            imageHeight = 0;
-            if (data.Length >= 24 && data[0] == 0x89 && data[1] == 0x50 && data[2] == 0x4E && data[3] == 0x47)
-            {
-                imageWidth = BigEndian(data, 16, 4);
-                imageHeight = BigEndian(data, 20, 4);
-                return imageWidth > 0 && imageHeight > 0;
-            }
-            if (data.Length >= 4 && data[0] == 0xFF && data[1] == 0xD8)
-            {
-                int i = 2;
-                while (i + 9 < data.Length && data[i] == 0xFF)
-                {
-                    byte marker = data[i + 1];
-                    int length = BigEndian(data, i + 2, 2);
-                    if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-                    {
-                        imageHeight = BigEndian(data, i + 5, 2);
-                        imageWidth = BigEndian(data, i + 7, 2);
-                        return imageWidth > 0 && imageHeight > 0;
-                    }
-                    i += 2 + length;
-                }
-            }
-            return false;
-        }
     }
 
     public class RenderTexture : Texture
