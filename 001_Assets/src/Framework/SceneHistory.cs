@@ -20,11 +20,6 @@ namespace Framework
 
         readonly Dictionary<long, EntityRecord> mEntities = new Dictionary<long, EntityRecord>();
 
-        public int RecordCount
-        {
-            get { return mEntities.Count; }
-        }
-
         public void RecordEntity(Creature creature)
         {
             if (creature == null || creature.mEntityAttr == null)
@@ -46,11 +41,6 @@ namespace Framework
             {
                 mEntities.Remove(creature.Handle);
             }
-        }
-
-        public bool TryGetEntity(long handle, out EntityRecord record)
-        {
-            return mEntities.TryGetValue(handle, out record);
         }
 
         // The targets a creature's skill action hit, as the server reports them; none are kept on this side.

@@ -38,11 +38,6 @@ namespace LocalPersistences
         Dictionary<string, Entry> m_Data = new Dictionary<string, Entry>();
         string m_FilePath;
 
-        public string FilePath
-        {
-            get { return m_FilePath; }
-        }
-
         public void Init()
         {
             m_FilePath = Path.Combine(Application.persistentDataPath, FileName);

@@ -50,11 +50,6 @@ namespace Common
         static AutoReleasePool s_Instance;
         static readonly List<RefObject> s_Pending = new List<RefObject>();
 
-        public static int PendingCount
-        {
-            get { return s_Pending.Count; }
-        }
-
         public static void Add(RefObject obj)
         {
             s_Pending.Add(obj);

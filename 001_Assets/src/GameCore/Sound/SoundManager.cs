@@ -10,7 +10,6 @@ namespace GameCore
     {
         public const int SoundTypeBgMusic = 0;
         public const int SoundTypeBattle = 1;
-        public const int SoundTypeUISwitch = 2;
         public const int SoundTypeUI = 3;
         public const int SoundTypeCount = 4;
 

@@ -66,14 +66,6 @@ namespace Lua
             }
         }
 
-        public void SetCellProperty(int dataIndex, int prefabIndex, float size)
-        {
-            CellProperty property;
-            property.prefabIndex = prefabIndex;
-            property.size = size;
-            CellProperties[dataIndex] = property;
-        }
-
         public void ReloadData(int count, float scrollPositionFactor)
         {
             mCellCount = count;

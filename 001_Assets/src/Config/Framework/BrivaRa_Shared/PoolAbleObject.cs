@@ -8,11 +8,6 @@ namespace Common
     {
         private static readonly Stack<T> sFree = new Stack<T>();
 
-        public static int freeCount
-        {
-            get { return sFree.Count; }
-        }
-
         public static void Initialize()
         {
             sFree.Clear();

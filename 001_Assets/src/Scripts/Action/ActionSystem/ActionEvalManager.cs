@@ -16,11 +16,6 @@ namespace ActionSystem
             mActionName = actionName;
         }
 
-        public string ActionName
-        {
-            get { return mActionName; }
-        }
-
         public bool Eval(Creature creature)
         {
             ActionGroupPool pool = UnityCommon.Singleton<ActionGroupPool>.Instance();

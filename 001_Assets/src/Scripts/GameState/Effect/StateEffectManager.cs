@@ -134,11 +134,6 @@ namespace GameState.Effect
             }
         }
 
-        public bool HasBuff(long handle)
-        {
-            return mBuffs.ContainsKey(handle);
-        }
-
         public void StopAllEffect()
         {
             foreach (var e in mEffects.Values)
@@ -158,15 +153,6 @@ namespace GameState.Effect
             mEnabledEffects[id] = lodLevel;
         }
 
-        public void DisableEffect(long id)
-        {
-            mEnabledEffects.Remove(id);
-        }
-
-        public bool IsEffectEnabled(long id)
-        {
-            return mEnabledEffects.ContainsKey(id);
-        }
 
         // The white flash of a creature that is hit.
         public void EnableHitFlashEffect()

@@ -19,11 +19,6 @@ namespace VELNOZO
         float mValue;
         Tweener mTween;
 
-        public float FloatValue
-        {
-            get { return mValue; }
-        }
-
         public void SetFloatValue(float value, bool animated)
         {
             StopTween();

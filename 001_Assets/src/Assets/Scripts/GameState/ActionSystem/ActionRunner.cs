@@ -26,11 +26,6 @@ namespace ActionSystem
             get { return mName; }
         }
 
-        public Action RootAction
-        {
-            get { return mRoot; }
-        }
-
         public ActionStatus Status
         {
             get { return mStatus; }

@@ -10,11 +10,6 @@ namespace VELNOZO
         [SerializeField]
         private bool m_IsChecked;
 
-        public bool IsChecked
-        {
-            get { return m_IsChecked; }
-        }
-
         public void SetCheck(bool flag)
         {
             m_IsChecked = flag;

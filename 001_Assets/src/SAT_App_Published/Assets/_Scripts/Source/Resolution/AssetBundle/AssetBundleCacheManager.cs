@@ -54,11 +54,6 @@ namespace AssetBundleBuilder
             get { return s_WritablePath; }
         }
 
-        public static string StreamingFilePath
-        {
-            get { return s_StreamingPath; }
-        }
-
         public static void SetAssetBundleWritablePath(string path)
         {
             s_WritablePath = ToFolder(path);
@@ -154,11 +149,6 @@ namespace AssetBundleBuilder
         {
             AssetBundleRef bundleRef;
             return s_Loaded.TryGetValue(abname, out bundleRef) ? bundleRef : null;
-        }
-
-        public static int LoadedCount
-        {
-            get { return s_Loaded.Count; }
         }
 
         public static void OnAssetBundleLoadError(string abname, string url)
