@@ -11,7 +11,7 @@ public static class Program
     public static int Main(string[] args)
     {
         var components = new List<string>();
-        var scenes = new Dictionary<string, string[]>();
+        var scenes = new Dictionary<string, List<string>>();
         var objects = new Dictionary<string, List<string>>();
         int frames = -1;
         for (int i = 0; i < args.Length; i++)
@@ -23,7 +23,11 @@ public static class Program
             else if (args[i] == "--scene" && i + 1 < args.Length)
             {
                 string[] pair = args[++i].Split(new[] { '=' }, 2);
-                scenes[pair[0]] = pair.Length > 1 ? pair[1].Split(',') : new string[0];
+                List<string> specs;
+                if (!scenes.TryGetValue(pair[0], out specs))
+                    scenes[pair[0]] = specs = new List<string>();
+                if (pair.Length > 1)
+                    specs.Add(pair[1]);
             }
             else if (args[i] == "--object" && i + 1 < args.Length)
             {
@@ -43,7 +47,7 @@ public static class Program
             components.Add("MainEntry");
 
         Assembly game = Assembly.Load("Assembly-CSharp");
-        var missing = components.Concat(scenes.Values.SelectMany(t => t)).Where(n => FindType(game, n) == null).ToList();
+        var missing = components.Concat(scenes.Values.SelectMany(t => t).SelectMany(SceneObjects.TypeNames)).Where(n => FindType(game, n) == null).ToList();
         if (missing.Count > 0)
         {
             foreach (string name in missing)
@@ -55,22 +59,18 @@ public static class Program
         {
             Console.WriteLine("Player: scene '" + sceneName + "' loaded");
             CreateObjects(objects, sceneName);
-            string[] types;
-            if (scenes.TryGetValue(sceneName, out types))
-                CreateHolder(sceneName, types.Select(t => FindType(game, t)));
+            List<string> specs;
+            if (scenes.TryGetValue(sceneName, out specs))
+            {
+                foreach (string spec in specs)
+                    SceneObjects.Build(SceneObjects.TypeNames(spec)[0], spec, Application.dataPath);
+            }
         };
         CreateObjects(objects, string.Empty);
-        CreateHolder(components[0], components.Select(t => FindType(game, t)));
+        SceneObjects.Build(components[0], string.Join(",", components), Application.dataPath);
         int ran = Engine.Run(frames < 0 ? int.MaxValue : frames);
         Console.WriteLine("Player: stopped after " + ran + " frames" + (Application.isPlaying ? "" : " (Application.Quit)"));
         return 0;
-    }
-
-    static void CreateHolder(string name, IEnumerable<Type> types)
-    {
-        var holder = new GameObject(name);
-        foreach (Type type in types)
-            holder.AddComponent(type);
     }
 
     static void CreateObjects(Dictionary<string, List<string>> objects, string sceneName)

@@ -78,8 +78,14 @@ function StartNetwork()
     net:Connect(address, port)
 end
 
+-- The loading has ended (LoadingScript sends it once the general prefabs are in).
+local function OnLoadingEnd()
+    print("Lua: loading finished")
+end
+
 function Main()
     print("Lua main started (" .. _VERSION .. ")")
+    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.TAKE_BATTLEUI_FROM_POOL, OnLoadingEnd)
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.APPLICATION_EVT_UPDATE_INITUI, OnUpdateInitUI)
     StartNetwork()
 end

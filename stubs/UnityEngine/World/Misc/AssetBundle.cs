@@ -5,6 +5,15 @@ using System.IO;
 using System.Text;
 using UnityEngine.StandIn;
 
+namespace UnityEngine.StandIn
+{
+    // An asset type whose contents the bundle stand-in reads from the file its listing names.
+    public interface ISerializedAsset
+    {
+        void Deserialize(byte[] bytes);
+    }
+}
+
 namespace UnityEngine
 {
     public class AssetBundleCreateRequest : AsyncOperation
@@ -32,13 +41,19 @@ namespace UnityEngine
     }
 
     // Art is not shipped, so a bundle file here is its table of contents: one asset name a line
-    // (lines starting with '#' are comments; a listing of comments alone holds no asset). A file that
+    // (lines starting with '#' are comments; a listing of comments alone holds no asset). A prefab's
+    // line may name its root's components, `name = Type{field=value},Type` (SceneObjects' short form);
+    // `name < file` gives the asset the bytes of that file (beside the listing): a TextAsset, or an
+    // ISerializedAsset that reads them. A file that
     // lists nothing (a real Unity bundle, or an empty file) holds one asset named after the file. Assets load as blank placeholders of the asked
     // type named after the asset; one asset asked twice with one type is the same object.
     public sealed class AssetBundle : Object
     {
         private readonly string[] m_AssetNames;
         private readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
+        private readonly Dictionary<string, string> m_Prefabs = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> m_Files = new Dictionary<string, string>();
+        private string m_Folder;
         private bool m_Unloaded;
 
         private AssetBundle(string name, string[] assetNames)
@@ -65,7 +80,9 @@ namespace UnityEngine
                 Debug.LogError("Unable to open archive file: " + path + " (" + e.Message + ")");
                 return null;
             }
-            return FromBytes(bytes, Path.GetFileName(file));
+            AssetBundle bundle = FromBytes(bytes, Path.GetFileName(file));
+            bundle.m_Folder = Path.GetDirectoryName(Path.GetFullPath(file));
+            return bundle;
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
@@ -76,6 +93,8 @@ namespace UnityEngine
         internal static AssetBundle FromBytes(byte[] bytes, string bundleName)
         {
             var names = new List<string>();
+            var prefabs = new Dictionary<string, string>();
+            var files = new Dictionary<string, string>();
             bool listed = false;
             bool binary = bytes.Length >= 7 && Encoding.ASCII.GetString(bytes, 0, 7) == "UnityFS";
             if (!binary)
@@ -93,7 +112,11 @@ namespace UnityEngine
                         listed |= line.Length > 0;
                         if (line.Length > 0 && !line.StartsWith("#"))
                         {
-                            names.Add(line.ToLowerInvariant());
+                            int mark = line.IndexOfAny(new[] { '=', '<' });
+                            string asset = (mark < 0 ? line : line.Substring(0, mark)).Trim().ToLowerInvariant();
+                            names.Add(asset);
+                            if (mark >= 0)
+                                (line[mark] == '=' ? prefabs : files)[asset] = line.Substring(mark + 1).Trim();
                         }
                     }
                 }
@@ -102,7 +125,12 @@ namespace UnityEngine
             {
                 names.Add(Path.GetFileNameWithoutExtension(bundleName ?? string.Empty).ToLowerInvariant());
             }
-            return new AssetBundle(bundleName ?? string.Empty, names.ToArray());
+            var bundle = new AssetBundle(bundleName ?? string.Empty, names.ToArray());
+            foreach (KeyValuePair<string, string> pair in prefabs)
+                bundle.m_Prefabs.Add(pair.Key, pair.Value);
+            foreach (KeyValuePair<string, string> pair in files)
+                bundle.m_Files.Add(pair.Key, pair.Value);
+            return bundle;
         }
 
         private static string ToFilePath(string path)
@@ -184,12 +212,28 @@ namespace UnityEngine
             {
                 return obj;
             }
-            obj = Engine.CreatePlaceholder(type, ShortName(asset));
-            if (obj != null)
+            string spec, file;
+            if (m_Prefabs.TryGetValue(asset, out spec) && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object)))
             {
-                m_Loaded[key] = obj;
-                Debug.Log("AssetBundle " + name + ": " + asset + " loaded as a blank " + type.Name);
+                GameObject prefab = SceneObjects.Build(ShortName(asset), spec, m_Folder, 0);
+                obj = typeof(Component).IsAssignableFrom(type) ? (Object)prefab.GetComponent(type) : prefab;
             }
+            else if (m_Files.TryGetValue(asset, out file))
+            {
+                byte[] bytes = File.ReadAllBytes(Path.Combine(m_Folder ?? string.Empty, file));
+                obj = type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(bytes, ShortName(asset)) : Engine.CreatePlaceholder(type, ShortName(asset));
+                ISerializedAsset data = obj as ISerializedAsset;
+                if (data != null)
+                    data.Deserialize(bytes);
+            }
+            else
+            {
+                obj = Engine.CreatePlaceholder(type, ShortName(asset));
+                if (obj != null)
+                    Debug.Log("AssetBundle " + name + ": " + asset + " loaded as a blank " + type.Name);
+            }
+            if (obj != null)
+                m_Loaded[key] = obj;
             return obj;
         }
 

@@ -1,0 +1,226 @@
+// Stand-in for Unity's scene and prefab deserialisation (engine not available here): builds an object from a short text form.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine.StandIn
+{
+    // The short form of an object: components separated by commas, each with its values in braces,
+    // separated by semicolons:  Type{field=value;field.sub=value;list=[3];tag=Name},OtherType
+    // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements),
+    // `<file` (a TextAsset holding the bytes of that file) or `null`. `tag` and `layer`, where the
+    // component has no such field, set the object's. A field that refers to a component or a
+    // GameObject and has no value gets a blank object of its type: a child named after the field.
+    public static class SceneObjects
+    {
+        private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        private const int MaxDepth = 3;
+
+        // Builds `name` in the active scene as Unity deserialises it: inactive, components added, fields
+        // set, then activated (Awake and OnEnable run after the fields). Files named by `<file` are under `folder`.
+        public static GameObject Build(string name, string spec, string folder)
+        {
+            return Build(name, spec, folder, SceneManagement.SceneManager.ActiveHandle);
+        }
+
+        // Scene 0 keeps the object out of every scene, as a prefab: inactive in hierarchy until instantiated.
+        internal static GameObject Build(string name, string spec, string folder, int scene)
+        {
+            var go = new GameObject(name, scene);
+            go.m_ActiveSelf = false;
+            foreach (string item in SplitTop(spec, ','))
+            {
+                string typeName = TypeName(item);
+                int brace = item.IndexOf('{');
+                string values = brace < 0 ? null : item.Substring(brace + 1).Trim().TrimEnd('}');
+                if (typeName.Length == 0)
+                    continue;
+                Type type = FindType(typeName);
+                if (type == null)
+                {
+                    Debug.LogError("Scene object " + name + ": no component type '" + typeName + "'");
+                    continue;
+                }
+                Component c = go.GetComponent(type) ?? go.AddComponent(type);
+                if (c == null)
+                    continue;
+                var given = new Dictionary<string, string>();
+                foreach (string pair in SplitTop(values ?? string.Empty, ';'))
+                {
+                    int eq = pair.IndexOf('=');
+                    if (eq > 0)
+                        given[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
+                }
+                Fill(c, given, folder, 0);
+            }
+            go.m_ActiveSelf = true;
+            if (go.activeInHierarchy)
+                Lifecycle.Activate(go);
+            return go;
+        }
+
+        // The component types that a short form names.
+        public static List<string> TypeNames(string spec)
+        {
+            return SplitTop(spec, ',').ConvertAll(TypeName);
+        }
+
+        private static string TypeName(string item)
+        {
+            int brace = item.IndexOf('{');
+            return (brace < 0 ? item : item.Substring(0, brace)).Trim();
+        }
+
+        // The component type named by its full or short name, in any loaded assembly.
+        public static Type FindType(string name)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(name);
+                if (type != null && typeof(Component).IsAssignableFrom(type))
+                    return type;
+            }
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type type in types)
+                {
+                    if (type != null && type.Name == name && typeof(Component).IsAssignableFrom(type))
+                        return type;
+                }
+            }
+            return null;
+        }
+
+        private static void Fill(Component c, Dictionary<string, string> given, string folder, int depth)
+        {
+            var nested = new Dictionary<string, Dictionary<string, string>>();
+            foreach (KeyValuePair<string, string> pair in given)
+            {
+                int dot = pair.Key.IndexOf('.');
+                if (dot < 0)
+                    continue;
+                Dictionary<string, string> sub;
+                string head = pair.Key.Substring(0, dot);
+                if (!nested.TryGetValue(head, out sub))
+                    nested[head] = sub = new Dictionary<string, string>();
+                sub[pair.Key.Substring(dot + 1)] = pair.Value;
+            }
+            var done = new HashSet<string>();
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Declared))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || !done.Add(f.Name))
+                        continue;
+                    bool serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), true);
+                    string value;
+                    if (given.TryGetValue(f.Name, out value))
+                        f.SetValue(c, Convert(value, f.FieldType, c, f.Name, folder));
+                    else if (serialized && depth < MaxDepth && f.GetValue(c) == null && IsReference(f.FieldType) && f.FieldType != c.GetType())
+                        f.SetValue(c, Blank(f.FieldType, c, f.Name, folder, depth));
+                    Dictionary<string, string> sub;
+                    Component target = f.GetValue(c) as Component;
+                    if (nested.TryGetValue(f.Name, out sub) && target != null)
+                        Fill(target, sub, folder, depth + 1);
+                }
+            }
+            foreach (KeyValuePair<string, string> pair in given)
+            {
+                if (done.Contains(pair.Key) || pair.Key.IndexOf('.') >= 0)
+                    continue;
+                PropertyInfo p = c.GetType().GetProperty(pair.Key, BindingFlags.Instance | BindingFlags.Public);
+                if (p != null && p.CanWrite && p.DeclaringType.Assembly == typeof(Object).Assembly && p.DeclaringType != typeof(Component) && p.DeclaringType != typeof(Object))
+                    p.SetValue(c, Convert(pair.Value, p.PropertyType, c, pair.Key, folder));
+                else if (pair.Key == "tag")
+                    c.gameObject.tag = pair.Value;
+                else if (pair.Key == "layer")
+                    c.gameObject.layer = int.Parse(pair.Value, CultureInfo.InvariantCulture);
+                else
+                    Debug.LogError("Scene object " + c.gameObject.name + ": " + c.GetType().Name + " has no field '" + pair.Key + "'");
+            }
+        }
+
+        private static bool IsReference(Type type)
+        {
+            return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract);
+        }
+
+        // A blank object of the field's type: a child of the component's object, named after the field.
+        private static object Blank(Type type, Component owner, string name, string folder, int depth)
+        {
+            var child = new GameObject(name, 0);
+            child.m_Transform.SetParent(owner.transform, false);
+            if (type == typeof(GameObject))
+                return child;
+            if (typeof(Transform).IsAssignableFrom(type))
+                return type.IsInstanceOfType(child.transform) ? child.transform : Lifecycle.ReplaceTransform(child, type);
+            Component c = child.AddComponent(type);
+            if (c != null)
+                Fill(c, new Dictionary<string, string>(), folder, depth + 1);
+            return c;
+        }
+
+        private static object Convert(string value, Type type, Component owner, string name, string folder)
+        {
+            if (value == "null")
+                return null;
+            if (value.StartsWith("[") && value.EndsWith("]"))
+            {
+                int count = int.Parse(value.Substring(1, value.Length - 2), CultureInfo.InvariantCulture);
+                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                IList list = type.IsArray ? (IList)Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < count; i++)
+                {
+                    object item = IsReference(element) ? Blank(element, owner, name + i, folder, MaxDepth)
+                        : element.IsValueType ? Activator.CreateInstance(element) : null;
+                    if (type.IsArray)
+                        list[i] = item;
+                    else
+                        list.Add(item);
+                }
+                return list;
+            }
+            if (value.StartsWith("<"))
+                return new TextAsset(File.ReadAllBytes(Path.Combine(folder ?? string.Empty, value.Substring(1))), Path.GetFileNameWithoutExtension(value));
+            if (type == typeof(string))
+                return value;
+            if (type.IsEnum)
+                return Enum.Parse(type, value);
+            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        // Splits at `separator` outside braces.
+        private static List<string> SplitTop(string text, char separator)
+        {
+            var parts = new List<string>();
+            int depth = 0, start = 0;
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '{')
+                    depth++;
+                else if (text[i] == '}')
+                    depth--;
+                else if (text[i] == separator && depth == 0)
+                {
+                    parts.Add(text.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            if (start < text.Length)
+                parts.Add(text.Substring(start));
+            return parts;
+        }
+    }
+}
