@@ -317,7 +317,10 @@ namespace UnityEngine.StandIn
                 IEnumerator nested = current as IEnumerator;
                 if (nested != null)
                 {
+                    // Unity runs a yielded enumerator as a new coroutine: from now on it comes after those already running.
                     co.m_Stack.Push(nested);
+                    s_Running.Remove(co);
+                    s_Running.Add(co);
                     continue;
                 }
                 co.m_Wait = Wait.NextFrame;

@@ -152,7 +152,7 @@ namespace UnityEngine.StandIn
 
         // A loaded asset is deserialized: its serialized fields that are strings, arrays, lists or
         // [Serializable] classes are never null (empty when the asset holds nothing); object references stay null.
-        private static void FillSerializedFields(object target, int depth)
+        internal static void FillSerializedFields(object target, int depth)
         {
             if (target == null || depth > 7)
                 return;

@@ -13,7 +13,8 @@ namespace UnityEngine.StandIn
     // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements),
     // `<file` (a TextAsset holding the bytes of that file) or `null`. `tag` and `layer`, where the
     // component has no such field, set the object's. A field that refers to a component or a
-    // GameObject and has no value gets a blank object of its type: a child named after the field.
+    // GameObject and has no value gets a blank object of its type: a child named after the field
+    // (a ScriptableObject, a blank asset).
     public static class SceneObjects
     {
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -105,6 +106,7 @@ namespace UnityEngine.StandIn
 
         private static void Fill(Component c, Dictionary<string, string> given, string folder, int depth)
         {
+            Engine.FillSerializedFields(c, 0);
             var nested = new Dictionary<string, Dictionary<string, string>>();
             foreach (KeyValuePair<string, string> pair in given)
             {
@@ -154,12 +156,14 @@ namespace UnityEngine.StandIn
 
         private static bool IsReference(Type type)
         {
-            return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract);
+            return type == typeof(GameObject) || ((typeof(Component).IsAssignableFrom(type) || typeof(ScriptableObject).IsAssignableFrom(type)) && !type.IsAbstract);
         }
 
         // A blank object of the field's type: a child of the component's object, named after the field.
         private static object Blank(Type type, Component owner, string name, string folder, int depth)
         {
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+                return Engine.CreatePlaceholder(type, name);
             var child = new GameObject(name, 0);
             child.m_Transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject))

@@ -217,6 +217,7 @@ namespace UnityEngine
             {
                 GameObject prefab = SceneObjects.Build(ShortName(asset), spec, m_Folder, 0);
                 obj = typeof(Component).IsAssignableFrom(type) ? (Object)prefab.GetComponent(type) : prefab;
+                Debug.Log("AssetBundle " + name + ": " + asset + " loaded as a prefab with " + spec);
             }
             else if (m_Files.TryGetValue(asset, out file))
             {
