@@ -112,6 +112,26 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheWritableFoldersScriptsComeBeforeThePackagedOnes()
+        {
+            string luaDir = LuaConst.luaDir;
+            LuaConst.luaDir = Path.Combine(RepositoryRoot(), "Assets", "StreamingAssets", "Lua");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"), "function Main() mainFrom = 'writable' end");
+            try
+            {
+                Lua.LuaManager.Create(null, false);
+
+                Assert.Equal("writable", Lua.LuaManager.GetMainState().DoString<string>("return mainFrom"));
+                Assert.True(Lua.LuaManager.GetMainState().DoString<bool>("return LuaApplication == nil"));
+            }
+            finally
+            {
+                LuaConst.luaDir = luaDir;
+            }
+        }
+
         class Reference : Lua.ILuaReference
         {
             public LuaState State;

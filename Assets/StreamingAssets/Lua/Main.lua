@@ -25,6 +25,7 @@ function LuaApplication:onEvent(...)
 end
 
 function LuaApplication:onDownloadGroupProgress(groupID, download)
+    print("LuaApplication.onDownloadGroupProgress", groupID, download)
 end
 
 function LuaApplication:onDeviceEvent(event, args)
@@ -45,14 +46,60 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
--- UpdateScript asks for the update screen once the loaders and GameModeManager are up. This package
--- carries no downloadable groups, so the update is finished at once: the application's handlers
--- are handed to C# and the loading goes on.
-local function OnUpdateInitUI()
-    print("Lua update: nothing to download")
+-- UpdateScript asks for the update screen once the loaders and GameModeManager are up. The update
+-- runs when the app config names a CDN ("cdn": a file:// folder or a loopback http URL; empty: no
+-- update): its file list (assetbundleServerInfo.bytes at its root) replaces the installed one, then
+-- each group of UpdateGroups downloads its newer files ({cdn}/{version}/{path}) into the writable
+-- folder; progress goes to LuaApplication:onDownloadGroupProgress (group, percent of its files).
+-- After the update (or its error), the application's handlers are handed to C# and the loading goes on.
+local UpdateGroups = { 1 }
+
+local function FinishUpdate()
     Framework.ScriptEventInterface.Instance():SetTable("LuaApplication")
     GameState.GameModeManager.Instance:StartLuaApplication()
     GameCore.MsgDispatcher.SendMessage(GameCore.GlobalEventType.APPLICATION_EVT_LUA_UPDATEFINISH)
+end
+
+local function DownloadGroups(index)
+    local group = UpdateGroups[index]
+    if group == nil then
+        print("Lua update: done")
+        return FinishUpdate()
+    end
+    local size = Helpers.ResourceHelper.DownloadGroup(group, true, 4, function(progress, file, speed)
+        print("Lua update: group " .. group .. " downloaded " .. file)
+        LuaApplication:onDownloadGroupProgress(group, math.floor(progress * 100))
+    end, function(err, groupID, version)
+        if err ~= nil then
+            print("Lua update: group " .. groupID .. " failed: " .. err)
+            return FinishUpdate()
+        end
+        print("Lua update: group " .. groupID .. " is at version " .. version)
+        DownloadGroups(index + 1)
+    end)
+    if size > 0 then
+        print(string.format("Lua update: group %d, %g MB to download", group, size))
+    else
+        print("Lua update: group " .. group .. " is up to date")
+        DownloadGroups(index + 1)
+    end
+end
+
+local function OnUpdateInitUI()
+    local cdn = AppDataModel.AppConfig_GetString("cdn", "")
+    if cdn == "" then
+        print("Lua update: nothing to download")
+        return FinishUpdate()
+    end
+    Helpers.ResourceHelper.SetCDNBaseURL(cdn)
+    Helpers.ResourceHelper.DownloadFileListManifest(cdn .. "/assetbundleServerInfo.bytes", function(err, topVersion)
+        if err ~= nil then
+            print("Lua update: file list failed: " .. err)
+            return FinishUpdate()
+        end
+        print("Lua update: file list of " .. cdn .. ", top version " .. topVersion)
+        DownloadGroups(1)
+    end)
 end
 
 -- Reads the protocols that Lua handles, then connects where the app config says ("server.address",

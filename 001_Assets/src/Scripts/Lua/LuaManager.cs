@@ -54,6 +54,8 @@ namespace Lua
         protected override void Init()
         {
             luaState = new LuaState();
+            // scripts in the writable folder's Lua/ (installed or updated ones) come before the packaged ones
+            luaState.AddSearchPath(Application.persistentDataPath + "/Lua");
             luaState.AddSearchPath(LuaConst.luaDir);
             luaState.LuaSetTop(0);
             Bind();

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Common;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UpdateSystem;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The hot update as the boot runs it: UpdateScript asks Lua for the update screen, Main.lua takes the
+    // CDN of the app config and updates group 1 through Helpers.ResourceHelper.
+    public class UpdateTests : EngineTest
+    {
+        readonly string root;
+        readonly string cdn;
+        readonly List<string> log = new List<string>();
+        readonly string luaDir = LuaConst.luaDir;
+
+        public UpdateTests()
+        {
+            root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "Assets"));
+            LuaConst.luaDir = Path.Combine(root, "Assets", "StreamingAssets", "Lua");
+            cdn = Path.Combine(PersistentPath, "cdn");
+            Directory.CreateDirectory(Path.Combine(cdn, "2"));
+            File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"cdn\": \"file://" + cdn + "\"\n");
+        }
+
+        public override void Dispose()
+        {
+            Engine.SceneLoading = null;
+            ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
+            LuaConst.luaDir = luaDir;
+            UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
+            AppDataModel.SetAppConfig(null);
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+            base.Dispose();
+        }
+
+        // The CDN: one bundle in version 2, group 1, and its list; crcOffset spoils the listed CRC.
+        void MakeCdn(string text, long crcOffset)
+        {
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+            File.WriteAllBytes(Path.Combine(cdn, "2", "extra.ab"), bytes);
+            var info = new AssetBundleInfo { filePath = "extra.ab", version = 2, crc = FileWriteThread.GenCrc32_Coroutine(bytes) + crcOffset, fileSize = bytes.Length, group = 1 };
+            UpdateManager.SaveAssetbundleInfoList(Path.Combine(cdn, "assetbundleServerInfo.bytes"), "cdn", new List<AssetBundleInfo> { info });
+        }
+
+        // One start of the installed game, as the Player runs it with the Loading scene.
+        void Boot()
+        {
+            Engine.Reset();
+            log.Clear();
+            UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
+            AppDataModel.SetAppConfig(null);
+            ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
+            Application.LogCallback onLog = (condition, stack, type) => log.Add(condition);
+            Application.logMessageReceived += onLog;
+            Engine.SceneLoading = scene =>
+            {
+                if (scene == "Loading")
+                {
+                    new GameObject("SoundRoot");
+                    new GameObject(scene).AddComponent<GameDLLBridge.GameDLLLoader>();
+                }
+            };
+            try
+            {
+                GamePath.Init();
+                AppDataModel.SetResourceVersion(1);
+                AppDataModel.SetVersionJsonByKey("UnityEngine.version", 1);
+                AppDataModel.SetOpenAppCount(1);
+                UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
+                new GameObject("MainEntry").AddComponent<MainEntry>();
+                Engine.Run(200);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
+        [Fact]
+        public void AGroupIsDownloadedIntoTheWritableFolderOnceAndItsVersionSaved()
+        {
+            MakeCdn("extra bundle", 0);
+
+            Boot();
+            Assert.Equal("extra bundle", File.ReadAllText(GamePath.WritableAssetBundlePath + "extra.ab"));
+            Assert.Equal(2, AppDataModel.GetGroupVersion(1));
+            Assert.Contains("LuaApplication.onDownloadGroupProgress\t1\t100", log);
+            Assert.Contains("LuaApplication.onAppStart", log);
+
+            Boot();
+            Assert.Contains("Lua update: group 1 is up to date", log);
+            Assert.DoesNotContain(log, line => line.StartsWith("LuaApplication.onDownloadGroupProgress"));
+            Assert.Contains("LuaApplication.onAppStart", log);
+        }
+
+        [Fact]
+        public void ABundleWithAnotherCrcIsReportedAndTheGroupKeepsItsVersion()
+        {
+            MakeCdn("extra bundle", 1);
+
+            Boot();
+            Assert.Contains(log, line => line.StartsWith("Lua update: group 1 failed: extra.ab;[w] crc error"));
+            Assert.False(File.Exists(GamePath.WritableAssetBundlePath + "extra.ab"));
+            Assert.Equal(0, AppDataModel.GetGroupVersion(1));
+            Assert.Contains("LuaApplication.onAppStart", log);
+        }
+    }
+}
