@@ -23,25 +23,35 @@ namespace Game.Tests
         {
             RawDataConfig.s_RootPath = PersistentPath + "/";
             Application.logMessageReceived += OnLog;
-            // entityscriptoptions row for monsters: made in C#, spawn steps components/property/AI/finish, 3 command layers, 2D collider.
+            WriteEntityOptions(PersistentPath);
+        }
+
+        // entityscriptoptions rows for the types the tests spawn (the game reads the table once): made in C#,
+        // spawn steps components/property/AI/finish, 3 command layers, 2D collider.
+        internal static void WriteEntityOptions(string persistentPath)
+        {
+            var types = new[] { eEntityType.eMonster, eEntityType.eDROP_OBJECT };
             RawFile file = new RawFile();
             file.StartWrite(256);
             RawFileWritter.Write(file, "");
             RawFileWritter.Write(file, 14);
-            RawFileWritter.Write(file, 1);
-            RawFileWritter.Write(file, (int)eEntityType.eMonster);
-            RawFileWritter.Write(file, false);
-            foreach (int[] list in new[] { new int[0], new[] { 1, 1, 0, 1, 0, 1 } })
+            RawFileWritter.Write(file, types.Length);
+            foreach (eEntityType type in types)
             {
-                RawFileWritter.Write(file, list.Length);
-                Array.ForEach(list, i => RawFileWritter.Write(file, i));
+                RawFileWritter.Write(file, (int)type);
+                RawFileWritter.Write(file, false);
+                foreach (int[] list in new[] { new int[0], new[] { 1, 1, 0, 1, 0, 1 } })
+                {
+                    RawFileWritter.Write(file, list.Length);
+                    Array.ForEach(list, i => RawFileWritter.Write(file, i));
+                }
+                foreach (object cell in new object[] { 3, true, false, 0, 0, 0, 0, 0, 0, 0 })
+                {
+                    if (cell is bool b) RawFileWritter.Write(file, b); else RawFileWritter.Write(file, (int)cell);
+                }
             }
-            foreach (object cell in new object[] { 3, true, false, 0, 0, 0, 0, 0, 0, 0 })
-            {
-                if (cell is bool b) RawFileWritter.Write(file, b); else RawFileWritter.Write(file, (int)cell);
-            }
-            Directory.CreateDirectory(Path.Combine(PersistentPath, "config/rawdata"));
-            file.EndWrite(Path.Combine(PersistentPath, "config/rawdata/entityscriptoptions.bytes"));
+            Directory.CreateDirectory(Path.Combine(persistentPath, "config/rawdata"));
+            file.EndWrite(Path.Combine(persistentPath, "config/rawdata/entityscriptoptions.bytes"));
         }
 
         public override void Dispose()
@@ -60,7 +70,7 @@ namespace Game.Tests
         }
 
         // The managers' object as the game scene holds it; StartupApplication's steps but the art model config.
-        static EntityManager World()
+        internal static EntityManager World()
         {
             new GameObject("GameModeManager").AddComponent<GameState.GameModeManager>();
             var go = new GameObject("Managers");

@@ -5,7 +5,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using ConfigData;
 using GameCore;
+using GameLogic;
 using NetWorkUnit;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -15,11 +17,12 @@ namespace Game.Tests
 {
     public class NetworkTests : EngineTest
     {
-        const byte TestSys = 200;
+        const byte TestSys = 250;
         const byte TestMsg = 7;
 
         readonly NetWorkService _service = new NetWorkService(0u);
         Process _server;
+        LuaClient _lua;
 
         public NetworkTests()
         {
@@ -29,6 +32,13 @@ namespace Game.Tests
 
         public override void Dispose()
         {
+            if (_lua != null)
+            {
+                NetworkManager.Instance.SetOnSocketReceviePacketDelegate(null);
+                UnityCommon.Singleton<NetWorkProtocolParser>.Instance().OnLuaQuit();
+                _lua.Destroy();
+                Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+            }
             _service.Disconnect();
             if (_server != null)
             {
@@ -64,20 +74,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ServerTimePacketSetsTheGameClock()
+        public void FilePacketsReachTheirHandlersOnceTheClientSentThePacketTheyWaitFor()
         {
-            int port = StartServer();
+            int port = StartServer("# the clock, after the client's echo", "wait-for 250 3", "26 8 uint:1700000000 uint:0  # seconds, then a uint");
             bool ready = false;
             MsgDispatcher.EventHandler onReady = args => ready |= args[0] == _service;
             MsgDispatcher.AddEventListener(GlobalEventType.SOCKET_COMMUNICATE, onReady);
             GameState.GameUtilityControl.Init();
             NetworkManager.Instance.Connect("127.0.0.1", port);
             Assert.True(PumpUntil(() => ready));
+            PumpUntil(() => false, 300);
+            Assert.Equal(0u, GameState.GameUtilityControl.GetServerTimeInSecond());
 
-            NetPacket packet = NetworkManager.Instance.CreatePacket(26, 8);
-            packet.WriteUInt(1700000000u);
-            packet.WriteUInt(0u);
-            NetworkManager.Instance.SendPacket(packet);
+            NetworkManager.Instance.SendPacket(NetworkManager.Instance.CreatePacket(250, 3));
 
             Assert.True(PumpUntil(() => GameState.GameUtilityControl.GetServerTimeInSecond() >= 1700000000u));
             Assert.InRange(GameState.GameUtilityControl.GetServerTimeInSecond(), 1700000000u, 1700000002u);
@@ -88,6 +97,31 @@ namespace Game.Tests
         public void LuaConnectsAndSendsThroughTheBindingAndTheEchoReachesOnRecvPacket()
         {
             int port = StartServer();
+            LuaInterface.LuaState state = StartParser(port);
+            state.DoString("NetWorkUnit.NetWorkProtocolParser.SendNetPacket(250, 1, 0, 42, '你好')");
+
+            Assert.True(PumpUntil(() => state["got"] != null));
+            Assert.Equal("250/1/42/你好", state["got"]);
+        }
+
+        [Fact]
+        public void ServerDropPacketComesOutAsADropObject()
+        {
+            EntityTests.WriteEntityOptions(PersistentPath);
+            EntityManager em = EntityTests.World();
+            StartParser(StartServer("15 2 int64:4001 int:5 int:300 int:400 int:7 int:0 uint:0 int:0 int:2 int:60"));
+            Creature drop = null;
+
+            Assert.True(PumpUntil(() => em.FindEntity(4001, out drop)));
+            Assert.IsType<DropObject>(drop);
+            Assert.Equal(eEntityType.DropObject, drop.EntityType);
+            Assert.Equal("dropitem", drop.EntityAttr.name);
+            Assert.Equal(new[] { 5, 300, 400, 7, 2, 60 }, new[] { drop.EntityAttr.id, drop.EntityAttr.x, drop.EntityAttr.y, drop.EntityAttr.drop_monster_id, drop.EntityAttr.drop_count, drop.EntityAttr.drop_timeout });
+        }
+
+        // The game's Lua machine and NetWorkProtocolParser with the shipped protocols, connected to the server.
+        LuaInterface.LuaState StartParser(int port)
+        {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Game.sln")))
             {
@@ -99,30 +133,17 @@ namespace Game.Tests
             bool ready = false;
             MsgDispatcher.EventHandler onReady = args => ready |= args[0] == _service;
             MsgDispatcher.AddEventListener(GlobalEventType.SOCKET_COMMUNICATE, onReady);
-            var lua = new GameObject("lua").AddComponent<BoundLuaClient>();
+            _lua = new GameObject("lua").AddComponent<BoundLuaClient>();
             LuaInterface.LuaState state = LuaClient.GetMainState();
-            try
-            {
-                state.DoString(@"
-                    function OnRecvPacket(sid, pid, n, text) got = sid .. '/' .. pid .. '/' .. n .. '/' .. text end
-                    local parser = NetWorkUnit.NetWorkProtocolParser.Instance()
-                    parser:Load('config/protocol/protocols.bytes')
-                    parser:Init()
-                    NetWorkUnit.NetworkManager.Instance:Connect('127.0.0.1', " + port + ")");
-                Assert.True(PumpUntil(() => ready));
-                state.DoString("NetWorkUnit.NetWorkProtocolParser.SendNetPacket(250, 1, 0, 42, '你好')");
-
-                Assert.True(PumpUntil(() => state["got"] != null));
-                Assert.Equal("250/1/42/你好", state["got"]);
-            }
-            finally
-            {
-                MsgDispatcher.RemoveEventListener(GlobalEventType.SOCKET_COMMUNICATE, onReady);
-                NetworkManager.Instance.SetOnSocketReceviePacketDelegate(null);
-                UnityCommon.Singleton<NetWorkProtocolParser>.Instance().OnLuaQuit();
-                lua.Destroy();
-                Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
-            }
+            state.DoString(@"
+                function OnRecvPacket(sid, pid, n, text) got = sid .. '/' .. pid .. '/' .. n .. '/' .. text end
+                local parser = NetWorkUnit.NetWorkProtocolParser.Instance()
+                parser:Load('config/protocol/protocols.bytes')
+                parser:Init()
+                NetWorkUnit.NetworkManager.Instance:Connect('127.0.0.1', " + port + ")");
+            Assert.True(PumpUntil(() => ready));
+            MsgDispatcher.RemoveEventListener(GlobalEventType.SOCKET_COMMUNICATE, onReady);
+            return state;
         }
 
         // The Lua machine with the game's wraps bound, without the main script.
@@ -194,8 +215,8 @@ namespace Game.Tests
             MsgDispatcher.RemoveEventListener(GlobalEventType.SOCKET_ERROR_EVENT, onError);
         }
 
-        // The stand-in server, built beside the tests; it prints the port it listens on.
-        int StartServer()
+        // The stand-in server, built beside the tests, playing these packet file lines; it prints the port it listens on.
+        int StartServer(params string[] packetFile)
         {
             var info = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
             {
@@ -204,6 +225,11 @@ namespace Game.Tests
             };
             info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "GameServer.dll"));
             info.ArgumentList.Add("0");
+            if (packetFile.Length > 0)
+            {
+                File.WriteAllLines(Path.Combine(PersistentPath, "run.packets"), packetFile);
+                info.ArgumentList.Add(Path.Combine(PersistentPath, "run.packets"));
+            }
             _server = Process.Start(info);
             string line = _server.StandardOutput.ReadLine();
             Task.Run(() => _server.StandardOutput.ReadToEnd());

@@ -25,24 +25,20 @@ namespace ConfigData
         MAIN_PLAYER = ePlayerAvatar,
         EntityType_HostPlayer = ePlayerAvatar,
 
-        eNPC = 4,
-        NPC = eNPC,
-        ENTITY_NPC = eNPC,
-        eNPCTeam = eNPC,
-
-        eREPRESENTATION_NPC = 5,
-        FunctionNPC = eREPRESENTATION_NPC,
-        ENTITY_NPC_FOR_TASK = eREPRESENTATION_NPC,
-
-        eFAMILIAR = 6,
+        eFAMILIAR = 4, // NetWorkProtocolParser: a 4 whose owner is the main player is sent to Lua as 21
         ePet = eFAMILIAR,
         Pet = eFAMILIAR,
         ENTITY_PET = eFAMILIAR,
         ENTITY_TYPE_PET = eFAMILIAR,
 
-        eHENCHMAN_NPC = 7,
-        ENTITY_TYPE_PET_BABY = eHENCHMAN_NPC,
-        eEntityType_Ally = eHENCHMAN_NPC,
+        eREPRESENTATION_NPC = 5,
+        FunctionNPC = eREPRESENTATION_NPC,
+        ENTITY_NPC_FOR_TASK = eREPRESENTATION_NPC,
+
+        eNPC = 6,
+        NPC = eNPC,
+        ENTITY_NPC = eNPC,
+        eNPCTeam = eNPC,
 
         eDOOR = 8,
         ENTITY_MAP_OBJECT_TRANSMIT = eDOOR,
@@ -60,11 +56,6 @@ namespace ConfigData
         eCOLLECTABLE_CREATURE = 12,
         ENTITY_MAP_OBJECT_MONSTER = eCOLLECTABLE_CREATURE,
 
-        eDROP_OBJECT = 13,
-        DropObject = eDROP_OBJECT,
-        DROP_OBJECT = eDROP_OBJECT,
-        ENTITY_SPRITE_DROP_PACKAGE = eDROP_OBJECT,
-
         BOSS = 14,
         Boss = BOSS,
 
@@ -75,5 +66,14 @@ namespace ConfigData
         eBeCarry = 17,
 
         ET_ANIMAL = 18,
+
+        eHENCHMAN_NPC = 21, // the main player's own pet (see eFAMILIAR)
+        ENTITY_TYPE_PET_BABY = eHENCHMAN_NPC,
+        eEntityType_Ally = eHENCHMAN_NPC,
+
+        eDROP_OBJECT = 22, // NetWorkProtocolParser: a drop (15/2) is of type 22; DropObjectInterface's drops are DROP_OBJECT
+        DropObject = eDROP_OBJECT,
+        DROP_OBJECT = eDROP_OBJECT,
+        ENTITY_SPRITE_DROP_PACKAGE = eDROP_OBJECT,
     }
 }
