@@ -1,57 +1,79 @@
 using System.Collections.Generic;
 using GameLogic;
 using UnityCommon;
-using UnityEngine;
 
 namespace Framework
 {
-    // What the current map has seen: the entities that died or left it (by handle, with their name, type and
-    // last position), until they come back or the map is left.
+    // What the current map has seen of the skills: for each creature, the targets that each of its skill actions
+    // was last reported to hit (SkillEffectCreator.PlaySkillActionEffectWithHitEffect), so that the effects of that
+    // action that play later without a target list still hit them. A creature's history goes when it dies or
+    // leaves the map (or comes into it anew), and the whole history when the map is left.
     public class SceneHistory : SharedSingletonBehaviour<SceneHistory>
     {
-        public class EntityRecord
+        // by caster handle, then by (skill id, action id)
+        readonly Dictionary<long, Dictionary<long, List<long>>> mSkillUses = new Dictionary<long, Dictionary<long, List<long>>>();
+
+        static long SkillActionKey(int skillID, int actionID)
         {
-            public long handle;
-            public string name;
-            public int type;
-            public Vector3 position;
-            public float time;
+            return ((long)skillID << 32) | (uint)actionID;
         }
 
-        readonly Dictionary<long, EntityRecord> mEntities = new Dictionary<long, EntityRecord>();
-
-        public void RecordEntity(Creature creature)
+        public void RecordSkillUse(long srcHandle, int skillID, int actionID, List<long> targets)
         {
-            if (creature == null || creature.mEntityAttr == null)
+            if (targets == null)
             {
                 return;
             }
-            EntityRecord record = new EntityRecord();
-            record.handle = creature.Handle;
-            record.name = creature.mEntityAttr.name;
-            record.type = creature.mEntityAttr.type;
-            record.position = creature.transform.position;
-            record.time = Time.time;
-            mEntities[record.handle] = record;
+            Dictionary<long, List<long>> uses;
+            if (!mSkillUses.TryGetValue(srcHandle, out uses))
+            {
+                uses = new Dictionary<long, List<long>>();
+                mSkillUses[srcHandle] = uses;
+            }
+            long key = SkillActionKey(skillID, actionID);
+            List<long> recorded;
+            if (!uses.TryGetValue(key, out recorded))
+            {
+                recorded = new List<long>();
+                uses[key] = recorded;
+            }
+            recorded.Clear();
+            recorded.AddRange(targets);
         }
 
+        // The creature died or left the map: the history of its skills goes.
+        public void RecordEntity(Creature creature)
+        {
+            if (creature != null)
+            {
+                mSkillUses.Remove(creature.Handle);
+            }
+        }
+
+        // A creature that comes into the map starts with no history.
         public void OnEntityCreated(Creature creature)
         {
             if (creature != null)
             {
-                mEntities.Remove(creature.Handle);
+                mSkillUses.Remove(creature.Handle);
             }
         }
 
-        // The targets a creature's skill action hit, as the server reports them; none are kept on this side.
+        // The targets that the creature's skill action was last reported to hit; null when none was.
         public List<long> GetSkillUseHistoryTargets(long srcHandle, int skillID, int actionID)
         {
+            Dictionary<long, List<long>> uses;
+            List<long> targets;
+            if (mSkillUses.TryGetValue(srcHandle, out uses) && uses.TryGetValue(SkillActionKey(skillID, actionID), out targets))
+            {
+                return targets;
+            }
             return null;
         }
 
         public void CleanupHistory()
         {
-            mEntities.Clear();
+            mSkillUses.Clear();
         }
     }
 }

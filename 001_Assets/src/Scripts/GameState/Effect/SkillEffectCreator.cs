@@ -82,6 +82,7 @@ namespace GameState.Effect
         }
         public static void PlaySkillActionEffectWithHitEffect(Creature src, int skillID, int actionID, float x, float z, List<long> targets, EntityLookup lookup)
         {
+            SceneHistory.Instance.RecordSkillUse(src.Handle, skillID, actionID, targets);
             if (src.IsCulled || src.disableEffect)
             {
                 return;
