@@ -18,21 +18,9 @@ namespace GameState.Effect
         private readonly List<int> mFinished = new List<int>();
         private readonly Dictionary<long, int> mEnabledEffects = new Dictionary<long, int>();
 
-        private float mFadeFrom = 1.0f;
-        private float mFadeTo = 1.0f;
-        private float mFadeDuration;
-        private float mFadeTime;
-
         public Creature owner
         {
             get { return mCreature; }
-        }
-
-        public float alpha { get; private set; }
-
-        public StateEffectManager()
-        {
-            alpha = 1.0f;
         }
 
         public void OnAwake(Creature creature, bool enable)
@@ -46,11 +34,6 @@ namespace GameState.Effect
             if (!mEnabled)
             {
                 return;
-            }
-            if (mFadeTime < mFadeDuration)
-            {
-                mFadeTime += Time.deltaTime;
-                alpha = Mathf.Lerp(mFadeFrom, mFadeTo, mFadeDuration > 0 ? mFadeTime / mFadeDuration : 1.0f);
             }
             mFinished.Clear();
             foreach (var kv in mEffects)
@@ -143,8 +126,6 @@ namespace GameState.Effect
             mEffects.Clear();
             mBuffs.Clear();
             mEnabledEffects.Clear();
-            mFadeDuration = mFadeTime = 0;
-            alpha = 1.0f;
         }
 
         // Turns on the state effect with this id at the given detail level (args: its parameters).
@@ -160,26 +141,25 @@ namespace GameState.Effect
             StartEffect(new StateEffectFlashColor());
         }
 
-        // Dissolves the creature's look over duration (edge of the given colour and width), then it stays hidden.
+        // The fades and the dissolve run as the game's material modifiers on the body renderers (one slot: a new
+        // one replaces the running one, which gives the renderers back their shaders): the fade-in from alpha 0
+        // and the fade-out from alpha 1, as all callers ask; the dissolve from whole to gone, with its edge.
         public void EnableDissolve_Real(float duration, Color edgeColor, float edgeWidth)
         {
-            dissolveEdgeColor = edgeColor;
-            dissolveEdgeWidth = edgeWidth;
-            StartFade(alpha, 0.0f, duration);
+            DissolveShaderlModifier effect = new DissolveShaderlModifier();
+            effect.EdgeColor = edgeColor;
+            effect.EdgeWidth = edgeWidth;
+            StartModifier(effect, duration);
         }
-
-        public Color dissolveEdgeColor { get; private set; }
-
-        public float dissolveEdgeWidth { get; private set; }
 
         public void EnableFadeIn(float duration, bool fromZero = true)
         {
-            StartFade(fromZero ? 0.0f : alpha, 1.0f, duration);
+            StartModifier(new FadeInMaterialModifier(), duration);
         }
 
         public void EnableFadeOut(float duration, bool fromOne = true)
         {
-            StartFade(fromOne ? 1.0f : alpha, 0.0f, duration);
+            StartModifier(new FadeOutMaterialModifier(), duration);
         }
 
         public void OnRecycle()
@@ -189,13 +169,14 @@ namespace GameState.Effect
             mEnabled = false;
         }
 
-        private void StartFade(float from, float to, float duration)
+        private void StartModifier(MaterialModifier effect, float duration)
         {
-            mFadeFrom = from;
-            mFadeTo = to;
-            mFadeDuration = Mathf.Max(0.0f, duration);
-            mFadeTime = 0.0f;
-            alpha = mFadeDuration > 0 ? from : to;
+            if (mCreature == null || mCreature.actor == null)
+            {
+                return;
+            }
+            effect.SetParams(duration);
+            StartEffect(effect);
         }
 
         private void StopSlot(int slot)
