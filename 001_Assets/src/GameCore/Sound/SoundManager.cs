@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using ConfigData;
+using Loaders;
 using UnityEngine;
 
 namespace GameCore
@@ -19,14 +21,16 @@ namespace GameCore
         public static bool sMaskWithoutPlayerSkillSound = false;
         public static bool sMaskWithoutPlayerPetSkillSound = false;
 
+        // One sound: its clip loads from the bundle that its soundconfig row names, then plays on its own source.
         private class PlayingSound
         {
             public int handle;
-            public int soundId;
-            public string name;
-            public bool loop;
-            public int priority;
             public int soundType;
+            public bool playWhenDownloaded;
+            public bool downloaded;
+            public bool stopped;
+            public AudioSource source;
+            public IAssetRef clipRef;
         }
 
         private static SoundManager sInstance;
@@ -49,11 +53,12 @@ namespace GameCore
         private readonly bool[] mMute = new bool[SoundTypeCount];
         private readonly float[] mVolume = { 1f, 1f, 1f, 1f };
         private readonly Dictionary<int, PlayingSound> mPlaying = new Dictionary<int, PlayingSound>();
+        private readonly List<int> mFinished = new List<int>();
         private readonly List<AudioSource> mSceneSounds = new List<AudioSource>();
         private int mNextHandle = 0;
         private int mBgMusicId = 0;
+        private PlayingSound mBgMusic;
         private int mBgMusicOverlayHandle = 0;
-        private AudioSource mBgMusicSource;
         private AudioSource mVoiceSource;
 
         void Awake()
@@ -72,6 +77,23 @@ namespace GameCore
             }
         }
 
+        // One-shot sounds that have played out let their source and clip go.
+        void Update()
+        {
+            mFinished.Clear();
+            foreach (PlayingSound sound in mPlaying.Values)
+            {
+                if (sound.source.clip != null && !sound.source.isPlaying)
+                {
+                    mFinished.Add(sound.handle);
+                }
+            }
+            for (int i = 0; i < mFinished.Count; ++i)
+            {
+                StopEffect(mFinished[i]);
+            }
+        }
+
         public void SetAssetDataSource(SoundDataModel dataSource)
         {
             mDataSource = dataSource;
@@ -83,95 +105,139 @@ namespace GameCore
             sMaskWithoutPlayerPetSkillSound = maskWithoutPlayerPet;
         }
 
-        private bool IsKnownSound(int id)
+        // Starts loading the sound's clip through the asset loader onto a new source; null when the sound table
+        // has no row for the id. priority: the game's (higher wins, up to 999), turned into Unity's (0 wins, 256).
+        private PlayingSound StartSound(int id, bool loop, int priority, int soundType)
         {
-            return id > 0 && (mDataSource == null || mDataSource.GetSoundConfig(id) != null);
-        }
-
-        // Without clips a one-shot sound is over at once; looping ones play until stopped.
-        private int AddPlaying(int soundId, string name, bool loop, int priority, int soundType)
-        {
-            int handle = ++mNextHandle;
-            if (!loop)
+            soundconfig config = mDataSource != null && id > 0 ? mDataSource.GetSoundConfig(id) : null;
+            if (config == null || string.IsNullOrEmpty(config.bundleName))
             {
-                return handle;
+                return null;
             }
-            mPlaying[handle] = new PlayingSound
-            {
-                handle = handle,
-                soundId = soundId,
-                name = name,
-                loop = loop,
-                priority = priority,
-                soundType = soundType
-            };
-            return handle;
+            PlayingSound sound = new PlayingSound();
+            sound.handle = ++mNextHandle;
+            sound.soundType = soundType;
+            sound.playWhenDownloaded = config.playWhenDownloaded;
+            sound.source = gameObject.AddComponent<AudioSource>();
+            sound.source.playOnAwake = false;
+            sound.source.loop = loop;
+            sound.source.mute = mMute[soundType];
+            sound.source.volume = mVolume[soundType];
+            sound.source.priority = 256 - Mathf.Clamp(priority, 0, 999) * 256 / 999;
+            AssetLoader.LoadAsset<AudioClip>(new object[] { sound }, config.bundleName, config.assetName, false, 0, OnClipLoaded, () => sound.downloaded = true);
+            return sound;
         }
 
-        public void PlayBgMusic(int id)
+        // A clip that had to be downloaded first plays only if its row says so (else the sound ends unheard).
+        private void OnClipLoaded(object[] args, AudioClip clip, IAssetRef assetRef)
         {
-            if (!IsKnownSound(id))
+            PlayingSound sound = (PlayingSound)args[0];
+            if (sound.stopped)
             {
                 return;
             }
+            if (sound.downloaded && !sound.playWhenDownloaded)
+            {
+                if (sound == mBgMusic)
+                {
+                    mBgMusic = null;
+                    mBgMusicId = 0;
+                    StopSound(sound);
+                }
+                StopEffect(sound.handle);
+                return;
+            }
+            assetRef.Retain();
+            sound.clipRef = assetRef;
+            sound.source.clip = clip;
+            sound.source.Play();
+        }
+
+        private void StopSound(PlayingSound sound)
+        {
+            if (sound == null)
+            {
+                return;
+            }
+            sound.stopped = true;
+            sound.source.Stop();
+            sound.source.clip = null;
+            Destroy(sound.source);
+            if (sound.clipRef != null)
+            {
+                sound.clipRef.Release();
+                sound.clipRef = null;
+            }
+        }
+
+        // The same music asked again goes on playing.
+        public void PlayBgMusic(int id)
+        {
+            if (id == mBgMusicId && mBgMusic != null)
+            {
+                return;
+            }
+            PlayingSound music = StartSound(id, true, 0, SoundTypeBgMusic);
+            if (music == null)
+            {
+                return;
+            }
+            StopSound(mBgMusic);
+            mBgMusic = music;
             mBgMusicId = id;
-            AudioSource source = GetBgMusicSource();
-            source.loop = true;
-            source.Play();
         }
 
         // Background music played over the current one; returns its handle (0 when the id is unknown).
         public int PlayBgMusicOverlay(int id)
         {
-            if (!IsKnownSound(id))
+            PlayingSound music = StartSound(id, true, 0, SoundTypeBgMusic);
+            if (music == null)
             {
                 return 0;
             }
-            if (mBgMusicOverlayHandle != 0)
-            {
-                mPlaying.Remove(mBgMusicOverlayHandle);
-            }
-            mBgMusicOverlayHandle = AddPlaying(id, null, true, 0, SoundTypeBgMusic);
+            StopEffect(mBgMusicOverlayHandle);
+            mPlaying[music.handle] = music;
+            mBgMusicOverlayHandle = music.handle;
             return mBgMusicOverlayHandle;
         }
 
         public void StopBgMusic()
         {
             mBgMusicId = 0;
-            if (mBgMusicSource != null)
-            {
-                mBgMusicSource.Stop();
-            }
-            if (mBgMusicOverlayHandle != 0)
-            {
-                mPlaying.Remove(mBgMusicOverlayHandle);
-                mBgMusicOverlayHandle = 0;
-            }
+            StopSound(mBgMusic);
+            mBgMusic = null;
+            StopEffect(mBgMusicOverlayHandle);
         }
 
         // Plays an effect sound; returns its handle, 0 when nothing plays (unknown id, or effects muted).
         public int PlayEffect(int id, bool loop = false, int priority = 0)
         {
-            if (!IsKnownSound(id) || mMute[SoundTypeBattle])
+            if (mMute[SoundTypeBattle])
             {
                 return 0;
             }
-            return AddPlaying(id, null, loop, priority, SoundTypeBattle);
+            PlayingSound sound = StartSound(id, loop, priority, SoundTypeBattle);
+            if (sound == null)
+            {
+                return 0;
+            }
+            mPlaying[sound.handle] = sound;
+            return sound.handle;
         }
 
-        // Plays a sound that the UI preloaded, by its name.
+        // Plays a sound that the UI preloaded, by its name: no code of the project preloads one, so none plays.
         public void PlayPreloadEffect(string soundName)
         {
-            if (string.IsNullOrEmpty(soundName) || mMute[SoundTypeUI])
-            {
-                return;
-            }
-            AddPlaying(0, soundName, false, 0, SoundTypeUI);
         }
 
         public void StopEffect(int handleId)
         {
-            mPlaying.Remove(handleId);
+            PlayingSound sound;
+            if (mPlaying.TryGetValue(handleId, out sound))
+            {
+                mPlaying.Remove(handleId);
+                StopSound(sound);
+            }
             if (handleId == mBgMusicOverlayHandle)
             {
                 mBgMusicOverlayHandle = 0;
@@ -185,7 +251,7 @@ namespace GameCore
             {
                 if (handles[i] != mBgMusicOverlayHandle)
                 {
-                    mPlaying.Remove(handles[i]);
+                    StopEffect(handles[i]);
                 }
             }
         }
@@ -197,20 +263,7 @@ namespace GameCore
                 return;
             }
             mMute[soundType] = mute;
-            if (soundType == SoundTypeBgMusic && mBgMusicSource != null)
-            {
-                mBgMusicSource.mute = mute;
-            }
-            if (soundType == SoundTypeBattle)
-            {
-                for (int i = 0; i < mSceneSounds.Count; ++i)
-                {
-                    if (mSceneSounds[i] != null)
-                    {
-                        mSceneSounds[i].mute = mute;
-                    }
-                }
-            }
+            ApplySetting(soundType);
         }
 
         public bool IsMute(int soundType)
@@ -224,20 +277,35 @@ namespace GameCore
             {
                 return;
             }
-            value = Mathf.Clamp01(value);
-            mVolume[soundType] = value;
-            if (soundType == SoundTypeBgMusic && mBgMusicSource != null)
+            mVolume[soundType] = Mathf.Clamp01(value);
+            ApplySetting(soundType);
+        }
+
+        // The mute and volume of a sound type reach its playing sounds (and, for battle effects, the scene's sources).
+        private void ApplySetting(int soundType)
+        {
+            List<AudioSource> sources = new List<AudioSource>();
+            if (soundType == SoundTypeBgMusic && mBgMusic != null)
             {
-                mBgMusicSource.volume = value;
+                sources.Add(mBgMusic.source);
+            }
+            foreach (PlayingSound sound in mPlaying.Values)
+            {
+                if (sound.soundType == soundType)
+                {
+                    sources.Add(sound.source);
+                }
             }
             if (soundType == SoundTypeBattle)
             {
-                for (int i = 0; i < mSceneSounds.Count; ++i)
+                sources.AddRange(mSceneSounds);
+            }
+            for (int i = 0; i < sources.Count; ++i)
+            {
+                if (sources[i] != null)
                 {
-                    if (mSceneSounds[i] != null)
-                    {
-                        mSceneSounds[i].volume = value;
-                    }
+                    sources[i].mute = mMute[soundType];
+                    sources[i].volume = mVolume[soundType];
                 }
             }
         }
@@ -272,18 +340,6 @@ namespace GameCore
                 mVoiceSource.playOnAwake = false;
             }
             return mVoiceSource;
-        }
-
-        private AudioSource GetBgMusicSource()
-        {
-            if (mBgMusicSource == null)
-            {
-                mBgMusicSource = gameObject.AddComponent<AudioSource>();
-                mBgMusicSource.playOnAwake = false;
-                mBgMusicSource.mute = mMute[SoundTypeBgMusic];
-                mBgMusicSource.volume = mVolume[SoundTypeBgMusic];
-            }
-            return mBgMusicSource;
         }
     }
 }
