@@ -1,9 +1,9 @@
-using System;
 using System.Collections.Generic;
 using ConfigData;
 using GameEffects;
 using GameLogic;
 using GameState.Command;
+using Protocols;
 using UnityCommon;
 using UnityEngine;
 
@@ -55,12 +55,9 @@ namespace GameState
         }
 
         static readonly List<int> s_NoTags = new List<int>();
-        static readonly HashSet<eEntityType> s_ShowDamageTypes = new HashSet<eEntityType>();
-        static readonly HashSet<int> s_CachedSkillEffects = new HashSet<int>();
 
-        // Where fly-hit requests go (the server's side); none: the request is dropped.
-        public static Action<long, Creature, uint> FlyHitSender;
-
+        // Nothing to register or set up: the skill packets go to Lua, but for the pets' (34/15, which PetInterface
+        // registers); like MoveControl's and BufferControl's, these steps have nothing to do.
         public void StartupApplication()
         {
         }
@@ -78,7 +75,6 @@ namespace GameState
 
         public void QuitApplication()
         {
-            s_CachedSkillEffects.Clear();
         }
 
         public static SkillUsage CreateSkillUsage(skillconfig config, SkillUsage from)
@@ -176,50 +172,128 @@ namespace GameState
             }
         }
 
+        // Loads the effects of the skill's actions into the effect pool and keeps them there (GameEffectMgr.Preload).
         public static void PreLoadSkillEffects(int skillID)
         {
-            s_CachedSkillEffects.Add(skillID);
+            List<int> effects = GetSkillEffectIDs(skillID);
+            for (int i = 0; i < effects.Count; ++i)
+            {
+                GameEffectMgr.Instance.Preload(effects[i]);
+            }
         }
 
+        // Keeps the effects of the skill's actions in the effect pool, or lets them go.
         public static void SetSkillEffectCache(int skillID, bool cache)
         {
-            if (cache)
+            List<int> effects = GetSkillEffectIDs(skillID);
+            for (int i = 0; i < effects.Count; ++i)
             {
-                s_CachedSkillEffects.Add(skillID);
-            }
-            else
-            {
-                s_CachedSkillEffects.Remove(skillID);
+                GameEffectMgr.Instance.SetCache(effects[i], cache);
             }
         }
 
+        // The effects that SkillEffectCreator plays for the skill's actions (before, main and after).
+        static List<int> GetSkillEffectIDs(int skillID)
+        {
+            List<int> effects = new List<int>();
+            SkillModel model = Singleton<SkillModel>.Instance();
+            skillconfig config = model.GetSkill(skillID, false);
+            if (config == null)
+            {
+                return effects;
+            }
+            List<int> actions = new List<int>();
+            actions.Add(config.preActionId);
+            actions.Add(config.mActionId);
+            if (config.eActionId != null)
+            {
+                actions.AddRange(config.eActionId);
+            }
+            for (int i = 0; i < actions.Count; ++i)
+            {
+                skillaction action = actions[i] > 0 ? model.GetSkillAction(actions[i], false) : null;
+                if (action == null)
+                {
+                    continue;
+                }
+                if (action.effid != null && action.effid.Count > 0)
+                {
+                    effects.Add(action.effid[0]);
+                }
+                AddHitEffectIDs(action.hiteff, effects);
+                AddHitEffectIDs(action.effid_arrive, effects);
+            }
+            return effects;
+        }
+
+        // As SkillEffectCreator reads a hit effect: one id, or a position type then the ids it picks from.
+        static void AddHitEffectIDs(List<int> param, List<int> effects)
+        {
+            if (param == null || param.Count == 0)
+            {
+                return;
+            }
+            if (param.Count < 2)
+            {
+                effects.Add(param[0]);
+                return;
+            }
+            int last = param.Count == 2 ? 1 : param.Count - 2;
+            for (int i = 1; i <= last; ++i)
+            {
+                if (param[i] != 0)
+                {
+                    effects.Add(param[i]);
+                }
+            }
+        }
+
+        // No code of the project draws damage numbers by entity type (they were the Lua UI's), so the
+        // UI's choice has nothing to reach.
         public static void AddShowDamegeType(eEntityType type)
         {
-            s_ShowDamageTypes.Add(type);
         }
 
         public static void RemoveShowDamgeType(eEntityType type)
         {
-            s_ShowDamageTypes.Remove(type);
         }
 
+        // A missile of a skill whose damage waits for its flight (skillaction.delayFly) reached its target.
         public static void Req_FlyHit(long srcHandle, Creature target, uint skillID)
         {
-            if (target == null || FlyHitSender == null)
+            if (target == null)
             {
                 return;
             }
-            FlyHitSender(srcHandle, target, skillID);
+            Protocol_34.Protocol_16_send(srcHandle, target.Handle, skillID);
         }
 
-        // Shows the alarm region of a skill's action at basePos, turned to the caster's heading.
+        // Shows an alarm region of a skill at basePos, turned to angleY. Its art is the alarm alarmID in the given
+        // colour: alarm ids carry the colour in their last digit, as GameEffectMgr.CreateAlarmFan/Rect/Circle make
+        // them. The range of the action, when one is given, sizes it as those do.
         public static EffectAlarmRegion CreateAlarmRegion(skillaction action, int alarmID, Vector3 basePos, float angleY, int color)
         {
-            EffectAlarmRegion alarm = SharedSingletonBehaviour<GameEffectMgr>.Instance.PlayAlarm(alarmID);
-            if (alarm != null)
+            EffectAlarmRegion alarm = SharedSingletonBehaviour<GameEffectMgr>.Instance.PlayAlarm(alarmID + color);
+            if (alarm == null)
             {
-                alarm.transform.position = basePos;
-                alarm.transform.eulerAngles = new Vector3(0f, angleY, 0f);
+                return null;
+            }
+            alarm.transform.position = new Vector3(basePos.x, basePos.y + GameEffectMgr.AlarmYOffset, basePos.z);
+            alarm.transform.eulerAngles = new Vector3(0f, angleY, 0f);
+            if (action != null && action.RangeParam != null && action.RangeParam.Count > 0)
+            {
+                float size = action.RangeParam[0] * 0.01f;
+                switch ((eSkillConfigRangeType)action.rangeType)
+                {
+                    case eSkillConfigRangeType.RANGE_TYPE_RECT:
+                        float length = action.RangeParam.Count > 1 ? action.RangeParam[1] * 0.01f : size;
+                        alarm.transform.localScale = new Vector3(size, 1f, length / EffectAlarmRegion.RectPrefabLength);
+                        break;
+                    case eSkillConfigRangeType.RANGE_TYPE_FAN:
+                    case eSkillConfigRangeType.RANGE_TYPE_CIRCLE:
+                        alarm.transform.localScale = new Vector3(size, 1f, size);
+                        break;
+                }
             }
             return alarm;
         }
