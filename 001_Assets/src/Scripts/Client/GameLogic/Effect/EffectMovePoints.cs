@@ -139,10 +139,13 @@ namespace GameEffects
         }
     }
 
-    // Through a middle point, raised and shifted from halfway (params [7..9]).
+    // Through a middle point, raised and shifted from halfway (params [7..9]). The shots of a group (AcceptGroup)
+    // fly through middle points turned about their line of flight, spread evenly over a half turn centred on
+    // the configured one, so that they fan out and meet at the end.
     public class EffectMove3PointsPath : EffectMove2PointsPath
     {
         protected Vector3 mMiddleOffset;
+        float mGroupAngle;
 
         public override EffectMoveType ActionType
         {
@@ -153,13 +156,24 @@ namespace GameEffects
         {
             base.SetParams(args);
             mMiddleOffset = new Vector3(Arg(args, 7), Arg(args, 8), Arg(args, 9)) * 0.01f;
+            mGroupAngle = 0f;
+        }
+
+        public override void AcceptGroup(int index, int count)
+        {
+            mGroupAngle = count > 1 ? (index / (float)(count - 1) - 0.5f) * 180f : 0f;
         }
 
         protected override Vector3[] BuildPath()
         {
-            Vector3 forward = mEndPosition - mStartPosition;
+            Vector3 line = mEndPosition - mStartPosition;
+            Vector3 forward = line;
             forward.y = 0f;
             Quaternion rot = forward.sqrMagnitude > 0f ? Quaternion.LookRotation(forward.normalized) : Quaternion.identity;
+            if (mGroupAngle != 0f && line.sqrMagnitude > 0f)
+            {
+                rot = Quaternion.AngleAxis(mGroupAngle, line.normalized) * rot;
+            }
             Vector3 middle = Vector3.Lerp(mStartPosition, mEndPosition, 0.5f) + rot * mMiddleOffset;
             return new Vector3[] { mStartPosition, middle, mEndPosition };
         }
