@@ -27,6 +27,7 @@ namespace Game.Tests
         internal static void Run(int frames, Dictionary<string, List<string>> scenes = null)
         {
             scenes = scenes ?? Scenes;
+            ClearGame();
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(RepositoryRoot(), "Assets"));
             LuaConst.luaDir = Path.Combine(RepositoryRoot(), "Assets", "StreamingAssets", "Lua");
             Engine.SceneLoading = scene =>
@@ -51,9 +52,21 @@ namespace Game.Tests
         {
             Engine.SceneLoading = null;
             Engine.Reset();
+            ClearGame();
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+        }
+
+        // The game's own statics that one run of the program sets once: a test's boot starts without
+        // what an earlier test's boot left (its Lua listeners, the body-part names, the saved data).
+        static void ClearGame()
+        {
+            GameCore.MsgDispatcher.Instance.OnDestroy();
+            ActorSystem.ActorModelBuilder.s_SlotToTag.Clear();
+            ActorSystem.ActorModelBuilder.TagRenderBody_Parts.Clear();
+            UnityCommon.Singleton<AssetBundleBuilder.AssetbundleProperty>.Instance().ImportentAssetBundlePreloadList.Clear();
+            UnityCommon.Singleton<AssetBundleBuilder.AssetbundleProperty>.Instance().GeneralAssetBundlePreloadList.Clear();
             UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
             AppDataModel.SetAppConfig(null);
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
         }
     }
 }

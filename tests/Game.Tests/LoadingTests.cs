@@ -19,14 +19,15 @@ namespace Game.Tests
             {
                 log.Add(condition);
                 if (type == LogType.Error || type == LogType.Exception)
-                    problems.Add(condition);
+                    problems.Add(condition + stack);
             };
             Application.logMessageReceived += onLog;
             try
             {
                 Boot.Run(300);
 
-                Assert.Empty(problems);
+                Assert.True(problems.Count == 0, string.Join("\n", problems));
+                Assert.True(log.Contains("LuaApplication.onAppStart"), string.Join("\n", log));
                 Assert.Contains("Lua: loading finished", log);
                 Assert.NotNull(EntityManager.Instance);
                 Assert.NotNull(EntityManager.Instance.mClientEntityMgr);

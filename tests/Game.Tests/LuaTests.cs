@@ -157,53 +157,6 @@ namespace Game.Tests
             return root;
         }
 
-        // The boot as the Player runs it once installed: MainEntry, then the Loading scene's GameDLLLoader
-        // starts UpdateScript, which creates LuaManager; the main script hands LuaApplication to C#.
-        [Fact]
-        public void TheBootCreatesLuaManagerAndCSharpStartsLuaApplication()
-        {
-            string root = RepositoryRoot();
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "Assets"));
-            string luaDir = LuaConst.luaDir;
-            LuaConst.luaDir = Path.Combine(root, "Assets", "StreamingAssets", "Lua");
-            var log = new System.Collections.Generic.List<string>();
-            Application.LogCallback onLog = (condition, stack, type) => log.Add(condition);
-            Application.logMessageReceived += onLog;
-            Engine.SceneLoading = scene =>
-            {
-                if (scene == "Loading")
-                {
-                    new GameObject("SoundRoot");
-                    new GameObject(scene).AddComponent<GameDLLBridge.GameDLLLoader>();
-                }
-            };
-            try
-            {
-                Common.GamePath.Init();
-                AppDataModel.SetResourceVersion(1);
-                AppDataModel.SetVersionJsonByKey("UnityEngine.version", 1);
-                AppDataModel.SetOpenAppCount(1);
-                UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
-
-                new GameObject("MainEntry").AddComponent<MainEntry>();
-                Engine.Run(60);
-
-                Assert.NotNull(Lua.LuaManager.Singleton);
-                Assert.Contains("LuaApplication.onAppStart", log);
-                Assert.True(Lua.LuaManager.GetMainState().DoString<bool>("return LuaApplication.started"));
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
-                Engine.SceneLoading = null;
-                Engine.Reset();
-                LuaConst.luaDir = luaDir;
-                UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
-                AppDataModel.SetAppConfig(null);
-                Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
-            }
-        }
-
         [Fact]
         public void DelegateFactoryMakesADelegateOfALuaFunction()
         {

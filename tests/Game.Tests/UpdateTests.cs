@@ -34,12 +34,9 @@ namespace Game.Tests
 
         public override void Dispose()
         {
-            Engine.SceneLoading = null;
+            Game.Tests.Boot.Clear();
             ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
             LuaConst.luaDir = luaDir;
-            UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
-            AppDataModel.SetAppConfig(null);
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
             base.Dispose();
         }
 
@@ -55,30 +52,14 @@ namespace Game.Tests
         // One start of the installed game, as the Player runs it with the Loading scene.
         void Boot()
         {
-            Engine.Reset();
+            Game.Tests.Boot.Clear();
             log.Clear();
-            UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
-            AppDataModel.SetAppConfig(null);
             ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
             Application.LogCallback onLog = (condition, stack, type) => log.Add(condition);
             Application.logMessageReceived += onLog;
-            Engine.SceneLoading = scene =>
-            {
-                if (scene == "Loading")
-                {
-                    new GameObject("SoundRoot");
-                    new GameObject(scene).AddComponent<GameDLLBridge.GameDLLLoader>();
-                }
-            };
             try
             {
-                GamePath.Init();
-                AppDataModel.SetResourceVersion(1);
-                AppDataModel.SetVersionJsonByKey("UnityEngine.version", 1);
-                AppDataModel.SetOpenAppCount(1);
-                UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
-                new GameObject("MainEntry").AddComponent<MainEntry>();
-                Engine.Run(200);
+                Game.Tests.Boot.Run(200);
             }
             finally
             {
