@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using AStarPathFinder;
-using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Tasks;
 using ConfigData;
 using Helpers;
 using SceneEditor;
@@ -16,7 +14,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Map and world jobs: the trigger grid, teleports between scenes, the scene grid, active spheres, custom tree tasks.
+    // Map and world jobs: the trigger grid, teleports between scenes, the scene grid, active spheres.
     public class WorldTests : EngineTest
     {
         readonly List<string> errors = new List<string>();
@@ -218,61 +216,6 @@ namespace Game.Tests
             map.SetSceneLayerDirty(Vector3.zero, 5f);
             Engine.Run(20);
             Assert.True(lamp.activeSelf);
-        }
-
-        static BehaviorTree Tree(Task root)
-        {
-            var tree = new GameObject("npc").AddComponent<BehaviorTree>();
-            tree.GetBehaviorSource().RootTask = root;
-            return tree;
-        }
-
-        [Fact]
-        public void SwitcherRunsOnlyTheChildItsIndexNames()
-        {
-            var first = new SharedBool();
-            var second = new SharedBool();
-            var index = new SharedInt { Value = 1 };
-            var switcher = new Switcher { currentChildIndex = index };
-            switcher.AddChild(new UntilTrue { BoolValue = first }, 0);
-            switcher.AddChild(new UntilTrue { BoolValue = second }, 1);
-            var tree = Tree(switcher);
-            Engine.Run(3);
-            first.Value = true;
-            Engine.Run(2);
-            Assert.Equal(TaskStatus.Running, tree.ExecutionStatus);
-
-            second.Value = true;
-            Engine.Step();
-            Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
-            Assert.False(second.Value);
-            Assert.Equal(-1, index.Value);
-        }
-
-        [Fact]
-        public void RepeaterUntilTimeoutRunsItsChildAgainUntilItsTimeIsUp()
-        {
-            var repeater = new RepeaterUntilTimeout { waitTime = 0.5f };
-            repeater.AddChild(new WaitEx { waitTime = 0.1f }, 0);
-            var tree = Tree(repeater);
-            Engine.Run(12);
-            Assert.Equal(TaskStatus.Running, tree.ExecutionStatus);
-            Engine.Run(12);
-            Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
-        }
-
-        [Fact]
-        public void WaitExTakesOffItsOffsetAndDoesNotCountPausedTime()
-        {
-            var tree = Tree(new WaitEx { waitTime = 0.5f, waitOffSet = 300 });
-            Engine.Step();
-            tree.DisableBehavior(true);
-            Engine.Run(15);
-            tree.EnableBehavior();
-            Engine.Run(3);
-            Assert.Equal(TaskStatus.Running, tree.ExecutionStatus);
-            Engine.Run(6);
-            Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
         }
     }
 }

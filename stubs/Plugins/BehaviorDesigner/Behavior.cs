@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace BehaviorDesigner.Runtime
 {
-    // A tree's root task and variables. Trees drawn in the editor are not shipped: the root is set from code.
+    // A tree's root task and variables: read from a tree asset's text form (TreeText), or set from code.
     [Serializable]
     public class BehaviorSource
     {
@@ -80,7 +80,8 @@ namespace BehaviorDesigner.Runtime
         }
     }
 
-    public abstract class ExternalBehavior : ScriptableObject
+    // A tree asset: a bundle's listing gives it the bytes of its text form (see TreeText).
+    public abstract class ExternalBehavior : ScriptableObject, UnityEngine.StandIn.ISerializedAsset
     {
         [SerializeField]
         private BehaviorSource mBehaviorSource = new BehaviorSource();
@@ -88,6 +89,11 @@ namespace BehaviorDesigner.Runtime
         public BehaviorSource GetBehaviorSource()
         {
             return mBehaviorSource;
+        }
+
+        void UnityEngine.StandIn.ISerializedAsset.Deserialize(byte[] bytes)
+        {
+            mBehaviorSource = TreeText.Read(name, bytes);
         }
     }
 

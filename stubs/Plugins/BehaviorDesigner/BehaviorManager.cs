@@ -12,15 +12,11 @@ namespace BehaviorDesigner.Runtime
     {
         public static BehaviorManager instance;
 
-        // Like Behavior Designer's per-tick limit: a parent that keeps re-running instant children yields until the next tick.
-        private const int MaxTaskExecutionsPerTick = 100;
-
         private sealed class TreeState
         {
             public Behavior behavior;
             public BehaviorSource source;
             public readonly List<Task> tasks = new List<Task>();
-            public int executions;
             public bool stopped;
         }
 
@@ -103,6 +99,12 @@ namespace BehaviorDesigner.Runtime
                 return;
             }
             BehaviorSource source = behavior.ActiveSource;
+            if (source.RootTask == null)
+            {
+                // As the plug-in: a tree without a root task is not run, and so never ends.
+                Debug.LogError(string.Format("The behavior \"{0}\" on GameObject \"{1}\" contains no root task. This behavior will be disabled.", source.behaviorName, behavior.gameObject.name));
+                return;
+            }
             tree = new TreeState { behavior = behavior, source = source };
             Collect(source.RootTask, tree.tasks);
             foreach (Task task in tree.tasks)
@@ -113,7 +115,7 @@ namespace BehaviorDesigner.Runtime
                 var parent = task as ParentTask;
                 if (parent != null)
                 {
-                    parent.runningChildIndex = -1;
+                    parent.runningChildren = new List<int>();
                     parent.lastChildStatus = TaskStatus.Inactive;
                 }
             }
@@ -124,10 +126,7 @@ namespace BehaviorDesigner.Runtime
                 Call(task, t => t.OnAwake());
             }
             behavior.RaiseStart();
-            if (source.RootTask != null)
-            {
-                StartTask(source.RootTask);
-            }
+            StartTask(source.RootTask);
         }
 
         public void DisableBehavior(Behavior behavior)
@@ -194,9 +193,7 @@ namespace BehaviorDesigner.Runtime
 
         private void TickTree(TreeState tree)
         {
-            tree.executions = 0;
-            // A tree with no task (an editor-made tree, not shipped) finishes in its first tick.
-            TaskStatus status = tree.source.RootTask == null ? TaskStatus.Success : Run(tree, tree.source.RootTask);
+            TaskStatus status = Run(tree, tree.source.RootTask);
             if (status == TaskStatus.Running || tree.stopped)
             {
                 return;
@@ -209,10 +206,7 @@ namespace BehaviorDesigner.Runtime
                     Call(task, t => t.OnBehaviorRestart());
                 }
                 behavior.RaiseRestart();
-                if (tree.source.RootTask != null)
-                {
-                    StartTask(tree.source.RootTask);
-                }
+                StartTask(tree.source.RootTask);
                 return;
             }
             running.Remove(tree);
@@ -225,7 +219,7 @@ namespace BehaviorDesigner.Runtime
             var parent = task as ParentTask;
             if (parent != null)
             {
-                parent.runningChildIndex = -1;
+                parent.runningChildren.Clear();
                 parent.lastChildStatus = TaskStatus.Inactive;
             }
             Call(task, t => t.OnStart());
@@ -241,7 +235,6 @@ namespace BehaviorDesigner.Runtime
             {
                 StartTask(task);
             }
-            tree.executions++;
             TaskStatus status;
             var parent = task as ParentTask;
             if (parent != null)
@@ -272,34 +265,49 @@ namespace BehaviorDesigner.Runtime
             return status;
         }
 
+        // A parent runs its children as the plug-in's default does: the running ones go on first, then new
+        // ones start while CanExecute allows, one at a time (all together under a parallel parent), and no
+        // child runs twice in one pass (a repeated child runs again on the next tick).
         private TaskStatus RunParent(TreeState tree, ParentTask parent)
         {
             List<Task> children = parent.Children;
+            bool parallel = parent.CanRunParallelChildren();
             TaskStatus childStatus = parent.lastChildStatus;
-            if (parent.runningChildIndex >= 0)
+            foreach (int index in parent.runningChildren.ToArray())
             {
-                int index = parent.runningChildIndex;
                 TaskStatus status = Run(tree, children[index]);
-                if (status == TaskStatus.Running || tree.stopped)
+                if (tree.stopped)
                 {
                     return TaskStatus.Running;
                 }
-                parent.runningChildIndex = -1;
-                childStatus = ChildExecuted(parent, status);
+                if (status != TaskStatus.Running)
+                {
+                    parent.runningChildren.Remove(index);
+                    childStatus = ChildExecuted(parent, index, status, parallel);
+                }
             }
-            while (parent.CanExecute())
+            int last = -1;
+            while ((parallel || parent.runningChildren.Count == 0) && parent.CanExecute())
             {
                 int index = parent.CurrentChildIndex();
                 if (children == null || index < 0 || index >= children.Count || children[index] == null)
                 {
                     break;
                 }
-                if (tree.executions >= MaxTaskExecutionsPerTick)
+                if (index == last)
                 {
                     parent.lastChildStatus = childStatus;
                     return TaskStatus.Running;
                 }
-                Call(parent, t => ((ParentTask)t).OnChildStarted());
+                last = index;
+                if (parallel)
+                {
+                    Call(parent, t => ((ParentTask)t).OnChildStarted(index));
+                }
+                else
+                {
+                    Call(parent, t => ((ParentTask)t).OnChildStarted());
+                }
                 TaskStatus status = Run(tree, children[index]);
                 if (tree.stopped)
                 {
@@ -307,18 +315,34 @@ namespace BehaviorDesigner.Runtime
                 }
                 if (status == TaskStatus.Running)
                 {
-                    parent.runningChildIndex = index;
-                    parent.lastChildStatus = childStatus;
-                    return TaskStatus.Running;
+                    parent.runningChildren.Add(index);
                 }
-                childStatus = ChildExecuted(parent, status);
+                else
+                {
+                    childStatus = ChildExecuted(parent, index, status, parallel);
+                }
             }
             parent.lastChildStatus = childStatus;
-            return parent.OverrideStatus(childStatus);
+            if (!parallel && parent.runningChildren.Count > 0)
+            {
+                return TaskStatus.Running;
+            }
+            TaskStatus result = parent.OverrideStatus(childStatus);
+            if (result != TaskStatus.Running)
+            {
+                // A parallel parent that ends (a child failed) stops the children still running.
+                EndRunningChildren(parent);
+            }
+            return result;
         }
 
-        private static TaskStatus ChildExecuted(ParentTask parent, TaskStatus status)
+        private static TaskStatus ChildExecuted(ParentTask parent, int index, TaskStatus status, bool parallel)
         {
+            if (parallel)
+            {
+                Call(parent, t => ((ParentTask)t).OnChildExecuted(index, status));
+                return status;
+            }
             Call(parent, t => ((ParentTask)t).OnChildExecuted(status));
             return parent.Decorate(status);
         }
@@ -330,13 +354,21 @@ namespace BehaviorDesigner.Runtime
                 return;
             }
             var parent = task as ParentTask;
-            if (parent != null && parent.runningChildIndex >= 0 && parent.Children != null && parent.runningChildIndex < parent.Children.Count)
+            if (parent != null)
             {
-                EndRunning(parent.Children[parent.runningChildIndex]);
-                parent.runningChildIndex = -1;
+                EndRunningChildren(parent);
             }
             task.isRunning = false;
             Call(task, t => t.OnEnd());
+        }
+
+        private static void EndRunningChildren(ParentTask parent)
+        {
+            foreach (int index in parent.runningChildren)
+            {
+                EndRunning(parent.Children[index]);
+            }
+            parent.runningChildren.Clear();
         }
 
         private static void Collect(Task task, List<Task> tasks)

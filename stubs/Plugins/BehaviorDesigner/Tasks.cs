@@ -97,7 +97,8 @@ namespace BehaviorDesigner.Runtime.Tasks
         [SerializeField]
         protected List<Task> children;
 
-        internal int runningChildIndex = -1;
+        // The children that were running when the tree last ticked (more than one under a parallel parent).
+        internal List<int> runningChildren = new List<int>();
         internal TaskStatus lastChildStatus;
 
         public List<Task> Children
@@ -126,11 +127,24 @@ namespace BehaviorDesigner.Runtime.Tasks
             return status;
         }
 
+        public virtual bool CanRunParallelChildren()
+        {
+            return false;
+        }
+
         public virtual void OnChildStarted()
         {
         }
 
+        public virtual void OnChildStarted(int childIndex)
+        {
+        }
+
         public virtual void OnChildExecuted(TaskStatus childStatus)
+        {
+        }
+
+        public virtual void OnChildExecuted(int childIndex, TaskStatus childStatus)
         {
         }
 
