@@ -26,7 +26,7 @@ namespace Game.Tests
             // entityscriptoptions row for monsters: made in C#, spawn steps components/property/AI/finish, 3 command layers, 2D collider.
             RawFile file = new RawFile();
             file.StartWrite(256);
-            RawFileWritter.Write(file, "");
+            RawFileWritter.Write(file, entityscriptoptions.CRC);
             RawFileWritter.Write(file, 14);
             RawFileWritter.Write(file, 1);
             RawFileWritter.Write(file, (int)eEntityType.eMonster);

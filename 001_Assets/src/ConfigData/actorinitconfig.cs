@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // A player job's starting values (keyed by job): move speed and attack speed.
     public class actorinitconfig : RawData<int>
     {
         public float fMoveSpeed;
@@ -19,7 +18,7 @@ namespace ConfigData
         }
         public static int MAXKEY { get { return 2; } }
         public static int SPLITTER { get { return 1; } }
-        public static string CRC { get { return "26f65a784d4b9ad2cef64662b229c311"; } }
+        public static string CRC { get { return "e51d078d6876a8408c254ce65b028327"; } }
         public override bool Read(RawFile file)
         {
             id = RawFileReader.intRead(file);

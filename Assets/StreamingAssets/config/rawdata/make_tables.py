@@ -7,6 +7,8 @@
 # A source file: "# crc: <crc of the table class>" then a tab-separated header of name:type columns
 # (the key first), then one row per line. Types: int, float, bool (0/1), string, vector2/3/4 (x,y,z),
 # and lists: int[] / float[] (a,b,c), string[] (a|b|c), int[][] (1,2;3,4). An empty cell is an empty list.
+# The crc is the table class's CRC. The first commit's classes carry the exporter's; a class written for
+# this build carries the MD5 (hex) of its header line as UTF-8, e.g. md5("id:int\tgroup:int").
 import glob
 import os
 import struct
