@@ -1,5 +1,3 @@
-// Namespaces that first-commit files name only in `using` lines, while no file of this snapshot
-// declares anything in them (their classes belonged to parts of the game, or to plug-ins, that are not here).
 namespace Assets.Scripts.Common { }
 namespace CSEventGroup { }
 namespace CSG { }

@@ -1,6 +1,5 @@
 namespace VELNOZO
 {
-    // Where CSGUIUISkinLoader reads its skin image from.
     public enum UISkinPathType
     {
         StreamingAsset,

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Shared yield instructions for coroutines, so that waiting does not allocate a new object each time.
 public static class Yielders
 {
     static readonly WaitForEndOfFrame s_EndOfFrame = new WaitForEndOfFrame();

@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // Bits of an entity's P_STATE attribute.
     public enum eEntityState
     {
         Die = 1,

@@ -1,4 +1,3 @@
-// The game's debugging helpers' namespace, which many files import.
 namespace Debugger
 {
 }

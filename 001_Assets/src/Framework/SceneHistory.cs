@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace Framework
 {
-    // What the current map has seen: the entities that died or left it (by handle, with their name, type and
-    // last position), until they come back or the map is left.
     public class SceneHistory : SharedSingletonBehaviour<SceneHistory>
     {
         public class EntityRecord

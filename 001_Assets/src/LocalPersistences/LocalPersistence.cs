@@ -7,14 +7,6 @@ using UnityEngine;
 
 namespace LocalPersistences
 {
-    // The player's local data (settings and small values kept between runs), one file under the
-    // engine's persistent data folder. Values are typed (EDataType); the setters change the data in
-    // memory and SaveData writes the file. Object data (EObjectData) is kept as the bytes it was saved as.
-    //
-    // File: "LPDB", int version, int count, then per entry: key (string), type (byte), value:
-    // EInt int32, EFloat float32, EString string, EObjectData data type (string) + length (int32) + bytes.
-    // Strings are length-prefixed UTF-8 (System.IO.BinaryWriter), numbers little-endian.
-    // An EObjectData's bytes are what its DataObject.Write put into a RawFile.
     public class LocalPersistence
     {
         public const string FileName = "localpersistence.bytes";

@@ -1,6 +1,5 @@
 namespace VELNOZO
 {
-    // A row of stars: solid ones over background ones.
     public interface IStarLabel
     {
         void SetStarNum(int number);

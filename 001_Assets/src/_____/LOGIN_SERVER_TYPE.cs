@@ -1,4 +1,3 @@
-// Ids of the NetWorkService connections (NetWorkService(uint id)).
 public static class LOGIN_SERVER_TYPE
 {
     public const uint TEST_SERVER = 1;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// The GameObject that holds the application's managers (Looper, UpdateManager, loaders...).
-// It is created once at the start and kept across scene loads.
 public static class ManagerRoot
 {
     static Transform s_Root;

@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // How the pools make and destroy their instances: Instantiate/Destroy unless the game sets its
-    // own (AssetLoaderController sets CloneUtility.CloneGameObject).
     public static class InstanceHandler
     {
         public delegate GameObject InstantiateDelegate(GameObject prefab, Vector3 pos, Quaternion rot);

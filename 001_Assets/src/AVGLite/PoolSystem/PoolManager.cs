@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // The SpawnPools by name. GetSpawnPool makes the pool the first time it is asked for, on a
-    // GameObject of its own under the "PoolManager" root, kept across scene loads.
     public static class PoolManager
     {
         static readonly Dictionary<string, SpawnPool> s_Pools = new Dictionary<string, SpawnPool>();

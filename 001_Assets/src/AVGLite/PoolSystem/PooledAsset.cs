@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // The component by which code holds an instance spawned from a SpawnPool. Create wraps a spawned
-    // transform: the first time it calls OnCreate (the instance is new), afterwards Respawn (the
-    // instance came back out of the pool). Despawn puts the instance back into its pool.
     public class PooledAsset : PooledAssetBase
     {
         protected SpawnPool mSpawnPool;

@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // Base of the components that pools hand out. Once the application quits, despawned objects are
-    // no longer put back (the pools are going away with everything else).
     public class PooledAssetBase : MonoBehaviour
     {
         public static bool IsApplicationQuited = false;

@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // The instances of one prefab in a SpawnPool: those handed out (_spawned) and those waiting to be
-    // handed out again (_despawned). Despawned instances above cullAbove are destroyed, cullMaxPerPass
-    // at a time, cullDelay seconds after the pool last despawned (when cullDespawned). A pool with
-    // cullSelfWhenEmpty goes away with its last instance, and gives back the asset it was made from.
     public class PrefabPool
     {
         public Transform prefab;

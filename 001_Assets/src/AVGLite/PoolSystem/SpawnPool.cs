@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // A named group of PrefabPools (PoolManager.GetSpawnPool): Spawn hands out an instance of a prefab,
-    // reusing a despawned one when there is one; Despawn takes it back. New PrefabPools get the
-    // settings of prefabPoolConfig; pooledAssetCreator wraps what Spawn returns for the loaders.
     public class SpawnPool : MonoBehaviour
     {
         public delegate PooledAsset PooledAssetCreator(SpawnPool pool, Transform instance);

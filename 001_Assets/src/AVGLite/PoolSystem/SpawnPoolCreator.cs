@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // Prefab pools made in code for UI elements: a NOOP pool leaves its instances' active state alone
-    // on spawn and despawn (the element hides itself) and keeps what it made.
     public static class SpawnPoolCreator
     {
         public static PrefabPool CreateNOOPPrefabPool(Transform prefab)

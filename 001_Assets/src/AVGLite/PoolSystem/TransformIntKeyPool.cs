@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace PoolSystem
 {
-    // Keeps scene objects for reuse, by an int key (an effect kind, an entity kind). Spawn hands out a kept
-    // one (or makes one), Despawn takes it back: it is recycled, switched off and parked under TRPoolTransform.
     public class TransformIntKeyPool : MonoBehaviour
     {
         private struct DelayedDespawn

@@ -4,8 +4,6 @@ using ConfigData;
 
 namespace AStarPathFinder
 {
-    // The grid (ASNodeInfoList file) of each scene map, read once from scenemap/<scene>/grid.bytes and kept
-    // until Clear: MapLoader builds GridMap from it, and Lua asks whether a point of a scene is walkable.
     public class SceneGridConfig
     {
         class SceneGrid

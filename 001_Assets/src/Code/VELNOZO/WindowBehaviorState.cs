@@ -1,6 +1,5 @@
 namespace VELNOZO
 {
-    // The window's last played behaviour animation.
     public enum WindowBehaviorState
     {
         eNone,

@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace Common
 {
-    // File operations of the writable folder.
     public static class FileHelper
     {
         public static bool IsFileExists(string path)

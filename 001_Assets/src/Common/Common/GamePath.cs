@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace Common
 {
-    // Where the game reads and writes its files. Paths end with '/'; the *URL ones are for WWW.
-    // Init sets the base folders from the engine; InitAssetBundlePaths adds the asset bundle folders
-    // once the platform's bundle folder name is known (AssetBundleBuilder.Utility.SetupPlatformName).
     public static class GamePath
     {
         // writable folder of the installed game (downloaded data, saved files)

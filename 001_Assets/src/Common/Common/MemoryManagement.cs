@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace Common
 {
-    // Collects garbage for the game: right away with ReleaseAll (before a level loads), or a little later
-    // when a loader marks that large buffers were dropped (MarkNeedGC), at most once per interval.
-    // It lives on the manager root, where its Instance puts it.
     public class MemoryManagement : MonoBehaviour
     {
         static MemoryManagement s_Instance;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace Common
 {
-    // A list that holds a reference on each of its items: Retain when an item goes in, Release when it comes out.
     public class RefList<T> where T : class, IRef
     {
         private readonly List<T> m_Items = new List<T>();

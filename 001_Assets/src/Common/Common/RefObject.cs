@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace Common
 {
-    // Reference-counted object: Retain adds a user, Release drops one, and the last Release calls
-    // DeleteSelf. AutoRelease is a Release put off until the end of the frame (the AutoReleasePool
-    // drains then), so that a caller can hand the object on before its own reference goes.
     public class RefObject : IRef
     {
         protected int m_ReferencedCount = 0;
@@ -44,7 +41,6 @@ namespace Common
         }
     }
 
-    // Holds the pending AutoReleases and releases them once the frame's scripts have run.
     public class AutoReleasePool : MonoBehaviour
     {
         static AutoReleasePool s_Instance;

@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace Common
 {
-    // A component that calls callbacks after a delay (game time), from its Update.
-    // Subclasses that override Update call Update_Impl to keep the callbacks running.
     public class Scheduler : MonoBehaviour
     {
         private struct DelayedCall

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace Common
 {
-    // Repeating timers on a GameObject: StartTimer calls back every interval (game time), count times
-    // (0: until stopped), passing the number of the tick (1, 2, ...).
     public class TimerComponent : MonoBehaviour
     {
         public delegate void TimeDelegate(uint count);

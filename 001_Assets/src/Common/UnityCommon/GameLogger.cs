@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace UnityCommon
 {
-    // The game's log: messages go to the engine's log and, when enableFileLog is set before Init,
-    // every engine log message of the chosen level and above is also appended to a file.
     public static class GameLogger
     {
         public static bool enableFileLog = false;

@@ -1,6 +1,5 @@
 namespace UnityCommon
 {
-    // A plain object ticked by the Looper component with the engine's frame events.
     public interface ILoopAble
     {
         void OnStart();

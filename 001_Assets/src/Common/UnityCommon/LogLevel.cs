@@ -1,6 +1,5 @@
 namespace UnityCommon
 {
-    // Lowest severity that GameLogger writes to its log file.
     public enum LogLevel
     {
         All = 0,

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace UnityCommon
 {
-    // A MonoBehaviour that lives once in the whole application and is shared by every scene.
-    // The first component of the type that wakes up becomes the instance (for example one added to
-    // the manager root); when nobody added one, Instance creates its own GameObject, kept across scene loads.
     public class SharedSingletonBehaviour<T> : MonoBehaviour where T : MonoBehaviour
     {
         static T s_Instance;

@@ -3,7 +3,6 @@ using NetWorkUnit;
 
 namespace Protocols
 {
-    // System 1: movement.
     public static class Protocol_1
     {
         public static void Protocol_1_send(int param_1, int param_2, short param_3, int param_4, int param_5, int param_6)

@@ -2,7 +2,6 @@ using NetWorkUnit;
 
 namespace Protocols
 {
-    // System 15: dropped objects.
     public static class Protocol_15
     {
         public static void Protocol_1_send(long param_1)

@@ -3,7 +3,6 @@ using NetWorkUnit;
 
 namespace Protocols
 {
-    // System 20: map obstacles.
     public static class Protocol_20
     {
         public static void Protocol_10_send()

@@ -2,7 +2,6 @@ using NetWorkUnit;
 
 namespace Protocols
 {
-    // System 26: server time and server-driven AI.
     public static class Protocol_26
     {
         public static void Protocol_5_send()

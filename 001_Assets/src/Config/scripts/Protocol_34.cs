@@ -2,7 +2,6 @@ using NetWorkUnit;
 
 namespace Protocols
 {
-    // System 34: pets.
     public static class Protocol_34
     {
         public const int TYPE = 34;

@@ -3,7 +3,6 @@ using NetWorkUnit;
 
 namespace Protocols
 {
-    // System 4: buffs.
     public static class Protocol_4
     {
         public static void Protocol_1_recv(NetPacket np, out long param_1, out otherPlayerbufferStruct param_2)

@@ -2,7 +2,6 @@ using NetWorkUnit;
 
 namespace Protocols
 {
-    // System 9: chat.
     public static class Protocol_9
     {
         public static void Protocol_1_send(byte param_1, byte param_2, byte param_3, string param_4)

@@ -3,10 +3,6 @@ using ConfigData;
 
 namespace AStarPathFinder
 {
-    // The teleports between scenes (teleportconfig rows of posType 2: from a scene's point to another
-    // scene's point). FindTeleport plans the fewest hops from one scene to another and answers the ids
-    // of the teleports to take, in order; of the last hops that reach the target scene it takes the one
-    // that lands nearest the target point. Empty when already there, null when no way exists.
     public class TeleportModel
     {
         const int TeleportPosType = 2;

@@ -3,7 +3,6 @@ using Common;
 
 namespace Framework
 {
-    // Who sent a chat message, and the private-chat bookkeeping about that actor.
     public class ChatActorInfo : RefObject
     {
         public uint actorID;

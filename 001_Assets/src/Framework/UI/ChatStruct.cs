@@ -2,7 +2,6 @@ using System;
 
 namespace Framework
 {
-    // A chat message from an actor (public or private).
     public class ChatStruct : ChatMessageBase
     {
         public string msg;

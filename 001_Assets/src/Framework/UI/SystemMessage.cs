@@ -1,6 +1,5 @@
 namespace Framework
 {
-    // A system notice; show_pos holds the SystemMessageType flags of where it is shown.
     public class SystemMessage : ChatMessageBase
     {
         public byte type;

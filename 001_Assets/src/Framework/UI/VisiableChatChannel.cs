@@ -3,7 +3,6 @@ using Common;
 
 namespace Framework
 {
-    // A channel as the chat window shows it: the last MaxBuf messages of the channels it accepts.
     public class VisiableChatChannel
     {
         public int ChannelID;

@@ -4,13 +4,6 @@ using LocalPersistences;
 using UnityCommon;
 using UnityEngine;
 
-// What the application knows about itself at the start:
-// - the app config shipped with the package (AppConfig.json, overlaid by the writable copy), handed over by MainEntry;
-// - version.json in the writable folder: the versions of the data installed there (resources, engine, downloaded
-//   groups "g<id>") and the install flag, written at once on every change;
-// - the count of application starts, kept in the local persistence.
-// The package's resource version is the app config's "resource.version"; the writable folder's is the
-// same key in version.json.
 public static class AppDataModel
 {
     public const string VersionJsonFile = "version.json";

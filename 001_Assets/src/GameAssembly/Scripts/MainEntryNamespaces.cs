@@ -1,4 +1,3 @@
-// Namespaces that MainEntry names in its using directives and that no file of the game declares.
 namespace TableConfig { }
 namespace Trigger { }
 namespace Net { }

@@ -5,9 +5,6 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 
-// Key/value settings read from text, one "key<separator>value" pair a line (AppConfig.json, version.json,
-// scene_config.json use ':'). Lines may also be written as a flat JSON object: braces, quotes around keys
-// and values and trailing commas are ignored. Empty lines and lines starting with '#' or "//" are skipped.
 public class PropertiesReader
 {
     Dictionary<string, string> m_Properties = new Dictionary<string, string>();

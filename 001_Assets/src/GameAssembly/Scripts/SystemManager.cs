@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Sets up the device side of the application once at the start: the frame rate the game runs at
-// (the save-power mode lowers and restores it) and a log line describing the device.
 public class SystemManager
 {
     public const int DefaultFrameRate = 30;

@@ -2,7 +2,6 @@ using ConfigData;
 
 namespace GameCore
 {
-    // Where the sound manager finds its sounds: the sound table (config/rawdata/soundconfig), read on first use.
     public class SoundDataModel
     {
         private RawDataIntDictionary<soundconfig> mSoundConfig;

@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace GameCore
 {
-    // The game's sounds: background music, effect sounds by id (each playing one has a handle), the scene's
-    // ambient sources and the voice-chat source. Sound types: 0 background music, 1 battle effects,
-    // 2 UI open/close sounds, 3 UI sounds.
     public class SoundManager : MonoBehaviour
     {
         public const int SoundTypeBgMusic = 0;

@@ -9,7 +9,6 @@ using UnityEngine;
 
 namespace GameState
 {
-    // Skill use: the creatures' skill slots (SkillUsage), their use by the player, and the alarm regions of skills.
     public class SkillControl : Singleton<SkillControl>, IGameStateListener
     {
         public enum SkillType
@@ -19,7 +18,6 @@ namespace GameState
             eHelpful = 2,
         }
 
-        // One skill that a creature can use: its level, slot, cool-down and the time it was last used.
         public class SkillUsage
         {
             public int ID;

@@ -1,6 +1,5 @@
 namespace tsf4g_tdr_csharp
 {
-    // AI categories of a skill (skillconfig.AITags).
     public enum SkillAIEnum
     {
         SKILL_AI_CATEGORY_CONFLICT_ATTACK = 1,
@@ -13,13 +12,11 @@ namespace tsf4g_tdr_csharp
         SKILL_AI_CATEGORY_TELEPORT = 8,
     }
 
-    // Class of a skill (skillconfig.skillClass).
     public enum SkillClassEnum
     {
         SKILL_CLASS_SPECIAL = 1,
     }
 
-    // Kind of a skill-training condition (skillconfig.trainConds: [kind, value]).
     public enum SkillLvModifyType
     {
         LV = 1,

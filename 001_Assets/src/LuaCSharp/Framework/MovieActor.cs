@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace Framework
 {
-    // A creature that acts in a movie stage: it plays skills through its own action tree and walks on cue.
     public class MovieActor : GameLogic.Creature
     {
         internal ConfigData.skillconfig _mConfig;

@@ -6,8 +6,6 @@ using UnityEngine;
 
 namespace Framework
 {
-    // A stage for scripted scenes: actors are created on the actor plane, each with one behaviour tree
-    // of the array (same index), and the stage's own animation drives the scene.
     public class MovieStage : BehaviorTreeProxyArray
     {
         public Transform ActorPlane;

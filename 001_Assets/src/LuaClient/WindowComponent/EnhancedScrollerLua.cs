@@ -6,8 +6,6 @@ using UnityEngine;
 
 namespace Lua
 {
-    // Feeds an EnhancedScroller from a Lua table: Lua gives the number of cells, their prefab and size,
-    // and fills each cell view when the scroller shows or refreshes it.
     public class EnhancedScrollerLua : MonoBehaviour, IEnhancedScrollerDelegate
     {
         public delegate int GetPrefabIndex(int dataIndex, int cellIndex);

@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace Lua
 {
-    // The UI entry points that Lua uses (bound by Lua_UIManagerWrap).
     public static partial class UIManager
     {
         public delegate void GameObjectLoaded(string name, GameObject go, string abname);

@@ -5,8 +5,6 @@ using VELNOZO;
 
 namespace Lua
 {
-    // Window and HUD loading for Lua: a window's prefab is loaded from its bundle and handed to the
-    // Lua callback, which makes the window with CreateWindow.
     public static partial class UIManager
     {
         public delegate void VELNOZOWindowLuaLoaded(string name, VELNOZOWindowLua window, string abname);

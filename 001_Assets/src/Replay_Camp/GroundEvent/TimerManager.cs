@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace UnityCommon
 {
-    // A running timed trigger: Rate goes from 0 to 1 over its duration, after its delay.
     public class TimerObject
     {
         public int ID;
@@ -26,8 +25,6 @@ namespace UnityCommon
         }
     }
 
-    // Timed triggers: after delay seconds, calls back every frame while Rate rises to 1 over duration
-    // (or only once, when it reaches 1, unless everyFrame), then removes the trigger.
     public class TimerManager : SharedSingletonBehaviour<TimerManager>
     {
         public delegate void TimerDelegate(TimerObject timer);

@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // One row of a config table: Read takes its columns from the file in order, the key first.
     public abstract class RawData<K>
     {
         public K id;
@@ -13,7 +12,6 @@ namespace ConfigData
         }
     }
 
-    // A loaded table, as RawDataConfig.s_RawDataDictAll lists them for reloading.
     public interface IRawDataCollection
     {
         int Count { get; }

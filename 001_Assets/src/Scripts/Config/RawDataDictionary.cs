@@ -4,16 +4,6 @@ using UnityEngine;
 
 namespace ConfigData
 {
-    // A config table keyed by its rows' id, read from "<url>.bytes" (or "<url>_0.bytes" .. when split in parts),
-    // under RawDataConfig.s_RootPath first, then in the packaged data. Rows are read on first use.
-    //
-    // A part file holds: the column CRC (string) the exporter computed, the column count (int), the row count
-    // (int), then the rows as the row class's Read takes them.
-    //   maxKey:   the number of columns of a row; a file with another count does not match the class.
-    //   splitter: the number of part files the exporter split the table into (1: a single file).
-    //   crc:      the CRC of the class's columns; a file made for other columns is not read
-    //             (while RawFile.s_IsCheckKeyCRC is set; an empty CRC is not checked).
-    // A missing or mismatching file is reported as an error and leaves the table without its rows.
     public class RawDataDictionary<K, V> : IRawDataCollection where V : RawData<K>, new()
     {
         readonly string _fileUrl;

@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace ConfigData
 {
-    // A binary data file held in memory: read front to back with a cursor, or written into a growing buffer.
-    // Little-endian numbers; a string is its UTF-8 byte count (int) then the bytes; a bool is one byte.
     public class RawFile
     {
         // When set, a table whose file carries another column CRC than its class is not read.

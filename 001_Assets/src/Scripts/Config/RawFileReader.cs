@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace ConfigData
 {
-    // Reads a table's column types from a RawFile; a list is its count (int) then its items.
     public static partial class RawFileReader
     {
         public static int intRead(RawFile file)

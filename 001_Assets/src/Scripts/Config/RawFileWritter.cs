@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace ConfigData
 {
-    // Writes values into a RawFile in the layout RawFileReader reads them.
     public static class RawFileWritter
     {
         public static void Write(RawFile file, int value)

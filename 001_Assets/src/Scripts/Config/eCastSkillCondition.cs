@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // Cost condition of casting a skill (skillconfig.selfConds: [kind, value, ...]); eNone when it is met.
     public enum eCastSkillCondition
     {
         eNone = 0,

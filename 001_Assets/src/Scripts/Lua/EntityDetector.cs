@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Lua
 {
-    // Finds entities around the player for Lua scripts; registered with the game mode when it exists.
     public class EntityDetector : MonoBehaviour, IGameStateListener
     {
         public static EntityDetector Instance

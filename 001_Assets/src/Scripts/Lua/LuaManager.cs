@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace Lua
 {
-    // Owner of the Lua virtual machine.
     public class LuaManager : LuaClient
     {
         // Errors raised in Lua are logged with the Lua stack trace.

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Lua
 {
-    // The timers that Lua scripts use; lives on the game mode object and hears the application's state changes.
     public class TimerHelper : MonoBehaviour, IGameStateListener
     {
         public static TimerHelper Instance

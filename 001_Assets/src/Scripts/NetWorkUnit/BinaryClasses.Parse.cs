@@ -1,6 +1,5 @@
 namespace NetWorkUnit
 {
-    // Parse halves of the partial packet structs in BinaryClasses.cs: fields in declared order.
     public partial class TianFuStruct
     {
         public void Parse(NetPacket pack)

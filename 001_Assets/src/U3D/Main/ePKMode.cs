@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // The main player's PK mode (actor attribute P_PK_MOD).
     public enum ePKMode
     {
         FRIENDLY = 0,

@@ -3,9 +3,6 @@ using Lua;
 
 namespace Framework
 {
-    // The chat window's receiver: takes the messages of the channel shown (ChatInterface routes them by
-    // CurrentChannel) and hands each to the window's Lua table ("OnRecvChatMessage"). While Pause is
-    // set (the player reads older messages) they wait, and the window shows how many are new.
     public class ChatMessageHandler : ChatHandlerBase
     {
         public const string LuaReceiveEvent = "OnRecvChatMessage";

@@ -2,8 +2,6 @@ using NetWorkUnit;
 
 namespace Framework
 {
-    // The sender block of a chat packet: id, server, name, level, job, icon, two fields the client
-    // does not use, then the VIP kind flags and VIP level.
     public class ChatPlayerInfoStruct
     {
         public uint ActorID;

@@ -2,14 +2,12 @@ using System;
 
 namespace Framework
 {
-    // Whether a channel's button shows in the chat window's bottom panel.
     public class ButtomChatPannelSetting
     {
         public int ChannelIndex;
         public bool IsShow;
     }
 
-    // How a kind of system notice is shown: Pos holds its SystemMessageType flags.
     public class NoticeType
     {
         public int Type;
@@ -17,7 +15,6 @@ namespace Framework
         public byte Pos;
     }
 
-    // Where a system notice is shown: one bit per show position (bit n is ChatInterface's tt* value n).
     [Flags]
     public enum SystemMessageType : byte
     {
@@ -25,14 +22,12 @@ namespace Framework
         eChatWindow = 1 << 5,
     }
 
-    // How a chat message was written, as sent to the server.
     public enum SendVoiceType
     {
         Common,
         FromVoice,
     }
 
-    // The voice changer for recorded speech: speaker index (1 is the speaker's own voice), tempo rate and pitch in semitones.
     public class Ponticello
     {
         public int Index = 1;
@@ -40,7 +35,6 @@ namespace Framework
         public float Pitch = 0f;
     }
 
-    // A private-chat contact.
     public class LianXiRenItem
     {
         public uint ActorId;

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace Framework
 {
-    // The chat rules per channel (eChatChannel value): who may speak (level), how often (cdtime seconds),
-    // which channels' messages the channel's tab shows, how many it keeps, and how a message looks.
     public class ChatSettings
     {
         public const int MaxInput = 60;

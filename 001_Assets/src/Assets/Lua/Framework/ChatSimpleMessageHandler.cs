@@ -2,8 +2,6 @@ using Lua;
 
 namespace Framework
 {
-    // The main screen's small chat box: shows every chat and system message of its channel through its
-    // window's Lua table, unless IsNotAppendChatBox is set (the full chat window holds new messages back).
     public class ChatSimpleMessageHandler : ChatHandlerBase
     {
         public const string LuaChatEvent = "OnRecvChatMessage";

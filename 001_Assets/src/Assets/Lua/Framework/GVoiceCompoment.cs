@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace Framework
 {
-    // The chat's voice messages: record, send for speech-to-text, download and play back. This
-    // player has no microphone and no voice server: recording and downloads report an error through
-    // the error handler; local .wav files play (IsPlaying lasts for the clip's length).
     public static class GVoiceCompoment
     {
         public delegate void TranslatorCompleteHandler(string fileId, string result, int len, bool isPublic, int channel, ChatActorInfo info);

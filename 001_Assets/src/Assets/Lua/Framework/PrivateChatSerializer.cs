@@ -6,8 +6,6 @@ using Common;
 
 namespace Framework
 {
-    // Writes one conversation's private messages (ChatStruct) to bytes for the player's local chat
-    // history; PrivateChatDeSerializer reads them back.
     public class PrivateChatSerializer : IDisposable
     {
         internal const int Version = 1;

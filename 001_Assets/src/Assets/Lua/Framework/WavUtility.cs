@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 
-// Reads a PCM .wav file (8, 16, 24 or 32 bits per sample) into an AudioClip.
 public static class WavUtility
 {
     public static AudioClip ToAudioClip(string filePath)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LuaInterface;
 
-// Makes C# delegates of Lua functions: the table that the generated parts fill, and its look-up.
 public partial class DelegateFactory
 {
     public delegate Delegate DelegateCreate(LuaFunction func, LuaTable self, bool flag);

@@ -1,7 +1,6 @@
 using System;
 using LuaInterface;
 
-// The factories, type checks and pushers of the delegate types that Register names and no other part makes.
 public partial class DelegateFactory
 {
     public UnityEngine.Events.UnityAction UnityEngine_Events_UnityAction(LuaFunction func, LuaTable self, bool flag)

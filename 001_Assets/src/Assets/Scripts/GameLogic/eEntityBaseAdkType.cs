@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // Bits of an NPC's network state (P_STATE); DEAD is eEntityState.Die.
     public enum eEntityBaseAdkType
     {
         ENTITY_ADK_DEAD = 1,

@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // AI states the server puts an entity in (bit index in entity_attr.entity_ai_state).
     public enum eServerAIStateType
     {
         eSAIT_Idle = 0,

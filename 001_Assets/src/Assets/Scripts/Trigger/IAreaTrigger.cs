@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace AreaTriggers
 {
-    // A trigger of the scene that AreaTriggerManager checks against the player's position.
     public interface IAreaTrigger
     {
         TriggerState CheckEventState(Vector3 mainPos);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-// Forwards the pointer's press, release and click on this object to the callbacks set by code.
 public class TouchEvent : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 {
     public delegate void TouchEventListener(GameObject go);

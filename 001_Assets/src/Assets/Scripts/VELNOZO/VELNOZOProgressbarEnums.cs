@@ -1,6 +1,5 @@
 namespace VELNOZO
 {
-    // Which fade a progress bar is running.
     public enum eFading
     {
         eNone,
@@ -8,7 +7,6 @@ namespace VELNOZO
         eOut,
     }
 
-    // How fast a progress bar's value follows its target.
     public enum eSpeedType
     {
         ENormal,

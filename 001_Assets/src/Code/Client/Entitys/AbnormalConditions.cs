@@ -1,6 +1,5 @@
 namespace GameLogic
 {
-    // The player's control locks, as indexes into the creature's abnormal conditions (eAbnormalConditions).
     public static class AbnormalConditions
     {
         public const int CANNOT_MOVE = (int)eAbnormalConditions.eForbidMove;

@@ -1,7 +1,5 @@
 namespace GameLogic
 {
-    // Command priorities that entities compare (Creature.CanOverrideCommand), and the attachment
-    // slots that actors load by number (the body parts they hang on).
     public static class Entity
     {
         public const int PRIORITY_COMMAND_SKILL = (int)GameState.Command.eCommandPriority.eCastSkill;

@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // Ids (effectconfig) of the common effects that the game plays by itself.
     public static class NormalEffectPOOL
     {
         // The footprints of the guide line toward a destination.

@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // Bits of a player's network state (P_STATE), beside eEntityState's; same bits as eEntityBaseAdkType's for NPCs.
     public enum eStateType
     {
         EST_FIGHTPOSE = 8,

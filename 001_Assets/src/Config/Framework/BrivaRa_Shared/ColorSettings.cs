@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Framework
 {
-    // Name colours by quality (item quality, pet colour), as the quality table gives them ("rrggbb").
     public class ColorSettings : Singleton<ColorSettings>, IGameStateListener
     {
         const string DefaultCode = "#ffffff";

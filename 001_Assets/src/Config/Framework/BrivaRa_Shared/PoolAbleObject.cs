@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 namespace Common
 {
-    // A plain class that reuses its instances: _Create hands out a recycled one (or a new one), Recycle
-    // takes one back. Initialize empties the pool.
     public class PoolAbleObject<T> where T : PoolAbleObject<T>, new()
     {
         private static readonly Stack<T> sFree = new Stack<T>();

@@ -10,8 +10,6 @@ namespace SceneRender
         eSoft,
     }
 
-    // The projected shadow of the scene: its kind (set by the graphics quality option) and the sun's
-    // direction that the map's light gives, kept over the creature it follows. Off (disabled) when the kind is eNone.
     public class ShadowMgr : SharedSingletonBehaviour<ShadowMgr>
     {
         public Vector3 m_shadowSunDir;

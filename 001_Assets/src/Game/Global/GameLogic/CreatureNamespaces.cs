@@ -1,5 +1,3 @@
-// Namespaces that the creature core imports and that no file of the project declares (they came
-// from libraries that are not part of it); declared here so that the imports resolve.
 namespace PathologicalGames { }
 namespace Msg.ClientMessage { }
 namespace Entity { }

@@ -4,7 +4,6 @@ using GameState;
 
 namespace GameLogic
 {
-    // Movement helpers shared by the creatures: the creatures walking a path right now, and their moves sent to the server.
     public static class EntityUtils
     {
         static readonly List<Creature> sWalkers = new List<Creature>();

@@ -7,8 +7,6 @@ namespace Common
         int objectLookupID { get; set; }
     }
 
-    // Hands out a small id for each live object (OnAwake) so that scripts can name it by number,
-    // and forgets it on OnDestroy. Ids start at 1; 0 means "not registered".
     public class ObjectLookup
     {
         private readonly Dictionary<int, IObjectLookupItem> mItems = new Dictionary<int, IObjectLookupItem>();

@@ -3,8 +3,6 @@ using GameLogic;
 
 namespace GameState.Command
 {
-    // A command the player gave while a skill blocked it: kept by the player avatar and given again
-    // once nothing runs any more.
     public class TailCommand
     {
         public readonly eCommandType type;

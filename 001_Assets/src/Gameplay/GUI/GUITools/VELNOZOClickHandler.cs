@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 
 namespace VELNOZO
 {
-    // Raises OnClickEvent when the pointer clicks this UI object.
     public class VELNOZOClickHandler : MonoBehaviour, IPointerClickHandler
     {
         public UnityEvent OnClickEvent = new UnityEvent();

@@ -3,8 +3,6 @@ using Framework;
 
 namespace Cameras
 {
-    // An object of the scene that owns a camera under it: the map camera, or a creature's spawn camera
-    // that actions switch to and back.
     public class MapCameraRootBase : MonoBehaviour, IMapCameraRoot
     {
         public Camera ChildCamera;

@@ -3,8 +3,6 @@ using DG.Tweening;
 
 namespace Cameras
 {
-    // Radial blur on a camera: the strength goes from StrengthStart to StrengthMid, stays, then goes to
-    // StrengthEnd; the blur is switched off when done.
     public class RadialBlurAnimation : MonoBehaviour
     {
         public float StrengthStart = 0f;

@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace Cameras
 {
-    // The map camera's screen effect played when the scene changes: runs once for Duration seconds, then
-    // switches itself off.
     public class SwitchScene : MonoBehaviour
     {
         public float Duration = 1f;

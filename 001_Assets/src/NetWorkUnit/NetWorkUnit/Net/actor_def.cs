@@ -1,6 +1,5 @@
 namespace NetWorkUnit
 {
-    // Attribute keys of actor_attr, its creature_attr part included (the index its properties read and write).
     public enum actor_def
     {
         P_HP = 8,

@@ -1,6 +1,5 @@
 namespace NetWorkUnit
 {
-    // Attribute keys of creature_attr (the index its properties read and write).
     public enum creature_def
     {
         P_LEVEL = 7,

@@ -4,7 +4,6 @@ namespace VELNOZO
     using UnityEngine.EventSystems;
     using DG.Tweening;
 
-    // A main row of a VELNOZOComboScrollView: clicking it expands addExpandColumCount sub items below it.
     public class VELNOZOComboMainItem : VELNOZOWidgetBase, IPointerClickHandler
     {
         public OnComboMainItemClickDelegate ePointerClickDelegate;

@@ -3,8 +3,6 @@ using GameLogic;
 
 namespace ConfigData
 {
-    // Shared entity rules: the camps (sides) an entity stands on, who fights whom, and default tunables.
-    // A camp value is a bit set above the entity-type bits: an entity's collision flag is its camp | (1 << type).
     public static class EntityDefines
     {
         // Entity types 0..CampTypeMax-1 own one bit each in the collision flag; camps use the bits above.

@@ -2,7 +2,6 @@ namespace GameLogic
 {
     public abstract partial class SceneObject
     {
-        // Events passed to the Lua script through OnEntityEvent (the same numbers as eEntityEvent).
         public enum eEvent
         {
             eEvent_AIStop = eEntityEvent.eAIStopEvent,

@@ -2,8 +2,6 @@ using GameLogic;
 
 namespace ActionSystem
 {
-    // A condition written as an action tree: Eval runs the tree on a creature to its end, and the condition
-    // holds when the tree succeeds.
     public class ActionEvalManager
     {
         // an evaluation tree decides at once; one still running after this many ticks counts as failed

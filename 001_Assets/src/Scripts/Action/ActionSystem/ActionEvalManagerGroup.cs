@@ -3,7 +3,6 @@ using UnityCommon;
 
 namespace ActionSystem
 {
-    // The named conditions (action trees) that Lua sets up and that entity filters evaluate.
     public class ActionEvalManagerGroup : SharedSingletonBehaviour<ActionEvalManagerGroup>
     {
         private readonly Dictionary<string, ActionEvalManager> mManagers = new Dictionary<string, ActionEvalManager>();

@@ -7,8 +7,6 @@ using eDataType = NetWorkUnit.NetWorkProtocolParser.eDataType;
 
 namespace ActionSystem
 {
-    // Global variables that Lua sets for the behaviour trees' conditions (see ActionEvalInterface),
-    // and the comparisons of entity attributes with them. Comparisons answer -1, 0 or 1 (attribute less, equal, greater).
     public static class ActionVariable
     {
         public static Dictionary<int, int> s_GlobalVariable_int = new Dictionary<int, int>();

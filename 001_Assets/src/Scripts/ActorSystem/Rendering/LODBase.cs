@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace Rendering
 {
-    // Switches a model between its levels of detail: level i shows levels[i] and hides the others
-    // (a negative level shows the most detailed one).
     public class LODBase : MonoBehaviour
     {
         public GameObject[] levels = new GameObject[0];

@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace Rendering
 {
-    // The level of detail shared by every LODBase model: the game's quality setting picks it.
-    // Until a level is set explicitly, the default level applies.
     public class RendererLODManager
     {
         private int mGlobalLOD = -1;

@@ -7,8 +7,6 @@ using WebHelper;
 
 namespace UpdateHelper
 {
-    // Downloads resources from the CDN into the writable folder (resourceName is the path under it)
-    // and runs the uncompress jobs. A download checks the saved file's length and CRC-32 when given.
     public class CDNManager
     {
         static CDNManager s_Instance;

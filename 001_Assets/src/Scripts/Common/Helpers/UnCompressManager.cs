@@ -7,8 +7,6 @@ using UnityEngine;
 
 namespace CompressHelper
 {
-    // Runs uncompress tasks: checks the package's CRC (decimal CRC-32 of the whole package, when
-    // the task gives one), extracts the entries under the destination folder, then reports the result.
     public class UnCompressManager
     {
         public void SendTask(IUnCompressTask task)

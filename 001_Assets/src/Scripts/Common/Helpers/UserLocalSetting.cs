@@ -4,8 +4,6 @@ using Newtonsoft.Json;
 
 namespace Helpers
 {
-    // One player's local settings (key -> text), kept in a JSON file in the player's data folder;
-    // Set changes the copy in memory, SaveChange writes it.
     public class UserLocalSetting
     {
         const string FileName = "LocalSetting.json";

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace Helpers
 {
-    // A player's own data folder in the writable path: UserData/<user>/<type>/<sub> (sub may be empty).
-    // The folder exists once the helper is made.
     public class WriteUserDataHelper
     {
         public const string RootFolder = "UserData";

@@ -1,6 +1,5 @@
 namespace GameState.AI
 {
-    // Slots of an AI state's tags (AIState.mAITags), set by the state's InitTags.
     public enum eAITag
     {
         eCanRespond = 0,

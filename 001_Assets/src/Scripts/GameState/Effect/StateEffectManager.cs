@@ -6,9 +6,6 @@ using UnityEngine;
 
 namespace GameState.Effect
 {
-    // The visual state effects running on one creature (buff looks, fades, flashes), one per slot:
-    // starting an effect on a taken slot replaces what ran there; OnUpdate drives them every frame
-    // and drops those that finish.
     public class StateEffectManager : IEntityModule
     {
         private Creature mCreature;

@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace GameState.Effect
 {
-    // Shader state from a shaderconfig row: its colours and floats go into the body renderers'
-    // property blocks on start, single floats can then be tweened, and stopping clears the blocks.
     public class StateEffectShader : StateEffectBase
     {
         public shaderconfig mShaderConfig;

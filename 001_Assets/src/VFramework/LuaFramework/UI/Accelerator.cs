@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace VELNOZO
 {
-    // A widget's on/off switch that the Lua UI sets (VELNOZOWidgetBase.SetAcceleratorOn); it shows or hides the
-    // children that show the "on" state.
     public class Accelerator : MonoBehaviour
     {
         [SerializeField]

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace VELNOZO
 {
-    // A UI slot that shows a 3D character: the stand (model setup id) with its three outfit parts,
-    // its size, place and turn, the animation it idles in, and the skill it shows off. Models are art,
-    // which this player does not have: the component keeps what it was asked to show.
     public class VELNOZO3DDisplayStandUIComponent : MonoBehaviour
     {
         public int StandID { get; private set; }

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 namespace VELNOZO
 {
-    // An attribute line with a number: the value (counted up or down to it when animated), and when compared
-    // with a base value, the difference in the format for greater, less or equal.
     public class VELNOZOAttrField : VELNOZOAttrFieldBase
     {
         public Text Difference;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 namespace VELNOZO
 {
-    // One attribute line of a panel: its label and its value as text.
     public class VELNOZOAttrFieldBase : MonoBehaviour
     {
         public Text Label;

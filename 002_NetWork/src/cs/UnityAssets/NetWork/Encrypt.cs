@@ -2,10 +2,6 @@ namespace NetWorkUnit
 {
     using System;
 
-    // Packet body cipher of one connection. Both ends exchange a 4-byte salt; the key is made
-    // from the two salts, and the client proves it holds the same key by sending its CRC16.
-    // The body is XORed with a key stream that restarts for every packet, so the same call
-    // encodes and decodes.
     public class Encrypt
     {
         private int _mSelfSalt;

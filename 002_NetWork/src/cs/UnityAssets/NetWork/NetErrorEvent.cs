@@ -2,7 +2,6 @@ namespace NetWorkUnit
 {
     using System.Net.Sockets;
 
-    // The argument of GlobalEventType.SOCKET_ERROR_EVENT.
     public class NetErrorEvent
     {
         public NetRet m_errorType;

@@ -4,12 +4,6 @@ namespace NetWorkUnit
     using System.Net.Sockets;
     using System.Text;
 
-    // One framed packet: a 12-byte header, then the body.
-    //   0 ushort tag 0xCCEE | 2 ushort CRC16 of the plain body | 4 ushort body length
-    //   6 byte system id | 7 byte message id | 8 int series
-    // Numbers are little-endian; a string is a ushort byte count and its UTF-8 bytes.
-    // The Write* calls fill the body, Packet() fills the header and encodes the body;
-    // UnPacket() takes a received frame and the Read* calls walk its body.
     public class NetPacket
     {
         public const ushort TAG_VALUE = 0xCCEE;

@@ -2,8 +2,6 @@ namespace NetWorkUnit
 {
     using System.Collections.Generic;
 
-    // Reuses NetPacket objects and queues the packets the socket thread receives until the
-    // main thread's NetWorkService takes them. Used through Singleton<NetPoolManager>.
     public class NetPoolManager
     {
         private readonly Stack<NetPacket> _mFree = new Stack<NetPacket>();

@@ -1,6 +1,5 @@
 namespace NetWorkUnit
 {
-    // Why a connection failed, as reported to NetWorkService.s_OnSocketError.
     public enum NetRet
     {
         NS_RET_CONNECT_BEGIN_ERROR = 1,
@@ -11,7 +10,6 @@ namespace NetWorkUnit
         NS_RET_SEND_END_ERROR,
     }
 
-    // Steps of a connection: connected, salt sent, key crc sent, then packets.
     public enum NetStatus
     {
         NS_NONE = 0,

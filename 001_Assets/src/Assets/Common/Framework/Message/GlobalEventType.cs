@@ -1,6 +1,5 @@
 namespace GameCore
 {
-    // Event types of the MsgDispatcher.
     public enum GlobalEventType
     {
         None = 0,

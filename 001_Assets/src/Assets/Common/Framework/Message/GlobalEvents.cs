@@ -1,6 +1,5 @@
 namespace GameCore
 {
-    // The map windows' names for the transfer-point events of GlobalEventType.
     public enum GlobalEvents
     {
         GetAllTransferPoint = (int)GlobalEventType.MINIMAP_GET_TRANSFER_LIST,

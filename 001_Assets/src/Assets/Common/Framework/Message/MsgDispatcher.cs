@@ -5,8 +5,6 @@ using UnityCommon;
 
 namespace GameCore
 {
-    // The game's message bus. Handlers register per event type; SendMessage calls them at once,
-    // SendMessageDelay queues the event (from any thread) and the Looper delivers it on its next update.
     public class MsgDispatcher : ILoopAble
     {
         public delegate void EventHandler(params object[] args);

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// ToLua's settings for the Lua virtual machine, set from the app config at the start.
 public static class LuaConst
 {
     // Folder of the game's Lua scripts, and the main script that LuaManager runs first

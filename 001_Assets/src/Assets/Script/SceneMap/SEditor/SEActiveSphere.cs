@@ -4,7 +4,7 @@ using SceneMap;
 namespace SceneEditor
 {
     /// <summary>
-    /// 激活球: the children are shown while the visible bound (around the player) meets the sphere, hidden otherwise
+    /// 激活球
     /// </summary>
     public class SEActiveSphere : MonoBehaviour
     {

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace SceneEditor
 {
-    // Put by the map loader on each scene object it makes from a loaded asset: keeps the asset
-    // referenced while the object lives and lets it go when the object is destroyed.
     public class SERuntimeLoadObject : MonoBehaviour, IAssetRefHolder
     {
         IAssetRef m_AssetRef;

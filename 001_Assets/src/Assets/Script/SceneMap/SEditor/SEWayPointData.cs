@@ -5,7 +5,7 @@ using ConfigData;
 namespace SceneEditor
 {
     /// <summary>
-    /// 路点数据: a way point of the scene and the way points it leads to
+    /// 路点数据
     /// </summary>
     public class SEWayPointData
     {

@@ -5,8 +5,6 @@ using Common;
 
 namespace ConfigJson
 {
-    // Base of the rows of the game's JSON config files, read by the Json*Reader collections with Newtonsoft.Json.
-    // File names given to the readers are relative to sDataPath, the writable folder once Init has run.
     public class JsonData
     {
         public static string sDataPath = string.Empty;

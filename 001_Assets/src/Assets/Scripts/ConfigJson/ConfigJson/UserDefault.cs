@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace ConfigJson
 {
-    // The player's local settings (kept across runs in PlayerPrefs).
     public class UserDefault
     {
         public const string SELECT_ROLE_INDEX = "SelectRoleIndex";

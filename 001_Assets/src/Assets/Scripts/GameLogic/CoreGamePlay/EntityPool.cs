@@ -3,7 +3,6 @@ using PoolSystem;
 
 namespace GameLogic
 {
-    // The kinds of entity the entity pool keeps, one pool key each.
     public enum PoolOpCode
     {
         None = 0,
@@ -15,8 +14,6 @@ namespace GameLogic
         DropObject = 6,
     }
 
-    // The pool of the entities the server spawns (monsters, other players, pets, traps, drops): a killed
-    // entity is parked under the entity root and handed out again for the next one of its kind.
     public class EntityPool : TransformIntKeyPool
     {
         private static EntityPool sInstance;

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace GameLogic.GUI
 {
-    // Feeds the chat window's scroller with ChatInterface's recent private-chat actors.
     public class ChatWindowActorListDelegate : MonoBehaviour, IEnhancedScrollerDelegate
     {
         public EnhancedScroller scroller;

@@ -5,7 +5,6 @@ using VELNOZO;
 
 namespace GameLogic.GUI
 {
-    // One row of the chat window's recent private-chat actors.
     public class ChatWindowActorListItem : EnhancedScrollerCellView
     {
         public Text NameText;

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace ActionSystem
 {
-    // The action trees of the game by name (one ActionDataSource per asset of "actions.ab"), and the trees
-    // already built from them, kept for reuse by the next runner of the same name.
     public class ActionGroupPool
     {
         private readonly Dictionary<string, ActionDataSource> mSources = new Dictionary<string, ActionDataSource>();

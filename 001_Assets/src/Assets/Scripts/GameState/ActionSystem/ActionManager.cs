@@ -5,9 +5,6 @@ using UnityEngine;
 
 namespace ActionSystem
 {
-    // Plays action trees on its GameObject (a creature, a UI actor, a trigger, the game mode), one at a time:
-    // SetCurrentAction picks the tree by name, SetSharedVariable feeds it, EnableAction runs it frame by frame
-    // and CurrentActionStatus tells how it went. DisableAction(true) pauses it, DisableAction(false) stops it.
     public class ActionManager : MonoBehaviour
     {
         public int CommandTag;

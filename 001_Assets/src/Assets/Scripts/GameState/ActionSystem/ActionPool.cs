@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace ActionSystem
 {
-    // Makes and recycles the action nodes by ActionType. The class of each type is found once among the
-    // Action classes of the game (the one whose typeid answers that type); freed nodes wait for the next Alloc.
     public class ActionPool
     {
         private Dictionary<ActionType, Type> mTypes;

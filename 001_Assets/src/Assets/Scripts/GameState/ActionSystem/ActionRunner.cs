@@ -3,9 +3,6 @@ using GameLogic;
 
 namespace ActionSystem
 {
-    // Runs one action tree for a creature: wakes it, ticks it until it stops running, then ends it and tells
-    // it that the run is complete. Holds the run's shared variables; a variable never set reads the
-    // default of the tree's data source.
     public class ActionRunner
     {
         private readonly string mName;

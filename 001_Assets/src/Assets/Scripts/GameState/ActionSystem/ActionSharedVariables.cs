@@ -1,9 +1,5 @@
 namespace ActionSystem
 {
-    // The shared variables of the action trees, by index. ActionDefine reads each name: the first letter gives
-    // the value's type (N int, B bool, F float, S string, V Vector3, L long, M List<int>, G GameObject) and the
-    // action files name the variable "#" + the rest after the two-character prefix ("V_MOVETO" is "#MOVETO").
-    // Exactly 192 members (ActionDefine.Initialize walks 0..191); the numbered slots are free for trees to use.
     public enum ActionSharedVariables
     {
         N_SkillID = 0,  // the skill an action tree plays
@@ -200,7 +196,6 @@ namespace ActionSystem
         G_GameObject4 = 191,
     }
 
-    // Shared variables that the commands set when they start a skill.
     public enum EActionParam
     {
         eSkillSource = ActionSharedVariables.N_SkillSource,
@@ -212,7 +207,6 @@ namespace ActionSystem
         eMaskWithoutPlayerPetSkillSound = ActionSharedVariables.B_MaskWithoutPlayerPetSkillSound,
     }
 
-    // Shared variables that a channelled or charged cast changes while its tree runs.
     public enum eSharedVariableType
     {
         eSV_ChannelLocation = ActionSharedVariables.V_ChannelLocation,
@@ -222,7 +216,6 @@ namespace ActionSystem
         eSV_ForceFinish = ActionSharedVariables.B_ForceFinish,
     }
 
-    // Shared variables of the skill preview in the UI.
     public enum eSharedKey
     {
         EnableKey = ActionSharedVariables.B_EnableKey,

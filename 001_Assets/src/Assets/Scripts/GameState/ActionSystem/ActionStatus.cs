@@ -1,6 +1,5 @@
 namespace ActionSystem
 {
-    // State of an action, and of the action tree an ActionRunner runs.
     public enum ActionStatus
     {
         Inactive = 0,
@@ -9,7 +8,6 @@ namespace ActionSystem
         Running = 3,
     }
 
-    // Comparison an evaluation task applies to a compare result (<0, 0, >0).
     public enum eCompareType
     {
         equal = 0,
@@ -20,8 +18,6 @@ namespace ActionSystem
         less_equal = 5,
     }
 
-    // When an action (or task) applies its effect: when its tree wakes up, when it starts, or when the tree completes.
-    // eInit and ePreCondition are the names the behaviour-tree tasks give to the wake-up stage.
     public enum eTriggerStage
     {
         eAwake = 0,
@@ -31,7 +27,6 @@ namespace ActionSystem
         eComplete = 2,
     }
 
-    // What an action leaves a flag at when its tree completes: untouched, false, true, or as it was before.
     public enum eCompleteBoolFlag
     {
         eNothing = 0,
@@ -40,7 +35,6 @@ namespace ActionSystem
         eRestore = 3,
     }
 
-    // Static helpers of the action system; behaviour-tree tasks import it with `using static`.
     public static class ActionStandard
     {
     }

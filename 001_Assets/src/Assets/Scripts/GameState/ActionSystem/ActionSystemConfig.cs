@@ -5,9 +5,6 @@ using UnityEngine;
 
 namespace ActionSystem
 {
-    // Sets an ActionManager up from the behaviour tables: the tree a common behaviour or a skill behaviour
-    // plays, and the parameters the row gives it (common rows: "#N1".."#N5" and "#S1".."#S5"; skill rows:
-    // the named int and float parameters; the skill's id goes to "#SkillID").
     public class ActionSystemConfig : Singleton<ActionSystemConfig>
     {
         private const int ParamCount = 5;

@@ -1,6 +1,5 @@
 namespace ActionSystem
 {
-    // Kind of an action node; the action files store it as a UInt16 and ActionPool makes the matching class.
     public enum ActionType : ushort
     {
         eNone = 0,

@@ -1,6 +1,5 @@
 namespace VELNOZO
 {
-    // Where VELNOZORawImageLoader reads its texture from.
     public enum PathType
     {
         streamingAsset,

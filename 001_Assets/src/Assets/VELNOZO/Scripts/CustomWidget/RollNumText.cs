@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 namespace VELNOZO
 {
-    // A number text that rolls from the shown value to the new one over RollDuration seconds.
     public class RollNumText : Text
     {
         public float RollDuration = 0.5f;

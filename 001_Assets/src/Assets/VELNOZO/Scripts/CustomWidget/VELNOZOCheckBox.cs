@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace VELNOZO
 {
-    // A check box whose mark object is shown while it is checked.
     public class VELNOZOCheckBox : MonoBehaviour
     {
         public GameObject CheckMark;

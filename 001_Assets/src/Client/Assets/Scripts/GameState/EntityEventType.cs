@@ -2,8 +2,6 @@ using GameLogic;
 
 namespace Framework
 {
-    // Events the player's input raises on the player avatar's script (SceneObject.OnEntityEvent): the same
-    // numbers as eEntityEvent.
     public static class EntityEventType
     {
         public const int eStopMove = (int)eEntityEvent.eResetPosition;

@@ -5,8 +5,6 @@ using GameLogic;
 
 namespace GameEffects
 {
-    // The warning area drawn on the ground before a skill lands (circle, fan or rectangle, sized by the
-    // transform's scale as GameEffectMgr sets it). Pets' AI asks it for a way out.
     public class EffectAlarmRegion : EffectObjectBase
     {
         // metres of the rectangle prefab along z at scale 1 (GameEffectMgr.CreateAlarmRect divides by it)

@@ -1,4 +1,3 @@
-// The game state's caches' namespace, which entity modules import.
 namespace GameState.Cache
 {
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Helpers on transforms shared by the entities and their models.
 public static class TransformUtil
 {
     // The heading (degrees around y, 0 along +z, clockwise seen from above) of a direction on the ground.

@@ -1,6 +1,5 @@
 namespace GameLogic
 {
-    // Attribute keys that monster rules read on the entities they meet.
     public static class MonsterProto
     {
         public static class eAttr

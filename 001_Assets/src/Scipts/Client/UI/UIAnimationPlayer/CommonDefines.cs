@@ -1,4 +1,3 @@
-// Shared constant values.
 public static class CommonDefines
 {
     public static readonly string[] emptyStringArray = new string[0];

@@ -5,9 +5,6 @@ using UnityEngine;
 
 namespace GameEffects
 {
-    // One flight path of a missile effect: offsets from the straight line between start and end
-    // (Points, placed along it by Weights), the tween's ease and path kind, and whether the effect
-    // turns along it.
     [System.Serializable]
     public class EffectBallisticsPath
     {
@@ -19,7 +16,6 @@ namespace GameEffects
         public float TraceT;
     }
 
-    // A named set of flight paths (one picked per shot) and the range of lengths the flight keeps to.
     public class EffectBallisticsConfig : ScriptableObject
     {
         public ePathType PathType = ePathType.Line;
@@ -28,7 +24,6 @@ namespace GameEffects
         public float ZMinLength;
     }
 
-    // The ballistics configs by name, loaded from Resources/Ballistics when the game starts.
     public class EffectBallisticsManager
     {
         public const string ResourcesFolder = "Ballistics";

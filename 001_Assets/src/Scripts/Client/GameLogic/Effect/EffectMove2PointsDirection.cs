@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace GameEffects
 {
-    // Moves an effect from a point along a direction for a distance; its speed goes from the start
-    // speed to the end speed (m/s), so the move lasts distance / average speed, shaped by the ease.
     public class EffectMove2PointsDirection : EffectMoveBase
     {
         protected Vector3 mStartPosition;

@@ -5,11 +5,6 @@ using UnityEngine;
 
 namespace GameEffects
 {
-    // Moves an effect from a start point to an end point (EffectMoveCreator, with a list of ints):
-    //   [0] the EffectMoveType, [1] speed (cm/s, 0: keep), [2] ease (DG.Tweening.Ease, 0: linear),
-    //   [3] rotate along the way (0/1), [4] path type of a curve (0 linear, 1 Catmull-Rom),
-    //   [5] share of the way (per mille) after which a tracing effect homes on its target (0: half),
-    //   [6] unused, [7..9] for three points: the middle point's offset (cm: side, up, forward) from halfway.
     public class EffectMove2PointsPath : EffectMoveBase
     {
         protected Vector3 mStartPosition;
@@ -139,7 +134,6 @@ namespace GameEffects
         }
     }
 
-    // Through a middle point, raised and shifted from halfway (params [7..9]).
     public class EffectMove3PointsPath : EffectMove2PointsPath
     {
         protected Vector3 mMiddleOffset;
@@ -178,7 +172,6 @@ namespace GameEffects
         }
     }
 
-    // Stays on its target: [1] turn with it (0/1), [2..4] offset (cm: side, up, forward).
     public class EffectMoveAttach : EffectMoveBase
     {
         Vector3 mOffset;

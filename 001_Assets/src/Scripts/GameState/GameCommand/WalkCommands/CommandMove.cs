@@ -4,7 +4,6 @@ namespace GameState.Command
 {
     public static class CommandMove
     {
-        // How a walk command moves: the animator state it plays.
         public enum MoveMode
         {
             Run = eAnimatorEnum.Run,

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A camera that follows an actor (a child of it) and renders it into a render texture, for UI portraits.
 public class FollowCamera : MonoBehaviour
 {
     public Camera mCamera;

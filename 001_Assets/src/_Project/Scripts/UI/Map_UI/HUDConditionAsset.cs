@@ -5,7 +5,6 @@ using GameState;
 
 namespace VELNOZO
 {
-    // When a creature's HUD name or HP bar shows (Lua switches them by number).
     public enum HUDConditionType
     {
         eAlways = 0,
@@ -17,7 +16,6 @@ namespace VELNOZO
         eRedName = 6,
     }
 
-    // The HUD rules of one entity type: the name (and the HP bar) shows when any of its enabled conditions holds.
     [Serializable]
     public class HUDConditionAsset
     {

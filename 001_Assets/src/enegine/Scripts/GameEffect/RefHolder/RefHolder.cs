@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace GameEffects
 {
-    // A scene object that others hold through a weak pointer (the click marker, selection rings): the
-    // pointer stops being valid once the object is killed.
     public class RefHolder : MonoBehaviour
     {
         protected RefHolderPtr _mWeakPtr;

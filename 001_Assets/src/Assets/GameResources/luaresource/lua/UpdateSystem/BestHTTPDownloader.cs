@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace WebHelper
 {
-    // How a download through BestHTTPDownloader ended.
     public enum HTTPResponseStates
     {
         NONE = 0,
@@ -17,8 +16,6 @@ namespace WebHelper
         ABORTED,
     }
 
-    // Downloads one file with BestHTTP and saves it at a path. The caller yields on CurrentRequest and
-    // then reads StateCode and LastError; the saved file's CRC is checked afterwards by the caller.
     public class BestHTTPDownloader
     {
         Uri m_Uri;

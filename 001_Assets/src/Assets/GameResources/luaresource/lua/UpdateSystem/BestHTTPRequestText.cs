@@ -4,8 +4,6 @@ using BestHTTP;
 
 namespace WebHelper
 {
-    // A text request to a game server: GET, or POST (methodType 1) with a raw body; the answer's
-    // state, status code and text go to the callback on the main thread.
     public class BestHTTPRequestText
     {
         public delegate void OnReceivedCallback(HTTPResponseStates state, bool response, int code, string message);

@@ -1,6 +1,5 @@
 namespace WebHelper
 {
-    // One file download handed to the CDN manager; StateCode is the HTTP status of the answer.
     public class DownloadTask
     {
         public string Url;

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using LuaInterface;
 
-// Registers the generated wraps with a Lua state, each under its namespace's module. A wrap is a
-// class named after the type it binds (namespace dots as '_', then "Wrap") with a static
-// Register(LuaState); every such class of the game is bound.
 public static class LuaBinder
 {
     static List<KeyValuePair<string[], MethodInfo>> sWraps;

@@ -1,8 +1,5 @@
 using PoolSystem;
 
-// Frees memory at once when the system runs low: destroys despawned pool instances
-// (cullCountInPool per prefab pool, -1 for all), removes the emptied prefab pools of the
-// named spawn pools (cullSelf), then unloads unused assets.
 public class AssetClearController
 {
     static AssetClearController s_Instance;

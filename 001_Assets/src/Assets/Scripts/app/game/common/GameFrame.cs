@@ -1,7 +1,6 @@
 using UnityEngine;
 using Framework;
 
-// Application-wide state that many parts read: the cameras of the current scene and whether the app is quitting.
 public static class GameFrame
 {
     // camera of the GUI, set by VELNOZOManager

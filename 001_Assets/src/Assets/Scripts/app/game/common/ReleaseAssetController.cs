@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// Frees the memory of assets that nothing uses any more: between levels (UnloadUnusedAssets) and,
-// on request, everything that can go (FroceReleaseAsset). supportToastLog shows each release as a toast.
 public class ReleaseAssetController
 {
     public static bool supportToastLog = false;

@@ -1,7 +1,5 @@
 namespace VELNOZO
 {
-    // The groups of UI windows that can be masked (hidden) together: one bit each, so that a mask
-    // value is the OR of the groups it hides (VELNOZOMaskManager.MaskWindow, GUIMaskBase.windowType).
     public enum GUIWindowType
     {
         None = 0,

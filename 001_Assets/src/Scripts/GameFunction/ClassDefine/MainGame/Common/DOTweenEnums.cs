@@ -1,6 +1,5 @@
 namespace Common
 {
-    // Which transform values a DOTweenBuilder tween drives: local or world, set or blended (added on).
     public enum eDOTweenTransformType
     {
         eLocal,
@@ -9,7 +8,6 @@ namespace Common
         eBlendWorld,
     }
 
-    // How a DOTweenBuilder plays its tweens: once, or from the start each time.
     public enum eDOTweenPlayMode
     {
         eOnce,

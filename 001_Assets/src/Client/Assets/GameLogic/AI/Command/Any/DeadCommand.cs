@@ -2,8 +2,6 @@ using GameLogic;
 
 namespace GameState.Command
 {
-    // Plays a creature's death: its dead behaviour (or the knock-away one a killing skill asks for), after the
-    // skill's death delay; the creature hears OnCommandDeadComplete however the command ends.
     public class DeadCommand : Command
     {
         public DeadCommand()

@@ -3,8 +3,6 @@ using GameLogic;
 
 namespace GameState.Command
 {
-    // A creature knocked into the air (the server's "enter flowable state"): runs the given behaviour, or its
-    // hit-react one when the id is negative, and starts over when it takes damage while still up.
     public class FlowReactCommand : AnyCommand
     {
         public FlowReactCommand()

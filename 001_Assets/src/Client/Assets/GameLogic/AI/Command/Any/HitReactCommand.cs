@@ -3,7 +3,6 @@ using GameLogic;
 
 namespace GameState.Command
 {
-    // A creature's reaction to a hit: runs its hit-react behaviour, and plays it again when it takes damage meanwhile.
     public class HitReactCommand : AnyCommand
     {
         public HitReactCommand()

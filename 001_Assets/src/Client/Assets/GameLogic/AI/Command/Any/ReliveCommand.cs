@@ -2,7 +2,6 @@ using ActionSystem;
 using GameLogic;
 using GameState.Command;
 
-// Brings a dead creature back: runs its relive behaviour.
 public class ReliveCommand : Command
 {
     protected int mBehaviorID;

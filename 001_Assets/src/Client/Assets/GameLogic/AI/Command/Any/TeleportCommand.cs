@@ -5,9 +5,6 @@ using UnityEngine;
 
 namespace GameState.Command
 {
-    // Teleports a creature: plays the teleport behaviour (of the skill extraID when given), then, once it ends
-    // or is stopped, puts the creature at the destination (metres, x and z) facing dir (when >= 0) and tells
-    // the creature its teleport is complete.
     public class TeleportCommand : Command
     {
         protected int mBehaviorID;

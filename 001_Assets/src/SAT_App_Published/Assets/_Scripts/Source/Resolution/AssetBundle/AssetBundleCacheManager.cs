@@ -6,11 +6,6 @@ namespace AssetBundleBuilder
     using UnityEngine;
     using UpdateSystem;
 
-    // Keeps the loaded asset bundles by name and loads the missing ones, with the bundles they depend
-    // on, through AssetBundleWWWLoader's queue. A bundle is looked for in the writable folder
-    // (downloaded updates) first, then in the streaming assets; one that the update server holds in a
-    // newer version is downloaded. Loaded bundles are AssetBundleRefs: they unload when the last
-    // reference goes (RemoveFromLoaded).
     public class AssetBundleCacheManager : MonoBehaviour
     {
         static AssetBundleCacheManager s_Instance;
@@ -27,7 +22,6 @@ namespace AssetBundleBuilder
 
         public delegate void BundleLoadedCallback(AssetBundleRef bundleRef, string error);
 
-        // One bundle being loaded: its own file and the bundles it depends on; callbacks wait for all.
         class PendingLoad
         {
             public string abname;

@@ -2,9 +2,6 @@ namespace AssetBundleBuilder
 {
     using System.Collections;
 
-    // A bundle load in progress, for a coroutine to wait on (yield return StartCoroutine(request)).
-    // Once done, MainAssetBundle is the loaded bundle (null if it failed, with error set); the request
-    // holds one reference to it, which AutoRelease gives back at the end of the frame.
     public class AssetBundleLoadRequestBase : IEnumerator
     {
         protected AssetBundleRef m_MainAssetBundle;

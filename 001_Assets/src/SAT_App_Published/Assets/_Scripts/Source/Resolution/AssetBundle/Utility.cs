@@ -2,8 +2,6 @@ using UnityEngine;
 
 namespace AssetBundleBuilder
 {
-    // Name of the folder that holds this platform's asset bundles (under the streaming assets and
-    // the writable folder). The app config may name it ("assetBundlePath"); otherwise it follows the platform.
     public static class Utility
     {
         static string s_PlatformName;

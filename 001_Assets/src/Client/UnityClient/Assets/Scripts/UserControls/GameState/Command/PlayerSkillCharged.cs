@@ -2,7 +2,6 @@ using ActionSystem;
 
 namespace GameState.Command
 {
-    // A charged skill: it charges until the charge is ended, then releases toward the target point.
     public class PlayerSkillCharged : CastSkillCommand
     {
         public PlayerSkillCharged() { mType = eCommandType.ePlayerSkillCharged; }

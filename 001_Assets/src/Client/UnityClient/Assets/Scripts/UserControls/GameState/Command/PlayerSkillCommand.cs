@@ -1,6 +1,5 @@
 namespace GameState.Command
 {
-    // The local player's skill cast (a skill without charging).
     public class PlayerSkillCommand : CastSkillCommand
     {
         public PlayerSkillCommand() { mType = eCommandType.ePlayerSkillCommand; }

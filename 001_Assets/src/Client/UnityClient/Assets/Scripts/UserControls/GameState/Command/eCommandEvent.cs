@@ -1,6 +1,5 @@
 namespace ConfigData
 {
-    // Events that a creature's behaviour tree or actions send to its running command.
     public enum eCommandEvent
     {
         Hit = 0,

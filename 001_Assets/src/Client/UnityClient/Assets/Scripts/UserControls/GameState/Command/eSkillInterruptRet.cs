@@ -1,6 +1,5 @@
 namespace GameState
 {
-    // Why the server interrupted a skill being cast.
     public enum eSkillInterruptRet
     {
         SIRT_NONE = 0,
