@@ -39,8 +39,3 @@ namespace ActionSystem
     {
     }
 }
-
-// Namespace that behaviour-tree tasks import for the action library.
-namespace ActionSystem.Actions
-{
-}

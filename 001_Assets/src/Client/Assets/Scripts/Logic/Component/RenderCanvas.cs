@@ -1,5 +1,6 @@
 using UnityEngine;
 using GameLogic;
+using Utils;
 using UnityEngine.UI;
 using Util.Debugger;
 using VELNOZO;

@@ -1,7 +1,0 @@
-namespace PureMVC.Global
-{
-}
-
-namespace Message
-{
-}

@@ -1,6 +1,0 @@
-namespace Framework.Sound { }
-namespace Framework.Data { }
-namespace DataContract { }
-namespace GameCommon { }
-namespace SkillMgt { }
-namespace PathFinder { }

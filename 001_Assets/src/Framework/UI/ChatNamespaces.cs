@@ -1,7 +1,0 @@
-namespace ChatCommon
-{
-}
-
-namespace referenceNamespace
-{
-}

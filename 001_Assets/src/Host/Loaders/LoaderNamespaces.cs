@@ -1,7 +1,0 @@
-namespace RenderSettingsModule
-{
-}
-
-namespace LogSystem
-{
-}

@@ -1,2 +1,0 @@
-namespace AssetBundleEncrypt { }
-namespace AmazingAssets.OutlinedWorld.Runtime { }

@@ -1,7 +1,0 @@
-namespace Priveza
-{
-}
-
-namespace Rennolia.Game
-{
-}

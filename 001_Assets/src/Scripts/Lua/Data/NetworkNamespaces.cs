@@ -1,7 +1,0 @@
-namespace Network.Defines
-{
-}
-
-namespace Network.PkgDefines
-{
-}
