@@ -24,7 +24,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 		}
 		public override void OnStart()
 		{
-			mCreature.StopMove(false);
+			mCreature.StopMove(true);
 			mCreature.SetLocationXZ(TargetPoint.Value.x, TargetPoint.Value.z);
 			if (IsDetectGroud.Value)
 			{
