@@ -33,7 +33,7 @@ namespace Game.Tests
             var types = new[] { eEntityType.eMonster, eEntityType.eDROP_OBJECT };
             RawFile file = new RawFile();
             file.StartWrite(256);
-            RawFileWritter.Write(file, "");
+            RawFileWritter.Write(file, entityscriptoptions.CRC);
             RawFileWritter.Write(file, 14);
             RawFileWritter.Write(file, types.Length);
             foreach (eEntityType type in types)

@@ -4,10 +4,6 @@ using UnityCommon;
 
 namespace Framework
 {
-    // What the current map has seen of the skills: for each creature, the targets that each of its skill actions
-    // was last reported to hit (SkillEffectCreator.PlaySkillActionEffectWithHitEffect), so that the effects of that
-    // action that play later without a target list still hit them. A creature's history goes when it dies or
-    // leaves the map (or comes into it anew), and the whole history when the map is left.
     public class SceneHistory : SharedSingletonBehaviour<SceneHistory>
     {
         // by caster handle, then by (skill id, action id)
