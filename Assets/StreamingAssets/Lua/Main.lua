@@ -45,11 +45,43 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
+-- ChatInterface calls this table's functions by name (BindLua) on every send and receive.
+LuaChat = {}
+
+function LuaChat:OnPublicSend(ok, channel)
+    print("chat: public send", ok, channel)
+end
+
+function LuaChat:OnPrivateSend(ok, actorId, actorName, message)
+    print("chat: private send", ok, actorId, actorName, message)
+end
+
+function LuaChat:OnPublicReceive(ok, channel, flag, actorId, actorName, message, serverId)
+    print("chat: public message", channel, actorName, message)
+end
+
+function LuaChat:OnPirvateReceive(ok, actorId, actorName, message)
+    print("chat: private message", actorId, actorName, message)
+end
+
+function LuaChat:OnShowDialog(pos, message)
+    print("chat: notice", message)
+end
+
+-- The chat's start: its Lua table, its channels (config/chat_settings.json) and where each kind of
+-- notice shows (ChatInterface's types: 4 a dialog, 5 the chat window).
+local function StartChat()
+    Framework.ChatInterface.BindLua("LuaChat")
+    Framework.ChatInterface.Initialize()
+    Framework.ChatInterface.InitSysShowPos({ 4, 5 }, { 0, 0 }, { 16, 32 })
+end
+
 -- UpdateScript asks for the update screen once the loaders and GameModeManager are up. This package
 -- carries no downloadable groups, so the update is finished at once: the application's handlers
 -- are handed to C# and the loading goes on.
 local function OnUpdateInitUI()
     print("Lua update: nothing to download")
+    StartChat()
     Framework.ScriptEventInterface.Instance():SetTable("LuaApplication")
     GameState.GameModeManager.Instance:StartLuaApplication()
     GameCore.MsgDispatcher.SendMessage(GameCore.GlobalEventType.APPLICATION_EVT_LUA_UPDATEFINISH)

@@ -381,6 +381,11 @@ namespace LuaInterface
             return items;
         }
 
+        public static T[] CheckNumberArray<T>(IntPtr L, int idx) where T : struct
+        {
+            return (T[])CheckObject(L, idx, typeof(T[]));
+        }
+
         public static LuaTable CheckLuaTable(IntPtr L, int idx)
         {
             KLua l = LuaDLL.S(L);

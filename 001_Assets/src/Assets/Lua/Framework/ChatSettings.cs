@@ -1,16 +1,19 @@
 using System.Collections.Generic;
+using ConfigJson;
 using UnityEngine;
 
 namespace Framework
 {
-    // The chat rules per channel (eChatChannel value): who may speak (level), how often (cdtime seconds),
-    // which channels' messages the channel's tab shows, how many it keeps, and how a message looks.
+    // The chat rules per channel (eChatChannel value), read from the JSON config file (FileName): who may
+    // speak (level), how often (cdtime seconds), which channels' messages the channel's tab shows, how
+    // many it keeps, and how a message looks.
     public class ChatSettings
     {
         public const int MaxInput = 60;
         public const int MaxEmot = 5;
+        public const string FileName = "config/chat_settings.json";
 
-        public class Chat_requirement
+        public class Chat_requirement : JsonData
         {
             public int level;
             public float cdtime;
@@ -25,42 +28,27 @@ namespace Framework
 
         static ChatSettings s_Settings;
 
+        // Read once; while the file cannot be read, no channel has settings (and the next call reads again).
         public static ChatSettings GetChatSettings()
         {
-            if (s_Settings == null)
+            if (s_Settings != null)
             {
-                s_Settings = CreateDefault();
+                return s_Settings;
             }
-            return s_Settings;
-        }
-
-        static ChatSettings CreateDefault()
-        {
+            JsonIntDictionaryReader<Chat_requirement> reader = new JsonIntDictionaryReader<Chat_requirement>(FileName, 0);
+            reader.ReadAll();
             ChatSettings settings = new ChatSettings();
-            settings.Add(eChatChannel.eSystem, 0, 0f, new Color(1f, 0.85f, 0.3f));
-            settings.Add(eChatChannel.eWorld, 10, 10f, Color.white);
-            settings.Add(eChatChannel.eTeam, 1, 1f, new Color(0.4f, 0.8f, 1f));
-            settings.Add(eChatChannel.eGuild, 1, 1f, new Color(0.5f, 1f, 0.5f));
-            settings.Add(eChatChannel.ePrivate, 1, 1f, new Color(1f, 0.5f, 1f));
-            settings.Add(eChatChannel.eUniverse, 30, 30f, new Color(1f, 0.6f, 0.2f));
-            settings.Add(eChatChannel.eMap, 1, 5f, Color.white);
-            return settings;
-        }
-
-        void Add(eChatChannel channel, int level, float cdtime, Color textColor)
-        {
-            Chat_requirement requirement = new Chat_requirement();
-            requirement.level = level;
-            requirement.cdtime = cdtime;
-            requirement.recv_channel.Add((int)channel);
-            if (channel != eChatChannel.eSystem && channel != eChatChannel.ePrivate)
+            if (reader.GetData() == null)
             {
-                requirement.recv_channel.Add((int)eChatChannel.eSystem);
+                return settings;
             }
-            requirement.icon = string.Format("chat_channel_icon_{0}", (int)channel);
-            requirement.fullstyle_namecolor = new Color(0.4f, 0.8f, 1f);
-            requirement.fullstyle_textcolor = textColor;
-            channel_settings[(int)channel] = requirement;
+            foreach (KeyValuePair<int, Chat_requirement> kv in reader.GetData())
+            {
+                kv.Value.OnLoaded();
+                settings.channel_settings[kv.Key] = kv.Value;
+            }
+            s_Settings = settings;
+            return s_Settings;
         }
     }
 }

@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using UnityEngine;
 using Common;
+using ConfigData;
 
 namespace ConfigJson
 {
     // Base of the rows of the game's JSON config files, read by the Json*Reader collections with Newtonsoft.Json.
-    // File names given to the readers are relative to sDataPath, the writable folder once Init has run.
+    // File names given to the readers are relative to sDataPath, the writable folder once Init has run
+    // (where updates put newer data); a file not there is read from the data packaged with the application.
     public class JsonData
     {
         public static string sDataPath = string.Empty;
@@ -23,17 +25,21 @@ namespace ConfigJson
             {
                 return null;
             }
-            string path = Path.IsPathRooted(localUrl) ? localUrl : sDataPath + localUrl;
+            if (!Path.IsPathRooted(localUrl))
+            {
+                string text = DataLoader.ReadString(sDataPath, localUrl);
+                return text.Length == 0 ? null : text;
+            }
             try
             {
-                if (File.Exists(path))
+                if (File.Exists(localUrl))
                 {
-                    return File.ReadAllText(path);
+                    return File.ReadAllText(localUrl);
                 }
             }
             catch (Exception e)
             {
-                Debug.LogErrorFormat("JsonData: unable to read {0}: {1}", path, e.Message);
+                Debug.LogErrorFormat("JsonData: unable to read {0}: {1}", localUrl, e.Message);
             }
             return null;
         }

@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Common;
+using ConfigData;
+using ConfigJson;
+using Framework;
+using GameCore;
+using GameLogic;
+using GameState;
+using NetWorkUnit;
+using UnityCommon;
+using UnityEngine;
+using UnityEngine.StandIn;
+using VELNOZO;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The chat as the game starts it: UpdateScript's #GameModeManager holds ChatInterface, the main script
+    // binds its Lua table (LuaChat) through the wrap on the update screen's event, GameModeManager starts
+    // its listeners and enters the game state, and the player comes in through SetPlayerAvatar.
+    public class ChatTests : EngineTest
+    {
+        readonly List<string> log = new List<string>();
+
+        public ChatTests()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.sln")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "Assets"));
+            LuaConst.luaDir = Path.Combine(root, "Assets", "StreamingAssets", "Lua");
+            GamePath.Init();
+            JsonData.Init();
+            RawDataConfig.s_RootPath = GamePath.WritablePath;
+            Language.Init();
+            ApplicationStateController.m_Events.Clear();
+            ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eLogin;
+            PlayerAvatarControl.SetPlayerAvatar(null);
+            Application.logMessageReceived += OnLog;
+        }
+
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            ApplicationStateController.m_Events.Clear();
+            ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+            base.Dispose();
+        }
+
+        void OnLog(string condition, string stackTrace, LogType type)
+        {
+            log.Add(type == LogType.Exception ? "EXCEPTION " + condition : condition);
+        }
+
+        static ChatInterface StartGame()
+        {
+            var service = new NetWorkService(0u);
+            NetworkManager.Instance.SetNetWorkService(service);
+            Looper looper = new GameObject("net").AddComponent<Looper>();
+            looper.AddLoopAble(MsgDispatcher.Instance);
+            looper.AddLoopAble(service);
+            var gameMode = new GameObject("#GameModeManager");
+            GameModeManager manager = gameMode.AddComponent<GameModeManager>();
+            ChatInterface chat = gameMode.AddComponent<ChatInterface>();
+            Lua.LuaManager.Create(new GameObject("Managers").transform, false);
+            MsgDispatcher.SendMessage(GlobalEventType.APPLICATION_EVT_UPDATE_INITUI);
+            manager.RegisterControl(chat);
+            chat.StartupApplication();
+            ApplicationStateController.ChangeState(ApplicationStateController.eApplicationState.eGame);
+            new GameObject("entities").AddComponent<EntityManager>();
+            new GameObject("hud").AddComponent<HUDCanvasConditionConfig>();
+            return chat;
+        }
+
+        static void LogIn(int playerId, int level)
+        {
+            var player = new GameObject("player").AddComponent<PlayerAvatar>();
+            player.attribute = new actor_attr();
+            player.attribute.id = playerId;
+            player.attribute.level = level;
+            PlayerAvatarControl.SetPlayerAvatar(player);
+        }
+
+        static void Receive(NetPacket packet)
+        {
+            Singleton<NetPoolManager>.Instance().AddRecvPacket(packet, 0);
+            Engine.Step();
+        }
+
+        static string[] Texts(RefList<ChatMessageBase> list)
+        {
+            var texts = new List<string>();
+            for (int i = 0; i < list.Count; i++)
+            {
+                texts.Add(list[i] is ChatStruct ? ((ChatStruct)list[i]).msg : ((SystemMessage)list[i]).msg);
+            }
+            return texts.ToArray();
+        }
+
+        class Receiver : ChatHandlerBase
+        {
+            public readonly List<string> Chats = new List<string>();
+            public readonly List<string> Notices = new List<string>();
+
+            public override void OnRecvChatMessage(ChatStruct o, string handlerName = "") { Chats.Add(o.msg); }
+            public override void OnRecvSystemMessage(SystemMessage o, string handlerName = "") { Notices.Add(o.msg); }
+            protected override void regEvent()
+            {
+                if (!registerEvent)
+                {
+                    ChatInterface.RegisterChatMessageHandlers(this);
+                    ChatInterface.RegisterSystemMessageHandlers(this);
+                    registerEvent = true;
+                }
+            }
+            protected override void unregEvent() { }
+        }
+
+        // The rules of a public send: a player first, some text, not too long, the channel's level and its
+        // cooldown (a paid broadcast skips it); notices say why a send was refused. Lua hears of every send.
+        [Fact]
+        public void PublicSendFollowsTheChannelsLevelAndCooldownAndLuaHearsEachSend()
+        {
+            ChatInterface chat = StartGame();
+            SceneObjects.Build("SystemMsgTip", "VELNOZO.SystemMsgTip", null);
+            Assert.False(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eWorld, "before login"));
+            LogIn(7, 5);
+
+            Assert.False(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eTeam, string.Empty));
+            Assert.False(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eWorld, "too early"));
+            Assert.False(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eTeam, new string('x', ChatSettings.MaxInput + 1)));
+            Assert.True(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eMap, "first"));
+            Assert.False(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eMap, "second"));
+            Assert.True(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eMap, "paid", true));
+
+            Assert.Equal(new[] { "世界频道需要10级才能发言", "发言内容过长" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eSystem)));
+            Assert.Contains("chat: notice\t您的发言过于频繁，请5秒后再试", log);
+            Assert.Equal(new[] { "false\t1", "false\t2", "false\t1", "false\t2", "true\t6", "false\t6", "true\t6" },
+                log.FindAll(l => l.StartsWith("chat: public send")).ConvertAll(l => l.Substring("chat: public send\t".Length)).ToArray());
+            Assert.DoesNotContain(log, l => l.StartsWith("EXCEPTION"));
+        }
+
+        [Fact]
+        public void SystemMessagePacketReachesTheSystemChannelAndTheReceiversUnlessAboveThePlayersLevel()
+        {
+            ChatInterface chat = StartGame();
+            LogIn(7, 20);
+            var receiver = new GameObject("chatbox").AddComponent<Receiver>();
+
+            foreach (var notice in new[] { new { lvl = (byte)10, msg = "boss appears" }, new { lvl = (byte)30, msg = "for veterans" } })
+            {
+                NetPacket packet = NetworkManager.Instance.CreatePacket(9, 2);
+                packet.WriteByte(notice.lvl);
+                packet.WriteByte(5);
+                packet.WriteString(notice.msg);
+                Receive(packet);
+            }
+
+            Assert.Equal(new[] { "boss appears" }, receiver.Notices);
+            Assert.Equal(new[] { "boss appears" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eSystem)));
+            Assert.Equal(new[] { "boss appears" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eAll)));
+        }
+
+        [Fact]
+        public void PublicChatReachesTheChannelsThatShowItAndTheReceiverOnThatChannel()
+        {
+            ChatInterface chat = StartGame();
+            LogIn(7, 20);
+            var world = new GameObject("world").AddComponent<Receiver>();
+            world.CurrentChannel = (int)eChatChannel.eWorld;
+            var team = new GameObject("team").AddComponent<Receiver>();
+            team.CurrentChannel = (int)eChatChannel.eTeam;
+            var info = new ChatStruct(eChatMessageType.ePublic) { msg = "hello world", channelID = (int)eChatChannel.eWorld };
+            info.actorInfo = chat.AllocChatActorInfo(42);
+
+            chat.HandelChatPublicMessage(info);
+
+            Assert.Equal(new[] { "hello world" }, world.Chats);
+            Assert.Empty(team.Chats);
+            Assert.Equal(new[] { "hello world" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eWorld)));
+            Assert.Equal(new[] { "hello world" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eAll)));
+            Assert.Empty(Texts(chat.GetPublicChatMessageList((int)eChatChannel.eTeam)));
+            Assert.True(chat.ChannelNewMessage[(int)eChatChannel.eWorld]);
+        }
+
+        // A private message received in the game is saved when the game state is left (GameModeManager's
+        // LeaveGameState calls its listeners'), and SetPlayerAvatar loads it again at the next login.
+        [Fact]
+        public void PrivateChatIsSavedOnLeavingTheGameAndLoadedAtTheNextLogin()
+        {
+            ChatInterface chat = StartGame();
+            LogIn(7, 20);
+            NetPacket packet = NetworkManager.Instance.CreatePacket(9, 3);
+            packet.WriteUInt(42);
+            packet.WriteInt(1);
+            packet.WriteString("Lin");
+            packet.WriteUShort(9);
+            packet.WriteByte(2);
+            packet.WriteByte(3);
+            packet.WriteInt(0);
+            packet.WriteByte(0);
+            packet.WriteByte(0);
+            packet.WriteByte(0);
+            packet.WriteString("meet at the gate");
+            Receive(packet);
+            Assert.Contains("chat: private message\t42\tLin\tmeet at the gate", log);
+            chat.LeaveGameState();
+            Engine.Reset();
+            ApplicationStateController.m_Events.Clear();
+
+            chat = StartGame();
+            Assert.Empty(chat.mLianXiRenList);
+            LogIn(7, 20);
+
+            Assert.Equal("Lin", chat.mLianXiRenList[42].Name);
+            Assert.Equal(9, chat.mLianXiRenList[42].Level);
+            Assert.Equal("Lin", chat.RecentChatActorInfoList[0].actorName);
+            chat.CurrentPrivateChatTarget = chat.RecentChatActorInfoList[0];
+            var list = (RefList<ChatMessageBase>)typeof(ChatInterface).GetMethod("GetPrivateChatMessageList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chat, null);
+            Assert.Equal(new[] { "meet at the gate" }, Texts(list));
+        }
+    }
+}
