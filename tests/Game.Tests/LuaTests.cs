@@ -138,9 +138,10 @@ namespace Game.Tests
         }
 
         // The boot as the Player runs it once installed: MainEntry, then the Loading scene's GameDLLLoader
-        // starts UpdateScript, which creates LuaManager; the main script hands LuaApplication to C#.
+        // starts UpdateScript, which creates LuaManager; the main script hands LuaApplication to C#. The
+        // DeviceComponent that MainEntry adds hands a device event (as the platform SDK raises one) to Lua.
         [Fact]
-        public void TheBootCreatesLuaManagerAndCSharpStartsLuaApplication()
+        public void TheBootCreatesLuaManagerAndCSharpStartsLuaApplicationAndDeviceEventsReachIt()
         {
             string root = RepositoryRoot();
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "Assets"));
@@ -171,6 +172,9 @@ namespace Game.Tests
                 Assert.NotNull(Lua.LuaManager.Singleton);
                 Assert.Contains("LuaApplication.onAppStart", log);
                 Assert.True(Lua.LuaManager.GetMainState().DoString<bool>("return LuaApplication.started"));
+                Helpers.DeviceHelper.OnDeviceEvent("onNetworkChange", "{\"type\":\"wifi\"}");
+                Engine.Step();
+                Assert.Contains("LuaApplication.onDeviceEvent\tonNetworkChange\t{\"type\":\"wifi\"}", log);
             }
             finally
             {

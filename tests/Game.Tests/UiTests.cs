@@ -206,5 +206,23 @@ namespace Game.Tests
 
             Assert.False(late.activeSelf);
         }
+
+        // The engine calls OnGUI once a frame: the network graph draws its samples there and drops those
+        // older than its time length (its coroutine adds two a sample time).
+        [Fact]
+        public void TheEngineCallsOnGUISoTheNetworkGraphDrawsAndDropsOldSamples()
+        {
+            var graph = new GameObject("graph").AddComponent<DebugNetworkGraph>();
+            GUI.color = Color.green;
+
+            Engine.Run(30);
+            int afterOneSecond = graph.Samples.Count;
+            Engine.Run(8 * 30);
+
+            Assert.InRange(afterOneSecond, 2, 100);
+            Assert.True(graph.Samples.TrueForAll(sample => sample.timestamp + graph.TimeLength >= Time.unscaledTime - 0.1f));
+            Assert.InRange(graph.Samples.Count, afterOneSecond * 4, afterOneSecond * 6);
+            Assert.Equal(Color.yellow, GUI.color);
+        }
     }
 }

@@ -28,9 +28,11 @@ function LuaApplication:onDownloadGroupProgress(groupID, download)
 end
 
 function LuaApplication:onDeviceEvent(event, args)
+    print("LuaApplication.onDeviceEvent", event, args)
 end
 
 function LuaApplication:onKeyPressEvent(key)
+    print("LuaApplication.onKeyPressEvent", key)
 end
 
 function LuaApplication:onPerformanceLevelChange(fps)
@@ -119,5 +121,8 @@ function Main()
     print("Lua main started (" .. _VERSION .. ")")
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.TAKE_BATTLEUI_FROM_POOL, OnLoadingEnd)
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.APPLICATION_EVT_UPDATE_INITUI, OnUpdateInitUI)
+    -- DeviceComponent hands the platform's device events (and OnGUI's key presses) to these each frame.
+    Helpers.DeviceHelper.SetCallbacks(function(event, args) LuaApplication:onDeviceEvent(event, args) end,
+        function(key) LuaApplication:onKeyPressEvent(key) end)
     StartNetwork()
 end

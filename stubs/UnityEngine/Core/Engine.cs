@@ -22,7 +22,7 @@ namespace UnityEngine.StandIn
 
         internal static int MainThreadId = Thread.CurrentThread.ManagedThreadId;
 
-        // Runs one frame: scene loads, FixedUpdate, Start, Update, coroutines and Invoke, LateUpdate, destroys, end of frame.
+        // Runs one frame: scene loads, FixedUpdate, Start, Update, coroutines and Invoke, LateUpdate, OnGUI, destroys, end of frame.
         public static void Step()
         {
             if (Application.s_QuitRequested)
@@ -66,6 +66,7 @@ namespace UnityEngine.StandIn
             Scheduler.Resume(Scheduler.Wait.NextFrame);
             Lifecycle.RunPhase(Lifecycle.Phase.LateUpdate);
             Canvas.ForceUpdateCanvases();
+            Lifecycle.RunPhase(Lifecycle.Phase.OnGUI);
             Lifecycle.ProcessDestroyQueue();
             Scheduler.Resume(Scheduler.Wait.EndOfFrame);
             Lifecycle.ProcessDestroyQueue();

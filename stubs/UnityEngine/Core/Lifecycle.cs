@@ -1,4 +1,4 @@
-// Stand-in for Unity's object life cycle (engine not available here): Awake/OnEnable/Start/Update/OnDisable/OnDestroy in Unity's order, by reflection.
+// Stand-in for Unity's object life cycle (engine not available here): Awake/OnEnable/Start/Update/OnGUI/OnDisable/OnDestroy in Unity's order, by reflection.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +15,7 @@ namespace UnityEngine.StandIn
         public MethodInfo Update;
         public MethodInfo LateUpdate;
         public MethodInfo FixedUpdate;
+        public MethodInfo OnGUI;
         public MethodInfo OnDisable;
         public MethodInfo OnDestroy;
         public MethodInfo OnApplicationQuit;
@@ -59,6 +60,7 @@ namespace UnityEngine.StandIn
             set.Update = FindMessage(type, "Update");
             set.LateUpdate = FindMessage(type, "LateUpdate");
             set.FixedUpdate = FindMessage(type, "FixedUpdate");
+            set.OnGUI = FindMessage(type, "OnGUI");
             set.OnDisable = FindMessage(type, "OnDisable");
             set.OnDestroy = FindMessage(type, "OnDestroy");
             set.OnApplicationQuit = FindMessage(type, "OnApplicationQuit");
@@ -394,7 +396,8 @@ namespace UnityEngine.StandIn
         {
             Update,
             LateUpdate,
-            FixedUpdate
+            FixedUpdate,
+            OnGUI
         }
 
         internal static void RunPhase(Phase phase)
@@ -405,7 +408,7 @@ namespace UnityEngine.StandIn
                 if (mb.m_Destroyed || !mb.m_Started || !mb.m_EnableCalled)
                     continue;
                 MessageSet set = Messages(mb.GetType());
-                MethodInfo m = phase == Phase.Update ? set.Update : phase == Phase.LateUpdate ? set.LateUpdate : set.FixedUpdate;
+                MethodInfo m = phase == Phase.Update ? set.Update : phase == Phase.LateUpdate ? set.LateUpdate : phase == Phase.OnGUI ? set.OnGUI : set.FixedUpdate;
                 if (m != null)
                     Call(mb, m);
             }

@@ -133,6 +133,7 @@ public class MainEntry : MonoBehaviour
         InitBuglySDK(AppVersion, Mathf.Max(AppVersion, WritablePathVersion));
 		
 		DeviceHelper.Initialize();
+		ManagerRoot.GetRoot().gameObject.AddComponent<DeviceComponent>();
 
 
         bool bStrictMode = AppConfig.GetBool("strict_mode", false);
