@@ -9,6 +9,7 @@ using Framework;
 using GameCore;
 using GameLogic;
 using GameState;
+using Helpers;
 using NetWorkUnit;
 using UnityCommon;
 using UnityEngine;
@@ -55,11 +56,12 @@ namespace Game.Tests
 
         void OnLog(string condition, string stackTrace, LogType type)
         {
-            log.Add(type == LogType.Exception ? "EXCEPTION " + condition : condition);
+            log.Add(type == LogType.Exception ? "EXCEPTION " + condition : type == LogType.Warning ? "WARNING " + condition : condition);
         }
 
         static ChatInterface StartGame()
         {
+            new GameObject("SoundRoot").AddComponent<SoundManager>();
             var service = new NetWorkService(0u);
             NetworkManager.Instance.SetNetWorkService(service);
             Looper looper = new GameObject("net").AddComponent<Looper>();
@@ -78,9 +80,13 @@ namespace Game.Tests
             return chat;
         }
 
+        // The player as far as the chat needs it, its attributes: the world's spawn of its entity is not
+        // part of these tests, so it stays out of the frame loop.
         static void LogIn(int playerId, int level)
         {
-            var player = new GameObject("player").AddComponent<PlayerAvatar>();
+            var body = new GameObject("player");
+            body.SetActive(false);
+            var player = body.AddComponent<PlayerAvatar>();
             player.attribute = new actor_attr();
             player.attribute.id = playerId;
             player.attribute.level = level;
@@ -224,6 +230,38 @@ namespace Game.Tests
             chat.CurrentPrivateChatTarget = chat.RecentChatActorInfoList[0];
             var list = (RefList<ChatMessageBase>)typeof(ChatInterface).GetMethod("GetPrivateChatMessageList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chat, null);
             Assert.Equal(new[] { "meet at the gate" }, Texts(list));
+        }
+
+        // Voice over GVoice: the recording is uploaded, its text comes back and the chat sends it as a voice
+        // message (Lua hears the send); then the file is fetched again by its id, played, and ends.
+        [Fact]
+        public void AVoiceMessageIsRecordedSentWithItsTextThenDownloadedAndPlayed()
+        {
+            ChatInterface chat = StartGame();
+            LogIn(7, 20);
+
+            Assert.True(chat.StartRecord());
+            Engine.Run(75);
+            int seconds = chat.EndRecord();
+            chat.StartVoiceHand(seconds, true, (int)eChatChannel.eTeam);
+            Engine.Run(3);
+
+            Assert.Equal(3, seconds);
+            Assert.Contains("chat: public send\ttrue\t2", log);
+            string[] uploads = Directory.GetFiles(Path.Combine(PersistentPath, "gvoice"));
+            Assert.Single(uploads);
+            string fileId = Path.GetFileName(uploads[0]);
+            chat.PlayVoice(fileId, 42);
+            Engine.Step();
+            Assert.True(GVoiceCompoment.IsPlaying);
+            string downloaded = Path.Combine(new WriteUserDataHelper("7", string.Empty, VoiceManager._dirType).StorePath, fileId);
+            Assert.Equal(File.ReadAllBytes(uploads[0]), File.ReadAllBytes(downloaded));
+            Assert.Equal(2.5f, WavUtility.ToAudioClip(downloaded).length, 2);
+            Engine.Run(60);
+            Assert.True(GVoiceCompoment.IsPlaying);
+            Engine.Run(30);
+            Assert.False(GVoiceCompoment.IsPlaying);
+            Assert.DoesNotContain(log, l => l.StartsWith("EXCEPTION") || l.StartsWith("WARNING"));
         }
     }
 }
