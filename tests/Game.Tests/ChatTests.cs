@@ -48,6 +48,7 @@ namespace Game.Tests
         public override void Dispose()
         {
             Application.logMessageReceived -= OnLog;
+            PlayerAvatarControl.SetPlayerAvatar(null);
             ApplicationStateController.m_Events.Clear();
             ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
