@@ -60,7 +60,12 @@ namespace Game.Tests
         // what an earlier test's boot left (its Lua listeners, the body-part names, the saved data).
         static void ClearGame()
         {
+            ApplicationStateController.CurrentState = ApplicationStateController.eApplicationState.eNone;
             GameCore.MsgDispatcher.Instance.OnDestroy();
+            UnityCommon.Singleton<Framework.ScriptEventInterface>.Instance().DestroyLuaReference();
+            UnityCommon.Singleton<NetWorkUnit.NetWorkProtocolParser>.Instance().OnLuaQuit();
+            NetWorkUnit.NetworkManager.Instance.SetOnSocketReceviePacketDelegate(null);
+            Helpers.DeviceHelper.SetCallbacks(null, null);
             ActorSystem.ActorModelBuilder.s_SlotToTag.Clear();
             ActorSystem.ActorModelBuilder.TagRenderBody_Parts.Clear();
             UnityCommon.Singleton<AssetBundleBuilder.AssetbundleProperty>.Instance().ImportentAssetBundlePreloadList.Clear();

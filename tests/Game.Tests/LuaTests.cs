@@ -157,6 +157,27 @@ namespace Game.Tests
             return root;
         }
 
+        // MainEntry adds DeviceComponent, which hands a device event (as the platform SDK raises one) to Lua.
+        [Fact]
+        public void DeviceEventsReachLuaApplication()
+        {
+            var log = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (condition, stack, type) => log.Add(condition);
+            Application.logMessageReceived += onLog;
+            try
+            {
+                Game.Tests.Boot.Run(60);
+                Helpers.DeviceHelper.OnDeviceEvent("onNetworkChange", "{\"type\":\"wifi\"}");
+                Engine.Step();
+                Assert.True(log.Contains("LuaApplication.onDeviceEvent\tonNetworkChange\t{\"type\":\"wifi\"}"), string.Join("\n", log));
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+                Game.Tests.Boot.Clear();
+            }
+        }
+
         [Fact]
         public void DelegateFactoryMakesADelegateOfALuaFunction()
         {

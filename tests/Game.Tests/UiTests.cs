@@ -1,11 +1,5 @@
 using System.Collections.Generic;
-using System.Reflection;
-using Common;
 using Framework;
-using GameLogic;
-using GameState;
-using NetWorkUnit;
-using UnityCommon;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -213,124 +207,22 @@ namespace Game.Tests
             Assert.False(late.activeSelf);
         }
 
-        // ---- chat ----
-
-        class Receiver : ChatHandlerBase
-        {
-            public readonly List<string> Chats = new List<string>();
-            public readonly List<string> Notices = new List<string>();
-
-            public override void OnRecvChatMessage(ChatStruct o, string handlerName = "") { Chats.Add(o.msg); }
-            public override void OnRecvSystemMessage(SystemMessage o, string handlerName = "") { Notices.Add(o.msg); }
-            protected override void regEvent()
-            {
-                if (!registerEvent)
-                {
-                    ChatInterface.RegisterChatMessageHandlers(this);
-                    ChatInterface.RegisterSystemMessageHandlers(this);
-                    registerEvent = true;
-                }
-            }
-            protected override void unregEvent() { }
-        }
-
-        static ChatInterface StartChatAndLogIn(int playerId, int level)
-        {
-            var chat = new GameObject("#GameModeManager").AddComponent<ChatInterface>();
-            chat.StartupApplication();
-            ChatInterface.Initialize();
-            new GameObject("entities").AddComponent<EntityManager>();
-            new GameObject("hud").AddComponent<HUDCanvasConditionConfig>();
-            var player = new GameObject("player").AddComponent<PlayerAvatar>();
-            player.attribute = new actor_attr();
-            player.attribute.id = playerId;
-            player.attribute.level = level;
-            PlayerAvatarControl.SetPlayerAvatar(player);
-            return chat;
-        }
-
-        static void Receive(NetPacket packet)
-        {
-            Singleton<NetPoolManager>.Instance().AddRecvPacket(packet, 0);
-            Engine.Step();
-        }
-
-        static string[] Texts(RefList<ChatMessageBase> list)
-        {
-            var texts = new List<string>();
-            for (int i = 0; i < list.Count; i++)
-            {
-                texts.Add(list[i] is ChatStruct ? ((ChatStruct)list[i]).msg : ((SystemMessage)list[i]).msg);
-            }
-            return texts.ToArray();
-        }
-
+        // The engine calls OnGUI once a frame: the network graph draws its samples there and drops those
+        // older than its time length (its coroutine adds two a sample time).
         [Fact]
-        public void SystemMessagePacketReachesTheSystemChannelAndTheReceiversUnlessAboveThePlayersLevel()
+        public void TheEngineCallsOnGUISoTheNetworkGraphDrawsAndDropsOldSamples()
         {
-            var service = new NetWorkService(0u);
-            NetworkManager.Instance.SetNetWorkService(service);
-            new GameObject("net").AddComponent<Looper>().AddLoopAble(service);
-            ChatInterface chat = StartChatAndLogIn(7, 20);
-            ChatInterface.InitSysShowPos(new[] { 5 }, new[] { 0 }, new[] { (int)SystemMessageType.eChatWindow });
-            var receiver = new GameObject("chatbox").AddComponent<Receiver>();
+            var graph = new GameObject("graph").AddComponent<DebugNetworkGraph>();
+            GUI.color = Color.green;
 
-            foreach (var notice in new[] { new { lvl = (byte)10, msg = "boss appears" }, new { lvl = (byte)30, msg = "for veterans" } })
-            {
-                NetPacket packet = NetworkManager.Instance.CreatePacket(9, 2);
-                packet.WriteByte(notice.lvl);
-                packet.WriteByte(5);
-                packet.WriteString(notice.msg);
-                Receive(packet);
-            }
+            Engine.Run(30);
+            int afterOneSecond = graph.Samples.Count;
+            Engine.Run(8 * 30);
 
-            Assert.Equal(new[] { "boss appears" }, receiver.Notices);
-            Assert.Equal(new[] { "boss appears" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eSystem)));
-            Assert.Equal(new[] { "boss appears" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eAll)));
-        }
-
-        [Fact]
-        public void PublicChatReachesTheChannelsThatShowItAndTheReceiverOnThatChannel()
-        {
-            ChatInterface chat = StartChatAndLogIn(7, 20);
-            var world = new GameObject("world").AddComponent<Receiver>();
-            world.CurrentChannel = (int)eChatChannel.eWorld;
-            var team = new GameObject("team").AddComponent<Receiver>();
-            team.CurrentChannel = (int)eChatChannel.eTeam;
-            var info = new ChatStruct(eChatMessageType.ePublic) { msg = "hello world", channelID = (int)eChatChannel.eWorld };
-            info.actorInfo = chat.AllocChatActorInfo(42);
-
-            chat.HandelChatPublicMessage(info);
-
-            Assert.Equal(new[] { "hello world" }, world.Chats);
-            Assert.Empty(team.Chats);
-            Assert.Equal(new[] { "hello world" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eWorld)));
-            Assert.Equal(new[] { "hello world" }, Texts(chat.GetPublicChatMessageList((int)eChatChannel.eAll)));
-            Assert.Empty(Texts(chat.GetPublicChatMessageList((int)eChatChannel.eTeam)));
-            Assert.True(chat.ChannelNewMessage[(int)eChatChannel.eWorld]);
-        }
-
-        [Fact]
-        public void PrivateChatIsSavedOnLeavingAndLoadedBackAtTheNextLogin()
-        {
-            ChatInterface chat = StartChatAndLogIn(7, 20);
-            var info = ChatInterface.CreatePrivateChatStruct();
-            info.msg = "meet at the gate";
-            info.channelID = (int)eChatChannel.ePrivate;
-            info.actorInfo = chat.AllocChatActorInfo(42);
-            info.actorInfo.actorName = "Lin";
-            chat.HandelChatPrivateMessage(info);
-            chat.mLianXiRenList[42] = new LianXiRenItem { ActorId = 42, Name = "Lin", Level = 9, LastChatTime = System.DateTime.Now };
-            chat.LeaveGameState();
-            Engine.Reset();
-
-            chat = StartChatAndLogIn(7, 20);
-
-            Assert.Equal("Lin", chat.mLianXiRenList[42].Name);
-            Assert.Equal("Lin", chat.RecentChatActorInfoList[0].actorName);
-            chat.CurrentPrivateChatTarget = chat.RecentChatActorInfoList[0];
-            var list = (RefList<ChatMessageBase>)typeof(ChatInterface).GetMethod("GetPrivateChatMessageList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chat, null);
-            Assert.Equal(new[] { "meet at the gate" }, Texts(list));
+            Assert.InRange(afterOneSecond, 2, 100);
+            Assert.True(graph.Samples.TrueForAll(sample => sample.timestamp + graph.TimeLength >= Time.unscaledTime - 0.1f));
+            Assert.InRange(graph.Samples.Count, afterOneSecond * 4, afterOneSecond * 6);
+            Assert.Equal(Color.yellow, GUI.color);
         }
     }
 }

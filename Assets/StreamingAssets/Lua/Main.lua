@@ -29,9 +29,11 @@ function LuaApplication:onDownloadGroupProgress(groupID, download)
 end
 
 function LuaApplication:onDeviceEvent(event, args)
+    print("LuaApplication.onDeviceEvent", event, args)
 end
 
 function LuaApplication:onKeyPressEvent(key)
+    print("LuaApplication.onKeyPressEvent", key)
 end
 
 function LuaApplication:onPerformanceLevelChange(fps)
@@ -46,6 +48,37 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
+-- ChatInterface calls this table's functions by name (BindLua) on every send and receive.
+LuaChat = {}
+
+function LuaChat:OnPublicSend(ok, channel)
+    print("chat: public send", ok, channel)
+end
+
+function LuaChat:OnPrivateSend(ok, actorId, actorName, message)
+    print("chat: private send", ok, actorId, actorName, message)
+end
+
+function LuaChat:OnPublicReceive(ok, channel, flag, actorId, actorName, message, serverId)
+    print("chat: public message", channel, actorName, message)
+end
+
+function LuaChat:OnPirvateReceive(ok, actorId, actorName, message)
+    print("chat: private message", actorId, actorName, message)
+end
+
+function LuaChat:OnShowDialog(pos, message)
+    print("chat: notice", message)
+end
+
+-- The chat's start: its Lua table, its channels (config/chat_settings.json) and where each kind of
+-- notice shows (ChatInterface's types: 4 a dialog, 5 the chat window).
+local function StartChat()
+    Framework.ChatInterface.BindLua("LuaChat")
+    Framework.ChatInterface.Initialize()
+    Framework.ChatInterface.InitSysShowPos({ 4, 5 }, { 0, 0 }, { 16, 32 })
+end
+
 -- UpdateScript asks for the update screen once the loaders and GameModeManager are up. The update
 -- runs when the app config names a CDN ("cdn": a file:// folder or a loopback http URL; empty: no
 -- update): its file list (assetbundleServerInfo.bytes at its root) replaces the installed one, then
@@ -55,6 +88,7 @@ end
 local UpdateGroups = { 1 }
 
 local function FinishUpdate()
+    StartChat()
     Framework.ScriptEventInterface.Instance():SetTable("LuaApplication")
     GameState.GameModeManager.Instance:StartLuaApplication()
     GameCore.MsgDispatcher.SendMessage(GameCore.GlobalEventType.APPLICATION_EVT_LUA_UPDATEFINISH)
@@ -134,5 +168,8 @@ function Main()
     print("Lua main started (" .. _VERSION .. ")")
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.TAKE_BATTLEUI_FROM_POOL, OnLoadingEnd)
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.APPLICATION_EVT_UPDATE_INITUI, OnUpdateInitUI)
+    -- DeviceComponent hands the platform's device events (and OnGUI's key presses) to these each frame.
+    Helpers.DeviceHelper.SetCallbacks(function(event, args) LuaApplication:onDeviceEvent(event, args) end,
+        function(key) LuaApplication:onKeyPressEvent(key) end)
     StartNetwork()
 end

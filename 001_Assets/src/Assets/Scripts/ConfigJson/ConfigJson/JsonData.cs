@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Common;
+using ConfigData;
 
 namespace ConfigJson
 {
@@ -21,17 +22,21 @@ namespace ConfigJson
             {
                 return null;
             }
-            string path = Path.IsPathRooted(localUrl) ? localUrl : sDataPath + localUrl;
+            if (!Path.IsPathRooted(localUrl))
+            {
+                string text = DataLoader.ReadString(sDataPath, localUrl);
+                return text.Length == 0 ? null : text;
+            }
             try
             {
-                if (File.Exists(path))
+                if (File.Exists(localUrl))
                 {
-                    return File.ReadAllText(path);
+                    return File.ReadAllText(localUrl);
                 }
             }
             catch (Exception e)
             {
-                Debug.LogErrorFormat("JsonData: unable to read {0}: {1}", path, e.Message);
+                Debug.LogErrorFormat("JsonData: unable to read {0}: {1}", localUrl, e.Message);
             }
             return null;
         }
