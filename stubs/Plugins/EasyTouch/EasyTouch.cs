@@ -1,4 +1,4 @@
-// Stand-in for EasyTouch's EasyTouch and Gesture (plug-in not available here): called members only. There is no touch screen, so nothing raises the events.
+// Stand-in for EasyTouch's EasyTouch and Gesture (plug-in not available here): called members only. Gestures come from Input's touches (one finger, which does not move: no swipe or pinch is raised).
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
@@ -59,10 +59,56 @@ namespace HedgehogTeam.EasyTouch
         public static EasyTouch instance;
 
         public bool enableUIMode = true;
+        public float doubleTapTime = 0.3f;
+
+        private Gesture m_PendingTap;
+        private float m_PendingTapTime;
 
         private void Awake()
         {
             instance = this;
+        }
+
+        // As EasyTouch, only the instance raises the gestures. A tap is a simple tap once doubleTapTime
+        // has passed without a second one; the second one within that time is a double tap.
+        private void Update()
+        {
+            if (instance != this)
+                return;
+            if (m_PendingTap != null && Time.unscaledTime - m_PendingTapTime > doubleTapTime)
+            {
+                Gesture tap = m_PendingTap;
+                m_PendingTap = null;
+                if (On_SimpleTap != null)
+                    On_SimpleTap(tap);
+            }
+            if (Input.touchCount == 0)
+                return;
+            Touch touch = Input.touches[0];
+            var gesture = new Gesture { fingerIndex = 0, position = touch.position };
+            if (touch.phase == TouchPhase.Began)
+            {
+                if (On_TouchStart != null)
+                    On_TouchStart(gesture);
+                if (On_TouchDown != null)
+                    On_TouchDown(gesture);
+            }
+            else if (touch.phase == TouchPhase.Ended)
+            {
+                if (On_TouchUp != null)
+                    On_TouchUp(gesture);
+                if (m_PendingTap == null)
+                {
+                    m_PendingTap = gesture;
+                    m_PendingTapTime = Time.unscaledTime;
+                }
+                else
+                {
+                    m_PendingTap = null;
+                    if (On_DoubleTap != null)
+                        On_DoubleTap(gesture);
+                }
+            }
         }
 
         private void OnDestroy()

@@ -1,4 +1,4 @@
-// Stand-in for EasyTouch Controls' ETCBase, ETCJoystick and ETCButton (plug-in not available here): called members only.
+// Stand-in for EasyTouch Controls' ETCBase, ETCJoystick and ETCButton (plug-in not available here): called members only. The joystick follows Input's axes, as ETC's key simulation does.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -46,6 +46,27 @@ public class ETCJoystick : ETCBase
     public OnMoveStartHandler onMoveStart = new OnMoveStartHandler();
     public OnMoveHandler onMove = new OnMoveHandler();
     public OnMoveEndHandler onMoveEnd = new OnMoveEndHandler();
+
+    private bool m_Moving;
+
+    private void Update()
+    {
+        var move = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
+        if (move != Vector2.zero)
+        {
+            if (!m_Moving)
+            {
+                m_Moving = true;
+                onMoveStart.Invoke();
+            }
+            onMove.Invoke(move);
+        }
+        else if (m_Moving)
+        {
+            m_Moving = false;
+            onMoveEnd.Invoke();
+        }
+    }
 }
 
 public class ETCButton : ETCBase

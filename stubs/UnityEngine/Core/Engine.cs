@@ -22,7 +22,7 @@ namespace UnityEngine.StandIn
 
         internal static int MainThreadId = Thread.CurrentThread.ManagedThreadId;
 
-        // Runs one frame: scene loads, FixedUpdate, Start, Update, coroutines and Invoke, LateUpdate, destroys, end of frame.
+        // Runs one frame: the device's input, scene loads, FixedUpdate, Start, Update, coroutines and Invoke, LateUpdate, destroys, end of frame.
         public static void Step()
         {
             if (Application.s_QuitRequested)
@@ -40,6 +40,7 @@ namespace UnityEngine.StandIn
             Time.s_UnscaledTime += frame;
             Time.s_DeltaTime = scaled;
             Time.s_Time += scaled;
+            InputTimeline.Step();
 
             RunScheduled();
 

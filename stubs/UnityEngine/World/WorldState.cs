@@ -18,6 +18,7 @@ namespace UnityEngine.StandIn
             AudioListener.volume = 1f;
             AudioListener.pause = false;
             Input.multiTouchEnabled = true;
+            InputTimeline.Reset();
         }
     }
 }

@@ -125,20 +125,26 @@ namespace UnityEngine
 
     public class Input
     {
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKeyDown { get { return false; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
+        // What the device gives this frame; set at the start of each frame by UnityEngine.StandIn.InputTimeline.
+        internal static Touch[] s_Touches = new Touch[0];
+        internal static System.Collections.Generic.Dictionary<string, float> s_Axes = new System.Collections.Generic.Dictionary<string, float>();
+        internal static bool s_AnyKeyDown;
+        internal static bool s_MouseDown;
+        internal static Vector3 s_MousePosition;
 
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKey(string name) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetKeyUp(string name) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetButton(string buttonName) { return false; }
-        public static float GetAxis(string axisName) { return 0f; }
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool anyKeyDown { get { return s_AnyKeyDown; } }
+        public static Vector3 mousePosition { get { return s_MousePosition; } }
+        public static int touchCount { get { return s_Touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+
+        // A touch also presses the left mouse button, as Unity simulates the mouse with touches.
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
+
+        public static float GetAxis(string axisName)
+        {
+            float value;
+            return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
+        }
     }
 }
