@@ -10,6 +10,20 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        int input = Array.IndexOf(args, "--input");
+        if (input >= 0 && input + 1 < args.Length)
+        {
+            try
+            {
+                InputTimeline.Load(args[input + 1]);
+            }
+            catch (Exception e) when (e is FormatException || e is System.IO.IOException)
+            {
+                Console.Error.WriteLine("Player: " + e.Message);
+                return 1;
+            }
+            args = args.Where((arg, k) => k != input && k != input + 1).ToArray();
+        }
         var components = new List<string>();
         var scenes = new Dictionary<string, string[]>();
         var objects = new Dictionary<string, List<string>>();
