@@ -45,6 +45,30 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
+-- PlayerInput hands the joystick and the touches to these first (its SetTable); returning 0 lets
+-- C# go on to the player's control, which moves the main player.
+PlayerInputHandler = {}
+
+function PlayerInputHandler:onJoystickMoveStartDelegate()
+    print("input: joystick start")
+    return 0
+end
+
+function PlayerInputHandler:onJoystickMoveDelegate(move)
+    print("input: joystick", move.x, move.y)
+    return 0
+end
+
+function PlayerInputHandler:onJoystickMoveEndDelegate()
+    print("input: joystick end")
+    return 0
+end
+
+function PlayerInputHandler:onTouchStartDelegate(pos)
+    print("input: touch", pos.x, pos.y, pos.z)
+    return 0
+end
+
 -- UpdateScript asks for the update screen once the loaders and GameModeManager are up. This package
 -- carries no downloadable groups, so the update is finished at once: the application's handlers
 -- are handed to C# and the loading goes on.
@@ -52,6 +76,8 @@ local function OnUpdateInitUI()
     print("Lua update: nothing to download")
     Framework.ScriptEventInterface.Instance():SetTable("LuaApplication")
     GameState.GameModeManager.Instance:StartLuaApplication()
+    Framework.PlayerInput.Instance:SetTable("PlayerInputHandler")
+    Framework.PlayerInput.Instance:FindAndBindJoyStick("Joystick")
     GameCore.MsgDispatcher.SendMessage(GameCore.GlobalEventType.APPLICATION_EVT_LUA_UPDATEFINISH)
 end
 
