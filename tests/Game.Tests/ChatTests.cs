@@ -71,6 +71,7 @@ namespace Game.Tests
             var gameMode = new GameObject("#GameModeManager");
             GameModeManager manager = gameMode.AddComponent<GameModeManager>();
             ChatInterface chat = gameMode.AddComponent<ChatInterface>();
+            gameMode.AddComponent<PlayerInput>();
             Lua.LuaManager.Create(new GameObject("Managers").transform, false);
             MsgDispatcher.SendMessage(GlobalEventType.APPLICATION_EVT_UPDATE_INITUI);
             manager.RegisterControl(chat);

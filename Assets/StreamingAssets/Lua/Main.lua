@@ -48,6 +48,30 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
+-- PlayerInput hands the joystick and the touches to these first (its SetTable); returning 0 lets
+-- C# go on to the player's control, which moves the main player.
+PlayerInputHandler = {}
+
+function PlayerInputHandler:onJoystickMoveStartDelegate()
+    print("input: joystick start")
+    return 0
+end
+
+function PlayerInputHandler:onJoystickMoveDelegate(move)
+    print("input: joystick", move.x, move.y)
+    return 0
+end
+
+function PlayerInputHandler:onJoystickMoveEndDelegate()
+    print("input: joystick end")
+    return 0
+end
+
+function PlayerInputHandler:onTouchStartDelegate(pos)
+    print("input: touch", pos.x, pos.y, pos.z)
+    return 0
+end
+
 -- ChatInterface calls this table's functions by name (BindLua) on every send and receive.
 LuaChat = {}
 
@@ -91,6 +115,8 @@ local function FinishUpdate()
     StartChat()
     Framework.ScriptEventInterface.Instance():SetTable("LuaApplication")
     GameState.GameModeManager.Instance:StartLuaApplication()
+    Framework.PlayerInput.Instance:SetTable("PlayerInputHandler")
+    Framework.PlayerInput.Instance:FindAndBindJoyStick("Joystick")
     GameCore.MsgDispatcher.SendMessage(GameCore.GlobalEventType.APPLICATION_EVT_LUA_UPDATEFINISH)
 end
 
