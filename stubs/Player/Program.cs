@@ -70,6 +70,7 @@ public static class Program
         SceneObjects.Build(components[0], string.Join(",", components), Application.dataPath);
         int ran = Engine.Run(frames < 0 ? int.MaxValue : frames);
         Console.WriteLine("Player: stopped after " + ran + " frames" + (Application.isPlaying ? "" : " (Application.Quit)"));
+        Engine.Quit();
         return 0;
     }
 

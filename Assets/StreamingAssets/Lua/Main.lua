@@ -102,8 +102,20 @@ local function OnUpdateInitUI()
     end)
 end
 
--- Reads the protocols that Lua handles, then connects where the app config says ("server.address",
--- "server.port"; port 0: no connection) and sends one Echo (250, 1) once the connection is up.
+-- ApplicationStateController.eApplicationState's values (ChangeState(int) is the overload for Lua).
+local AppState = { eLogin = 4, eGame = 5 }
+
+local function StateName()
+    local state = ApplicationStateController.GetCurrentState()
+    for name, value in pairs(AppState) do
+        if value == state then
+            return name
+        end
+    end
+    return tostring(state)
+end
+
+-- Reads the protocols that Lua handles.
 function StartNetwork()
     if NetWorkUnit == nil or NetWorkUnit.NetWorkProtocolParser == nil then
         return
@@ -111,28 +123,49 @@ function StartNetwork()
     local parser = NetWorkUnit.NetWorkProtocolParser.Instance()
     parser:Load("config/protocol/protocols.bytes")
     parser:Init()
+end
+
+-- The Login scene is in: connects where the app config says ("server.address", "server.port"; port 0,
+-- the packaged value: no connection); once connected, the game state. A socket error leaves the state at login.
+local function Login()
     local port = AppDataModel.AppConfig_GetInt("server.port", 0)
     if port == 0 then
+        print("Lua: no server in the app config")
         return
     end
     local address = AppDataModel.AppConfig_GetString("server.address", "127.0.0.1")
     local net = NetWorkUnit.NetworkManager.Instance
     net:SetOnSocketCommunicateDelegate(function()
-        print("connected to " .. address .. ":" .. port)
-        NetWorkUnit.NetWorkProtocolParser.SendNetPacket(250, 1, 0, 42, "hello")
+        print("Lua: connected to " .. address .. ":" .. port)
+        ApplicationStateController.ChangeState(AppState.eGame)
+        print("Lua: state " .. StateName())
     end)
-    print("connecting to " .. address .. ":" .. port)
+    net:SetOnSocketErrorEventDelegate(function(type, code, err)
+        print("Lua: no connection (" .. type .. ", " .. code .. "), state " .. StateName())
+    end)
+    print("Lua: connecting to " .. address .. ":" .. port)
     net:Connect(address, port)
 end
 
--- The loading has ended (LoadingScript sends it once the general prefabs are in).
+-- LevelLoadingManager has loaded a scene: in the login state, that is the Login scene.
+local function OnLevelChanged()
+    if ApplicationStateController.GetCurrentState() == AppState.eLogin then
+        Login()
+    end
+end
+
+-- The loading has ended (LoadingScript sends it once the general prefabs are in): the startup loading
+-- is finished for C#, and the application goes to the login state (LevelLoadingManager loads the Login scene).
 local function OnLoadingEnd()
     print("Lua: loading finished")
+    GameCore.MsgDispatcher.SendMessage(GameCore.GlobalEventType.ApplicationStartupLoadingFinish)
+    ApplicationStateController.ChangeState(AppState.eLogin)
 end
 
 function Main()
     print("Lua main started (" .. _VERSION .. ")")
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.TAKE_BATTLEUI_FROM_POOL, OnLoadingEnd)
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.APPLICATION_EVT_UPDATE_INITUI, OnUpdateInitUI)
+    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.OnLevelChanged, OnLevelChanged)
     StartNetwork()
 end

@@ -270,7 +270,9 @@ namespace UnityEngine.StandIn
             }
         }
 
-        private static void Quit()
+        // Stops the player as Unity does when it quits: OnApplicationQuit on every component, then every
+        // object is destroyed. Application.Quit leads here at the end of its frame; the Player calls it after its frames.
+        public static void Quit()
         {
             if (s_QuitDone)
                 return;
