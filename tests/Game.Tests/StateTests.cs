@@ -43,7 +43,7 @@ namespace Game.Tests
                     "OnSocketCommunicate", "Lua: connected to 127.0.0.1:" + port, "Lua: state eGame",
                     "Player: stopped after 20000 frames", "OnApplicationQuit", "LuaApplication.onQuitApplication");
                 Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
-                Assert.True(Boot.WaitUntil(() => { lock (served) return served.Contains("echo 26 5 (0 bytes)"); }));
+                Assert.True(Boot.WaitUntil(() => { lock (served) return served.Contains("client sent 26 5 (0 bytes)"); }));
                 server.Kill();
                 server.WaitForExit();
             }
