@@ -743,6 +743,13 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
             try
             {
                 object o = ToUserObject(1);
+                Array array = o as Array;
+                if (array != null && lua.IsInteger(2))
+                {
+                    long i = lua.ToInteger(2);
+                    ToLua.Push(ptr, i >= 0 && i < array.Length ? array.GetValue(i) : null);
+                    return 1;
+                }
                 string key = lua.ToString(2, false);
                 if (o == null || key == null)
                 {

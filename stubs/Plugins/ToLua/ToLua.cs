@@ -215,6 +215,7 @@ namespace LuaInterface
 
         // ---------------------------------------------------------------- read
 
+        // Lua 5.4 tells integers from floats: an integer reaches C# as an int (a long beyond its range), a float as a double.
         public static object ToVarObject(IntPtr L, int idx)
         {
             KLua l = LuaDLL.S(L);
@@ -231,7 +232,7 @@ namespace LuaInterface
                         long n = l.ToInteger(idx);
                         if (n >= int.MinValue && n <= int.MaxValue)
                         {
-                            return (double)n;
+                            return (int)n;
                         }
                         return n;
                     }
