@@ -10,7 +10,7 @@ namespace UnityEngine.StandIn
 {
     // The short form of an object: components separated by commas, each with its values in braces,
     // separated by semicolons:  Type{field=value;field.sub=value;list=[3];tag=Name},OtherType
-    // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements),
+    // A value is a number, true/false, an enum member, text, `x,y,z` (a Vector3), `[N]` (a list of N blank elements),
     // `<file` (a TextAsset holding the bytes of that file) or `null`. `tag` and `layer`, where the
     // component has no such field, set the object's. A field that refers to a component or a
     // GameObject and has no value gets a blank object of its type: a child named after the field
@@ -202,6 +202,11 @@ namespace UnityEngine.StandIn
                 return value;
             if (type.IsEnum)
                 return Enum.Parse(type, value);
+            if (type == typeof(Vector3))
+            {
+                string[] xyz = value.Split(',');
+                return new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture));
+            }
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
