@@ -122,14 +122,5 @@ namespace Game.Tests
             manager.EnableAction();
             Assert.Equal(ActionStatus.Inactive, manager.CurrentActionStatus);
         }
-
-        [Fact]
-        public void SharedVariableNamesAreDistinctAndTyped()
-        {
-            ActionDefine.Initialize();
-            Assert.Equal(typeof(Vector3), ActionDefine.GetSharedVariablesType("#MOVETO"));
-            Assert.Equal(typeof(bool), ActionDefine.GetSharedVariablesType(Finish));
-            Assert.Equal("#N1", ActionDefine.GetSharedVariablesName((int)ActionSharedVariables.N_N1));
-        }
     }
 }

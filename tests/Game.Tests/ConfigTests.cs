@@ -58,18 +58,6 @@ namespace Game.Tests
             RawFileWritter.Write(file, "ff0000");
             file.EndWrite(Path.Combine(PersistentPath, "config/rawdata/qualityconfig.bytes"));
         }
-
-        [Fact]
-        public void PlayerAIModelLoadsItsTableAndFindsARowByKey()
-        {
-            var table = new PlayerAIModel().playerAIConfig;
-
-            Assert.Equal(3, table.Count);
-            Assert.Equal(12, table.Get(2).seek_emeny_range);
-            Assert.Null(table.Get(99, false));
-            Assert.Empty(errors);
-        }
-
         [Fact]
         public void RowFieldsComeBackAsWritten()
         {

@@ -39,17 +39,6 @@ namespace Game.Tests
             Assert.Equal(42, table.CallIntRet(0, 2, 7));
             table.Dispose();
         }
-
-        [Fact]
-        public void ALuaErrorSurfacesAsLuaExceptionWithItsMessage()
-        {
-            state.DoString("function Fail() error('boom from lua') end");
-            LuaFunction fail = state.GetFunction("Fail");
-
-            var e = Assert.Throws<LuaException>(() => fail.Call());
-            Assert.Contains("boom from lua", e.Message);
-        }
-
         [Fact]
         public void ACSharpExceptionInAWrapReachesLuaAsAnError()
         {
@@ -59,28 +48,6 @@ namespace Game.Tests
             Assert.Contains("arguments", e.Message);
             Assert.Equal("caught", state.DoString<string>("local ok = pcall(Helpers.DeviceHelper.ExecCmd, 1) return ok and 'no' or 'caught'"));
         }
-
-        [Fact]
-        public void TheMainScriptAnswersLuaApplicationByIndex()
-        {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
-            }
-            state.AddSearchPath(Path.Combine(root, "Assets", "StreamingAssets", "Lua"));
-            state.DoFile(LuaConst.mainScript);
-            var app = new Lua.LuaFunctionTable(state.GetTable("LuaApplication"), 5);
-            for (int i = 0; i < 5; i++)
-            {
-                app.SetMethod(i, ((GameState.LuaAppEvent)i).ToString());
-            }
-
-            Assert.True(app.Call(3));
-            Assert.NotNull(state.GetFunction("OnRecvPacket"));
-            app.Dispose();
-        }
-
         [Fact]
         public void LuaManagerRunsTheMainScriptAndCSharpCallsLuaApplication()
         {

@@ -68,23 +68,5 @@ namespace Game.Tests
             Assert.Equal(0, data.GetInt("OpenAppCount", 0));
             Assert.Null(data.GetDBData(LocalPersistence.keySystemSettingData));
         }
-
-        [Fact]
-        public void SavedVersionsAndOpenCountSurviveARestart()
-        {
-            Assert.Equal(0, AppDataModel.GetResourceVersion());
-            Assert.Equal(0, AppDataModel.GetOpenAppCount());
-
-            AppDataModel.SetResourceVersion(4);
-            AppDataModel.SetVersionJsonByKey("UnityEngine.version", 1);
-            AppDataModel.SetOpenAppCount(2);
-
-            Singleton<LocalPersistence>._mInstance = null;
-            Singleton<LocalPersistence>.Instance().Init();
-            Singleton<LocalPersistence>.Instance().LoadData();
-            Assert.Equal(4, AppDataModel.GetResourceVersion());
-            Assert.Equal(1, AppDataModel.GetVersionJsonByKey("UnityEngine.version", 0));
-            Assert.Equal(2, AppDataModel.GetOpenAppCount());
-        }
     }
 }

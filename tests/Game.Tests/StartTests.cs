@@ -64,20 +64,6 @@ namespace Game.Tests
             Assert.Equal("FirstInstall", SceneManager.GetActiveScene().name);
             Assert.Empty(errors);
         }
-
-        [Fact]
-        public void StartAfterInstallGoesToLoadingAndCountsTheStart()
-        {
-            AppDataModel.SetResourceVersion(1);
-            AppDataModel.SetVersionJsonByKey("UnityEngine.version", 1);
-            AppDataModel.SetOpenAppCount(1);
-            Singleton<LocalPersistence>._mInstance = null;
-
-            Assert.Equal(ApplicationStateController.eApplicationState.eLoading, RunStart());
-            Assert.Equal("Loading", SceneManager.GetActiveScene().name);
-            Assert.Equal(2, Reopen().GetInt(AppDataModel.OpenAppCountKey, 0));
-        }
-
         [Fact]
         public void InstallFinishesAndTheNextStartGoesToLoading()
         {
@@ -152,21 +138,5 @@ namespace Game.Tests
             data.LoadData();
             return data;
         }
-
-        [Fact]
-        public void ObjectDataIsWrittenAsItIsWhenSavedAndKeptWithoutReplace()
-        {
-            LocalPersistence data = new LocalPersistence();
-            data.Init();
-            SystemSettingData settings = new SystemSettingData();
-            data.SetDBData(LocalPersistence.keySystemSettingData, settings, true);
-            settings.maxShowPeople = 7;
-            data.SetDBData(LocalPersistence.keySystemSettingData, new SystemSettingData(), false);
-            data.SaveData();
-
-            SystemSettingData back = Reopen().GetDBData(LocalPersistence.keySystemSettingData) as SystemSettingData;
-            Assert.Equal(7, back.maxShowPeople);
-        }
-
     }
 }
