@@ -48,10 +48,11 @@ namespace Game.Tests
             }
         }
 
-        // Starts the stand-in server on a free port; `served` gets each line it prints.
-        public static Process Server(List<string> served, out int port)
+        // Starts the stand-in server on a free port, playing the packet file `packets` if given; `served`
+        // gets each line it prints.
+        public static Process Server(List<string> served, out int port, string packets = null)
         {
-            Process server = Process.Start(Dotnet("GameServer.dll", "0"));
+            Process server = Process.Start(Dotnet("GameServer.dll", packets == null ? new[] { "0" } : new[] { "0", packets }));
             string first = server.StandardOutput.ReadLine();
             port = int.Parse(first.Substring(first.LastIndexOf(':') + 1));
             new Thread(() =>

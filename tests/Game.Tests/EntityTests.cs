@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using ConfigData;
 using Framework;
@@ -114,6 +115,37 @@ namespace Game.Tests
             p.WriteInt64(handle);
             Array.ForEach(ints, p.WriteInt);
             return p;
+        }
+
+        // The game as a user starts it (install run, then the loading run to the game state) against the
+        // stand-in server playing `packets` once the client is in the game state; the Player's lines.
+        List<string> Play(int frames, params string[] packets)
+        {
+            string file = Path.Combine(PersistentPath, "run.packets");
+            File.WriteAllLines(file, new[] { "wait-for 26 5" }.Concat(packets));
+            string game = Path.Combine(PersistentPath, "game");
+            Directory.CreateDirectory(game);
+            var served = new List<string>();
+            int port;
+            using (var server = Boot.Server(served, out port, file))
+            {
+                Boot.Player(game, Boot.InstallRun);
+                File.WriteAllText(Path.Combine(game, "AppConfig.json"), "\"server.port\": " + port + "\n");
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", frames.ToString() }).ToArray());
+                server.Kill();
+                server.WaitForExit();
+                return output;
+            }
+        }
+
+        [Fact]
+        public void TheMainPlayerFromTheServerIsCreatedThroughLuaAtItsPosition()
+        {
+            List<string> output = Play(20000,
+                "0 3 int64:1001 ushort:0 int:30 uint64:5000 int:800 uint:600 uint64:5000 uint:800 int:120 int:60 int:100 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:1 int:1 uint64:0 uint:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:0 string:hero int:3 int:1 int:1250 int:-400 int:0 int:0 int:1");
+
+            StateTests.InOrder(output, "Lua: state eGame", "Lua: main player hero (GameLogic.PlayerAvatar) at (12.5, 0, -4)");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Game.Tests
         }
 
         // Each line in turn, in that order.
-        static void InOrder(List<string> output, params string[] lines)
+        internal static void InOrder(List<string> output, params string[] lines)
         {
             int at = 0;
             foreach (string line in lines)

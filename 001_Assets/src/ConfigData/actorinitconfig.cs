@@ -16,7 +16,7 @@ namespace ConfigData
                 return new RawDataIntDictionary<actorinitconfig>(fileurl, MAXKEY, SPLITTER, CRC);
             }
         }
-        public static int MAXKEY { get { return 2; } }
+        public static int MAXKEY { get { return 3; } }
         public static int SPLITTER { get { return 1; } }
         public static string CRC { get { return "e51d078d6876a8408c254ce65b028327"; } }
         public override bool Read(RawFile file)

@@ -42,10 +42,36 @@ end
 -- NetWorkProtocolParser hands every decoded packet to these.
 function OnRecvPacket(sid, pid, ...)
     print("recv", sid, pid, ...)
+    World.OnRecvPacket(sid, pid, ...)
 end
 
 function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
+end
+
+-- The world: the players' spawn packets (0/3 the main player, 0/4 another player; the parser creates
+-- the other entities itself) create their creatures through the C# entries meant for Lua, each with a
+-- table of its own that C# calls on the creature's events. World.entities: the tables by handle.
+World = { entities = {} }
+
+local function CreateMainPlayer(handle, name, id, type, attr)
+    local entity = { handle = handle, name = name }
+    Lua.EntityInterface.SetPlayerAvatarAttr(attr)
+    entity.id = Lua.LuaCustomExport.CreatePlayer(attr, type, type, -1, entity)
+    local player = Lua.EntityInterface.GetPlayerAvatar(entity.id)
+    Lua.EntityInterface.SetPlayerAvatar(player)
+    local at = Lua.EntityInterface.Creature_GetPosition3D(entity.id)
+    print(string.format("Lua: main player %s at (%g, %g, %g)", player:ToString(), at.x, at.y, at.z))
+    return entity
+end
+
+local WorldSpawns = { [3] = CreateMainPlayer }
+
+function World.OnRecvPacket(sid, pid, handle, name, id, type, attr, key)
+    local spawn = sid == 0 and WorldSpawns[pid]
+    if spawn then
+        World.entities[key] = spawn(handle, name, id, type, attr)
+    end
 end
 
 -- PlayerInput hands the joystick and the touches to these first (its SetTable); returning 0 lets

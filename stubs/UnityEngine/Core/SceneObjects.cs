@@ -10,7 +10,8 @@ namespace UnityEngine.StandIn
 {
     // The short form of an object: components separated by commas, each with its values in braces,
     // separated by semicolons:  Type{field=value;field.sub=value;list=[3];tag=Name},OtherType
-    // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements),
+    // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements; `[N:Type]`:
+    // each element's object holds a component of that type),
     // `<file` (a TextAsset holding the bytes of that file) or `null`. `tag` and `layer`, where the
     // component has no such field, set the object's. A field that refers to a component or a
     // GameObject and has no value gets a blank object of its type: a child named after the field
@@ -182,13 +183,18 @@ namespace UnityEngine.StandIn
                 return null;
             if (value.StartsWith("[") && value.EndsWith("]"))
             {
-                int count = int.Parse(value.Substring(1, value.Length - 2), CultureInfo.InvariantCulture);
+                string[] parts = value.Substring(1, value.Length - 2).Split(':');
+                int count = int.Parse(parts[0], CultureInfo.InvariantCulture);
+                Type held = parts.Length > 1 ? FindType(parts[1].Trim()) : null;
                 Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                 IList list = type.IsArray ? (IList)Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
                 for (int i = 0; i < count; i++)
                 {
                     object item = IsReference(element) ? Blank(element, owner, name + i, folder, MaxDepth)
                         : element.IsValueType ? Activator.CreateInstance(element) : null;
+                    GameObject holder = item is GameObject ? (GameObject)item : item is Component ? ((Component)item).gameObject : null;
+                    if (held != null && holder != null && holder.GetComponent(held) == null)
+                        Fill(holder.AddComponent(held), new Dictionary<string, string>(), folder, MaxDepth);
                     if (type.IsArray)
                         list[i] = item;
                     else

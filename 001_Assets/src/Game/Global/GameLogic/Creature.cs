@@ -85,7 +85,7 @@ namespace GameLogic
 
         [InspectAttribute]
         [GroupAttribute("网络数据"), DescriptorAttribute(Name = "异常状态")]
-        protected bool[] mAbnormalConditions = new bool[20];
+        protected bool[] mAbnormalConditions = new bool[(int)eAbnormalConditions.eMax];
 
         protected Vector3 mBillBoardOffset = Vector3.zero;
 

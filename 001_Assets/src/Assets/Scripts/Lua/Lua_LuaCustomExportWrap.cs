@@ -1,0 +1,13 @@
+using System;
+using LuaInterface;
+
+public class Lua_LuaCustomExportWrap
+{
+    public static void Register(LuaState L)
+    {
+        L.BeginStaticLibs("LuaCustomExport");
+        L.RegFunction("CreatePlayer", Lua.LuaCustomExport.CreatePlayer);
+        L.RegFunction("CreateOtherPlayer", Lua.LuaCustomExport.CreateOtherPlayer);
+        L.EndStaticLibs();
+    }
+}
