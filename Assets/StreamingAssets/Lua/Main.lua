@@ -43,6 +43,7 @@ end
 function OnRecvPacket(sid, pid, ...)
     print("recv", sid, pid, ...)
     World.OnRecvPacket(sid, pid, ...)
+    Map.OnRecvPacket(sid, pid, ...)
 end
 
 function OnPrintPacket(sid, pid, ...)
@@ -90,6 +91,7 @@ end
 
 function PlayerInputHandler:onJoystickMoveEndDelegate()
     print("input: joystick end")
+    Map.Report("joystick let go")
     return 0
 end
 
@@ -201,6 +203,72 @@ local function StateName()
     return tostring(state)
 end
 
+-- Entering a map. The server's enter-scene packet (20/1, protocols.txt) goes to SceneInterface.LoadSceneMap:
+-- the arpg mode, the LoadScene scene, then MapLoader loads the map's config, scene, grid and scene data. Its
+-- end comes as SCENE_LOAD_END (the scene id, whether it loaded, the loader's note). A loaded map is made
+-- ready for its triggers, ON_MAP_LOAD_FINISH (the scene before, whether the scene changed, the map's name)
+-- tells C#, which asks the server for the map's obstacles (20/10) and turns the map camera on, and the
+-- main player gets the map camera and the ground events (MapEventTrigger, the fog of MapEventInterface).
+Map = { sceneId = 0 }
+
+local function MapPlayer()
+    local entity = World.entities[Map.playerKey]
+    return entity and entity.id
+end
+
+-- Where the main player stands, its grid area, whether its way east to the map's edge is open (the
+-- gate, obstacle 1, blocks its cells once the server turns it on), and where the map camera is.
+function Map.Report(what)
+    local id = MapPlayer()
+    if id == nil then
+        return
+    end
+    local p = Lua.EntityInterface.Creature_GetPosition3D(id)
+    local c = Framework.GameInterface.GetMainCamera().transform.position
+    local east = Helpers.MapHelper.HasPath2D(p.x, p.z, 15.5, p.z) and "open" or "blocked"
+    print(string.format("Lua: %s: player at (%.2f, %.2f) in area %d, way east %s, camera at (%.2f, %.2f, %.2f)", what,
+        p.x, p.z, Helpers.MapHelper.GetAreaId(p), east, c.x, c.y, c.z))
+end
+
+local function EnterScene(fbId, sceneId, x, y, teleported, sceneName, mapName, cameraId)
+    print(string.format("Lua: entering scene %d (%s), map %s", sceneId, sceneName, mapName))
+    Map.mapName = mapName
+    Framework.SceneInterface.LoadSceneMap(fbId, sceneId, x, y, teleported, sceneName, mapName, cameraId)
+end
+
+-- 0/3 names the main player (its handle and key), 20/1 (more than five fields: one array) enters a scene.
+function Map.OnRecvPacket(sid, pid, ...)
+    if sid == 0 and pid == 3 then
+        Map.playerHandle, Map.playerKey = select(1, ...), select(6, ...)
+    elseif sid == 20 and pid == 1 then
+        EnterScene(table.unpack((...)))
+    end
+end
+
+local function OnSceneLoadEnd(args)
+    local sceneId, loaded, info = args[0], args[1], args[2]
+    print("Lua: SCENE_LOAD_END", sceneId, loaded, info)
+    if not loaded then
+        return
+    end
+    local previous = Map.sceneId
+    Map.sceneId = sceneId
+    Framework.SceneInterface.SetSceneAllReady(true)
+    GameCore.MsgDispatcher.SendMessage(GameCore.GlobalEventType.ON_MAP_LOAD_FINISH, previous, previous ~= sceneId, Map.mapName)
+    local id = MapPlayer()
+    if id ~= nil then
+        Framework.GameInterface.SetupMapCamera(Lua.EntityInterface.GetPlayerAvatar(id), true)
+        Framework.MapEventTrigger.Create_MapEventTrigger(Map.playerHandle)
+        Framework.MapEventInterface.Create_Ground_FogEffectControl(Map.playerHandle)
+    end
+    Map.Report("map " .. Map.mapName .. " loaded")
+end
+
+-- The map's AreaTriggers (AreaTrigger._needSendEventToLua) tell the player's coming in (state 1) and leaving (3).
+function PlayerInputHandler:onAreaEvent(state, eventId, index)
+    Map.Report(string.format("area trigger %d, state %d", eventId, state))
+end
+
 -- Reads the protocols that Lua handles.
 function StartNetwork()
     if NetWorkUnit == nil or NetWorkUnit.NetWorkProtocolParser == nil then
@@ -256,5 +324,6 @@ function Main()
     Helpers.DeviceHelper.SetCallbacks(function(event, args) LuaApplication:onDeviceEvent(event, args) end,
         function(key) LuaApplication:onKeyPressEvent(key) end)
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.OnLevelChanged, OnLevelChanged)
+    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.SCENE_LOAD_END, OnSceneLoadEnd)
     StartNetwork()
 end
