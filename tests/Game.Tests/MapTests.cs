@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AStarPathFinder;
 using Cameras;
 using GameState;
 using NetWorkUnit;
@@ -61,6 +62,102 @@ namespace Game.Tests
                 server.Kill();
                 server.WaitForExit();
             }
+        }
+
+        // The game in this process, the packets fed to its network queue as the server's would be: the
+        // main player (at 3, 4.5) and the shipped map entered.
+        void Start()
+        {
+            Application.logMessageReceived += OnLog;
+            var scenes = new Dictionary<string, List<string>>(Boot.Scenes);
+            scenes["LoadScene"] = new List<string> { "LoadScene" };
+            scenes["Map_1001"] = new List<string> { "SceneMap.MapResInfo{tag=MapResInfoNode;_mapName=Map_1001}" };
+            Boot.Run(400, scenes);
+            // the tables as shipped, whatever an earlier test in this process left them holding
+            Helpers.ResourceHelper.ReloadAllRawData();
+            Serve(MainPlayer, "20 1 ushort:0 ushort:1001 int:300 int:450 int:0 string:town string:Map_1001 int:1");
+            Engine.Run(300);
+        }
+
+        static void Serve(params string[] lines)
+        {
+            foreach (GameServer.Script.Step step in GameServer.Script.Parse(lines))
+            {
+                UnityCommon.Singleton<NetPoolManager>.Instance().AddRecvPacket(step.Packet(), 0);
+            }
+            Engine.Run(2);
+        }
+
+        // The server places the main player (0/1: map, x, y in centimetres, area) and some frames pass.
+        static void Place(int x, int y)
+        {
+            Serve(string.Format("0 1 int:1001 int:{0} int:{1} int:0", x, y));
+            Engine.Run(20);
+        }
+
+        [Fact]
+        public void TheAreaTriggerFiresOnceOnComingInAndLeavingAndTheGroundEventThickensTheFogOnItsCells()
+        {
+            Start();
+            Place(700, 450);
+            Assert.DoesNotContain(log, l => l.StartsWith("Lua: area trigger"));
+
+            Place(850, 450);
+            Place(900, 500);
+            Place(300, 450);
+            Place(850, 450);
+            Assert.Equal(new[] { "Lua: area trigger 7, state 1: player at (8.50, 4.50) in area 2", "Lua: area trigger 7, state 3: player at (3.00, 4.50) in area 1" },
+                log.Where(l => l.StartsWith("Lua: area trigger")).Select(l => l.Substring(0, l.IndexOf(", way"))));
+
+            Place(950, 450);
+            Engine.Run(60);
+            Assert.InRange(RenderSettings.fogStartDistance, -100f, -10f);
+            Place(300, 450);
+            Engine.Run(60);
+            Assert.Equal(0f, RenderSettings.fogStartDistance);
+        }
+
+        [Fact]
+        public void TheGateBlocksItsCellsWhileTheServerHasItOn()
+        {
+            Start();
+            Serve("20 10 uchar:0 ushort:0", "20 11 int:1 char:1");
+            Assert.False(Helpers.MapHelper.HasPath2D(3f, 4.5f, 15.5f, 4.5f));
+            Assert.False(Helpers.MapHelper.CanMove(12.5f, 4.5f, 0.25f));
+            Assert.True(Helpers.MapHelper.CanMove(11.5f, 4.5f, 0.25f));
+            Assert.True(Helpers.MapHelper.HasPath2D(3f, 8.5f, 15.5f, 8.5f));
+            // the joystick's way east stops short of the gate
+            Vector3 stop;
+            float distance;
+            Assert.Equal(AvoidResult.eOK, PlayerAvatarControl.PlayerAvatar.AvoidObstacleOnDirection(Vector3.right, out stop, out distance));
+            Assert.InRange(stop.x, 11.9f, 12f);
+
+            Serve("20 11 int:1 char:0");
+            Assert.True(Helpers.MapHelper.HasPath2D(3f, 4.5f, 15.5f, 4.5f));
+            Serve("20 10 uchar:0 ushort:1 int:1");
+            Assert.False(Helpers.MapHelper.HasPath2D(3f, 4.5f, 15.5f, 4.5f));
+        }
+
+        [Fact]
+        public void ATeleportLandsThePlayerAtOnceAndOnlyAPortalResetsTheCameraOnIt()
+        {
+            Start();
+            Transform camera = MapCamera.Instance.transform;
+            Transform player = PlayerAvatarControl.PlayerAvatar.transform;
+            Vector3 behind = camera.position - player.position;
+
+            // the map's teleport (3) to the far side of the gate: the player is there, the camera follows it over time
+            Serve("0 27 int64:1001 ushort:3 int:1300 int:1000 ushort:0 uchar:3");
+            Assert.Equal(new Vector3(13f, 0f, 10f), player.position);
+            Assert.Equal(2, Helpers.MapHelper.GetAreaId(player.position));
+            Assert.True((camera.position - player.position - behind).magnitude > 5f);
+            Engine.Run(200);
+            Assert.True((camera.position - player.position - behind).magnitude < 0.01f);
+
+            // a portal (kind 3 with no teleport): the camera is reset onto the player at once
+            Serve("0 27 int64:1001 ushort:0 int:300 int:900 ushort:0 uchar:3");
+            Assert.Equal(new Vector3(3f, 0f, 9f), player.position);
+            Assert.True((camera.position - player.position - behind).magnitude < 0.01f);
         }
     }
 }
