@@ -57,7 +57,9 @@ namespace Game.Tests
                     "Lua: map Map_1001 loaded: player at (3.00, 4.50) in area 1, way east open, camera at (-3.50, 8.71, -2.00)",
                     "Lua: entering scene 1001 (town), map Map_9999",
                     "Lua: SCENE_LOAD_END\t1001\tfalse\t解析配置文件出错:scenemap/Map_9999/config.ab", "Player: stopped after 30000 frames");
-                Assert.Contains("[Error] 解析配置文件出错:scenemap/Map_9999/config.ab", output);
+                // the shipped map's files read back without a complaint; the missing one is the only error
+                Assert.Equal(new[] { "[Error] AssetBundleCacheManager: no file found for scenemap/Map_9999/config.ab", "[Error] 解析配置文件出错:scenemap/Map_9999/config.ab" },
+                    output.Where(l => l.StartsWith("[Error]")));
                 Assert.True(Boot.WaitUntil(() => { lock (served) return served.Contains("client sent 20 10 (0 bytes)"); }));
                 server.Kill();
                 server.WaitForExit();
