@@ -6,28 +6,9 @@ public class Framework_MapEventInterfaceWrap
     public static void Register(LuaState L)
     {
         L.BeginClass(typeof(Framework.MapEventInterface), typeof(System.Object));
-        L.RegFunction("Create_Ground_RunEffectControl", Create_Ground_RunEffectControl);
         L.RegFunction("Create_Ground_FogEffectControl", Create_Ground_FogEffectControl);
-        L.RegFunction("Create_Ground_CameraEffectControl", Create_Ground_CameraEffectControl);
-        L.RegFunction("Create_Ground_EnvirSoundControl", Create_Ground_EnvirSoundControl);
         L.RegFunction("__tostring", ToLua.op_ToString);
         L.EndClass();
-    }
-
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int Create_Ground_RunEffectControl(IntPtr L)
-    {
-        try
-        {
-            ToLua.CheckArgsCount(L, 1);
-            long arg0 = LuaDLL.tolua_checkint64(L, 1);
-            Framework.MapEventInterface.Create_Ground_RunEffectControl(arg0);
-            return 0;
-        }
-        catch (Exception e)
-        {
-            return LuaDLL.toluaL_exception(L, e);
-        }
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
@@ -38,38 +19,6 @@ public class Framework_MapEventInterfaceWrap
             ToLua.CheckArgsCount(L, 1);
             long arg0 = LuaDLL.tolua_checkint64(L, 1);
             Framework.MapEventInterface.Create_Ground_FogEffectControl(arg0);
-            return 0;
-        }
-        catch (Exception e)
-        {
-            return LuaDLL.toluaL_exception(L, e);
-        }
-    }
-
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int Create_Ground_CameraEffectControl(IntPtr L)
-    {
-        try
-        {
-            ToLua.CheckArgsCount(L, 1);
-            long arg0 = LuaDLL.tolua_checkint64(L, 1);
-            Framework.MapEventInterface.Create_Ground_CameraEffectControl(arg0);
-            return 0;
-        }
-        catch (Exception e)
-        {
-            return LuaDLL.toluaL_exception(L, e);
-        }
-    }
-
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int Create_Ground_EnvirSoundControl(IntPtr L)
-    {
-        try
-        {
-            ToLua.CheckArgsCount(L, 1);
-            long arg0 = LuaDLL.tolua_checkint64(L, 1);
-            Framework.MapEventInterface.Create_Ground_EnvirSoundControl(arg0);
             return 0;
         }
         catch (Exception e)
