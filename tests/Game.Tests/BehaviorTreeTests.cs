@@ -1,13 +1,10 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
-using AssetBundleBuilder;
+using GameState;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
 using GameCore;
 using GameLogic;
-using Loaders;
-using PoolSystem;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -253,41 +250,36 @@ namespace Game.Tests
             Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
         }
 
-        // LoadingScript's ExternalBehaviorTreeManager.Init reads the shipped behavior.ab; a proxy runs its idle
-        // tree as BehaviorActionConfig.SetupBehavior does: by name, with a value for one of its variables.
+        // The loading's ExternalBehaviorTreeManager.Init reads the shipped behavior.ab; GameModeManager's proxy (on
+        // the object UpdateScript builds) takes the idle tree from common_behavior_config's row 1, with the row's
+        // numbers for its variables, and runs it once enabled; a tree name that is not shipped is reported.
         [Fact]
-        public void TheShippedIdleTreeRunsOnTheGamesProxyOverFramesToItsEnd()
+        public void TheShippedIdleTreeRunsOnTheGameModeTreeOverFramesToItsEnd()
         {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Game.sln")))
+            try
             {
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
+                Boot.Run(300);
+                MsgDispatcher.AddEventListener(GlobalEventType.ShowMessageBox, OnMessage);
+                BehaviorTreeProxy proxy = GameModeManager.Instance.SetupBehavior(1);
+                Engine.Run(30);
+                Assert.Equal(TaskStatus.Inactive, proxy.GetBehaviorState());
+
+                GameModeManager.Instance.EnableBehavior();
+                Engine.Run(12);
+                Assert.Equal(TaskStatus.Running, proxy.GetBehaviorState());
+                Assert.Empty(messages);
+                Engine.Run(6);
+                Assert.Equal(TaskStatus.Success, proxy.GetBehaviorState());
+                object[] sent = Assert.Single(messages);
+                Assert.Equal("UIMain", sent[2]);
+
+                Assert.False(proxy.SetCurrentBehavior("nowhere"));
+                Assert.Contains(errors, e => e.Contains("unable to find behavior tree nowhere"));
             }
-            var loaders = new GameObject("#Loaders");
-            loaders.AddComponent<AssetCacheManager>().m_CachedAssetGroupDynamic = loaders.AddComponent<CachedAssetGroupDynamic>();
-            AssetBundleWWWLoader.Initialize();
-            AssetBundleCacheManager.SetAssetBundleWritablePath(Path.Combine(PersistentPath, "none"));
-            AssetBundleCacheManager.SetAssetBundleStreamingPath(Path.Combine(root, "Assets", "StreamingAssets", "LinuxPlayer"));
-            var setup = AssetBundleCacheManager.Initialize();
-            while (setup.MoveNext())
+            finally
             {
+                Boot.Clear();
             }
-            ExternalBehaviorTreeManager.Init();
-            Engine.Run(3);
-
-            var proxy = new GameObject("#GameModeManager").AddComponent<BehaviorTreeProxy>();
-            Assert.False(proxy.SetCurrentBehavior("nowhere"));
-            Assert.Contains(errors, e => e.Contains("nowhere"));
-            Assert.True(proxy.SetCurrentBehavior("idle"));
-            proxy.SetBehaviorValueFloat("WaitTime", 0.5f);
-            Engine.Run(10);
-            Assert.Equal(TaskStatus.Running, proxy.GetBehaviorState());
-            Assert.Empty(messages);
-
-            Engine.Run(10);
-            Assert.Equal(TaskStatus.Success, proxy.GetBehaviorState());
-            object[] sent = Assert.Single(messages);
-            Assert.Equal("UIMain", sent[2]);
         }
     }
 }

@@ -90,6 +90,7 @@ namespace GameDLL
             GameObject gameMode = new GameObject("#GameModeManager");
             ARPGMode arpg = gameMode.AddComponent<ARPGMode>();
             arpg.GameModeName = "arpg";
+            gameMode.AddComponent<GameLogic.BehaviorTreeProxy>().StartWhenEnabled = false;
             gameMode.AddComponent<GameModeManager>();
             gameMode.AddComponent<TimerHelper>();
             gameMode.AddComponent<ChatInterface>();
