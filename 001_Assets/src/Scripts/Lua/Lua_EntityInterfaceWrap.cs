@@ -1,0 +1,117 @@
+using System;
+using LuaInterface;
+
+public class Lua_EntityInterfaceWrap
+{
+    public static void Register(LuaState L)
+    {
+        L.BeginStaticLibs("EntityInterface");
+        L.RegFunction("GetPlayerPet", GetPlayerPet);
+        L.RegFunction("PlayerAvatar_StartAIModule", PlayerAvatar_StartAIModule);
+        L.RegFunction("PlayerAvatar_StopAIModule", PlayerAvatar_StopAIModule);
+        L.RegFunction("PlayerAvatar_StartNormalAttack", PlayerAvatar_StartNormalAttack);
+        L.RegFunction("Creature_StartAI", Creature_StartAI);
+        L.EndStaticLibs();
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int GetPlayerPet(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 1);
+            int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+            GameLogic.PlayerPet o = Lua.EntityInterface.GetPlayerPet(arg0);
+            ToLua.Push(L, o);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int PlayerAvatar_StartAIModule(IntPtr L)
+    {
+        try
+        {
+            int count = LuaDLL.lua_gettop(L);
+
+            if (count == 3)
+            {
+                int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+                string arg1 = ToLua.CheckString(L, 2);
+                bool arg2 = LuaDLL.luaL_checkboolean(L, 3);
+                Lua.EntityInterface.PlayerAvatar_StartAIModule(arg0, arg1, arg2);
+                return 0;
+            }
+            else if (count == 4)
+            {
+                int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+                string arg1 = ToLua.CheckString(L, 2);
+                bool arg2 = LuaDLL.luaL_checkboolean(L, 3);
+                string arg3 = ToLua.CheckString(L, 4);
+                Lua.EntityInterface.PlayerAvatar_StartAIModule(arg0, arg1, arg2, arg3);
+                return 0;
+            }
+            else
+            {
+                return LuaDLL.luaL_throw(L, "invalid arguments to method: Lua.EntityInterface.PlayerAvatar_StartAIModule");
+            }
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int PlayerAvatar_StopAIModule(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 0);
+            Lua.EntityInterface.PlayerAvatar_StopAIModule();
+            return 0;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int PlayerAvatar_StartNormalAttack(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 0);
+            Lua.EntityInterface.PlayerAvatar_StartNormalAttack();
+            return 0;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int Creature_StartAI(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 3);
+            int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+            string arg1 = ToLua.CheckString(L, 2);
+            int arg2 = (int)LuaDLL.luaL_checknumber(L, 3);
+            bool o = Lua.EntityInterface.Creature_StartAI(arg0, arg1, arg2);
+            LuaDLL.lua_pushboolean(L, o);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+}
