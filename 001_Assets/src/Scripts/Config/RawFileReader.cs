@@ -63,6 +63,10 @@ namespace ConfigData
         static List<T> ListRead<T>(RawFile file, ItemReader<T> read)
         {
             int count = file.ReadInt();
+            if (count == 0)
+            {
+                return null;
+            }
             List<T> list = new List<T>(count);
             for (int i = 0; i < count; ++i)
             {

@@ -6,7 +6,8 @@
 #
 # A source file: "# crc: <crc of the table class>" then a tab-separated header of name:type columns
 # (the key first), then one row per line. Types: int, float, bool (0/1), string, vector2/3/4 (x,y,z),
-# and lists: int[] / float[] (a,b,c), string[] (a|b|c), int[][] (1,2;3,4). An empty cell is an empty list.
+# and lists: int[] / float[] (a,b,c), string[] (a|b|c), int[][] (1,2;3,4), int[][][] (1,2;3|4), and lists of
+# (string,int) or (string,float) pairs (key=1,other=2). An empty cell is no list (the readers give null).
 # The crc is the table class's CRC. The first commit's classes carry the exporter's; a class written for
 # this build carries the MD5 (hex) of its header line as UTF-8, e.g. md5("id:int\tgroup:int").
 import glob
@@ -53,6 +54,9 @@ WRITERS = {
     'float[]': lambda v: w_list(split(v, ','), w_float),
     'string[]': lambda v: w_list(split(v, '|'), w_string),
     'int[][]': lambda v: w_list(split(v, ';'), lambda g: w_list(split(g, ','), w_int)),
+    'int[][][]': lambda v: w_list(split(v, '|'), WRITERS['int[][]']),
+    '(string,int)[]': lambda v: w_list(split(v, ','), lambda p: w_string(p.split('=')[0]) + w_int(p.split('=')[1])),
+    '(string,float)[]': lambda v: w_list(split(v, ','), lambda p: w_string(p.split('=')[0]) + w_float(p.split('=')[1])),
 }
 
 
