@@ -17,6 +17,7 @@ namespace ActionSystem
         EnablePlayerInput = 11,
         StartBehaviorTreeInChildren = 12,
         OnCommandHit = 13,
+        Sequence = 14,
 
         HideCreature = 20,
         SetCreatureVisible = 21,

@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+
+namespace ActionSystem
+{
+    public class SequenceAction : Action
+    {
+        private readonly List<Action> mChildren = new List<Action>();
+        private int mCurrent;
+
+        public override ActionType typeid
+        {
+            get { return ActionType.Sequence; }
+        }
+
+        public override void Append(Action action)
+        {
+            mChildren.Add(action);
+        }
+
+        public override void OnAwake()
+        {
+            mCurrent = 0;
+            for (int i = 0; i < mChildren.Count; i++)
+            {
+                mChildren[i].DOAwake(mActionRunner, mCreature);
+            }
+        }
+
+        public override void OnStart()
+        {
+        }
+
+        // A child that succeeds ends and the next one starts in the same frame; one that fails ends the sequence.
+        public override ActionStatus OnUpdate()
+        {
+            while (mCurrent < mChildren.Count)
+            {
+                Action child = mChildren[mCurrent];
+                ActionStatus status = child.DOUpdate();
+                if (status == ActionStatus.Running)
+                {
+                    return status;
+                }
+                ++mCurrent;
+                OnActionEnd(child);
+                if (status != ActionStatus.Success)
+                {
+                    return ActionStatus.Failure;
+                }
+            }
+            return ActionStatus.Success;
+        }
+
+        // The tree ends: when it was stopped, the child that was running ends too.
+        public override void OnEnd()
+        {
+            if (mCurrent < mChildren.Count && mChildren[mCurrent].mHasStarted)
+            {
+                Action child = mChildren[mCurrent];
+                mCurrent = mChildren.Count;
+                OnActionEnd(child);
+            }
+        }
+
+        public override void OnActionRunnerComplete()
+        {
+            for (int i = 0; i < mChildren.Count; i++)
+            {
+                OnActionComplete(mChildren[i]);
+            }
+        }
+
+        public override void OnRecycle()
+        {
+            for (int i = 0; i < mChildren.Count; i++)
+            {
+                mChildren[i].OnRecycle();
+            }
+            base.OnRecycle();
+        }
+
+        public override void KillSelf()
+        {
+            for (int i = 0; i < mChildren.Count; i++)
+            {
+                mChildren[i].KillSelf();
+            }
+            mChildren.Clear();
+            base.KillSelf();
+        }
+    }
+}
