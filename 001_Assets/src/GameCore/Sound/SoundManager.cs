@@ -58,11 +58,13 @@ namespace GameCore
         private int mBgMusicOverlayHandle = 0;
         private AudioSource mVoiceSource;
 
+        // The manager (with the sound table its loading gave it) lasts through the scenes.
         void Awake()
         {
             if (sInstance == null)
             {
                 sInstance = this;
+                DontDestroyOnLoad(gameObject);
             }
         }
 
