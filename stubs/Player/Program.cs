@@ -24,6 +24,12 @@ public static class Program
             }
             args = args.Where((arg, k) => k != input && k != input + 1).ToArray();
         }
+        int texts = Array.IndexOf(args, "--texts");
+        if (texts >= 0)
+        {
+            Engine.TextDrawn = text => Console.WriteLine("Player: text '" + text.text + "' on " + PathOf(text.transform));
+            args = args.Where((arg, k) => k != texts).ToArray();
+        }
         var components = new List<string>();
         var scenes = new Dictionary<string, List<string>>();
         var objects = new Dictionary<string, List<string>>();
@@ -61,18 +67,17 @@ public static class Program
             components.Add("MainEntry");
 
         Assembly game = Assembly.Load("Assembly-CSharp");
-        var missing = components.Concat(scenes.Values.SelectMany(t => t).SelectMany(SceneObjects.TypeNames)).Where(n => FindType(game, n) == null).ToList();
+        var missing = components.Where(n => FindType(game, n) == null).Select(n => n + "' is not in the build (Assembly-CSharp)")
+            .Concat(scenes.Values.SelectMany(t => t).SelectMany(SceneObjects.TypeNames).Where(n => SceneObjects.FindType(n) == null).Select(n => n + "' is not a component type")).ToList();
         if (missing.Count > 0)
         {
             foreach (string name in missing)
-                Console.Error.WriteLine("Player: component '" + name + "' is not in the build (Assembly-CSharp)");
+                Console.Error.WriteLine("Player: component '" + name);
             return 1;
         }
 
-        Engine.SceneLoading = sceneName =>
+        Action<string> buildScene = sceneName =>
         {
-            Console.WriteLine("Player: scene '" + sceneName + "' loaded");
-            CreateObjects(objects, sceneName);
             List<string> specs;
             if (scenes.TryGetValue(sceneName, out specs))
             {
@@ -80,7 +85,14 @@ public static class Program
                     SceneObjects.Build(SceneObjects.TypeNames(spec)[0], spec, Application.dataPath);
             }
         };
+        Engine.SceneLoading = sceneName =>
+        {
+            Console.WriteLine("Player: scene '" + sceneName + "' loaded");
+            CreateObjects(objects, sceneName);
+            buildScene(sceneName);
+        };
         CreateObjects(objects, string.Empty);
+        buildScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         SceneObjects.Build(components[0], string.Join(",", components), Application.dataPath);
         int ran = Engine.Run(frames < 0 ? int.MaxValue : frames);
         Console.WriteLine("Player: stopped after " + ran + " frames" + (Application.isPlaying ? "" : " (Application.Quit)"));
@@ -96,6 +108,11 @@ public static class Program
             foreach (string name in names)
                 new GameObject(name);
         }
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
     static Type FindType(Assembly game, string name)

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
 namespace Game.Tests
@@ -18,8 +19,15 @@ namespace Game.Tests
     {
         // The install run, then the loading run with the scene objects that carry the states on.
         public static readonly string[] InstallRun = { "--scene", "FirstInstall=FirstInstallScript", "--frames", "60" };
+
+        // The start scene's GUI root (README "Start"): the UI manager, its cameras and canvases.
+        public const string GuiRoot = "UnityEngine.RectTransform,VELNOZO.VELNOZOManager{name=GUI_ROOT;UICamera.tag=UI_Camera;BottomUICamera.tag=UI_Camera_Bottom;"
+            + "UICanvas=[11];UICanvas.0.name=ScenceUIContain;UICanvas.1.name=BottomUIContain;UICanvas.2.name=DialogUIContain;UICanvas.3.name=WindowUIContain;"
+            + "UICanvas.4.name=ModelTipOnUITopContain;UICanvas.5.name=SystemTipContain;UICanvas.6.name=OverLayerContain}";
+
         public static readonly string[] LoadingRun =
         {
+            "--scene", "Main=" + GuiRoot,
             "--scene", "Loading=GameDLLBridge.GameDLLLoader,VELNOZO.VELNOZOMaskManager",
             "--scene", "Loading=PoolSystem.ContainerObjectPoolManager",
             "--scene", "Loading=GameLogic.LevelLoadingManager,ApplicationStateController",
@@ -65,6 +73,18 @@ namespace Game.Tests
             return server;
         }
 
+        // Each line in turn, in that order.
+        public static void InOrder(List<string> output, params string[] lines)
+        {
+            int at = 0;
+            foreach (string line in lines)
+            {
+                int found = output.IndexOf(line, at);
+                Xunit.Assert.True(found >= 0, "not found after line " + at + ": " + line + "\n" + string.Join("\n", output));
+                at = found + 1;
+            }
+        }
+
         // Waits until `done`, for at most ten seconds.
         public static bool WaitUntil(Func<bool> done)
         {
@@ -93,6 +113,7 @@ namespace Game.Tests
 
         internal static readonly Dictionary<string, List<string>> Scenes = new Dictionary<string, List<string>>
         {
+            { "Main", new List<string> { GuiRoot } },
             { "Loading", new List<string> { "GameDLLBridge.GameDLLLoader,VELNOZO.VELNOZOMaskManager", "PoolSystem.ContainerObjectPoolManager", "GameLogic.LevelLoadingManager,ApplicationStateController" } },
         };
 
@@ -124,6 +145,9 @@ namespace Game.Tests
             AppDataModel.SetVersionJsonByKey("UnityEngine.version", 1);
             AppDataModel.SetOpenAppCount(1);
             UnityCommon.Singleton<LocalPersistences.LocalPersistence>._mInstance = null;
+            List<string> start;
+            if (scenes.TryGetValue(SceneManager.GetActiveScene().name, out start))
+                start.ForEach(spec => SceneObjects.Build(SceneObjects.TypeNames(spec)[0], spec, Application.dataPath));
             new GameObject("MainEntry").AddComponent<MainEntry>();
             Engine.Run(frames);
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Framework;
 using GameLogic;
 using UnityEngine;
+using VELNOZO;
 using Xunit;
 
 namespace Game.Tests
@@ -9,7 +10,8 @@ namespace Game.Tests
     public class LoadingTests : EngineTest
     {
         // From GameDLLLoader to the end of LoadingScript on the Player's Loading scene and the shipped
-        // data: the manager prefabs of the preload list come in and every control starts up.
+        // data: the manager and UI prefabs of the preload list come in (the UI ones under the start scene's
+        // GUI root) and every control starts up.
         [Fact]
         public void TheLoadingBringsInTheManagersAndEndsWithNoError()
         {
@@ -33,6 +35,16 @@ namespace Game.Tests
                 Assert.NotNull(EntityManager.Instance.mClientEntityMgr);
                 Assert.NotNull(DropObjectInterface.Instance);
                 Assert.NotNull(EntityStaticPrefabs.Instance);
+
+                // the start scene's GUI root, kept across scenes, holds the UI prefabs of the preload list; the story system finds its containers and cameras
+                Transform root = GameObject.Find("GUI_ROOT").transform;
+                Assert.Same(root, VELNOZOManager.Instance.transform);
+                Assert.Same(root, HUDCanvas.Instance.transform.parent);
+                Assert.Same(root, CSGUIHUDTextCanvas.Instance.transform.parent);
+                Assert.Same(root, SystemMsgTip.Instacne.transform.parent);
+                Assert.Same(root.Find("WindowUIContain"), VELNOZOManager.Instance.UICanvas[3]);
+                Assert.NotNull(ActorSystem.UIActorScene.Instance);
+                Assert.NotNull(StorySystem.Instance);
             }
             finally
             {

@@ -18,18 +18,6 @@ namespace Game.Tests
             return Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000" }).ToArray());
         }
 
-        // Each line in turn, in that order.
-        static void InOrder(List<string> output, params string[] lines)
-        {
-            int at = 0;
-            foreach (string line in lines)
-            {
-                int found = output.IndexOf(line, at);
-                Assert.True(found >= 0, "not found after line " + at + ": " + line + "\n" + string.Join("\n", output));
-                at = found + 1;
-            }
-        }
-
         [Fact]
         public void LoginConnectsEntersTheGameAndThePlayersStopRunsTheGamesQuitPath()
         {
@@ -39,7 +27,7 @@ namespace Game.Tests
             {
                 List<string> output = Start(port);
 
-                InOrder(output, "Lua: loading finished", "Player: scene 'Login' loaded", "Lua: connecting to 127.0.0.1:" + port,
+                Boot.InOrder(output, "Lua: loading finished", "Player: scene 'Login' loaded", "Lua: connecting to 127.0.0.1:" + port,
                     "OnSocketCommunicate", "Lua: connected to 127.0.0.1:" + port, "Lua: state eGame",
                     "Player: stopped after 20000 frames", "OnApplicationQuit", "LuaApplication.onQuitApplication");
                 Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
@@ -59,7 +47,7 @@ namespace Game.Tests
 
             List<string> output = Start(port);
 
-            InOrder(output, "Player: scene 'Login' loaded", "Lua: connecting to 127.0.0.1:" + port,
+            Boot.InOrder(output, "Player: scene 'Login' loaded", "Lua: connecting to 127.0.0.1:" + port,
                 "[Warning] OnSocketErrorEvent : NS_RET_CONNECT_END_ERROR,ConnectionRefused,Connection refused",
                 "Lua: no connection (NS_RET_CONNECT_END_ERROR, ConnectionRefused), state eLogin",
                 "OnApplicationQuit", "LuaApplication.onQuitApplication");

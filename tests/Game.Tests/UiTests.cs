@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -205,6 +207,28 @@ namespace Game.Tests
             Engine.Step();
 
             Assert.False(late.activeSelf);
+        }
+
+        // The main window as a run's Lua opens it (runs/ui.lua after Main.lua, in the writable folder): the
+        // bundle's prefab through UIManager.LoadWindow, made on the window canvas and bound to its Lua table with
+        // BindWindow, whose Start shows a system and a player tip (the Player prints the texts drawn); a
+        // window that is not shipped is reported by the loader.
+        [Fact]
+        public void TheRunsLuaOpensTheShippedWindowBindsItAndItsStartShowsTips()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            string lua = Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"),
+                File.ReadAllText(lua) + File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs", "ui.lua")));
+
+            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "400", "--texts" }).ToArray());
+
+            Boot.InOrder(output, "Player: scene 'Login' loaded", "ui: window MainUI created and bound", "ui: window started",
+                "Player: text 'system tip' on GUI_ROOT/managers/systemmsgtip.ab(Clone)/_systemNotify/_tipTextPrefab(Clone)/_tipText",
+                "Player: text 'player tip' on GUI_ROOT/managers/systemmsgtip.ab(Clone)/_playerNotify/_tipTextPrefab(Clone)/_tipText");
+            Assert.Contains("[Error] AssetBundleCacheManager: no file found for ui/shop.ab", output);
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("ui: no window"));
         }
 
         // The engine calls OnGUI once a frame: the network graph draws its samples there and drops those

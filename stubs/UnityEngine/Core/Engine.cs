@@ -17,6 +17,9 @@ namespace UnityEngine.StandIn
         // and before sceneLoaded is raised: the Player sets it to create that scene's components.
         public static Action<string> SceneLoading;
 
+        // Called with each UI text that a canvas draws (shown, or changed while shown): the Player can print the screen's texts.
+        public static Action<UI.Text> TextDrawn;
+
         // When true, Run sleeps so that each frame lasts at least its frame time in real time.
         public static bool Paced;
 
@@ -174,6 +177,15 @@ namespace UnityEngine.StandIn
                         FillSerializedFields(value, depth + 1);
                 }
             }
+        }
+
+        // A list element as Unity deserialises one: a string, list or [Serializable] object is never null.
+        internal static object SerializedInstance(Type type)
+        {
+            object value = SerializedDefault(type);
+            if (value != null && !(value is string) && !(value is Array) && !(value is System.Collections.IList))
+                FillSerializedFields(value, 1);
+            return value;
         }
 
         private static object SerializedDefault(Type type)

@@ -9,12 +9,16 @@ using System.Reflection;
 namespace UnityEngine.StandIn
 {
     // The short form of an object: components separated by commas, each with its values in braces,
-    // separated by semicolons:  Type{field=value;field.sub=value;list=[3];tag=Name},OtherType
+    // separated by semicolons:  Type{field=value;field.sub=value;list=[3];list.0.sub=value;tag=Name},OtherType
     // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements),
-    // `<file` (a TextAsset holding the bytes of that file) or `null`. `tag` and `layer`, where the
-    // component has no such field, set the object's. A field that refers to a component or a
-    // GameObject and has no value gets a blank object of its type: a child named after the field
-    // (a ScriptableObject, a blank asset).
+    // `<file` (a TextAsset holding the bytes of that file), `{Type{...},Type}` (for a field that refers
+    // to a GameObject or a component: a child named after the field, holding those components) or
+    // `null`. `field.sub` gives a value to what the field holds (a component's or a [Serializable]
+    // object's field, a list's element by its index). `name`, `tag` and `layer`, where the component
+    // has no such field, set the object's. A field that refers to a component or a GameObject and has
+    // no value gets a blank object of its type: a child named after the field (a ScriptableObject, a
+    // blank asset); a list of [Serializable] objects gets new ones. The children of an object with a
+    // RectTransform (UI objects) have RectTransforms.
     public static class SceneObjects
     {
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -32,17 +36,26 @@ namespace UnityEngine.StandIn
         {
             var go = new GameObject(name, scene);
             go.m_ActiveSelf = false;
+            AddComponents(go, spec, folder, 0);
+            go.m_ActiveSelf = true;
+            if (go.activeInHierarchy)
+                Lifecycle.Activate(go);
+            return go;
+        }
+
+        private static void AddComponents(GameObject go, string spec, string folder, int depth)
+        {
             foreach (string item in SplitTop(spec, ','))
             {
                 string typeName = TypeName(item);
                 int brace = item.IndexOf('{');
-                string values = brace < 0 ? null : item.Substring(brace + 1).Trim().TrimEnd('}');
+                string values = brace < 0 ? null : item.Substring(brace + 1, item.LastIndexOf('}') - brace - 1).Trim();
                 if (typeName.Length == 0)
                     continue;
                 Type type = FindType(typeName);
                 if (type == null)
                 {
-                    Debug.LogError("Scene object " + name + ": no component type '" + typeName + "'");
+                    Debug.LogError("Scene object " + go.name + ": no component type '" + typeName + "'");
                     continue;
                 }
                 Component c = go.GetComponent(type) ?? go.AddComponent(type);
@@ -55,12 +68,8 @@ namespace UnityEngine.StandIn
                     if (eq > 0)
                         given[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
                 }
-                Fill(c, given, folder, 0);
+                Fill(c, given, folder, depth);
             }
-            go.m_ActiveSelf = true;
-            if (go.activeInHierarchy)
-                Lifecycle.Activate(go);
-            return go;
         }
 
         // The component types that a short form names.
@@ -107,6 +116,46 @@ namespace UnityEngine.StandIn
         private static void Fill(Component c, Dictionary<string, string> given, string folder, int depth)
         {
             Engine.FillSerializedFields(c, 0);
+            Dictionary<string, Dictionary<string, string>> nested = Nested(given);
+            var done = new HashSet<string>();
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Declared))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || !done.Add(f.Name))
+                        continue;
+                    bool serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), true);
+                    string value;
+                    if (given.TryGetValue(f.Name, out value))
+                        f.SetValue(c, Convert(value, f.FieldType, c, f.Name, folder, depth));
+                    else if (serialized && depth < MaxDepth && f.GetValue(c) == null && IsReference(f.FieldType) && f.FieldType != c.GetType())
+                        f.SetValue(c, Blank(f.FieldType, c, f.Name, folder, depth));
+                    Dictionary<string, string> sub;
+                    if (nested.TryGetValue(f.Name, out sub))
+                        FillHeld(f.GetValue(c), sub, c, f.Name, folder, depth + 1);
+                }
+            }
+            foreach (KeyValuePair<string, string> pair in given)
+            {
+                if (done.Contains(pair.Key) || pair.Key.IndexOf('.') >= 0)
+                    continue;
+                PropertyInfo p = c.GetType().GetProperty(pair.Key, BindingFlags.Instance | BindingFlags.Public);
+                if (p != null && p.CanWrite && p.DeclaringType.Assembly == typeof(Object).Assembly && p.DeclaringType != typeof(Component) && p.DeclaringType != typeof(Object))
+                    p.SetValue(c, Convert(pair.Value, p.PropertyType, c, pair.Key, folder, depth));
+                else if (pair.Key == "name")
+                    c.gameObject.name = pair.Value;
+                else if (pair.Key == "tag")
+                    c.gameObject.tag = pair.Value;
+                else if (pair.Key == "layer")
+                    c.gameObject.layer = int.Parse(pair.Value, CultureInfo.InvariantCulture);
+                else
+                    Debug.LogError("Scene object " + c.gameObject.name + ": " + c.GetType().Name + " has no field '" + pair.Key + "'");
+            }
+        }
+
+        // `head.rest=value` pairs grouped by head.
+        private static Dictionary<string, Dictionary<string, string>> Nested(Dictionary<string, string> given)
+        {
             var nested = new Dictionary<string, Dictionary<string, string>>();
             foreach (KeyValuePair<string, string> pair in given)
             {
@@ -119,39 +168,49 @@ namespace UnityEngine.StandIn
                     nested[head] = sub = new Dictionary<string, string>();
                 sub[pair.Key.Substring(dot + 1)] = pair.Value;
             }
-            var done = new HashSet<string>();
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            return nested;
+        }
+
+        // Values given to what a field holds: a component's fields, a list's elements (by index), a
+        // [Serializable] object's fields.
+        private static void FillHeld(object held, Dictionary<string, string> given, Component owner, string name, string folder, int depth)
+        {
+            if (held is Component)
             {
-                foreach (FieldInfo f in t.GetFields(Declared))
-                {
-                    if (f.IsInitOnly || f.IsLiteral || !done.Add(f.Name))
-                        continue;
-                    bool serialized = f.IsPublic ? !f.IsNotSerialized : f.IsDefined(typeof(SerializeField), true);
-                    string value;
-                    if (given.TryGetValue(f.Name, out value))
-                        f.SetValue(c, Convert(value, f.FieldType, c, f.Name, folder));
-                    else if (serialized && depth < MaxDepth && f.GetValue(c) == null && IsReference(f.FieldType) && f.FieldType != c.GetType())
-                        f.SetValue(c, Blank(f.FieldType, c, f.Name, folder, depth));
-                    Dictionary<string, string> sub;
-                    Component target = f.GetValue(c) as Component;
-                    if (nested.TryGetValue(f.Name, out sub) && target != null)
-                        Fill(target, sub, folder, depth + 1);
-                }
+                Fill((Component)held, given, folder, depth);
+                return;
             }
+            IList list = held as IList;
+            Dictionary<string, Dictionary<string, string>> nested = Nested(given);
             foreach (KeyValuePair<string, string> pair in given)
             {
-                if (done.Contains(pair.Key) || pair.Key.IndexOf('.') >= 0)
+                if (pair.Key.IndexOf('.') >= 0)
                     continue;
-                PropertyInfo p = c.GetType().GetProperty(pair.Key, BindingFlags.Instance | BindingFlags.Public);
-                if (p != null && p.CanWrite && p.DeclaringType.Assembly == typeof(Object).Assembly && p.DeclaringType != typeof(Component) && p.DeclaringType != typeof(Object))
-                    p.SetValue(c, Convert(pair.Value, p.PropertyType, c, pair.Key, folder));
-                else if (pair.Key == "tag")
-                    c.gameObject.tag = pair.Value;
-                else if (pair.Key == "layer")
-                    c.gameObject.layer = int.Parse(pair.Value, CultureInfo.InvariantCulture);
+                int index;
+                FieldInfo f = held == null || list != null ? null : held.GetType().GetField(pair.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (list != null && int.TryParse(pair.Key, out index) && index >= 0 && index < list.Count)
+                    list[index] = Convert(pair.Value, ElementType(list.GetType()), owner, name + index, folder, depth);
+                else if (f != null)
+                    f.SetValue(held, Convert(pair.Value, f.FieldType, owner, pair.Key, folder, depth));
                 else
-                    Debug.LogError("Scene object " + c.gameObject.name + ": " + c.GetType().Name + " has no field '" + pair.Key + "'");
+                    Debug.LogError("Scene object " + owner.gameObject.name + ": " + name + " has no '" + pair.Key + "'");
             }
+            foreach (KeyValuePair<string, Dictionary<string, string>> pair in nested)
+            {
+                int index;
+                FieldInfo f = held == null || list != null ? null : held.GetType().GetField(pair.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (list != null && int.TryParse(pair.Key, out index) && index >= 0 && index < list.Count)
+                    FillHeld(list[index], pair.Value, owner, name + index, folder, depth);
+                else if (f != null)
+                    FillHeld(f.GetValue(held), pair.Value, owner, pair.Key, folder, depth);
+                else
+                    Debug.LogError("Scene object " + owner.gameObject.name + ": " + name + " has no '" + pair.Key + "'");
+            }
+        }
+
+        private static Type ElementType(Type type)
+        {
+            return type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
         }
 
         private static bool IsReference(Type type)
@@ -164,8 +223,7 @@ namespace UnityEngine.StandIn
         {
             if (typeof(ScriptableObject).IsAssignableFrom(type))
                 return Engine.CreatePlaceholder(type, name);
-            var child = new GameObject(name, 0);
-            child.m_Transform.SetParent(owner.transform, false);
+            GameObject child = Child(owner, name);
             if (type == typeof(GameObject))
                 return child;
             if (typeof(Transform).IsAssignableFrom(type))
@@ -176,19 +234,35 @@ namespace UnityEngine.StandIn
             return c;
         }
 
-        private static object Convert(string value, Type type, Component owner, string name, string folder)
+        // A child of the component's object; under a RectTransform, a UI object with a RectTransform of its own.
+        private static GameObject Child(Component owner, string name)
+        {
+            var child = new GameObject(name, 0);
+            if (owner.transform is RectTransform)
+                Lifecycle.ReplaceTransform(child, typeof(RectTransform));
+            child.m_Transform.SetParent(owner.transform, false);
+            return child;
+        }
+
+        private static object Convert(string value, Type type, Component owner, string name, string folder, int depth)
         {
             if (value == "null")
                 return null;
+            if (value.StartsWith("{") && value.EndsWith("}") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                GameObject child = Child(owner, name);
+                AddComponents(child, value.Substring(1, value.Length - 2), folder, 0);
+                return type == typeof(GameObject) ? (object)child : child.GetComponent(type) ?? child.AddComponent(type);
+            }
             if (value.StartsWith("[") && value.EndsWith("]"))
             {
                 int count = int.Parse(value.Substring(1, value.Length - 2), CultureInfo.InvariantCulture);
-                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                Type element = ElementType(type);
                 IList list = type.IsArray ? (IList)Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
                 for (int i = 0; i < count; i++)
                 {
                     object item = IsReference(element) ? Blank(element, owner, name + i, folder, MaxDepth)
-                        : element.IsValueType ? Activator.CreateInstance(element) : null;
+                        : element.IsValueType ? Activator.CreateInstance(element) : Engine.SerializedInstance(element);
                     if (type.IsArray)
                         list[i] = item;
                     else

@@ -19,6 +19,15 @@ namespace UnityEngine.UI
             useLegacyMeshGeneration = false;
         }
 
+        protected override void UpdateGeometry()
+        {
+            base.UpdateGeometry();
+            if (StandIn.Engine.TextDrawn != null && !string.IsNullOrEmpty(m_Text))
+            {
+                StandIn.Engine.TextDrawn(this);
+            }
+        }
+
         public virtual string text
         {
             get { return m_Text; }

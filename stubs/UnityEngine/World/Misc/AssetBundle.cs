@@ -42,7 +42,8 @@ namespace UnityEngine
 
     // Art is not shipped, so a bundle file here is its table of contents: one asset name a line
     // (lines starting with '#' are comments; a listing of comments alone holds no asset). A prefab's
-    // line may name its root's components, `name = Type{field=value},Type` (SceneObjects' short form);
+    // line may name its root's components, `name = Type{field=value},Type` (SceneObjects' short form,
+    // going on over the next lines while its braces are open);
     // `name < file` gives the asset the bytes of that file (beside the listing): a TextAsset, or an
     // ISerializedAsset that reads them. A file that
     // lists nothing (a real Unity bundle, or an empty file) holds one asset named after the file. Assets load as blank placeholders of the asked
@@ -106,9 +107,12 @@ namespace UnityEngine
                 }
                 else
                 {
+                    string line = string.Empty;
                     foreach (string raw in text.Split('\n'))
                     {
-                        string line = raw.Trim();
+                        line += raw.Trim();
+                        if (line.Split('{').Length > line.Split('}').Length && !line.StartsWith("#"))
+                            continue;
                         listed |= line.Length > 0;
                         if (line.Length > 0 && !line.StartsWith("#"))
                         {
@@ -118,6 +122,7 @@ namespace UnityEngine
                             if (mark >= 0)
                                 (line[mark] == '=' ? prefabs : files)[asset] = line.Substring(mark + 1).Trim();
                         }
+                        line = string.Empty;
                     }
                 }
             }

@@ -1,0 +1,12 @@
+using System;
+using LuaInterface;
+
+public class Lua_LuaCustomExportWrap
+{
+	public static void Register(LuaState L)
+	{
+		L.BeginStaticLibs("LuaCustomExport");
+		L.RegFunction("BindWindow", Lua.LuaCustomExport.BindWindow);
+		L.EndStaticLibs();
+	}
+}
