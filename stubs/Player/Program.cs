@@ -27,7 +27,7 @@ public static class Program
         int texts = Array.IndexOf(args, "--texts");
         if (texts >= 0)
         {
-            Engine.TextDrawn = text => Console.WriteLine("Player: text '" + text.text + "' on " + PathOf(text.transform));
+            Engine.TextDrawn = (text, on) => Console.WriteLine("Player: text '" + text + "' on " + (on is Component ? PathOf(((Component)on).transform) : "the GUI"));
             args = args.Where((arg, k) => k != texts).ToArray();
         }
         var components = new List<string>();

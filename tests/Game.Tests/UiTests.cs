@@ -231,6 +231,21 @@ namespace Game.Tests
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("ui: no window"));
         }
 
+        // The GUI root's on-screen log, turned on by the app config: a key pressed in the input file reaches
+        // Lua through DeviceComponent, and the panel draws the log line in its OnGUI.
+        [Fact]
+        public void AKeyPressReachesLuaAndTheOnScreenLogDrawsIt()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"visibleLog.enable\": true\n\"visibleLog.log\": true\n");
+            string input = Path.Combine(PersistentPath, "keys.txt");
+            File.WriteAllLines(input, new[] { "100 key F1 down", "101 key F1 up" });
+
+            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "120", "--texts", "--input", input }).ToArray());
+
+            Boot.InOrder(output, "LuaApplication.onKeyPressEvent\tF1", "Player: text 'LuaApplication.onKeyPressEvent\tF1' on the GUI");
+        }
+
         // The engine calls OnGUI once a frame: the network graph draws its samples there and drops those
         // older than its time length (its coroutine adds two a sample time).
         [Fact]

@@ -17,8 +17,10 @@ namespace UnityEngine.StandIn
         // and before sceneLoaded is raised: the Player sets it to create that scene's components.
         public static Action<string> SceneLoading;
 
-        // Called with each UI text that a canvas draws (shown, or changed while shown): the Player can print the screen's texts.
-        public static Action<UI.Text> TextDrawn;
+        // Called with each text that appears on the screen: a UI text that a canvas draws (shown, or changed
+        // while shown) with its Text, an immediate-mode GUI text drawn in a frame and not in the one before
+        // with null. The Player can print the screen's texts.
+        public static Action<string, Object> TextDrawn;
 
         // When true, Run sleeps so that each frame lasts at least its frame time in real time.
         public static bool Paced;
@@ -71,6 +73,7 @@ namespace UnityEngine.StandIn
             Lifecycle.RunPhase(Lifecycle.Phase.LateUpdate);
             Canvas.ForceUpdateCanvases();
             Lifecycle.RunPhase(Lifecycle.Phase.OnGUI);
+            GUI.EndFrame();
             Lifecycle.ProcessDestroyQueue();
             Scheduler.Resume(Scheduler.Wait.EndOfFrame);
             Lifecycle.ProcessDestroyQueue();
@@ -120,6 +123,8 @@ namespace UnityEngine.StandIn
             Resources.ResetCache();
             Debug.Reset();
             WorldState.Reset();
+            GUI.EndFrame(); // twice: the GUI has drawn nothing in either frame
+            GUI.EndFrame();
         }
 
         // A blank placeholder asset of the asked type, named `name`: what code gets where Unity would load art.

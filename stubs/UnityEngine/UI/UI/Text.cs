@@ -24,7 +24,7 @@ namespace UnityEngine.UI
             base.UpdateGeometry();
             if (StandIn.Engine.TextDrawn != null && !string.IsNullOrEmpty(m_Text))
             {
-                StandIn.Engine.TextDrawn(this);
+                StandIn.Engine.TextDrawn(m_Text, this);
             }
         }
 

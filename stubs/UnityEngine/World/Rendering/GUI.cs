@@ -46,7 +46,27 @@ namespace UnityEngine
 
     public class GUI
     {
+        // The texts drawn in the last frame and in this one.
+        private static System.Collections.Generic.HashSet<string> s_Drawn = new System.Collections.Generic.HashSet<string>();
+        private static System.Collections.Generic.HashSet<string> s_Drawing = new System.Collections.Generic.HashSet<string>();
+
         public static Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
+
+        internal static void DrawText(string text)
+        {
+            if (s_Drawing.Add(text) && !s_Drawn.Contains(text) && StandIn.Engine.TextDrawn != null)
+            {
+                StandIn.Engine.TextDrawn(text, null);
+            }
+        }
+
+        internal static void EndFrame()
+        {
+            System.Collections.Generic.HashSet<string> drawn = s_Drawn;
+            s_Drawn = s_Drawing;
+            s_Drawing = drawn;
+            s_Drawing.Clear();
+        }
 
         public static bool Button(Rect position, GUIContent content)
         {
@@ -90,6 +110,7 @@ namespace UnityEngine
 
         public static void Box(string text, params GUILayoutOption[] options)
         {
+            GUI.DrawText(text);
         }
     }
 
