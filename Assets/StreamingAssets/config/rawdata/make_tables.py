@@ -53,6 +53,9 @@ WRITERS = {
     'float[]': lambda v: w_list(split(v, ','), w_float),
     'string[]': lambda v: w_list(split(v, '|'), w_string),
     'int[][]': lambda v: w_list(split(v, ';'), lambda g: w_list(split(g, ','), w_int)),
+    # entity_hud_option's overrides: (id, name_flag, hp_flag) each, 1,2,2;3,2,4
+    'entity_hud_option_mt_conf[]': lambda v: w_list(split(v, ';'), lambda g: b''.join(w_int(x) for x in split(g, ','))),
+    'entity_hud_option_entity_conf[]': lambda v: w_list(split(v, ';'), lambda g: b''.join(w_int(x) for x in split(g, ','))),
 }
 
 

@@ -21,7 +21,7 @@ namespace ConfigData{
 		{
 			get
 			{
-				return 5;
+				return 6;
 			}
 		}
 		public static int SPLITTER
