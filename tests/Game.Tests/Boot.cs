@@ -56,10 +56,11 @@ namespace Game.Tests
             }
         }
 
-        // Starts the stand-in server on a free port; `served` gets each line it prints.
-        public static Process Server(List<string> served, out int port)
+        // Starts the stand-in server on a free port, playing the packet file `packets` if given; `served`
+        // gets each line it prints.
+        public static Process Server(List<string> served, out int port, string packets = null)
         {
-            Process server = Process.Start(Dotnet("GameServer.dll", "0"));
+            Process server = Process.Start(Dotnet("GameServer.dll", packets == null ? new[] { "0" } : new[] { "0", packets }));
             string first = server.StandardOutput.ReadLine();
             port = int.Parse(first.Substring(first.LastIndexOf(':') + 1));
             new Thread(() =>
@@ -71,18 +72,6 @@ namespace Game.Tests
                 }
             }) { IsBackground = true }.Start();
             return server;
-        }
-
-        // Each line in turn, in that order.
-        public static void InOrder(List<string> output, params string[] lines)
-        {
-            int at = 0;
-            foreach (string line in lines)
-            {
-                int found = output.IndexOf(line, at);
-                Xunit.Assert.True(found >= 0, "not found after line " + at + ": " + line + "\n" + string.Join("\n", output));
-                at = found + 1;
-            }
         }
 
         // Waits until `done`, for at most ten seconds.

@@ -224,7 +224,7 @@ namespace Game.Tests
 
             List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "400", "--texts" }).ToArray());
 
-            Boot.InOrder(output, "Player: scene 'Login' loaded", "ui: window MainUI created and bound", "ui: window started",
+            StateTests.InOrder(output, "Player: scene 'Login' loaded", "ui: window MainUI created and bound", "ui: window started",
                 "Player: text 'system tip' on GUI_ROOT/managers/systemmsgtip.ab(Clone)/_systemNotify/_tipTextPrefab(Clone)/_tipText",
                 "Player: text 'player tip' on GUI_ROOT/managers/systemmsgtip.ab(Clone)/_playerNotify/_tipTextPrefab(Clone)/_tipText");
             Assert.Contains("[Error] AssetBundleCacheManager: no file found for ui/shop.ab", output);
@@ -243,7 +243,7 @@ namespace Game.Tests
 
             List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "120", "--texts", "--input", input }).ToArray());
 
-            Boot.InOrder(output, "LuaApplication.onKeyPressEvent\tF1", "Player: text 'LuaApplication.onKeyPressEvent\tF1' on the GUI");
+            StateTests.InOrder(output, "LuaApplication.onKeyPressEvent\tF1", "Player: text 'LuaApplication.onKeyPressEvent\tF1' on the GUI");
         }
 
         // The engine calls OnGUI once a frame: the network graph draws its samples there and drops those

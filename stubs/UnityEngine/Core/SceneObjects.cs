@@ -10,7 +10,8 @@ namespace UnityEngine.StandIn
 {
     // The short form of an object: components separated by commas, each with its values in braces,
     // separated by semicolons:  Type{field=value;field.sub=value;list=[3];list.0.sub=value;tag=Name},OtherType
-    // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements),
+    // A value is a number, true/false, an enum member, text, `[N]` (a list of N blank elements; `[N:Type]`:
+    // each element's object holds a component of that type),
     // `<file` (a TextAsset holding the bytes of that file), `{Type{...},Type}` (for a field that refers
     // to a GameObject or a component: a child named after the field, holding those components) or
     // `null`. `field.sub` gives a value to what the field holds (a component's or a [Serializable]
@@ -256,13 +257,18 @@ namespace UnityEngine.StandIn
             }
             if (value.StartsWith("[") && value.EndsWith("]"))
             {
-                int count = int.Parse(value.Substring(1, value.Length - 2), CultureInfo.InvariantCulture);
+                string[] parts = value.Substring(1, value.Length - 2).Split(':');
+                int count = int.Parse(parts[0], CultureInfo.InvariantCulture);
+                Type held = parts.Length > 1 ? FindType(parts[1].Trim()) : null;
                 Type element = ElementType(type);
                 IList list = type.IsArray ? (IList)Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(type);
                 for (int i = 0; i < count; i++)
                 {
                     object item = IsReference(element) ? Blank(element, owner, name + i, folder, MaxDepth)
                         : element.IsValueType ? Activator.CreateInstance(element) : Engine.SerializedInstance(element);
+                    GameObject holder = item is GameObject ? (GameObject)item : item is Component ? ((Component)item).gameObject : null;
+                    if (held != null && holder != null && holder.GetComponent(held) == null)
+                        Fill(holder.AddComponent(held), new Dictionary<string, string>(), folder, MaxDepth);
                     if (type.IsArray)
                         list[i] = item;
                     else

@@ -3,10 +3,12 @@ using LuaInterface;
 
 public class Lua_LuaCustomExportWrap
 {
-	public static void Register(LuaState L)
-	{
-		L.BeginStaticLibs("LuaCustomExport");
-		L.RegFunction("BindWindow", Lua.LuaCustomExport.BindWindow);
-		L.EndStaticLibs();
-	}
+    public static void Register(LuaState L)
+    {
+        L.BeginStaticLibs("LuaCustomExport");
+        L.RegFunction("CreatePlayer", Lua.LuaCustomExport.CreatePlayer);
+        L.RegFunction("CreateOtherPlayer", Lua.LuaCustomExport.CreateOtherPlayer);
+        L.RegFunction("BindWindow", Lua.LuaCustomExport.BindWindow);
+        L.EndStaticLibs();
+    }
 }
