@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Common;
 using ConfigData;
@@ -232,6 +233,42 @@ namespace Game.Tests
             chat.CurrentPrivateChatTarget = chat.RecentChatActorInfoList[0];
             var list = (RefList<ChatMessageBase>)typeof(ChatInterface).GetMethod("GetPrivateChatMessageList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chat, null);
             Assert.Equal(new[] { "meet at the gate" }, Texts(list));
+        }
+
+        // The chat as a run's Lua uses it (runs/chat.lua, README "UI") against the stand-in server: the empty
+        // message refused, the team message answered in the receive layout, a private message, the voice
+        // message recorded, sent, relayed by the server, fetched and played; at the next run, the private
+        // chat saved when the first left the game is noticed as soon as the main player is in.
+        [Fact]
+        public void TheRunsChatGoesThroughTheServerAndThePrivateChatComesBackAtTheNextRun()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            string runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"), File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua"))
+                + File.ReadAllText(Path.Combine(runs, "ui.lua")) + File.ReadAllText(Path.Combine(runs, "chat.lua")));
+            var outputs = new List<List<string>>();
+            var served = new List<string>();
+            for (int run = 0; run < 2; run++)
+            {
+                int port;
+                using (var server = Boot.Server(served, out port, Path.Combine(runs, "chat.packets")))
+                {
+                    File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"server.port\": " + port + "\n");
+                    outputs.Add(Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000" }).ToArray()));
+                    server.Kill();
+                    server.WaitForExit();
+                }
+            }
+
+            StateTests.InOrder(outputs[0], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: public send\tfalse\t2",
+                "chat: public send\ttrue\t2", "voice: recording\ttrue", "chat: public message\t2\tLin\thello-hero",
+                "chat: private message\t42\tLin\tmeet-at-the-gate", "voice: recorded\t3", "chat: public send\ttrue\t2",
+                "chat: public message\t2\thero\t<v_o_i_c_elen=3id=voice1/>voice", "voice: playing\ttrue", "voice: playing\tfalse");
+            Assert.DoesNotContain("chat: unread private chat from\t42\tLin", outputs[0].GetRange(0, outputs[0].IndexOf("chat: public send\tfalse\t2")));
+            StateTests.InOrder(outputs[1], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: unread private chat from\t42\tLin", "chat: public send\tfalse\t2");
+            Assert.DoesNotContain(outputs[0].Concat(outputs[1]), l => l.StartsWith("[Exception]"));
+            lock (served) Assert.Equal(4, served.Count(l => l.StartsWith("client sent 9 1")));
         }
 
         // Voice over GVoice: the recording is uploaded, its text comes back and the chat sends it as a voice

@@ -1,4 +1,4 @@
-// Stand-in for Tencent's GVoice SDK (gcloud_voice; native, not available here): called members only. A recording is a short silent clip, an upload a file in a local folder under the writable folder named by its id, a download a copy back; speech-to-text answers with a text. As in the SDK, results come through the events on Poll.
+// Stand-in for Tencent's GVoice SDK (gcloud_voice; native, not available here): called members only. A recording is a short silent clip, an upload a file in a local folder under the writable folder named by its id (voice1, voice2, ... in upload order), a download a copy back; speech-to-text answers with a text. As in the SDK, results come through the events on Poll.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -225,8 +225,8 @@ namespace gcloud_voice
             {
                 return (int)GCloudVoiceErr.GCLOUD_VOICE_PATH_ACCESS_ERR;
             }
-            string fileId = Guid.NewGuid().ToString("N");
             Directory.CreateDirectory(ServiceFolder);
+            string fileId = "voice" + (Directory.GetFiles(ServiceFolder).Length + 1);
             File.Copy(filePath, Path.Combine(ServiceFolder, fileId));
             m_Results.Enqueue(() =>
             {

@@ -15,6 +15,7 @@ function UiTry.OnWindowLoaded(name, go, abname)
         return
     end
     local window = Lua.UIManager.CreateWindow(go, 3, abname)
+    UiTry.window = window
     Lua.LuaCustomExport.BindWindow(window, UiTry)
     window:SetupMonoEvent(true, false, false, false)
     print("ui: window " .. name .. " created and bound")

@@ -16,6 +16,7 @@ public class Framework_ChatInterfaceWrap
 		L.RegFunction("EndRecord", EndRecord);
 		L.RegFunction("StartVoiceHand", StartVoiceHand);
 		L.RegFunction("Req_SendPrivateMsg", Req_SendPrivateMsg);
+		L.RegFunction("RefreshTongZhi", RefreshTongZhi);
 		L.RegFunction("__tostring", ToLua.op_ToString);
 		L.RegVar("Instance", get_Instance, null);
 		L.EndClass();
@@ -203,6 +204,22 @@ public class Framework_ChatInterfaceWrap
 			bool o = Framework.ChatInterface.Req_SendPrivateMsg(arg0);
 			LuaDLL.lua_pushboolean(L, o);
 			return 1;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int RefreshTongZhi(IntPtr L)
+	{
+		try
+		{
+			ToLua.CheckArgsCount(L, 1);
+			Framework.ChatInterface obj = (Framework.ChatInterface)ToLua.CheckObject<Framework.ChatInterface>(L, 1);
+			obj.RefreshTongZhi();
+			return 0;
 		}
 		catch (Exception e)
 		{
