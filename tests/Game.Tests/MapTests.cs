@@ -36,30 +36,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheEnterScenePacketLoadsTheShippedMapToSceneLoadEndAndAnUnshippedOneOnlyReportsItsError()
+        public void TheExampleRunLoadsTheShippedMapWalksTeleportsAndAnUnshippedMapOnlyReportsItsError()
         {
-            string file = Path.Combine(PersistentPath, "map.packets");
-            File.WriteAllLines(file, new[] { "wait-for 26 5", MainPlayer,
-                "20 1 ushort:0 ushort:1001 int:300 int:450 int:0 string:town string:Map_1001 int:1", "wait-for 20 10",
-                "20 1 ushort:0 ushort:1001 int:300 int:450 int:0 string:town string:Map_9999 int:1" });
             string game = Path.Combine(PersistentPath, "game");
             Directory.CreateDirectory(game);
             var served = new List<string>();
             int port;
-            using (var server = Boot.Server(served, out port, file))
+            using (var server = Boot.Server(served, out port, Path.Combine(Boot.RepositoryRoot(), "stubs", "GameServer", "map.packets")))
             {
                 Boot.Player(game, Boot.InstallRun);
                 File.WriteAllText(Path.Combine(game, "AppConfig.json"), "\"server.port\": " + port + "\n");
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(MapScenes).Concat(new[] { "--frames", "30000" }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(MapScenes).Concat(new[] { "--frames", "100000" }).ToArray());
 
                 StateTests.InOrder(output, "Lua: entering scene 1001 (town), map Map_1001", "Player: scene 'LoadScene' loaded",
                     "Player: scene 'Map_1001' loaded", "Lua: SCENE_LOAD_END\t1001\ttrue\t场景加载完成",
                     "Lua: map Map_1001 loaded: player at (3.00, 4.50) in area 1, way east open, camera at (-3.50, 8.71, -2.00)",
+                    "Lua: area trigger 7, state 1: player at (7.60, 4.50) in area 1, way east blocked, camera at (-0.76, 8.71, -2.00)",
+                    "Lua: area trigger 7, state 3: player at (13.00, 10.00) in area 2, way east open, camera at (6.50, 8.71, 3.50)",
                     "Lua: entering scene 1001 (town), map Map_9999",
-                    "Lua: SCENE_LOAD_END\t1001\tfalse\t解析配置文件出错:scenemap/Map_9999/config.ab", "Player: stopped after 30000 frames");
+                    "Lua: SCENE_LOAD_END\t1001\tfalse\t解析配置文件出错:scenemap/Map_9999/config.ab", "Player: stopped after 100000 frames");
                 // the shipped map's files read back without a complaint; the missing one is the only error
                 Assert.Equal(new[] { "[Error] AssetBundleCacheManager: no file found for scenemap/Map_9999/config.ab", "[Error] 解析配置文件出错:scenemap/Map_9999/config.ab" },
-                    output.Where(l => l.StartsWith("[Error]")));
+                    output.Where(l => l.StartsWith("[Error]") || l.StartsWith("[Exception]")));
                 Assert.True(Boot.WaitUntil(() => { lock (served) return served.Contains("client sent 20 10 (0 bytes)"); }));
                 server.Kill();
                 server.WaitForExit();
