@@ -131,6 +131,10 @@ namespace Game.Tests
             float distance;
             Assert.Equal(AvoidResult.eOK, PlayerAvatarControl.PlayerAvatar.AvoidObstacleOnDirection(Vector3.right, out stop, out distance));
             Assert.InRange(stop.x, 11.9f, 12f);
+            // a walk by path to beyond the gate ends where the path meets it
+            PlayerAvatarControl.PlayerAvatar.CommandWalk(new Vector3(15f, 0f, 4.5f));
+            Engine.Run(200);
+            Assert.Equal(new Vector3(12f, 0f, 4.5f), PlayerAvatarControl.PlayerAvatar.transform.position);
 
             Serve("20 11 int:1 char:0");
             Assert.True(Helpers.MapHelper.HasPath2D(3f, 4.5f, 15.5f, 4.5f));
