@@ -53,6 +53,10 @@ namespace Game.Tests
             }
             Directory.CreateDirectory(Path.Combine(persistentPath, "config/rawdata"));
             file.EndWrite(Path.Combine(persistentPath, "config/rawdata/entityscriptoptions.bytes"));
+            // an earlier test's game may have read the table already: these rows replace its
+            IRawDataCollection table;
+            if (RawDataConfig.s_RawDataDictAll.TryGetValue("config/rawdata/entityscriptoptions", out table))
+                table.ReadAll();
         }
 
         public override void Dispose()
