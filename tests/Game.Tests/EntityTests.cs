@@ -1,128 +1,31 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using ConfigData;
 using Framework;
+using GameEffects;
 using GameLogic;
+using GameState;
 using NetWorkUnit;
-using PoolSystem;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
 {
-    // The entities the server spawns, moves, teleports, updates and kills, through the game's packet handlers.
+    // The world that the server's packets drive, as a user runs it: the Player's start to the game state against
+    // the stand-in server playing the packets (Main.lua creates the creatures and prints their events); and the
+    // rules of a creature's parts in a world that the loading brings in.
     public class EntityTests : EngineTest
     {
-        const long Wolf = 100;
-        readonly List<string> errors = new List<string>();
+        const string MainPlayer = "0 3 int64:1001 ushort:0 int:30 uint64:5000 int:800 uint:600 uint64:5000 uint:800 int:120 int:60 int:100 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:1 int:1 uint64:0 uint:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:0 string:hero int:3 int:1 int:1000 int:1000 int:0 int:0 int:1";
+        const string Wolf = "0 2 int64:3001 int:1 int:7 string:wolf int:1200 int:1000 int:0 int:0 int:0 int:0 int:5 uint64:100 uint64:100 uint:300 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0";
 
-        public EntityTests()
-        {
-            RawDataConfig.s_RootPath = PersistentPath + "/";
-            Application.logMessageReceived += OnLog;
-            WriteEntityOptions(PersistentPath);
-        }
-
-        // entityscriptoptions rows for the types the tests spawn (the game reads the table once): made in C#,
-        // spawn steps components/property/AI/finish, 3 command layers, 2D collider.
-        internal static void WriteEntityOptions(string persistentPath)
-        {
-            var types = new[] { eEntityType.eMonster, eEntityType.eDROP_OBJECT };
-            RawFile file = new RawFile();
-            file.StartWrite(256);
-            RawFileWritter.Write(file, entityscriptoptions.CRC);
-            RawFileWritter.Write(file, 14);
-            RawFileWritter.Write(file, types.Length);
-            foreach (eEntityType type in types)
-            {
-                RawFileWritter.Write(file, (int)type);
-                RawFileWritter.Write(file, false);
-                foreach (int[] list in new[] { new int[0], new[] { 1, 1, 0, 1, 0, 1 } })
-                {
-                    RawFileWritter.Write(file, list.Length);
-                    Array.ForEach(list, i => RawFileWritter.Write(file, i));
-                }
-                foreach (object cell in new object[] { 3, true, false, 0, 0, 0, 0, 0, 0, 0 })
-                {
-                    if (cell is bool b) RawFileWritter.Write(file, b); else RawFileWritter.Write(file, (int)cell);
-                }
-            }
-            Directory.CreateDirectory(Path.Combine(persistentPath, "config/rawdata"));
-            file.EndWrite(Path.Combine(persistentPath, "config/rawdata/entityscriptoptions.bytes"));
-        }
-
-        public override void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            base.Dispose();
-        }
-
-        // Errors other than the missing monster table (the monster's art/stat row is not shipped).
-        void OnLog(string condition, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception || (type == LogType.Error && !condition.Contains("monster")))
-            {
-                errors.Add(condition);
-            }
-        }
-
-        // The managers' object as the game scene holds it; StartupApplication's steps but the art model config.
-        internal static EntityManager World()
-        {
-            new GameObject("GameModeManager").AddComponent<GameState.GameModeManager>();
-            var go = new GameObject("Managers");
-            go.SetActive(false);
-            go.AddComponent<GameState.Command.CommandPool>();
-            var pools = go.AddComponent<ContainerObjectPoolManager>();
-            typeof(ContainerObjectPoolManager).GetField("EntityPool", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pools, EntityPool.GetInstance());
-            var em = go.AddComponent<EntityManager>();
-            em.m_inputMainPlane = go.AddComponent<BoxCollider>();
-            go.SetActive(true);
-            em.mClientEntityMgr = go.AddComponent<ClientEntityManager>();
-            em.mClientEntityMgr.Init(em.mEntityChechRadiu, em.mEntityChechDeltaTime);
-            EntityPool.GetInstance().TRPoolTransform = em.entityRoot;
-            return em;
-        }
-
-        // A monster spawned as NetWorkProtocolParser does for a server spawn packet: 3 m/s, 100 of 100 HP.
-        static Creature Spawn()
-        {
-            var attr = new monster_attr();
-            attr.handle = Wolf;
-            attr.type = (int)eEntityType.eMonster;
-            attr.name = "wolf";
-            attr.id = 7;
-            attr.SetUInt((int)creature_def.P_SPEED, 300, false);
-            attr.maxHP = 100;
-            attr.hp = 100;
-            // The attribute types the protocol description gives NetWorkProtocolParser for a monster.
-            typeof(NetAttributeBase).GetField("_typelookup", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(attr, new Dictionary<int, int> { { (int)creature_def.P_HP, (int)NetWorkProtocolParser.eDataType.UInt64 } });
-            Creature cc = EntityManager.CreateNonPlayer(attr);
-            EntityManager.SpawnAndAddCreature(cc, attr, attr.type, -1);
-            Engine.Step();
-            return cc;
-        }
-
-        static NetPacket Packet(byte msg, long handle, params int[] ints)
-        {
-            var p = new NetPacket();
-            p.Reset(0, msg, 0);
-            p.WriteInt64(handle);
-            Array.ForEach(ints, p.WriteInt);
-            return p;
-        }
-
-        // The game as a user starts it (install run, then the loading run to the game state) against the
-        // stand-in server playing `packets` once the client is in the game state; the Player's lines.
-        List<string> Play(int frames, params string[] packets)
+        // The install run, then the loading run to the game state against the stand-in server, which plays
+        // `packets` once the client has asked for the server time; the Player's lines.
+        List<string> Play(params string[] packets)
         {
             string file = Path.Combine(PersistentPath, "run.packets");
-            File.WriteAllLines(file, new[] { "wait-for 26 5" }.Concat(packets));
+            File.WriteAllLines(file, new[] { "wait-for 26 5" }.Concat(packets).Concat(new[] { "wait 300" }));
             string game = Path.Combine(PersistentPath, "game");
             Directory.CreateDirectory(game);
             var served = new List<string>();
@@ -131,7 +34,7 @@ namespace Game.Tests
             {
                 Boot.Player(game, Boot.InstallRun);
                 File.WriteAllText(Path.Combine(game, "AppConfig.json"), "\"server.port\": " + port + "\n");
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", frames.ToString() }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", "60000" }).ToArray());
                 server.Kill();
                 server.WaitForExit();
                 return output;
@@ -139,93 +42,151 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheMainPlayerFromTheServerIsCreatedThroughLuaAtItsPosition()
+        public void TheServersCreaturesComeOutAsTheirClassesTakeItsChangesAndLeaveOnRemoval()
         {
-            List<string> output = Play(20000,
-                "0 3 int64:1001 ushort:0 int:30 uint64:5000 int:800 uint:600 uint64:5000 uint:800 int:120 int:60 int:100 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:1 int:1 uint64:0 uint:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:0 string:hero int:3 int:1 int:1250 int:-400 int:0 int:0 int:1");
+            List<string> output = Play(MainPlayer,
+                "0 4 int64:2001 int:2 int:2 string:rival int:1300 int:1000 int:0 int:0 int:0 int:0 int:28 uint64:4000 uint64:4000 uint:600 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:2 int:2 uint:0 uint:0 uint:0 int:0 int:1 string: uchar:0 uchar:0",
+                Wolf,
+                "0 2 int64:3004 int:1 int:7 string:bat int:7000 int:7000 int:0 int:0 int:0 int:0 int:5 uint64:100 uint64:100 uint:300 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
+                "0 2 int64:3002 int:6 int:1 string:elder int:900 int:1000 int:0 int:0 int:0 int:0 int:1 uint64:100 uint64:100 uint:0 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
+                "0 2 int64:3003 int:4 int:1 string:pup int:1000 int:900 int:0 int:0 int:0 int:0 int:1 uint64:100 uint64:100 uint:600 int:0 int:0 int64:1001 uint:1 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
+                "15 2 int64:4001 int:0 int:1100 int:1100 int:0 int:0 uint:0 int:-1 int:100 int:60",
+                "0 6 int64:3001 uchar:2 uchar:8 uint:40 uchar:0 uint:0",
+                "0 7 uchar:1 uchar:54 uint:1",
+                "4 1 int64:3001 int64:1001 int64:9001 int:501 int:30000 ushort:0 uchar:1 uchar:1 uchar:0",
+                "4 2 int64:3001 int64:9001",
+                "4 3 int64:9999 uchar:1",
+                "0 99 int:0",
+                "0 5 int64:3001",
+                "0 5 int64:3002");
 
-            StateTests.InOrder(output, "Lua: state eGame", "Lua: main player hero (GameLogic.PlayerAvatar) at (12.5, 0, -4)");
+            StateTests.InOrder(output, "Lua: state eGame",
+                "Lua: spawned hero (GameLogic.PlayerAvatar) at (10, 0, 10)",
+                "Lua: spawned rival (GameLogic.OtherPlayer) at (13, 0, 10)",
+                "Lua: spawned wolf (GameLogic.Monster) at (12, 0, 10)",
+                "Lua: spawned bat (GameLogic.Monster) at (70, 0, 70), culled",
+                "Lua: spawned elder (type 6) at (9, 0, 10)",
+                "Lua: spawned pup (GameLogic.PlayerPet) at (10, 0, 9)",
+                "Lua: spawned dropitem (type 22) at (11, 0, 11)",
+                "Lua: wolf attribute 8: 100 -> 40",
+                "Lua: hero attribute 54: 0 -> 1",
+                "Lua: wolf buff 501 added (handle 9001)",
+                "Lua: wolf buff 501 removed (handle 9001)",
+                "Recv_DelOneTypeBuffer====>>>>>>>>>>eHandle:9999 bufferType:1",
+                "[Warning] Unhandled Protocl sysID = 0 funcID = 99",
+                "Lua: wolf removed",
+                "Lua: elder removed",
+                "Player: stopped after 60000 frames");
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
         }
 
         [Fact]
-        public void SpawnedMonsterJoinsTheWorldAndRemovalParksItInThePoolForTheNext()
+        public void TheMovePacketWalksTheMonsterToItsTargetOverFramesAndATeleportPlacesItAtOnce()
         {
-            EntityManager em = World();
-            Creature wolf = Spawn();
-            Creature found;
-            Assert.True(em.FindEntity(Wolf, out found));
-            Assert.Same(wolf, found);
-            Assert.Same(em.entityRoot, wolf.transform.parent);
-            Assert.Equal(Wolf, EntityManager.GetAttr(Wolf).handle);
+            List<string> output = Play(MainPlayer, Wolf,
+                "0 9 int64:3001 int:0 int:0 int:1500 int:1400",
+                "wait 300",
+                "0 27 int64:3001 ushort:0 int:1100 int:1200 ushort:180 uchar:1");
 
-            GameInterface.Recv_RemoveEntity(Packet(5, Wolf));
+            StateTests.InOrder(output, "Lua: spawned wolf (GameLogic.Monster) at (12, 0, 10)",
+                "Lua: wolf walks from (12, 0, 10) to (15, 0, 14)",
+                "Lua: wolf arrives at (15, 0, 14) after 1.6 s",
+                "Lua: wolf teleported to (11, 0, 12)");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        }
+
+        // A wolf spawned by the parser's C# path (EntityManager.CreateNonPlayer) in the world of the loading.
+        static Creature SpawnWolf()
+        {
+            var attr = new monster_attr();
+            attr.handle = 3001;
+            attr.type = 1;
+            attr.id = 7;
+            attr.name = "wolf";
+            attr.x = 1200;
+            attr.y = 1000;
+            Creature wolf = EntityManager.CreateNonPlayer(attr);
+            EntityManager.SpawnAndAddCreature(wolf, attr, attr.type, -1);
             Engine.Step();
-            Assert.False(em.FindEntity(Wolf, out found));
-            Assert.Null(EntityManager.GetAttr(Wolf));
-            Assert.Same(wolf, Spawn());
-            Assert.Empty(errors);
+            return wolf;
         }
 
-        [Fact]
-        public void MovePacketWalksTheCreatureToItsTargetOverFrames()
+        static NetPacket Packet(byte sys, byte msg, long handle)
         {
-            World();
-            Creature wolf = Spawn();
-            GameInterface.Recv_EntityMove(Packet(9, Wolf, 0, 0, 300, 400));
-            Engine.Run(30);
-            Assert.True(wolf.IsMoving);
-            Assert.InRange(wolf.transform.position.x, 1.7f, 1.9f);
-            Assert.InRange(wolf.transform.position.z, 2.3f, 2.5f);
-
-            Engine.Run(30);
-            Assert.False(wolf.IsMoving);
-            Assert.Equal(new Vector3(3, 0, 4), wolf.transform.position);
-            Assert.Empty(errors);
+            var p = new NetPacket();
+            p.Reset(sys, msg, 0);
+            p.WriteInt64(handle);
+            return p;
         }
 
-        [Fact]
-        public void TeleportPacketStopsTheWalkAndPlacesTheCreatureAtOnce()
+        static string[] Effects(Creature creature)
         {
-            World();
-            Creature wolf = Spawn();
-            GameInterface.Recv_EntityMove(Packet(9, Wolf, 0, 0, 3000, 0));
-            Engine.Run(5);
-
-            NetPacket p = Packet(27, Wolf);
-            p.WriteUShort(0);
-            p.WriteInt(-1250);
-            p.WriteInt(800);
-            p.WriteUShort(90);
-            p.WriteByte(1);
-            GameInterface.Recv_EntityTeleport(p);
-            Assert.Equal(new Vector3(-12.5f, 0, 8), wolf.transform.position);
-            Assert.False(wolf.IsMoving);
-            Engine.Run(10);
-            Assert.Equal(new Vector3(-12.5f, 0, 8), wolf.transform.position);
-            Assert.Empty(errors);
+            return creature.GetComponentsInChildren<EffectObject>().Select(e => e.GetComponentInChildren<ParticleSystemController>().name).ToArray();
         }
 
+        // StateEffectManager: a buff's effect (buffconfig) shows on the creature while the creature has the buff,
+        // an effect turned on by id plays once however often it is asked for, and all go with StopAllEffect.
         [Fact]
-        public void AttributePacketUpdatesTheStoredAttrAndAKilledCreatureRefusesToWalk()
+        public void ABuffsEffectShowsWhileTheCreatureHasItAndAnEnabledEffectPlaysOnce()
         {
-            World();
-            Creature wolf = Spawn();
-            ulong old = 0, now = 0;
-            EntityManager.GetAttr(Wolf).OnUlongChangeEvent.AddListener((key, n, o) => { now = n; old = o; });
+            try
+            {
+                Boot.Run(300);
+                Creature wolf = SpawnWolf();
+                NetPacket add = Packet(4, 1, 3001);
+                add.WriteInt64(1001);
+                add.WriteInt64(9001);
+                add.WriteInt(501);
+                add.WriteInt(30000);
+                add.WriteUShort(0);
+                add.WriteByte(1);
+                add.WriteByte(1);
+                add.WriteByte(0);
+                BufferControl.Recv_AddBuffer(add);
+                Engine.Run(5);
+                Assert.Equal(new[] { "effects/shield.ab(Clone)" }, Effects(wolf));
 
-            NetPacket p = Packet(6, Wolf);
-            p.WriteByte(2);
-            p.WriteByte((byte)creature_def.P_HP);
-            p.WriteUInt(0);
-            p.WriteByte(0);
-            p.WriteUInt(0);
-            GameInterface.Recv_NPCAttributeChanged(p);
-            Assert.Equal(100UL, old);
-            Assert.Equal(0UL, now);
-            Assert.True(wolf.IsDead);
-            Assert.Equal(eWalkCommandResult.eError, wolf.CommandWalk(new Vector3(5, 0, 5)));
-            Assert.Empty(errors);
+                NetPacket remove = Packet(4, 2, 3001);
+                remove.WriteInt64(9001);
+                BufferControl.Recv_DelOneBuffer(remove);
+                Engine.Run(5);
+                Assert.Empty(Effects(wolf));
+
+                wolf.stateEffect.EnableEffect(1005, 0, null);
+                wolf.stateEffect.EnableEffect(1005, 0, null);
+                Engine.Run(5);
+                Assert.Equal(new[] { "effects/dust.ab(Clone)" }, Effects(wolf));
+                wolf.stateEffect.StopAllEffect();
+                Engine.Run(5);
+                Assert.Empty(Effects(wolf));
+            }
+            finally
+            {
+                Boot.Clear();
+            }
+        }
+
+        // A removed creature is parked in the entity pool, and the next spawn of its kind takes it back.
+        [Fact]
+        public void RemovalParksTheCreatureInThePoolForTheNextSpawn()
+        {
+            try
+            {
+                Boot.Run(300);
+                Creature wolf = SpawnWolf();
+                Creature found;
+                Assert.True(EntityManager.Instance.FindEntity(3001, out found));
+
+                GameInterface.Recv_RemoveEntity(Packet(0, 5, 3001));
+                Engine.Step();
+                Assert.False(EntityManager.Instance.FindEntity(3001, out found));
+                Assert.Null(EntityManager.GetAttr(3001));
+                Assert.Same(wolf, SpawnWolf());
+            }
+            finally
+            {
+                Boot.Clear();
+            }
         }
     }
 }

@@ -5,9 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using ConfigData;
 using GameCore;
-using GameLogic;
 using NetWorkUnit;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -102,21 +100,6 @@ namespace Game.Tests
 
             Assert.True(PumpUntil(() => state["got"] != null));
             Assert.Equal("250/1/42/你好", state["got"]);
-        }
-
-        [Fact]
-        public void ServerDropPacketComesOutAsADropObject()
-        {
-            EntityTests.WriteEntityOptions(PersistentPath);
-            EntityManager em = EntityTests.World();
-            StartParser(StartServer("15 2 int64:4001 int:5 int:300 int:400 int:7 int:0 uint:0 int:0 int:2 int:60"));
-            Creature drop = null;
-
-            Assert.True(PumpUntil(() => em.FindEntity(4001, out drop)));
-            Assert.IsType<DropObject>(drop);
-            Assert.Equal(eEntityType.DropObject, drop.EntityType);
-            Assert.Equal("dropitem", drop.EntityAttr.name);
-            Assert.Equal(new[] { 5, 300, 400, 7, 2, 60 }, new[] { drop.EntityAttr.id, drop.EntityAttr.x, drop.EntityAttr.y, drop.EntityAttr.drop_monster_id, drop.EntityAttr.drop_count, drop.EntityAttr.drop_timeout });
         }
 
         // The game's Lua machine and NetWorkProtocolParser with the shipped protocols, connected to the server.

@@ -50,28 +50,94 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
--- The world: the players' spawn packets (0/3 the main player, 0/4 another player; the parser creates
--- the other entities itself) create their creatures through the C# entries meant for Lua, each with a
--- table of its own that C# calls on the creature's events. World.entities: the tables by handle.
+-- The world: the spawn packets that the parser hands to Lua (entityscriptoptions' createEntityInLua:
+-- 0/3 the main player, 0/4 another player, 0/2 a monster, NPC or pet, 15/2 a drop) create their
+-- creatures through the C# entries meant for Lua, each with a table of its own (World.entities, by
+-- handle) whose functions C# calls on the creature's events (entityscriptoptions' events).
 World = { entities = {} }
+local Entity = {}
+Entity.__index = Entity
 
-local function CreateMainPlayer(handle, name, id, type, attr)
-    local entity = { handle = handle, name = name }
-    Lua.EntityInterface.SetPlayerAvatarAttr(attr)
-    entity.id = Lua.LuaCustomExport.CreatePlayer(attr, type, type, -1, entity)
-    local player = Lua.EntityInterface.GetPlayerAvatar(entity.id)
-    Lua.EntityInterface.SetPlayerAvatar(player)
-    local at = Lua.EntityInterface.Creature_GetPosition3D(entity.id)
-    print(string.format("Lua: main player %s at (%g, %g, %g)", player:ToString(), at.x, at.y, at.z))
+local function At(v)
+    return string.format("(%g, %g, %g)", v.x, v.y, v.z)
+end
+
+function Entity:OnCommandMoveStart(type, from, to)
+    self.walking = UnityEngine.Time.time
+    print("Lua: " .. self.name .. " walks from " .. At(from) .. " to " .. At(to))
+end
+
+function Entity:OnCommandMoveEnd(type, at)
+    print(string.format("Lua: %s arrives at %s after %.1f s", self.name, At(at), UnityEngine.Time.time - self.walking))
+end
+
+function Entity:OnCommandMoveStop(type, nextType, at)
+    print("Lua: " .. self.name .. " stops at " .. At(at))
+end
+
+function Entity:OnAttrChange(key, new, old)
+    print("Lua: " .. self.name .. " attribute " .. key .. ": " .. tostring(old) .. " -> " .. tostring(new))
+    return 0
+end
+
+local BuffEvents = { [1] = "added", [0] = "updated", [-1] = "removed", [-255] = "cleared" }
+
+function Entity:OnBuffEvent(event, handle, id)
+    print("Lua: " .. self.name .. " buff " .. tostring(id) .. " " .. BuffEvents[event] .. " (handle " .. tostring(handle) .. ")")
+end
+
+-- eAbnormalConditions.eTeleported: set while the creature is placed at once.
+function Entity:OnAbnormalChange(condition, on)
+    if condition == 5 and not on then
+        print("Lua: " .. self.name .. " teleported to " .. At(Lua.EntityInterface.Creature_GetPosition3D(self.id)))
+    end
+end
+
+function Entity:OnRemove()
+    print("Lua: " .. self.name .. " removed")
+    World.entities[self.key] = nil
+end
+
+-- The C# objects that the entries for Lua return, by entity type.
+local Getters = { [1] = "GetMonster", [2] = "GetOtherPlayer", [3] = "GetPlayerAvatar", [4] = "GetOtherPet", [21] = "GetPlayerPet" }
+local Creators = { [2] = "CreateOtherPlayer", [3] = "CreatePlayer" }
+
+local function Spawn(handle, name, id, type, attr, key)
+    local entity = setmetatable({ handle = handle, name = name, key = key }, Entity)
+    if type == 3 then
+        Lua.EntityInterface.SetPlayerAvatarAttr(attr)
+    end
+    entity.id = Lua.LuaCustomExport[Creators[type] or "CreateNPC"](attr, type, type, -1, entity)
+    local getter = Getters[type]
+    local creature = getter and Lua.EntityInterface[getter](entity.id)
+    if type == 3 then
+        Lua.EntityInterface.SetPlayerAvatar(creature)
+        -- Monsters beyond 20 m of the main player are culled (hidden), 16 shown at most.
+        Lua.EntityInterface.EntityCullManager_SetMonsterCullRule("world", true, 20, 16, nil)
+    end
+    -- A creature prints as "name (class)"; the entries for Lua return no NPC or drop: their type is printed.
+    local class = creature and tostring(creature):match("%(([^()]*)%)$") or "type " .. type
+    local culled = creature and creature.IsCulled and ", culled" or ""
+    print("Lua: spawned " .. name .. " (" .. class .. ") at " .. At(Lua.EntityInterface.Creature_GetPosition3D(entity.id)) .. culled)
     return entity
 end
 
-local WorldSpawns = { [3] = CreateMainPlayer }
+-- GameInterface reports a creature's death (0/35) with its handle.
+local function OnDead(args)
+    local handle = tostring(args:GetValue(0))
+    print("Lua: " .. (World.entities[handle] and World.entities[handle].name or handle) .. " dies")
+end
+
+local WorldSpawns = { ["0/2"] = Spawn, ["0/3"] = Spawn, ["0/4"] = Spawn, ["15/2"] = Spawn }
+
+function World.Start()
+    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.ECS_DEAD, OnDead)
+end
 
 function World.OnRecvPacket(sid, pid, handle, name, id, type, attr, key)
-    local spawn = sid == 0 and WorldSpawns[pid]
+    local spawn = WorldSpawns[sid .. "/" .. pid]
     if spawn then
-        World.entities[key] = spawn(handle, name, id, type, attr)
+        World.entities[key] = spawn(handle, name, id, type, attr, key)
     end
 end
 
@@ -326,4 +392,5 @@ function Main()
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.OnLevelChanged, OnLevelChanged)
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.SCENE_LOAD_END, OnSceneLoadEnd)
     StartNetwork()
+    World.Start()
 end

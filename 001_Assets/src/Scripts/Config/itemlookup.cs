@@ -17,7 +17,7 @@ namespace ConfigData{
 		{
 			get
 			{
-				return 3;
+				return 4;
 			}
 		}
 		public static int SPLITTER

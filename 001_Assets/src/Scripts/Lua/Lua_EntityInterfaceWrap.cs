@@ -9,12 +9,16 @@ public class Lua_EntityInterfaceWrap
         L.RegFunction("SetPlayerAvatarAttr", SetPlayerAvatarAttr);
         L.RegFunction("SetPlayerAvatar", SetPlayerAvatar);
         L.RegFunction("GetPlayerAvatar", GetPlayerAvatar);
-        L.RegFunction("Creature_GetPosition3D", Creature_GetPosition3D);
+        L.RegFunction("GetOtherPlayer", GetOtherPlayer);
+        L.RegFunction("GetMonster", GetMonster);
+        L.RegFunction("GetOtherPet", GetOtherPet);
         L.RegFunction("GetPlayerPet", GetPlayerPet);
+        L.RegFunction("Creature_GetPosition3D", Creature_GetPosition3D);
         L.RegFunction("PlayerAvatar_StartAIModule", PlayerAvatar_StartAIModule);
         L.RegFunction("PlayerAvatar_StopAIModule", PlayerAvatar_StopAIModule);
         L.RegFunction("PlayerAvatar_StartNormalAttack", PlayerAvatar_StartNormalAttack);
         L.RegFunction("Creature_StartAI", Creature_StartAI);
+        L.RegFunction("EntityCullManager_SetMonsterCullRule", EntityCullManager_SetMonsterCullRule);
         L.EndStaticLibs();
     }
 
@@ -68,13 +72,47 @@ public class Lua_EntityInterfaceWrap
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int Creature_GetPosition3D(IntPtr L)
+    static int GetOtherPlayer(IntPtr L)
     {
         try
         {
             ToLua.CheckArgsCount(L, 1);
             int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
-            UnityEngine.Vector3 o = Lua.EntityInterface.Creature_GetPosition3D(arg0);
+            GameLogic.OtherPlayer o = Lua.EntityInterface.GetOtherPlayer(arg0);
+            ToLua.Push(L, o);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int GetMonster(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 1);
+            int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+            GameLogic.Monster o = Lua.EntityInterface.GetMonster(arg0);
+            ToLua.Push(L, o);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int GetOtherPet(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 1);
+            int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+            GameLogic.OtherPet o = Lua.EntityInterface.GetOtherPet(arg0);
             ToLua.Push(L, o);
             return 1;
         }
@@ -92,6 +130,23 @@ public class Lua_EntityInterfaceWrap
             ToLua.CheckArgsCount(L, 1);
             int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
             GameLogic.PlayerPet o = Lua.EntityInterface.GetPlayerPet(arg0);
+            ToLua.Push(L, o);
+            return 1;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int Creature_GetPosition3D(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 1);
+            int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+            UnityEngine.Vector3 o = Lua.EntityInterface.Creature_GetPosition3D(arg0);
             ToLua.Push(L, o);
             return 1;
         }
@@ -178,6 +233,26 @@ public class Lua_EntityInterfaceWrap
             bool o = Lua.EntityInterface.Creature_StartAI(arg0, arg1, arg2);
             LuaDLL.lua_pushboolean(L, o);
             return 1;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int EntityCullManager_SetMonsterCullRule(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 5);
+            string arg0 = ToLua.CheckString(L, 1);
+            bool arg1 = LuaDLL.luaL_checkboolean(L, 2);
+            int arg2 = (int)LuaDLL.luaL_checknumber(L, 3);
+            int arg3 = (int)LuaDLL.luaL_checknumber(L, 4);
+            string arg4 = ToLua.CheckString(L, 5);
+            Lua.EntityInterface.EntityCullManager_SetMonsterCullRule(arg0, arg1, arg2, arg3, arg4);
+            return 0;
         }
         catch (Exception e)
         {

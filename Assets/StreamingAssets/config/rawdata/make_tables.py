@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
-# Builds the binary config tables (<name>.bytes) from their text sources (<name>.txt) in this folder,
-# in the layout ConfigData.RawDataDictionary reads: column CRC (string), column count (int), row count (int),
+# Builds the binary config tables (<name>.bytes) from their text sources (<name>.txt) in this folder and in
+# ../lookup, in the layout ConfigData.RawDataDictionary reads: column CRC (string), column count (int), row count (int),
 # then the rows column by column. Numbers are little-endian; a string is its UTF-8 byte count then the bytes;
 # a bool is one byte; a list is its count then its items.
 #
@@ -89,5 +89,6 @@ def build(source):
 
 if __name__ == '__main__':
     here = os.path.dirname(os.path.abspath(__file__))
-    for source in sorted(sys.argv[1:] or glob.glob(os.path.join(here, '*.txt'))):
+    lookup = os.path.join(here, '..', 'lookup', '*.txt')
+    for source in sorted(sys.argv[1:] or glob.glob(os.path.join(here, '*.txt')) + glob.glob(lookup)):
         build(source)

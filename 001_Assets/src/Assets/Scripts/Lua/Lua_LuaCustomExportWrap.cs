@@ -8,6 +8,7 @@ public class Lua_LuaCustomExportWrap
         L.BeginStaticLibs("LuaCustomExport");
         L.RegFunction("CreatePlayer", Lua.LuaCustomExport.CreatePlayer);
         L.RegFunction("CreateOtherPlayer", Lua.LuaCustomExport.CreateOtherPlayer);
+        L.RegFunction("CreateNPC", Lua.LuaCustomExport.CreateNPC);
         L.EndStaticLibs();
     }
 }

@@ -9,11 +9,12 @@ namespace ConfigData{
 		public List<List<List<int>>> descParam;
 		public int buffType;
 		public int groupId;
+		public int effect;
 		public static int MAXKEY
 		{
 			get
 			{
-				return 7;
+				return 8;
 			}
 		}
 		public static int SPLITTER
@@ -27,7 +28,7 @@ namespace ConfigData{
 		{
 			get 
 			{
-				return "5791e3f821b94175325bccc7cd2867cc";
+				return "29f5dc903bd3ae1cccfd351d15ff8dc0";
 			}
 		}
 		public override bool Read( RawFile file )
@@ -39,6 +40,7 @@ namespace ConfigData{
 			descParam = RawFileReader.List_List_List_intRead( file );
 			buffType = RawFileReader.intRead( file );
 			groupId = RawFileReader.intRead( file );
+			effect = RawFileReader.intRead( file );
 			return true;
 		}
 	}

@@ -8,6 +8,7 @@ public class GameLogic_CreatureWrap
 		L.BeginClass(typeof(GameLogic.Creature), typeof(GameLogic.SceneObject));
 		L.RegFunction("CommandServerSkill", CommandServerSkill);
 		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("IsCulled", get_IsCulled, null);
 		L.EndClass();
 	}
 
@@ -32,6 +33,24 @@ public class GameLogic_CreatureWrap
 		catch (Exception e)
 		{
 			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int get_IsCulled(IntPtr L)
+	{
+		object o = null;
+		try
+		{
+			o = ToLua.ToObject(L, 1);
+			GameLogic.Creature obj = (GameLogic.Creature)o;
+			bool ret = obj.IsCulled;
+			LuaDLL.lua_pushboolean(L, ret);
+			return 1;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e, o, "attempt to index IsCulled on a nil value");
 		}
 	}
 }

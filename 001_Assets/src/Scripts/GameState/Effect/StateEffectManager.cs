@@ -14,6 +14,7 @@ namespace GameState.Effect
         private readonly Dictionary<long, buffconfig> mBuffs = new Dictionary<long, buffconfig>();
         private readonly List<int> mFinished = new List<int>();
         private readonly Dictionary<long, int> mEnabledEffects = new Dictionary<long, int>();
+        private readonly Dictionary<long, int> mBuffEffects = new Dictionary<long, int>();
 
         public Creature owner
         {
@@ -94,12 +95,18 @@ namespace GameState.Effect
             {
                 return;
             }
+            StopPlayed(mBuffEffects, handle);
             mBuffs[handle] = config;
+            if (config.effect > 0 && mCreature != null)
+            {
+                mBuffEffects[handle] = Framework.EffectInterface.PlayEffect_Creature_Transform(mCreature, config.effect, Framework.eEffectLODLevel.EffectLOD0, true, null, false);
+            }
         }
 
         public void EndBuff(long handle)
         {
             mBuffs.Remove(handle);
+            StopPlayed(mBuffEffects, handle);
             mFinished.Clear();
             foreach (var kv in mEffects)
             {
@@ -122,13 +129,25 @@ namespace GameState.Effect
             }
             mEffects.Clear();
             mBuffs.Clear();
-            mEnabledEffects.Clear();
+            foreach (var played in new[] { mEnabledEffects, mBuffEffects })
+            {
+                foreach (int effect in played.Values)
+                {
+                    Framework.EffectInterface.StopEffect(effect);
+                }
+                played.Clear();
+            }
         }
 
-        // Turns on the state effect with this id at the given detail level (args: its parameters).
+        // Plays the effect with this id (effectconfig) on the creature at the given detail level, in place of
+        // the one of that id it played before.
         public void EnableEffect(long id, int lodLevel, List<int> args)
         {
-            mEnabledEffects[id] = lodLevel;
+            StopPlayed(mEnabledEffects, id);
+            if (mCreature != null)
+            {
+                mEnabledEffects[id] = Framework.EffectInterface.PlayEffect_Creature_Transform(mCreature, (int)id, lodLevel, true, null, false);
+            }
         }
 
 
@@ -174,6 +193,16 @@ namespace GameState.Effect
             }
             effect.SetParams(duration);
             StartEffect(effect);
+        }
+
+        private static void StopPlayed(Dictionary<long, int> played, long key)
+        {
+            int effect;
+            if (played.TryGetValue(key, out effect))
+            {
+                played.Remove(key);
+                Framework.EffectInterface.StopEffect(effect);
+            }
         }
 
         private void StopSlot(int slot)
