@@ -8,6 +8,8 @@ public class Framework_GameInterfaceWrap
 		L.BeginClass(typeof(Framework.GameInterface), typeof(System.Object));
 		L.RegFunction("SetupMapCamera", SetupMapCamera);
 		L.RegFunction("GetMainCamera", GetMainCamera);
+		L.RegFunction("SendSystemNotify", SendSystemNotify);
+		L.RegFunction("SendPlayerNotify", SendPlayerNotify);
 		L.RegFunction("__tostring", ToLua.op_ToString);
 		L.EndClass();
 	}
@@ -38,6 +40,38 @@ public class Framework_GameInterfaceWrap
 			UnityEngine.Camera o = Framework.GameInterface.GetMainCamera();
 			ToLua.Push(L, o);
 			return 1;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int SendSystemNotify(IntPtr L)
+	{
+		try
+		{
+			ToLua.CheckArgsCount(L, 1);
+			string arg0 = ToLua.CheckString(L, 1);
+			Framework.GameInterface.SendSystemNotify(arg0);
+			return 0;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int SendPlayerNotify(IntPtr L)
+	{
+		try
+		{
+			ToLua.CheckArgsCount(L, 1);
+			string arg0 = ToLua.CheckString(L, 1);
+			Framework.GameInterface.SendPlayerNotify(arg0);
+			return 0;
 		}
 		catch (Exception e)
 		{

@@ -118,7 +118,8 @@ local function Spawn(handle, name, id, type, attr, key)
     -- A creature prints as "name (class)"; the entries for Lua return no NPC or drop: their type is printed.
     local class = creature and tostring(creature):match("%(([^()]*)%)$") or "type " .. type
     local culled = creature and creature.IsCulled and ", culled" or ""
-    print("Lua: spawned " .. name .. " (" .. class .. ") at " .. At(Lua.EntityInterface.Creature_GetPosition3D(entity.id)) .. culled)
+    print("Lua: " .. (type == 3 and "main player " or "spawned ") .. name .. " (" .. class .. ") at "
+        .. At(Lua.EntityInterface.Creature_GetPosition3D(entity.id)) .. culled)
     return entity
 end
 
