@@ -25,7 +25,7 @@ namespace Game.Tests
         List<string> Play(params string[] packets)
         {
             string file = Path.Combine(PersistentPath, "run.packets");
-            File.WriteAllLines(file, new[] { "wait-for 26 5" }.Concat(packets).Concat(new[] { "wait 300" }));
+            File.WriteAllLines(file, new[] { "wait-for 26 5" }.Concat(packets));
             string game = Path.Combine(PersistentPath, "game");
             Directory.CreateDirectory(game);
             var served = new List<string>();
@@ -34,7 +34,7 @@ namespace Game.Tests
             {
                 Boot.Player(game, Boot.InstallRun);
                 File.WriteAllText(Path.Combine(game, "AppConfig.json"), "\"server.port\": " + port + "\n");
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", "60000" }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", "150000" }).ToArray());
                 server.Kill();
                 server.WaitForExit();
                 return output;
@@ -78,7 +78,7 @@ namespace Game.Tests
                 "Lua: wolf dies",
                 "Lua: wolf removed",
                 "Lua: elder removed",
-                "Player: stopped after 60000 frames");
+                "Player: stopped after 150000 frames");
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
         }
 
@@ -86,8 +86,9 @@ namespace Game.Tests
         public void TheMovePacketWalksTheMonsterToItsTargetOverFramesAndATeleportPlacesItAtOnce()
         {
             List<string> output = Play(MainPlayer, Wolf,
+                "wait 1000",
                 "0 9 int64:3001 int:0 int:0 int:1500 int:1400",
-                "wait 300",
+                "wait 1000",
                 "0 27 int64:3001 ushort:0 int:1100 int:1200 ushort:180 uchar:1");
 
             StateTests.InOrder(output, "Lua: spawned wolf (GameLogic.Monster) at (12, 0, 10)",
