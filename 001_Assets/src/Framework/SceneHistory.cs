@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GameLogic;
 using UnityCommon;
+using UnityEngine;
 
 namespace Framework
 {
@@ -35,6 +36,7 @@ namespace Framework
             }
             recorded.Clear();
             recorded.AddRange(targets);
+            Debug.LogFormat("SceneHistory: {0}'s skill {1} action {2} hit {3}", srcHandle, skillID, actionID, string.Join(", ", recorded));
         }
 
         // The creature died or left the map: the history of its skills goes.
@@ -62,6 +64,7 @@ namespace Framework
             List<long> targets;
             if (mSkillUses.TryGetValue(srcHandle, out uses) && uses.TryGetValue(SkillActionKey(skillID, actionID), out targets))
             {
+                Debug.LogFormat("SceneHistory: {0}'s skill {1} action {2} hits {3} again", srcHandle, skillID, actionID, string.Join(", ", targets));
                 return targets;
             }
             return null;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace ActionSystem
 {
@@ -36,6 +37,10 @@ namespace ActionSystem
             while (mCurrent < mChildren.Count)
             {
                 Action child = mChildren[mCurrent];
+                if (!child.mHasStarted)
+                {
+                    Log(child, "starts");
+                }
                 ActionStatus status = child.DOUpdate();
                 if (status == ActionStatus.Running)
                 {
@@ -43,6 +48,7 @@ namespace ActionSystem
                 }
                 ++mCurrent;
                 OnActionEnd(child);
+                Log(child, status == ActionStatus.Success ? "ends" : "fails");
                 if (status != ActionStatus.Success)
                 {
                     return ActionStatus.Failure;
@@ -59,7 +65,15 @@ namespace ActionSystem
                 Action child = mChildren[mCurrent];
                 mCurrent = mChildren.Count;
                 OnActionEnd(child);
+                Log(child, "stops");
             }
+        }
+
+        // Each node's start and end, with the frame and the time scale it happens at.
+        private void Log(Action child, string what)
+        {
+            Debug.LogFormat("Action {0} of {1}: {2} {3} (frame {4}, time scale {5})", mActionRunner.Name, mCreature != null ? mCreature.name : "nobody",
+                child.typeid, what, Time.frameCount, Time.timeScale);
         }
 
         public override void OnActionRunnerComplete()
