@@ -17,13 +17,13 @@ namespace ConfigData
         HERO = eHUMANPLAYER,
         ENTITY_AVATAR = eHUMANPLAYER,
         ENTITY_TYPE_AVATAR = eHUMANPLAYER,
-        eEntityType_Player = eHUMANPLAYER,
         ePlayerTeam = eHUMANPLAYER,
 
         ePlayerAvatar = 3,
         PlayerAvatar = ePlayerAvatar,
         MAIN_PLAYER = ePlayerAvatar,
         EntityType_HostPlayer = ePlayerAvatar,
+        eEntityType_Player = ePlayerAvatar, // the camera shakes, and skill sounds are never masked, for the main player's casts
 
         eFAMILIAR = 4, // NetWorkProtocolParser: a 4 whose owner is the main player is sent to Lua as 21
         ePet = eFAMILIAR,
