@@ -26,6 +26,13 @@ namespace Game.Tests
             "--object", "Loading=SoundRoot",
         };
 
+        // The GUI root and the tagged UI cameras that the main player's commands look for (StorySystem).
+        public static readonly string[] GuiRun =
+        {
+            "--scene", "Login=Common.CameraRef{m_refCamera.tag=UI_Camera}", "--scene", "Login=Common.CameraRef{m_refCamera.tag=UI_Camera_Bottom}",
+            "--object", "Login=GUI_ROOT",
+        };
+
         // Runs the Player with the writable folder `persistent`; returns the lines it printed.
         public static List<string> Player(string persistent, params string[] args)
         {

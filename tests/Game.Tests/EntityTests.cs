@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         // A monster spawned as NetWorkProtocolParser does for a server spawn packet: 3 m/s, 100 of 100 HP.
-        static Creature Spawn()
+        internal static Creature Spawn()
         {
             var attr = new monster_attr();
             attr.handle = Wolf;
