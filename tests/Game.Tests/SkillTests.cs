@@ -62,7 +62,7 @@ namespace Game.Tests
                 Directory.CreateDirectory(Path.Combine(game, "Lua"));
                 File.WriteAllText(Path.Combine(game, "Lua", "Main.lua"), File.ReadAllText(Path.Combine(root, "Assets", "StreamingAssets", "Lua", "Main.lua"))
                     + File.ReadAllText(Path.Combine(root, "tests", "Game.Tests", "runs", "skill.lua")));
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(Boot.GuiRun).Concat(new[] { "--frames", "150000" }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(MapTests.MapScenes).Concat(new[] { "--frames", "150000" }).ToArray());
                 server.Kill();
                 server.WaitForExit();
 
@@ -70,13 +70,17 @@ namespace Game.Tests
                 List<string> cast = InOrder(output, "Lua: skill 1001 learnt, its button pressed: 0", "Lua: skill request 1001",
                     hero + "PlayEffectBase starts", "AssetBundle fireball_cast.ab: assets/effects/fireball_cast.prefab loaded as a prefab with GameEffects.ParticleSystemLifeController",
                     hero + "PlayEffectBase ends", hero + "ShakeCamera starts", hero + "ShakeCamera ends", hero + "PlaySoundEffect starts",
-                    hero + "PlaySoundEffect ends", hero + "BulletTime starts", "Lua: bullet time starts", hero + "BulletTime ends", hero + "Wait starts",
-                    hero + "Wait ends");
-                InOrder(output, "Lua: bullet time starts", "Lua: bullet time ends");
+                    hero + "PlaySoundEffect ends", hero + "Wait starts", hero + "Wait ends", hero + "BulletTime starts", "Lua: bullet time starts",
+                    hero + "BulletTime ends", hero + "Wait starts", hero + "Wait ends");
                 Assert.InRange(Frame(cast[4]) - Frame(cast[2]), 12, 13);
-                Assert.Equal(Frame(cast[4]), Frame(cast[12]));
-                Assert.EndsWith("time scale 1)", cast[9]);
-                Assert.EndsWith("time scale 0.3)", cast[11]);
+                Assert.Equal(Frame(cast[4]), Frame(cast[9]));
+                Assert.InRange(Frame(cast[10]) - Frame(cast[9]), 3, 4);
+                Assert.EndsWith("time scale 1)", cast[11]);
+                Assert.EndsWith("time scale 0.3)", cast[13]);
+                // the map camera, shaken a tenth of a second into the shake, is back where it follows the player once the time is
+                string back = InOrder(output, "Lua: bullet time starts", "Lua: bullet time ends")[1];
+                Assert.Equal("camera at (-3.50, 8.71, -2.00)", back.Substring(back.IndexOf("camera at")));
+                Assert.NotEqual(back.Substring(back.IndexOf("camera at")), cast[12].Substring(cast[12].IndexOf("camera at")));
                 Assert.Contains("AssetBundle skill.ab: assets/sound/fireball_cast.ogg loaded as a blank AudioClip", output);
                 lock (served) InOrder(served, "client sent 34 1 (4 bytes)", "sent 34 3");
 

@@ -59,6 +59,6 @@ end
 local MainBeforeSkill = Main
 function Main()
     MainBeforeSkill()
-    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.BULLET_TIME_START, function() print("Lua: bullet time starts") end)
-    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.BULLET_TIME_END, function() print("Lua: bullet time ends") end)
+    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.BULLET_TIME_START, function() Map.Report("bullet time starts") end)
+    GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.BULLET_TIME_END, function() Map.Report("bullet time ends") end)
 end
