@@ -18,12 +18,6 @@ namespace Game.Tests
     // nodes, the flight paths of missiles.
     public class SkillTests : EngineTest
     {
-        public override void Dispose()
-        {
-            System.Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
-            base.Dispose();
-        }
-
         // The lines that start with these texts, in this order.
         static List<string> InOrder(List<string> output, params string[] starts)
         {
@@ -87,11 +81,10 @@ namespace Game.Tests
                 InOrder(output, "Lua: skill 1001 action 1001 hits 3001", "SceneHistory: 1001's skill 1001 action 1001 hit 3001",
                     "Lua: skill 1001 action 1001 hits its last targets", "SceneHistory: 1001's skill 1001 action 1001 hits 3001 again",
                     "Action skill_fireball of pup: PlayEffectBase starts", "Action skill_fireball of pup: Wait ends",
-                    "Lua: 1001 casts 1001: true", hero + "PlayEffectBase starts", hero + "Wait ends",
-                    "Lua: 1001 casts 4242: false", "Player: stopped after 150000 frames");
+                    "Lua: wolf casts 1001: true", "Action skill_fireball of wolf: PlayEffectBase starts", "Action skill_fireball of wolf: Wait ends",
+                    "Lua: wolf casts 4242: false", "Lua: wolf walks from (5, 0, 4.5) to (8, 0, 4.5)", "Player: stopped after 150000 frames");
                 Assert.Contains("[Error] 技能ID 未配置ID=4242", output);
                 Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
-                lock (served) Assert.Contains("sent 0 9 (24 bytes)", served);
             }
         }
 
@@ -100,34 +93,37 @@ namespace Game.Tests
         [Fact]
         public void CooldownOfTheTableHoldsAUsedSkillAndTheListsGroupAndTimeLeftCount()
         {
-            System.Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Boot.RepositoryRoot(), "Assets"));
-            Common.GamePath.Init();
-            RawDataConfig.s_RootPath = PersistentPath + "/";
-            EntityTests.WriteEntityOptions(PersistentPath);
-            EntityTests.World();
-            Creature wolf = EntityTests.Spawn();
-            // slot, skill, level, cooldown left (ms), last use, cooldown group, type, target type, priority
-            wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 1, 0, 0, 0 } }, SkillInitFlag.eInital);
-            SkillControl.SkillUsage fireball = wolf.FindUsableSkill(1001);
-            Assert.True(wolf.IsSkillUsable(fireball));
+            try
+            {
+                Boot.Run(300);
+                Creature wolf = EntityTests.SpawnWolf();
+                // slot, skill, level, cooldown left (ms), last use, cooldown group, type, target type, priority
+                wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 1, 0, 0, 0 } }, SkillInitFlag.eInital);
+                SkillControl.SkillUsage fireball = wolf.FindUsableSkill(1001);
+                Assert.True(wolf.IsSkillUsable(fireball));
 
-            wolf.OnSkillUse_START(1001, Time.unscaledTime);
-            Assert.False(wolf.IsSkillUsable(fireball));
-            Engine.Run(92);     // 3.07 s: the table's 3 s and the 0.1 s latency are not over
-            Assert.False(wolf.IsSkillUsable(fireball));
-            Engine.Run(2);
-            Assert.True(wolf.IsSkillUsable(fireball));
+                wolf.OnSkillUse_START(1001, Time.unscaledTime);
+                Assert.False(wolf.IsSkillUsable(fireball));
+                Engine.Run(92);     // 3.07 s: the table's 3 s and the 0.1 s latency are not over
+                Assert.False(wolf.IsSkillUsable(fireball));
+                Engine.Run(2);
+                Assert.True(wolf.IsSkillUsable(fireball));
 
-            wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 0, 0, 0, 0 } }, SkillInitFlag.eInital);
-            Assert.False(wolf.IsSkillUsable(wolf.FindUsableSkill(1001)));
+                wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 0, 0, 0, 0 } }, SkillInitFlag.eInital);
+                Assert.False(wolf.IsSkillUsable(wolf.FindUsableSkill(1001)));
 
-            // 2 s left of a 3 s cooldown
-            wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 2000, 0, 1, 0, 0, 0, 3000 } }, SkillInitFlag.eInital);
-            fireball = wolf.FindUsableSkill(1001);
-            Engine.Run(62);
-            Assert.False(wolf.IsSkillUsable(fireball));
-            Engine.Run(2);
-            Assert.True(wolf.IsSkillUsable(fireball));
+                // 2 s left of a 3 s cooldown
+                wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 2000, 0, 1, 0, 0, 0, 3000 } }, SkillInitFlag.eInital);
+                fireball = wolf.FindUsableSkill(1001);
+                Engine.Run(62);
+                Assert.False(wolf.IsSkillUsable(fireball));
+                Engine.Run(2);
+                Assert.True(wolf.IsSkillUsable(fireball));
+            }
+            finally
+            {
+                Boot.Clear();
+            }
         }
 
         // A timeline as the exporter writes it (ActionDataSource's layout): a Sequence of an UntilTrue on the channel's

@@ -6,10 +6,16 @@
 -- CommandServerSkill, a skill action's hit to SkillEffectCreator.
 SkillTry = {}
 
--- The creature of a handle that Lua created (World.entities, by the handle's text).
+-- The creature of a handle that Lua created (World.entities, by the handle's text), as the entries for Lua give it.
+local Getters = { "GetPlayerAvatar", "GetOtherPlayer", "GetMonster", "GetPlayerPet", "GetOtherPet" }
 function SkillTry.Creature(handle)
     local entity = World.entities[tostring(handle)]
-    return entity and Lua.EntityInterface.GetPlayerAvatar(entity.id)
+    for _, getter in ipairs(entity and Getters or {}) do
+        local creature = Lua.EntityInterface[getter](entity.id)
+        if creature ~= nil then
+            return creature
+        end
+    end
 end
 
 function SkillTry.Request(skill)
@@ -26,7 +32,7 @@ end
 
 function SkillTry.CreatureSkill(handle, skill, level, target, x, z)
     local creature = SkillTry.Creature(handle)
-    print("Lua: " .. tostring(handle) .. " casts " .. skill .. ": " .. tostring(creature:CommandServerSkill(skill, level, target, x / 100, z / 100, 0, 0)))
+    print("Lua: " .. World.entities[tostring(handle)].name .. " casts " .. skill .. ": " .. tostring(creature:CommandServerSkill(skill, level, target, x / 100, z / 100, 0, 0)))
 end
 
 function SkillTry.SkillHit(handle, skill, action, x, z, target)
