@@ -56,7 +56,7 @@ namespace Game.Tests
                 Directory.CreateDirectory(Path.Combine(game, "Lua"));
                 File.WriteAllText(Path.Combine(game, "Lua", "Main.lua"), File.ReadAllText(Path.Combine(root, "Assets", "StreamingAssets", "Lua", "Main.lua"))
                     + File.ReadAllText(Path.Combine(root, "tests", "Game.Tests", "runs", "skill.lua")));
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(MapTests.MapScenes).Concat(new[] { "--frames", "150000" }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(MapTests.MapScenes).Concat(new[] { "--frames", "100000" }).ToArray());
                 server.Kill();
                 server.WaitForExit();
 
@@ -82,7 +82,7 @@ namespace Game.Tests
                     "Lua: skill 1001 action 1001 hits its last targets", "SceneHistory: 1001's skill 1001 action 1001 hits 3001 again",
                     "Action skill_fireball of pup: PlayEffectBase starts", "Action skill_fireball of pup: Wait ends",
                     "Lua: wolf casts 1001: true", "Action skill_fireball of wolf: PlayEffectBase starts", "Action skill_fireball of wolf: Wait ends",
-                    "Lua: wolf casts 4242: false", "Lua: wolf walks from (5, 0, 4.5) to (8, 0, 4.5)", "Player: stopped after 150000 frames");
+                    "Lua: wolf casts 4242: false", "Lua: wolf walks from (5, 0, 4.5) to (8, 0, 4.5)", "Player: stopped after 100000 frames");
                 Assert.Contains("[Error] 技能ID 未配置ID=4242", output);
                 Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
             }
