@@ -231,6 +231,33 @@ namespace Game.Tests
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("ui: no window"));
         }
 
+        // The input file's joystick, bound by the main window's script, reaches Lua's input table and moves
+        // the main player in the shipped map: the server prints its move requests (1/1).
+        [Fact]
+        public void TheJoystickOfTheInputFileReachesLuaAndMovesThePlayer()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            string runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"),
+                File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua")) + File.ReadAllText(Path.Combine(runs, "ui.lua")));
+            var served = new List<string>();
+            int port;
+            List<string> output;
+            using (var server = Boot.Server(served, out port, Path.Combine(runs, "input.packets")))
+            {
+                File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"server.port\": " + port + "\n");
+                output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000", "--input", Path.Combine(runs, "input.txt"),
+                    "--scene", "LoadScene=LoadScene", "--scene", "Map_1001=SceneMap.MapResInfo{tag=MapResInfoNode}" }).ToArray());
+                server.Kill();
+                server.WaitForExit();
+            }
+
+            StateTests.InOrder(output, "ui: window started", "Lua: SCENE_LOAD_END\t1001\ttrue\t场景加载完成", "input: joystick start", "input: joystick\t0.0\t1.0", "input: joystick end");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
+            lock (served) Assert.Contains("client sent 1 1 (22 bytes)", served);
+        }
+
         // The GUI root's on-screen log, turned on by the app config: a key pressed in the input file reaches
         // Lua through DeviceComponent, and the panel draws the log line in its OnGUI.
         [Fact]

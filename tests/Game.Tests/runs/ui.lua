@@ -5,6 +5,7 @@ UiTry = {}
 
 function UiTry:Start()
     print("ui: window started")
+    Framework.PlayerInput.Instance:FindAndBindJoyStick("Joystick")
     Framework.GameInterface.SendSystemNotify("system tip")
     Framework.GameInterface.SendPlayerNotify("player tip")
 end
