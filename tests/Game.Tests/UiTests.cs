@@ -231,6 +231,26 @@ namespace Game.Tests
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("ui: no window"));
         }
 
+        // The UI actor preview from a run's Lua (runs/preview.lua): the stage shown, the actor of model 1 built on
+        // its placeholder body through the game's Actor/ActorModelBuilder route and casting the fireball; the
+        // window's 3D display stand builds its actor the same way (the body's bundle loads once for both).
+        [Fact]
+        public void ThePreviewAndTheDisplayStandBuildTheirActorsAndCast()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            string runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"), File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua"))
+                + File.ReadAllText(Path.Combine(runs, "ui.lua")) + File.ReadAllText(Path.Combine(runs, "preview.lua")));
+
+            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "500" }).ToArray());
+
+            StateTests.InOrder(output, "ui: window started", "preview: model 1 asked to cast 1001", "preview: display stand asked to show model 1 and cast 1001",
+                "AssetBundle actor_1.ab: assets/models/actor_1.prefab loaded as a prefab with ActorSystem.AttachmentBehavior",
+                "AssetBundle fireball_cast.ab: assets/effects/fireball_cast.prefab loaded as a prefab with GameEffects.ParticleSystemLifeController{Lifetime=2;m_LineRendererAnimation=[0]}");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error] LoadMainAsset"));
+        }
+
         // The input file's joystick, bound by the main window's script, reaches Lua's input table and moves
         // the main player in the shipped map: the server prints its move requests (1/1).
         [Fact]
