@@ -24,11 +24,12 @@ public static class Program
             }
             args = args.Where((arg, k) => k != input && k != input + 1).ToArray();
         }
-        int texts = Array.IndexOf(args, "--texts");
-        if (texts >= 0)
+        int screen = Array.IndexOf(args, "--screen");
+        if (screen >= 0)
         {
-            Engine.TextDrawn = (text, on) => Console.WriteLine("Player: text '" + text + "' on " + (on is Component ? PathOf(((Component)on).transform) : "the GUI"));
-            args = args.Where((arg, k) => k != texts).ToArray();
+            Engine.Drawn = (shown, on) => Console.WriteLine("Player: " + (on is UnityEngine.UI.Image ? "bar " + shown : "text '" + shown + "'")
+                + " on " + (on is Component ? PathOf(((Component)on).transform) : "the GUI"));
+            args = args.Where((arg, k) => k != screen).ToArray();
         }
         var components = new List<string>();
         var scenes = new Dictionary<string, List<string>>();

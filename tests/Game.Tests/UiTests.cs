@@ -222,7 +222,7 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"),
                 File.ReadAllText(lua) + File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs", "ui.lua")));
 
-            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "400", "--texts" }).ToArray());
+            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "400", "--screen" }).ToArray());
 
             StateTests.InOrder(output, "Player: scene 'Login' loaded", "ui: window MainUI created and bound", "ui: window started",
                 "Player: text 'system tip' on GUI_ROOT/managers/systemmsgtip.ab(Clone)/_systemNotify/_tipTextPrefab(Clone)/_tipText",
@@ -249,6 +249,37 @@ namespace Game.Tests
                 "AssetBundle actor_1.ab: assets/models/actor_1.prefab loaded as a prefab with ActorSystem.AttachmentBehavior",
                 "AssetBundle fireball_cast.ab: assets/effects/fireball_cast.prefab loaded as a prefab with GameEffects.ParticleSystemLifeController{Lifetime=2;m_LineRendererAnimation=[0]}");
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error] LoadMainAsset"));
+        }
+
+        // The HUD over a spawned creature in the shipped map (runs/hud.packets): its name and HP bar (a filled
+        // image, shown at each tenth) from the boot prefab's HUD, the bar following its HP, and the combat text
+        // that the run's Lua (runs/hud.lua) floats over it on each HP loss; the Player prints the screen.
+        [Fact]
+        public void TheHUDShowsASpawnedMonstersNameAndHPAndItsHPLossFloatsAsCombatText()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            string runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"),
+                File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua")) + File.ReadAllText(Path.Combine(runs, "hud.lua")));
+            var served = new List<string>();
+            int port;
+            List<string> output;
+            using (var server = Boot.Server(served, out port, Path.Combine(runs, "hud.packets")))
+            {
+                File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"server.port\": " + port + "\n");
+                output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000", "--screen",
+                    "--scene", "LoadScene=LoadScene", "--scene", "Map_1001=SceneMap.MapResInfo{tag=MapResInfoNode}" }).ToArray());
+                server.Kill();
+                server.WaitForExit();
+            }
+
+            const string hud = "GUI_ROOT/managers/hudcanvas.ab(Clone)/HUDHeadOver(Clone)/";
+            const string text = "Player: text '-40' on GUI_ROOT/managers/hudtextcanvas.ab(Clone)/DamageText(Clone)/HUDText";
+            StateTests.InOrder(output, "Lua: spawned wolf (GameLogic.Monster) at (5, 0, 4.5)", "Player: bar 100% on " + hud + "hpProgress/progressImage",
+                "Player: text 'wolf' on " + hud + "NameText", "Lua: wolf attribute 8: 100 -> 60", text, "Player: bar 60% on " + hud + "hpProgress/progressImage",
+                "Lua: wolf attribute 8: 60 -> 20", text, "Player: bar 20% on " + hud + "hpProgress/progressImage");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
         }
 
         // The input file's joystick, bound by the main window's script, reaches Lua's input table and moves
@@ -288,7 +319,7 @@ namespace Game.Tests
             string input = Path.Combine(PersistentPath, "keys.txt");
             File.WriteAllLines(input, new[] { "100 key F1 down", "101 key F1 up" });
 
-            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "120", "--texts", "--input", input }).ToArray());
+            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "120", "--screen", "--input", input }).ToArray());
 
             StateTests.InOrder(output, "LuaApplication.onKeyPressEvent\tF1", "Player: text 'LuaApplication.onKeyPressEvent\tF1' on the GUI");
         }

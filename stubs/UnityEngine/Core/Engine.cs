@@ -17,10 +17,10 @@ namespace UnityEngine.StandIn
         // and before sceneLoaded is raised: the Player sets it to create that scene's components.
         public static Action<string> SceneLoading;
 
-        // Called with each text that appears on the screen: a UI text that a canvas draws (shown, or changed
-        // while shown) with its Text, an immediate-mode GUI text drawn in a frame and not in the one before
-        // with null. The Player can print the screen's texts.
-        public static Action<string, Object> TextDrawn;
+        // Called with what appears on the screen: a UI text that a canvas draws (shown, or changed while
+        // shown) with its Text; a filled image (a bar) with its fill in tenths ("60%") as it reaches each; an
+        // immediate-mode GUI text drawn in a frame and not in the one before, with null. The Player can print the screen.
+        public static Action<string, Object> Drawn;
 
         // When true, Run sleeps so that each frame lasts at least its frame time in real time.
         public static bool Paced;

@@ -91,6 +91,19 @@ namespace UnityEngine.UI
             }
         }
 
+        private int m_ShownTenths = -1;
+
+        protected override void UpdateGeometry()
+        {
+            base.UpdateGeometry();
+            int tenths = Mathf.RoundToInt(m_FillAmount * 10f);
+            if (m_Type == Type.Filled && tenths != m_ShownTenths && StandIn.Engine.Drawn != null)
+            {
+                StandIn.Engine.Drawn(tenths * 10 + "%", this);
+            }
+            m_ShownTenths = tenths;
+        }
+
         // The sprite's size in pixels becomes the rectangle's size (anchors collapse onto anchorMin, as in Unity).
         public override void SetNativeSize()
         {

@@ -19,13 +19,22 @@ namespace UnityEngine.UI
             useLegacyMeshGeneration = false;
         }
 
+        private string m_Shown;
+
         protected override void UpdateGeometry()
         {
             base.UpdateGeometry();
-            if (StandIn.Engine.TextDrawn != null && !string.IsNullOrEmpty(m_Text))
+            if (StandIn.Engine.Drawn != null && !string.IsNullOrEmpty(m_Text) && m_Text != m_Shown)
             {
-                StandIn.Engine.TextDrawn(m_Text, this);
+                StandIn.Engine.Drawn(m_Text, this);
             }
+            m_Shown = m_Text;
+        }
+
+        protected override void OnDisable()
+        {
+            m_Shown = null;
+            base.OnDisable();
         }
 
         public virtual string text

@@ -54,9 +54,9 @@ namespace UnityEngine
 
         internal static void DrawText(string text)
         {
-            if (s_Drawing.Add(text) && !s_Drawn.Contains(text) && StandIn.Engine.TextDrawn != null)
+            if (s_Drawing.Add(text) && !s_Drawn.Contains(text) && StandIn.Engine.Drawn != null)
             {
-                StandIn.Engine.TextDrawn(text, null);
+                StandIn.Engine.Drawn(text, null);
             }
         }
 
