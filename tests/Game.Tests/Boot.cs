@@ -23,7 +23,8 @@ namespace Game.Tests
         // The start scene's GUI root (README "Start"): the UI manager, its cameras and canvases.
         public const string GuiRoot = "UnityEngine.RectTransform,VELNOZO.VELNOZOManager{name=GUI_ROOT;UICamera.tag=UI_Camera;BottomUICamera.tag=UI_Camera_Bottom;"
             + "UICanvas=[11];UICanvas.0.name=ScenceUIContain;UICanvas.1.name=BottomUIContain;UICanvas.2.name=DialogUIContain;UICanvas.3.name=WindowUIContain;"
-            + "UICanvas.4.name=ModelTipOnUITopContain;UICanvas.5.name=SystemTipContain;UICanvas.6.name=OverLayerContain},VisibleLogger";
+            + "UICanvas.4.name=ModelTipOnUITopContain;UICanvas.5.name=SystemTipContain;UICanvas.6.name=OverLayerContain;"
+            + "ToastPrefab=prefab{UnityEngine.RectTransform,VELNOZO.VELNOZOTextArea,VELNOZO.VELNOZOToast}},VisibleLogger";
 
         public static readonly string[] LoadingRun =
         {

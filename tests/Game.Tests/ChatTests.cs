@@ -236,7 +236,7 @@ namespace Game.Tests
         }
 
         // The chat as a run's Lua uses it (runs/chat.lua, README "UI") against the stand-in server: the empty
-        // message refused, the team message answered in the receive layout, a private message, the voice
+        // message and the private one to no one refused (a toast says why), the team message answered in the receive layout, a private message, the voice
         // message recorded, sent, relayed by the server, fetched and played; at the next run, the private
         // chat saved when the first left the game is noticed as soon as the main player is in.
         [Fact]
@@ -255,14 +255,15 @@ namespace Game.Tests
                 using (var server = Boot.Server(served, out port, Path.Combine(runs, "chat.packets")))
                 {
                     File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"server.port\": " + port + "\n");
-                    outputs.Add(Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000" }).ToArray()));
+                    outputs.Add(Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000", "--screen" }).ToArray()));
                     server.Kill();
                     server.WaitForExit();
                 }
             }
 
             StateTests.InOrder(outputs[0], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: public send\tfalse\t2",
-                "chat: public send\ttrue\t2", "voice: recording\ttrue", "chat: public message\t2\tLin\thello-hero",
+                "chat: private send with no one chosen\tfalse", "chat: public send\ttrue\t2", "voice: recording\ttrue",
+                "Player: text '请先选择聊天人' on GUI_ROOT/UICanvas10/ToastPrefab(Clone)/mTextComp", "chat: public message\t2\tLin\thello-hero",
                 "chat: private message\t42\tLin\tmeet-at-the-gate", "voice: recorded\t3", "chat: public send\ttrue\t2",
                 "chat: public message\t2\thero\t<v_o_i_c_elen=3id=voice1/>voice", "voice: playing\ttrue", "voice: playing\tfalse");
             Assert.DoesNotContain("chat: unread private chat from\t42\tLin", outputs[0].GetRange(0, outputs[0].IndexOf("chat: public send\tfalse\t2")));

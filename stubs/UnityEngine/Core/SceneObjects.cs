@@ -13,8 +13,8 @@ namespace UnityEngine.StandIn
     // A value is a number, true/false, an enum member, text, `x,y,z` (a Vector3), `[N]` (a list of N blank elements; `[N:Type]`:
     // each element's object holds a component of that type),
     // `<file` (a TextAsset holding the bytes of that file), `{Type{...},Type}` (for a field that refers
-    // to a GameObject or a component: a child named after the field, holding those components) or
-    // `null`. `field.sub` gives a value to what the field holds (a component's or a [Serializable]
+    // to a GameObject or a component: a child named after the field, holding those components;
+    // `prefab{...}`: a prefab, outside every scene until it is instantiated) or `null`. `field.sub` gives a value to what the field holds (a component's or a [Serializable]
     // object's field, a list's element by its index). `name`, `tag` and `layer`, where the component
     // has no such field, set the object's. A field that refers to a component or a GameObject and has
     // no value gets a blank object of its type: a child named after the field (a ScriptableObject, a
@@ -249,6 +249,11 @@ namespace UnityEngine.StandIn
         {
             if (value == "null")
                 return null;
+            if (value.StartsWith("prefab{") && value.EndsWith("}") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                GameObject prefab = Build(name, value.Substring(7, value.Length - 8), folder, 0);
+                return type == typeof(GameObject) ? (object)prefab : prefab.GetComponent(type) ?? prefab.AddComponent(type);
+            }
             if (value.StartsWith("{") && value.EndsWith("}") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
             {
                 GameObject child = Child(owner, name);

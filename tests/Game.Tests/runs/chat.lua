@@ -1,9 +1,10 @@
 
 -- A run's own chat script (after Main.lua and runs/ui.lua, whose window gives it a timer; the server plays
--- runs/chat.packets): once the main player is in, the notice of the private chat kept from the last run,
--- an empty message, which the game refuses, and one on the team channel; then a voice message recorded
--- for two seconds and sent on the team channel (its text from speech to text). The server answers the
--- message, sends a private one, and relays the voice message, which is fetched and played.
+-- runs/chat.packets): once the main player is in, the notice of the private chat kept from the last run;
+-- an empty message and a private one to no one chosen, which the game refuses; one on the team channel;
+-- then a voice message recorded for two seconds and sent on the team channel (its text from speech to
+-- text). The server answers the message, sends a private one, and relays the voice message, which is
+-- fetched and played.
 ChatTry = {}
 
 function LuaChat:ShowXiaoXiTongZhi2(actorId, actorName, icon, job, level)
@@ -24,6 +25,7 @@ function ChatTry.Start()
     local chat = Framework.ChatInterface
     chat.Instance:RefreshTongZhi()
     chat.Req_SendPublicMsg(2, "")
+    print("chat: private send with no one chosen", chat.Req_SendPrivateMsg("anyone?"))
     chat.Req_SendPublicMsg(2, "hello team")
     print("voice: recording", chat.Instance:StartRecord())
     UiTry.window:StartTimer(2, 1, function()
