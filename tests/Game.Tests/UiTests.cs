@@ -139,20 +139,18 @@ namespace Game.Tests
             Assert.Equal(9, content.transform.childCount);
         }
 
+        // The system tips of the shipped prefab (systemmsgtip.ab), through GameInterface's entry.
         [Fact]
         public void SystemTipsQueueShowOneAfterAnotherFadeAndReportTheEnd()
         {
-            var prefab = new GameObject("tip", typeof(RectTransform));
-            prefab.SetActive(false);
-            var tipText = prefab.AddComponent<TipText>();
-            tipText._tipText = prefab.AddComponent<Text>();
-            tipText._canvasGroup = prefab.AddComponent<CanvasGroup>();
+            var bundle = AssetBundle.LoadFromFile(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "LinuxPlayer", "managers", "systemmsgtip.ab"));
+            Object.Instantiate(bundle.LoadAsset<GameObject>("systemmsgtip"));
+            SystemWarnTip tips = SystemMsgTip.Instacne._systemNotify;
             bool over = false;
-            var tips = Widget<SystemWarnTip>(new GameObject("notify", typeof(RectTransform)), t => t._tipTextPrefab = prefab);
             tips.SetNoticeShowOver(() => over = true);
 
-            tips.AddTip("first", false);
-            tips.AddTip("second", false);
+            Framework.GameInterface.SendSystemNotify("first");
+            Framework.GameInterface.SendSystemNotify("second");
             Engine.Step();
             Assert.Single(tips._tipTexts);
             Assert.Equal("first", tips._tipTexts[0]._tipText.text);
@@ -171,8 +169,7 @@ namespace Game.Tests
         public void MaskWindowHidesTheChosenWindowGroupsAndUnmaskShowsThemAgain()
         {
             new GameObject("masks").AddComponent<VELNOZOMaskManager>();
-            var canvas = new GameObject("canvas", typeof(RectTransform));
-            var manager = Widget<VELNOZOManager>(new GameObject("ui"), m => m.UICanvas.Add(canvas.transform));
+            var manager = SceneObjects.Build("GUI_ROOT", Boot.GuiRoot, null).GetComponent<VELNOZOManager>();
             var window = new GameObject("window");
             window.AddComponent<GUIMaskGameObject>().windowType = GUIWindowType.WindowUI;
             var hud = new GameObject("hud");
