@@ -99,7 +99,7 @@ namespace Game.Tests
         }
 
         // A wolf spawned by the parser's C# path (EntityManager.CreateNonPlayer) in the world of the loading.
-        static Creature SpawnWolf()
+        internal static Creature SpawnWolf()
         {
             var attr = new monster_attr();
             attr.handle = 3001;

@@ -19,7 +19,7 @@ namespace Game.Tests
     public class MapTests : EngineTest
     {
         const string MainPlayer = "0 3 int64:1001 ushort:0 int:30 uint64:5000 int:800 uint:600 uint64:5000 uint:800 int:120 int:60 int:100 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:1 int:1 uint64:0 uint:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:0 string:hero int:3 int:1 int:300 int:450 int:0 int:0 int:1";
-        static readonly string[] MapScenes = { "--scene", "LoadScene=LoadScene", "--scene", "Map_1001=SceneMap.MapResInfo{tag=MapResInfoNode;_mapName=Map_1001}" };
+        internal static readonly string[] MapScenes = { "--scene", "LoadScene=LoadScene", "--scene", "Map_1001=SceneMap.MapResInfo{tag=MapResInfoNode;_mapName=Map_1001}" };
 
         readonly List<string> log = new List<string>();
 
