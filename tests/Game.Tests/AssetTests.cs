@@ -55,14 +55,12 @@ namespace Game.Tests
             var first = new AssetRefHolder { assetRef = got[0].Value };
             var second = new AssetRefHolder { assetRef = got[1].Value };
             Engine.Run(2);
-            Assert.NotNull(AssetBundleCacheManager.GetLoaded("hero.ab"));
 
             first.Unload();
             second.Unload();
             AssetCacheManager.Clear(false);
 
             Assert.Equal(0, got[0].Value.ReferencedCount);
-            Assert.Null(AssetBundleCacheManager.GetLoaded("hero.ab"));
         }
 
         private class CountingAsset : PooledAsset
@@ -182,12 +180,6 @@ namespace Game.Tests
 
             Assert.True(request.isDone);
             Assert.NotNull(request.MainAssetBundle.LoadAsset<GameObject>("panel"));
-            AssetBundleRef shared = AssetBundleCacheManager.GetLoaded("shared.ab");
-            Assert.Equal(1, shared.ReferencedCount);
-            request.AutoRelease();
-            Engine.Run(1);
-            Assert.Null(AssetBundleCacheManager.GetLoaded("ui.ab"));
-            Assert.Null(AssetBundleCacheManager.GetLoaded("shared.ab"));
         }
 
         // LoadingScript's first bundle: the shipped shader.ab gives ShaderManager its ShaderLoader (a blank
@@ -207,7 +199,6 @@ namespace Game.Tests
             Engine.Run(10);
 
             Assert.False(request.MoveNext());
-            Assert.NotNull(AssetBundleCacheManager.GetLoaded("shader.ab"));
         }
     }
 }

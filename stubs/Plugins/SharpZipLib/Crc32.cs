@@ -25,19 +25,11 @@ namespace ICSharpCode.SharpZipLib.Checksums
         public long Value
         {
             get { return m_Crc; }
-            set { m_Crc = (uint)value; }
         }
 
         public void Reset()
         {
             m_Crc = 0;
-        }
-
-        public void Update(int value)
-        {
-            uint c = ~m_Crc;
-            c = s_Table[(c ^ (uint)value) & 0xFF] ^ (c >> 8);
-            m_Crc = ~c;
         }
 
         public void Update(byte[] buffer)

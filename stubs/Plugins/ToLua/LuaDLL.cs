@@ -19,33 +19,6 @@ namespace LuaInterface
         LUA_TTHREAD = 8,
     }
 
-    public enum LuaGCOptions
-    {
-        LUA_GCSTOP = 0,
-        LUA_GCRESTART = 1,
-        LUA_GCCOLLECT = 2,
-        LUA_GCCOUNT = 3,
-        LUA_GCCOUNTB = 4,
-        LUA_GCSTEP = 5,
-        LUA_GCSETPAUSE = 6,
-        LUA_GCSETSTEPMUL = 7,
-    }
-
-    public enum LuaThreadStatus
-    {
-        LUA_YIELD = 1,
-        LUA_ERRRUN = 2,
-        LUA_ERRSYNTAX = 3,
-        LUA_ERRMEM = 4,
-        LUA_ERRERR = 5,
-    }
-
-    public static class ToLuaFlags
-    {
-        public const int INDEX_ERROR = 1;
-        public const int USE_INT64 = 2;
-    }
-
     public delegate int LuaCSFunction(IntPtr luaState);
 
     public static class LuaDLL
@@ -79,11 +52,6 @@ namespace LuaInterface
             return LuaState.RaiseError(L, message);
         }
 
-        public static int luaL_error(IntPtr L, string message)
-        {
-            return LuaState.RaiseError(L, message);
-        }
-
         public static int lua_gettop(IntPtr L)
         {
             return S(L).GetTop();
@@ -99,29 +67,9 @@ namespace LuaInterface
             S(L).Pop(n);
         }
 
-        public static void lua_pushvalue(IntPtr L, int idx)
-        {
-            S(L).PushCopy(idx);
-        }
-
         public static LuaTypes lua_type(IntPtr L, int idx)
         {
             return (LuaTypes)(int)S(L).Type(idx);
-        }
-
-        public static bool lua_isnil(IntPtr L, int idx)
-        {
-            return S(L).IsNil(idx);
-        }
-
-        public static bool lua_isnumber(IntPtr L, int idx)
-        {
-            return S(L).IsNumber(idx);
-        }
-
-        public static bool lua_isstring(IntPtr L, int idx)
-        {
-            return S(L).IsString(idx);
         }
 
         public static void lua_pushnil(IntPtr L)
@@ -188,19 +136,9 @@ namespace LuaInterface
             S(L).CreateTable(narr, nrec);
         }
 
-        public static void lua_newtable(IntPtr L)
-        {
-            S(L).NewTable();
-        }
-
         public static void lua_rawset(IntPtr L, int idx)
         {
             S(L).RawSet(idx);
-        }
-
-        public static void lua_rawget(IntPtr L, int idx)
-        {
-            S(L).RawGet(idx);
         }
 
         public static void lua_rawseti(IntPtr L, int idx, long n)
@@ -211,16 +149,6 @@ namespace LuaInterface
         public static void lua_rawgeti(IntPtr L, int idx, long n)
         {
             S(L).RawGetInteger(idx, n);
-        }
-
-        public static void lua_setfield(IntPtr L, int idx, string key)
-        {
-            S(L).SetField(idx, key);
-        }
-
-        public static void lua_getfield(IntPtr L, int idx, string key)
-        {
-            S(L).GetField(idx, key);
         }
 
         public static double luaL_checknumber(IntPtr L, int idx)
@@ -243,16 +171,6 @@ namespace LuaInterface
             return l.ToBoolean(idx);
         }
 
-        public static string luaL_checkstring(IntPtr L, int idx)
-        {
-            KLua l = S(L);
-            if (!l.IsStringOrNumber(idx))
-            {
-                throw ArgError(l, idx, "string");
-            }
-            return l.ToString(idx, false);
-        }
-
         internal static LuaException ArgError(KLua l, int idx, string expected)
         {
             return new LuaException(string.Format("bad argument #{0} ({1} expected, got {2})", idx, expected, l.TypeName(idx)));
@@ -261,17 +179,6 @@ namespace LuaInterface
         public static int tolua_objlen(IntPtr L, int idx)
         {
             return (int)S(L).Length(idx);
-        }
-
-        public static bool tolua_isint(IntPtr L, int idx)
-        {
-            return S(L).IsNumber(idx);
-        }
-
-        public static bool tolua_isuint(IntPtr L, int idx)
-        {
-            KLua l = S(L);
-            return l.IsNumber(idx) && l.ToNumber(idx) >= 0;
         }
 
         public static bool tolua_isint64(IntPtr L, int idx)
@@ -285,16 +192,6 @@ namespace LuaInterface
             return l.IsInteger(idx) && l.ToInteger(idx) >= 0;
         }
 
-        public static int tolua_toint(IntPtr L, int idx)
-        {
-            return (int)lua_tointeger(L, idx);
-        }
-
-        public static uint tolua_touint(IntPtr L, int idx)
-        {
-            return (uint)lua_tointeger(L, idx);
-        }
-
         public static long tolua_toint64(IntPtr L, int idx)
         {
             return lua_tointeger(L, idx);
@@ -303,16 +200,6 @@ namespace LuaInterface
         public static ulong tolua_touint64(IntPtr L, int idx)
         {
             return (ulong)lua_tointeger(L, idx);
-        }
-
-        public static int tolua_checkint(IntPtr L, int idx)
-        {
-            return (int)(long)luaL_checknumber(L, idx);
-        }
-
-        public static uint tolua_checkuint(IntPtr L, int idx)
-        {
-            return (uint)(long)luaL_checknumber(L, idx);
         }
 
         public static long tolua_checkint64(IntPtr L, int idx)
@@ -330,16 +217,6 @@ namespace LuaInterface
             return (ulong)tolua_checkint64(L, idx);
         }
 
-        public static void tolua_pushint(IntPtr L, int n)
-        {
-            S(L).PushInteger(n);
-        }
-
-        public static void tolua_pushuint(IntPtr L, uint n)
-        {
-            S(L).PushInteger(n);
-        }
-
         public static void tolua_pushint64(IntPtr L, long n)
         {
             S(L).PushInteger(n);
@@ -348,11 +225,6 @@ namespace LuaInterface
         public static void tolua_pushuint64(IntPtr L, ulong n)
         {
             S(L).PushInteger((long)n);
-        }
-
-        public static int lua_gc(IntPtr L, LuaGCOptions what, int data)
-        {
-            return S(L).GarbageCollector((LuaGC)(int)what, data);
         }
     }
 }

@@ -36,19 +36,9 @@ namespace LuaInterface
             get { return reference > 0 && luaState != null && !luaState.IsDisposed; }
         }
 
-        public int GetReference()
-        {
-            return reference;
-        }
-
         public LuaState GetLuaState()
         {
             return luaState;
-        }
-
-        public void AddRef()
-        {
-            ++count;
         }
 
         public virtual void Dispose()
@@ -275,56 +265,9 @@ namespace LuaInterface
             return NextRet();
         }
 
-        public double CheckNumber()
-        {
-            return LuaDLL.luaL_checknumber(L, NextRet());
-        }
-
-        public bool CheckBoolean()
-        {
-            return LuaDLL.luaL_checkboolean(L, NextRet());
-        }
-
-        public string CheckString()
-        {
-            return ToLua.CheckString(L, NextRet());
-        }
-
-        public object CheckObject(Type t)
-        {
-            return ToLua.CheckObject(L, NextRet(), t);
-        }
-
-        public LuaTable CheckLuaTable()
-        {
-            return ToLua.CheckLuaTable(L, NextRet());
-        }
-
-        public LuaFunction CheckLuaFunction()
-        {
-            return ToLua.CheckLuaFunction(L, NextRet());
-        }
-
         public T CheckValue<T>()
         {
             return ToLua.CheckValue<T>(L, NextRet());
-        }
-
-        public object[] LazyCall(params object[] args)
-        {
-            BeginPCall();
-            int top = luaState.lua.GetTop();
-            PushArgs(args);
-            PCall();
-            var l = luaState.lua;
-            int n = l.GetTop() - top + 1;
-            object[] ret = new object[Math.Max(0, n)];
-            for (int i = 0; i < ret.Length; i++)
-            {
-                ret[i] = ToLua.ToVarObject(L, top + i);
-            }
-            EndPCall();
-            return ret;
         }
 
         public void Call()
@@ -450,12 +393,6 @@ namespace LuaInterface
             return ret;
         }
 
-        public R Invoke<R>()
-        {
-            BeginPCall();
-            return Finish<R>();
-        }
-
         public R Invoke<T1, R>(T1 a1)
         {
             BeginPCall();
@@ -554,11 +491,6 @@ namespace LuaInterface
             PushGeneric(a9);
             return Finish<R>();
         }
-
-        public Delegate ToDelegate(Type t, LuaTable self = null)
-        {
-            return ToLua.CreateDelegate(t, this, self);
-        }
     }
 
     public class LuaTable : LuaBaseRef
@@ -637,22 +569,6 @@ namespace LuaInterface
             return func;
         }
 
-        public LuaTable GetTable(string key)
-        {
-            var l = luaState.lua;
-            int top = l.GetTop();
-            Push();
-            l.PushString(key);
-            l.GetTable(-2);
-            LuaTable t = null;
-            if (l.Type(-1) == LuaType.Table)
-            {
-                t = new LuaTable(l.Ref(LuaRegistry.Index), luaState);
-            }
-            l.SetTop(top);
-            return t;
-        }
-
         public LuaDictTable ToDictTable()
         {
             var l = luaState.lua;
@@ -680,16 +596,6 @@ namespace LuaInterface
                 items[i] = this[i + 1];
             }
             return items;
-        }
-
-        public void Call(string key)
-        {
-            LuaFunction func = GetLuaFunction(key);
-            if (func != null)
-            {
-                func.Call(this);
-                func.Dispose();
-            }
         }
 
         public void Call<T1, T2>(string key, T1 a1, T2 a2)

@@ -202,10 +202,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
         {
         }
 
-        public void OpenLibs(LuaCSFunction open)
-        {
-        }
-
         public void LuaSetTop(int top)
         {
             lua.SetTop(top);
@@ -214,11 +210,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
         public int LuaGetTop()
         {
             return lua.GetTop();
-        }
-
-        public void LuaPop(int n)
-        {
-            lua.Pop(n);
         }
 
         public void LuaPushNil()
@@ -239,31 +230,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
         public void LuaRawSetI(int idx, int n)
         {
             lua.RawSetInteger(idx, n);
-        }
-
-        public void LuaRawGetI(int idx, int n)
-        {
-            lua.RawGetInteger(idx, n);
-        }
-
-        public void CheckTop()
-        {
-            int top = lua.GetTop();
-            if (top != 0)
-            {
-                lua.SetTop(0);
-                throw new LuaException(string.Format("Lua stack top is {0}", top));
-            }
-        }
-
-        public int LuaGC(LuaGCOptions what, int data = 0)
-        {
-            return lua.GarbageCollector((LuaGC)(int)what, data);
-        }
-
-        public void Collect()
-        {
-            lua.GarbageCollector(KeraLua.LuaGC.Collect, 0);
         }
 
         public void Dispose()
@@ -303,11 +269,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
             {
                 searchPaths.Add(path);
             }
-        }
-
-        public void RemoveSeachPath(string fullPath)
-        {
-            searchPaths.Remove((fullPath ?? string.Empty).Replace('\\', '/'));
         }
 
         public string FindFile(string fileName)
@@ -413,22 +374,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
             try
             {
                 LoadAndRun(File.ReadAllBytes(file), "@" + file, 0);
-            }
-            finally
-            {
-                lua.SetTop(top);
-            }
-        }
-
-        public void Require(string fileName)
-        {
-            int top = lua.GetTop();
-            try
-            {
-                lua.GetGlobal("require");
-                int func = lua.GetTop();
-                lua.PushString(fileName.EndsWith(".lua") ? fileName.Substring(0, fileName.Length - 4) : fileName);
-                PCallAt(func, 1, 0);
             }
             finally
             {
@@ -555,22 +500,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
             return func;
         }
 
-        public void Call(string funcName, bool beLogMiss)
-        {
-            LuaFunction func = GetFunction(funcName, beLogMiss);
-            if (func != null)
-            {
-                func.Call();
-                func.Dispose();
-            }
-        }
-
-        public LuaTable NewTable(int narr = 0, int nrec = 0)
-        {
-            lua.CreateTable(narr, nrec);
-            return new LuaTable(lua.Ref(LuaRegistry.Index), this);
-        }
-
         internal void Unref(int reference)
         {
             if (lua != null && reference > 0)
@@ -619,16 +548,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
         public void Push(string s)
         {
             LuaDLL.lua_pushstring(L, s);
-        }
-
-        public void Push(LuaBaseRef r)
-        {
-            ToLua.Push(L, r);
-        }
-
-        public void PushVariant(object o)
-        {
-            ToLua.Push(L, o);
         }
 
         static int Print(IntPtr ptr)
@@ -972,13 +891,6 @@ return ERR, wrap, makeclass, setmetatable({}, { __mode = 'v' })
         {
             lua.PushString(name);
             lua.PushNumber(d);
-            lua.RawSet(-3);
-        }
-
-        public void RegConstant(string name, bool flag)
-        {
-            lua.PushString(name);
-            lua.PushBoolean(flag);
             lua.RawSet(-3);
         }
     }

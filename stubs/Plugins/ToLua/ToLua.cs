@@ -123,39 +123,9 @@ namespace LuaInterface
             }
         }
 
-        public static void Push(IntPtr L, bool b)
-        {
-            LuaDLL.lua_pushboolean(L, b);
-        }
-
         public static void Push(IntPtr L, int n)
         {
             LuaDLL.lua_pushinteger(L, n);
-        }
-
-        public static void Push(IntPtr L, uint n)
-        {
-            LuaDLL.lua_pushinteger(L, n);
-        }
-
-        public static void Push(IntPtr L, long n)
-        {
-            LuaDLL.lua_pushinteger(L, n);
-        }
-
-        public static void Push(IntPtr L, ulong n)
-        {
-            LuaDLL.lua_pushinteger(L, (long)n);
-        }
-
-        public static void Push(IntPtr L, double d)
-        {
-            LuaDLL.lua_pushnumber(L, d);
-        }
-
-        public static void Push(IntPtr L, string s)
-        {
-            LuaDLL.lua_pushstring(L, s);
         }
 
         public static void Push(IntPtr L, Vector3 v)
@@ -163,19 +133,9 @@ namespace LuaInterface
             Push(L, (object)v);
         }
 
-        public static void Push(IntPtr L, Vector2 v)
-        {
-            Push(L, (object)v);
-        }
-
         public static void Push(IntPtr L, Color c)
         {
             Push(L, (object)c);
-        }
-
-        public static void Push(IntPtr L, Quaternion q)
-        {
-            Push(L, (object)q);
         }
 
         public static void Push(IntPtr L, LuaBaseRef r)
@@ -201,16 +161,6 @@ namespace LuaInterface
         public static void PushObject(IntPtr L, object o)
         {
             Push(L, o);
-        }
-
-        public static void PushValue<T>(IntPtr L, T o) where T : struct
-        {
-            Push(L, (object)o);
-        }
-
-        public static void PushGeneric<T>(IntPtr L, T o)
-        {
-            Push(L, (object)o);
         }
 
         // ---------------------------------------------------------------- read
@@ -475,11 +425,6 @@ namespace LuaInterface
             throw LuaDLL.ArgError(l, idx, typeof(T).FullName);
         }
 
-        public static Delegate CheckDelegate(Type t, IntPtr L, int idx)
-        {
-            return (Delegate)CheckObject(L, idx, t);
-        }
-
         public static int op_ToString(IntPtr L)
         {
             object o = ToObject(L, 1);
@@ -719,37 +664,11 @@ namespace LuaInterface
             return lt == LuaTypes.LUA_TUSERDATA && t.IsInstanceOfType(ToLua.ToObject(L, pos));
         }
 
-        public static bool CheckTypes<T1>(IntPtr L, int pos)
-        {
-            return CheckType(typeof(T1), L, pos);
-        }
-
         public static bool CheckTypes<T1, T2>(IntPtr L, int pos)
         {
             return CheckType(typeof(T1), L, pos) && CheckType(typeof(T2), L, pos + 1);
         }
 
-        public static bool CheckTypes<T1, T2, T3>(IntPtr L, int pos)
-        {
-            return CheckTypes<T1, T2>(L, pos) && CheckType(typeof(T3), L, pos + 2);
-        }
-
-        public static bool CheckTypes<T1, T2, T3, T4>(IntPtr L, int pos)
-        {
-            return CheckTypes<T1, T2, T3>(L, pos) && CheckType(typeof(T4), L, pos + 3);
-        }
-
-        public static bool CheckParamsType(Type t, IntPtr L, int begin, int count)
-        {
-            for (int i = 0; i < count; i++)
-            {
-                if (!CheckType(t, L, begin + i))
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
     }
 
     // How a Lua function becomes a delegate of type T (set by the game's DelegateFactory).

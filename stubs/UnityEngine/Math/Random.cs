@@ -59,17 +59,6 @@ namespace UnityEngine
             return minInclusive;
         }
 
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = value * Mathf.PI * 2f;
-                float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
         public static Quaternion rotation
         {
             get

@@ -16,12 +16,6 @@ namespace UnityEngine
             Bottom = 3
         }
 
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
         public delegate void ReapplyDrivenProperties(RectTransform driven);
 
         private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);

@@ -58,16 +58,6 @@ namespace UnityEngine.EventSystems
             SetSelectedGameObject(selected, new BaseEventData(this));
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return false;
-        }
-
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();

@@ -108,30 +108,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void AddOptions(List<OptionData> options)
-        {
-            this.options.AddRange(options);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> options)
-        {
-            for (int i = 0; i < options.Count; i++)
-            {
-                this.options.Add(new OptionData(options[i]));
-            }
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<Sprite> options)
-        {
-            for (int i = 0; i < options.Count; i++)
-            {
-                this.options.Add(new OptionData(options[i]));
-            }
-            RefreshShownValue();
-        }
-
         protected override void Start()
         {
             base.Start();

@@ -49,11 +49,6 @@ namespace UnityEngine.AI
         public Vector3[] corners { get { return (Vector3[])m_corners.Clone(); } }
         public NavMeshPathStatus status { get; internal set; }
 
-        public void ClearCorners()
-        {
-            m_corners = new Vector3[0];
-        }
-
         internal void Set(Vector3[] corners, NavMeshPathStatus pathStatus)
         {
             m_corners = corners;

@@ -205,26 +205,6 @@ namespace UnityEngine
             SetState(layerIndex, stateNameHash, stateNameHash, normalizedTime);
         }
 
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTimeOffset);
-        }
-
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Play(stateHashName, layer, normalizedTimeOffset);
-        }
-
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
-        {
-            Play(stateName, layer, fixedTimeOffset);
-        }
-
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
-        {
-            Play(stateHashName, layer, fixedTimeOffset);
-        }
-
         private void SetState(int layerIndex, int fullPath, int shortName, float normalizedTime)
         {
             var state = Layer(layerIndex);

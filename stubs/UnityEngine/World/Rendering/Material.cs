@@ -12,11 +12,6 @@ namespace UnityEngine
             private readonly Dictionary<int, Texture> m_textures = new Dictionary<int, Texture>();
             private readonly Dictionary<int, Vector2> m_textureOffsets = new Dictionary<int, Vector2>();
 
-            public bool IsEmpty
-            {
-                get { return m_floats.Count == 0 && m_vectors.Count == 0 && m_textures.Count == 0 && m_textureOffsets.Count == 0; }
-            }
-
             public bool Has(int id)
             {
                 return m_floats.ContainsKey(id) || m_vectors.ContainsKey(id) || m_textures.ContainsKey(id) || m_textureOffsets.ContainsKey(id);

@@ -104,32 +104,9 @@ namespace UnityEngine
             }
         }
 
-        private static T GetGlobal<T>(int id)
-        {
-            lock (s_lock)
-            {
-                object value;
-                return s_globals.TryGetValue(id, out value) && value is T ? (T)value : default(T);
-            }
-        }
-
-        public static void SetGlobalFloat(string name, float value) { SetGlobal(PropertyToID(name), value); }
-        public static void SetGlobalFloat(int nameID, float value) { SetGlobal(nameID, value); }
         public static void SetGlobalColor(string name, Color value) { SetGlobal(PropertyToID(name), value); }
-        public static void SetGlobalColor(int nameID, Color value) { SetGlobal(nameID, value); }
         public static void SetGlobalVector(string name, Vector4 value) { SetGlobal(PropertyToID(name), value); }
-        public static void SetGlobalVector(int nameID, Vector4 value) { SetGlobal(nameID, value); }
         public static void SetGlobalTexture(string name, Texture value) { SetGlobal(PropertyToID(name), value); }
-        public static void SetGlobalTexture(int nameID, Texture value) { SetGlobal(nameID, value); }
-
-        public static float GetGlobalFloat(string name) { return GetGlobal<float>(PropertyToID(name)); }
-        public static float GetGlobalFloat(int nameID) { return GetGlobal<float>(nameID); }
-        public static Color GetGlobalColor(string name) { return GetGlobal<Color>(PropertyToID(name)); }
-        public static Color GetGlobalColor(int nameID) { return GetGlobal<Color>(nameID); }
-        public static Vector4 GetGlobalVector(string name) { return GetGlobal<Vector4>(PropertyToID(name)); }
-        public static Vector4 GetGlobalVector(int nameID) { return GetGlobal<Vector4>(nameID); }
-        public static Texture GetGlobalTexture(string name) { return GetGlobal<Texture>(PropertyToID(name)); }
-        public static Texture GetGlobalTexture(int nameID) { return GetGlobal<Texture>(nameID); }
     }
 
     public sealed class ShaderVariantCollection : Object

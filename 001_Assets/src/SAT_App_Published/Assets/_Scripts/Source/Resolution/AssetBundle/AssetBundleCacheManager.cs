@@ -139,12 +139,6 @@ namespace AssetBundleBuilder
             }
         }
 
-        public static AssetBundleRef GetLoaded(string abname)
-        {
-            AssetBundleRef bundleRef;
-            return s_Loaded.TryGetValue(abname, out bundleRef) ? bundleRef : null;
-        }
-
         public static void OnAssetBundleLoadError(string abname, string url)
         {
             Debug.LogErrorFormat("AssetBundleCacheManager: failed to load {0} ({1})", abname, url);
