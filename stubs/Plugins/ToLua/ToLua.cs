@@ -232,11 +232,6 @@ namespace LuaInterface
             return new Vector3(Field(L, idx, "x", 1), Field(L, idx, "y", 2), Field(L, idx, "z", 3));
         }
 
-        public static Vector2 ToVector2(IntPtr L, int idx)
-        {
-            return new Vector2(Field(L, idx, "x", 1), Field(L, idx, "y", 2));
-        }
-
         public static Color ToColor(IntPtr L, int idx)
         {
             KLua l = LuaDLL.S(L);

@@ -8,7 +8,6 @@ public class AppDataModelWrap
         L.BeginStaticLibs("AppDataModel");
         L.RegFunction("AppConfig_GetString", AppConfig_GetString);
         L.RegFunction("AppConfig_GetInt", AppConfig_GetInt);
-        L.RegFunction("AppConfig_GetBool", AppConfig_GetBool);
         L.EndStaticLibs();
     }
 
@@ -42,18 +41,4 @@ public class AppDataModelWrap
         }
     }
 
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int AppConfig_GetBool(IntPtr L)
-    {
-        try
-        {
-            ToLua.CheckArgsCount(L, 2);
-            LuaDLL.lua_pushboolean(L, AppDataModel.AppConfig_GetBool(ToLua.CheckString(L, 1), LuaDLL.luaL_checkboolean(L, 2)));
-            return 1;
-        }
-        catch (Exception e)
-        {
-            return LuaDLL.toluaL_exception(L, e);
-        }
-    }
 }

@@ -154,11 +154,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation)
-        {
-            Play(animation);
-        }
-
         public bool IsPlaying(string name)
         {
             AnimationState state = this[name];

@@ -10,7 +10,6 @@ public class Framework_ChatInterfaceWrap
 		L.RegFunction("Req_SendPublicMsg", Req_SendPublicMsg);
 		L.RegFunction("Initialize", Initialize);
 		L.RegFunction("BindLua", BindLua);
-		L.RegFunction("SetPrivateChatActorIdAndName", SetPrivateChatActorIdAndName);
 		L.RegFunction("PlayVoice", PlayVoice);
 		L.RegFunction("StartRecord", StartRecord);
 		L.RegFunction("EndRecord", EndRecord);
@@ -98,23 +97,6 @@ public class Framework_ChatInterfaceWrap
 			ToLua.CheckArgsCount(L, 1);
 			string arg0 = ToLua.CheckString(L, 1);
 			Framework.ChatInterface.BindLua(arg0);
-			return 0;
-		}
-		catch (Exception e)
-		{
-			return LuaDLL.toluaL_exception(L, e);
-		}
-	}
-
-	[MonoPInvokeCallback(typeof(LuaCSFunction))]
-	static int SetPrivateChatActorIdAndName(IntPtr L)
-	{
-		try
-		{
-			ToLua.CheckArgsCount(L, 2);
-			uint arg0 = (uint)LuaDLL.luaL_checknumber(L, 1);
-			string arg1 = ToLua.CheckString(L, 2);
-			Framework.ChatInterface.SetPrivateChatActorIdAndName(arg0, arg1);
 			return 0;
 		}
 		catch (Exception e)

@@ -7,9 +7,7 @@ public class GameCore_MsgDispatcherWrap
     {
         L.BeginStaticLibs("MsgDispatcher");
         L.RegFunction("AddEventListener", AddEventListener);
-        L.RegFunction("RemoveEventListener", RemoveEventListener);
         L.RegFunction("SendMessage", SendMessage);
-        L.RegFunction("SendMessageDelay", SendMessageDelay);
         L.EndStaticLibs();
     }
 
@@ -22,23 +20,6 @@ public class GameCore_MsgDispatcherWrap
             GameCore.GlobalEventType arg0 = (GameCore.GlobalEventType)ToLua.CheckObject(L, 1, typeof(GameCore.GlobalEventType));
             GameCore.MsgDispatcher.EventHandler arg1 = ToLua.CheckDelegate<GameCore.MsgDispatcher.EventHandler>(L, 2);
             GameCore.MsgDispatcher.AddEventListener(arg0, arg1);
-            return 0;
-        }
-        catch (Exception e)
-        {
-            return LuaDLL.toluaL_exception(L, e);
-        }
-    }
-
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int RemoveEventListener(IntPtr L)
-    {
-        try
-        {
-            ToLua.CheckArgsCount(L, 2);
-            GameCore.GlobalEventType arg0 = (GameCore.GlobalEventType)ToLua.CheckObject(L, 1, typeof(GameCore.GlobalEventType));
-            GameCore.MsgDispatcher.EventHandler arg1 = ToLua.CheckDelegate<GameCore.MsgDispatcher.EventHandler>(L, 2);
-            GameCore.MsgDispatcher.RemoveEventListener(arg0, arg1);
             return 0;
         }
         catch (Exception e)
@@ -64,20 +45,4 @@ public class GameCore_MsgDispatcherWrap
         }
     }
 
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int SendMessageDelay(IntPtr L)
-    {
-        try
-        {
-            int count = LuaDLL.lua_gettop(L);
-            GameCore.GlobalEventType arg0 = (GameCore.GlobalEventType)ToLua.CheckObject(L, 1, typeof(GameCore.GlobalEventType));
-            object[] arg1 = ToLua.ToParamsObject(L, 2, count - 1);
-            GameCore.MsgDispatcher.SendMessageDelay(arg0, arg1);
-            return 0;
-        }
-        catch (Exception e)
-        {
-            return LuaDLL.toluaL_exception(L, e);
-        }
-    }
 }

@@ -11,8 +11,6 @@ public class NetWorkUnit_NetWorkProtocolParserWrap
         L.RegFunction("Instance", Instance);
         L.RegFunction("Load", Load);
         L.RegFunction("Init", Init);
-        L.RegFunction("OnLuaQuit", OnLuaQuit);
-        L.RegFunction("CreateNetPacket", NetWorkProtocolParser.CreateNetPacket);
         L.RegFunction("SendNetPacket", NetWorkProtocolParser.SendNetPacket);
         L.EndClass();
     }
@@ -63,19 +61,4 @@ public class NetWorkUnit_NetWorkProtocolParserWrap
         }
     }
 
-    [MonoPInvokeCallback(typeof(LuaCSFunction))]
-    static int OnLuaQuit(IntPtr L)
-    {
-        try
-        {
-            ToLua.CheckArgsCount(L, 1);
-            NetWorkProtocolParser obj = (NetWorkProtocolParser)ToLua.CheckObject(L, 1, typeof(NetWorkProtocolParser));
-            obj.OnLuaQuit();
-            return 0;
-        }
-        catch (Exception e)
-        {
-            return LuaDLL.toluaL_exception(L, e);
-        }
-    }
 }
