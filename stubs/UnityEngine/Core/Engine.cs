@@ -17,6 +17,11 @@ namespace UnityEngine.StandIn
         // and before sceneLoaded is raised: the Player sets it to create that scene's components.
         public static Action<string> SceneLoading;
 
+        // Called with each text that appears on the screen: a UI text that a canvas draws (shown, or changed
+        // while shown) with its Text, an immediate-mode GUI text drawn in a frame and not in the one before
+        // with null. The Player can print the screen's texts.
+        public static Action<string, Object> TextDrawn;
+
         // When true, Run sleeps so that each frame lasts at least its frame time in real time.
         public static bool Paced;
 
@@ -68,6 +73,7 @@ namespace UnityEngine.StandIn
             Lifecycle.RunPhase(Lifecycle.Phase.LateUpdate);
             Canvas.ForceUpdateCanvases();
             Lifecycle.RunPhase(Lifecycle.Phase.OnGUI);
+            GUI.EndFrame();
             Lifecycle.ProcessDestroyQueue();
             Scheduler.Resume(Scheduler.Wait.EndOfFrame);
             Lifecycle.ProcessDestroyQueue();
@@ -117,6 +123,8 @@ namespace UnityEngine.StandIn
             Resources.ResetCache();
             Debug.Reset();
             WorldState.Reset();
+            GUI.EndFrame(); // twice: the GUI has drawn nothing in either frame
+            GUI.EndFrame();
         }
 
         // A blank placeholder asset of the asked type, named `name`: what code gets where Unity would load art.
@@ -174,6 +182,15 @@ namespace UnityEngine.StandIn
                         FillSerializedFields(value, depth + 1);
                 }
             }
+        }
+
+        // A list element as Unity deserialises one: a string, list or [Serializable] object is never null.
+        internal static object SerializedInstance(Type type)
+        {
+            object value = SerializedDefault(type);
+            if (value != null && !(value is string) && !(value is Array) && !(value is System.Collections.IList))
+                FillSerializedFields(value, 1);
+            return value;
         }
 
         private static object SerializedDefault(Type type)

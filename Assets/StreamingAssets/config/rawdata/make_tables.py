@@ -57,6 +57,9 @@ WRITERS = {
     'int[][][]': lambda v: w_list(split(v, '|'), WRITERS['int[][]']),
     '(string,int)[]': lambda v: w_list(split(v, ','), lambda p: w_string(p.split('=')[0]) + w_int(p.split('=')[1])),
     '(string,float)[]': lambda v: w_list(split(v, ','), lambda p: w_string(p.split('=')[0]) + w_float(p.split('=')[1])),
+    # entity_hud_option's overrides: (id, name_flag, hp_flag) each, 1,2,2;3,2,4
+    'entity_hud_option_mt_conf[]': lambda v: w_list(split(v, ';'), lambda g: b''.join(w_int(x) for x in split(g, ','))),
+    'entity_hud_option_entity_conf[]': lambda v: w_list(split(v, ';'), lambda g: b''.join(w_int(x) for x in split(g, ','))),
 }
 
 
