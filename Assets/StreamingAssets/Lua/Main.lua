@@ -50,13 +50,31 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
+-- The main player's auto-battle: the AI manager's event (a tree's OnAIManagerEvent task, as in the
+-- player_ai tree) turns it on and off through the C# entries meant for it: AI module 2 (AIPlayerStateHook:
+-- find the nearest enemy, chase it, attack it) from its idle state, then no AI module. The hook's idle
+-- first looks for drops to pick up: the player gets its drop collector (pickup range, AI's drop range in m).
+PlayerAI = {}
+
+function PlayerAI:OnAIManagerEvent(on)
+    print("Lua: auto-battle " .. (on and "on" or "off"))
+    if on then
+        -- the monster types that the AI leaves alone (OptionInterface: none)
+        Framework.OptionInterface.SetMonsterTypesAboutTried({})
+        Framework.DropObjectInterface.Create_DropObjectCollector(self.handle, 1, 10)
+        Lua.EntityInterface.PlayerAvatar_StartAIModule(2, "idle", true)
+    else
+        Lua.EntityInterface.PlayerAvatar_StopAIModule()
+    end
+end
+
 -- The world: the players' spawn packets (0/3 the main player, 0/4 another player; the parser creates
 -- the other entities itself) create their creatures through the C# entries meant for Lua, each with a
 -- table of its own that C# calls on the creature's events. World.entities: the tables by handle.
 World = { entities = {} }
 
 local function CreateMainPlayer(handle, name, id, type, attr)
-    local entity = { handle = handle, name = name }
+    local entity = { handle = handle, name = name, OnAIManagerEvent = PlayerAI.OnAIManagerEvent }
     Lua.EntityInterface.SetPlayerAvatarAttr(attr)
     entity.id = Lua.LuaCustomExport.CreatePlayer(attr, type, type, -1, entity)
     local player = Lua.EntityInterface.GetPlayerAvatar(entity.id)

@@ -66,6 +66,7 @@ namespace LuaInterface
             {
                 inner = inner.InnerException;
             }
+            System.Console.Error.WriteLine("DEBUG " + inner);
             string text = msg ?? inner.Message;
             if (o != null && msg == null)
             {
