@@ -9,6 +9,7 @@ public class Lua_LuaCustomExportWrap
         L.RegFunction("CreatePlayer", Lua.LuaCustomExport.CreatePlayer);
         L.RegFunction("CreateOtherPlayer", Lua.LuaCustomExport.CreateOtherPlayer);
         L.RegFunction("BindWindow", Lua.LuaCustomExport.BindWindow);
+        L.RegFunction("CreateNPC", Lua.LuaCustomExport.CreateNPC);
         L.EndStaticLibs();
     }
 }
