@@ -1,12 +1,16 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ActionSystem;
 using ConfigData;
 using Framework;
 using GameEffects;
 using GameLogic;
 using GameState;
+using NetWorkUnit;
+using PoolSystem;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -91,6 +95,75 @@ namespace Game.Tests
             }
         }
 
+        const long Wolf = 100;
+
+
+        // entityscriptoptions rows for the types the tests spawn (the game reads the table once): made in C#,
+        // spawn steps components/property/AI/finish, 3 command layers, 2D collider.
+        static void WriteEntityOptions(string persistentPath)
+        {
+            var types = new[] { eEntityType.eMonster, eEntityType.eDROP_OBJECT };
+            RawFile file = new RawFile();
+            file.StartWrite(256);
+            RawFileWritter.Write(file, entityscriptoptions.CRC);
+            RawFileWritter.Write(file, 14);
+            RawFileWritter.Write(file, types.Length);
+            foreach (eEntityType type in types)
+            {
+                RawFileWritter.Write(file, (int)type);
+                RawFileWritter.Write(file, false);
+                foreach (int[] list in new[] { new int[0], new[] { 1, 1, 0, 1, 0, 1 } })
+                {
+                    RawFileWritter.Write(file, list.Length);
+                    Array.ForEach(list, i => RawFileWritter.Write(file, i));
+                }
+                foreach (object cell in new object[] { 3, true, false, 0, 0, 0, 0, 0, 0, 0 })
+                {
+                    if (cell is bool b) RawFileWritter.Write(file, b); else RawFileWritter.Write(file, (int)cell);
+                }
+            }
+            Directory.CreateDirectory(Path.Combine(persistentPath, "config/rawdata"));
+            file.EndWrite(Path.Combine(persistentPath, "config/rawdata/entityscriptoptions.bytes"));
+        }
+
+        // The managers' object as the game scene holds it; StartupApplication's steps but the art model config.
+        static EntityManager World()
+        {
+            new GameObject("GameModeManager").AddComponent<GameState.GameModeManager>();
+            var go = new GameObject("Managers");
+            go.SetActive(false);
+            go.AddComponent<GameState.Command.CommandPool>();
+            var pools = go.AddComponent<ContainerObjectPoolManager>();
+            typeof(ContainerObjectPoolManager).GetField("EntityPool", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pools, EntityPool.GetInstance());
+            var em = go.AddComponent<EntityManager>();
+            em.m_inputMainPlane = go.AddComponent<BoxCollider>();
+            go.SetActive(true);
+            em.mClientEntityMgr = go.AddComponent<ClientEntityManager>();
+            em.mClientEntityMgr.Init(em.mEntityChechRadiu, em.mEntityChechDeltaTime);
+            EntityPool.GetInstance().TRPoolTransform = em.entityRoot;
+            return em;
+        }
+
+        // A monster spawned as NetWorkProtocolParser does for a server spawn packet: 3 m/s, 100 of 100 HP.
+        static Creature Spawn()
+        {
+            var attr = new monster_attr();
+            attr.handle = Wolf;
+            attr.type = (int)eEntityType.eMonster;
+            attr.name = "wolf";
+            attr.id = 7;
+            attr.SetUInt((int)creature_def.P_SPEED, 300, false);
+            attr.maxHP = 100;
+            attr.hp = 100;
+            // The attribute types the protocol description gives NetWorkProtocolParser for a monster.
+            typeof(NetAttributeBase).GetField("_typelookup", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(attr, new Dictionary<int, int> { { (int)creature_def.P_HP, (int)NetWorkProtocolParser.eDataType.UInt64 } });
+            Creature cc = EntityManager.CreateNonPlayer(attr);
+            EntityManager.SpawnAndAddCreature(cc, attr, attr.type, -1);
+            Engine.Step();
+            return cc;
+        }
+
         // The server's skill list gives a creature the table's cooldown once a skill is used; a skill it lists with no
         // cooldown group cannot be used, and one it lists with cooldown left waits for it.
         [Fact]
@@ -99,9 +172,9 @@ namespace Game.Tests
             System.Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Boot.RepositoryRoot(), "Assets"));
             Common.GamePath.Init();
             RawDataConfig.s_RootPath = PersistentPath + "/";
-            EntityTests.WriteEntityOptions(PersistentPath);
-            EntityTests.World();
-            Creature wolf = EntityTests.Spawn();
+            WriteEntityOptions(PersistentPath);
+            World();
+            Creature wolf = Spawn();
             // slot, skill, level, cooldown left (ms), last use, cooldown group, type, target type, priority
             wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 1, 0, 0, 0 } }, SkillInitFlag.eInital);
             SkillControl.SkillUsage fireball = wolf.FindUsableSkill(1001);
