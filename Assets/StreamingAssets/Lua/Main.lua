@@ -75,7 +75,7 @@ end
 World = { entities = {} }
 local Entity = {}
 Entity.__index = Entity
-Entity.OnAIManagerEvent = PlayerAI.OnAIManagerEvent -- the main player's (entityscriptoptions' events)
+Entity.OnAIManagerEvent = function(self, on) PlayerAI.OnAIManagerEvent(self, on) end -- the main player's
 
 local function At(v)
     return string.format("(%g, %g, %g)", v.x, v.y, v.z)

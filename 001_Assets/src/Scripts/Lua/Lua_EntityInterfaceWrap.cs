@@ -17,7 +17,9 @@ public class Lua_EntityInterfaceWrap
         L.RegFunction("PlayerAvatar_StartAIModule", PlayerAvatar_StartAIModule);
         L.RegFunction("PlayerAvatar_StopAIModule", PlayerAvatar_StopAIModule);
         L.RegFunction("PlayerAvatar_StartNormalAttack", PlayerAvatar_StartNormalAttack);
+        L.RegFunction("PlayerAvatar_StopNormalAttack", PlayerAvatar_StopNormalAttack);
         L.RegFunction("Creature_StartAI", Creature_StartAI);
+        L.RegFunction("Creature_GetAttrInt", Creature_GetAttrInt);
         L.RegFunction("EntityCullManager_SetMonsterCullRule", EntityCullManager_SetMonsterCullRule);
         L.EndStaticLibs();
     }
@@ -222,6 +224,21 @@ public class Lua_EntityInterfaceWrap
     }
 
     [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int PlayerAvatar_StopNormalAttack(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 0);
+            Lua.EntityInterface.PlayerAvatar_StopNormalAttack();
+            return 0;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
     static int Creature_StartAI(IntPtr L)
     {
         try
@@ -253,6 +270,24 @@ public class Lua_EntityInterfaceWrap
             string arg4 = ToLua.CheckString(L, 5);
             Lua.EntityInterface.EntityCullManager_SetMonsterCullRule(arg0, arg1, arg2, arg3, arg4);
             return 0;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int Creature_GetAttrInt(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 2);
+            int arg0 = (int)LuaDLL.luaL_checknumber(L, 1);
+            int arg1 = (int)LuaDLL.luaL_checknumber(L, 2);
+            int o = Lua.EntityInterface.Creature_GetAttrInt(arg0, arg1);
+            LuaDLL.lua_pushinteger(L, o);
+            return 1;
         }
         catch (Exception e)
         {

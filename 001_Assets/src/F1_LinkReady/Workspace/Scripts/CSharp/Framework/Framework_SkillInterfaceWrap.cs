@@ -9,6 +9,7 @@ public class Framework_SkillInterfaceWrap
 		L.RegFunction("InitWithNetSkillList", Lua.LuaCustomExport.GameInterface_InitWithNetSkillList);
 		L.RegFunction("SetPlayerUserSkillRequest", SetPlayerUserSkillRequest);
 		L.RegFunction("PlayerUseSkillSlot", PlayerUseSkillSlot);
+		L.RegFunction("SetNormalAttack", SetNormalAttack);
 		L.EndStaticLibs();
 	}
 
@@ -39,6 +40,22 @@ public class Framework_SkillInterfaceWrap
 			int o = Framework.SkillInterface.PlayerUseSkillSlot(arg0, arg1);
 			LuaDLL.lua_pushinteger(L, o);
 			return 1;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int SetNormalAttack(IntPtr L)
+	{
+		try
+		{
+			ToLua.CheckArgsCount(L, 1);
+			int[] arg0 = ToLua.CheckNumberArray<int>(L, 1);
+			Framework.SkillInterface.SetNormalAttack(arg0);
+			return 0;
 		}
 		catch (Exception e)
 		{
