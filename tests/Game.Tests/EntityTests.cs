@@ -25,7 +25,7 @@ namespace Game.Tests
         List<string> Play(params string[] packets)
         {
             string file = Path.Combine(PersistentPath, "run.packets");
-            File.WriteAllLines(file, new[] { "wait-for 26 5" }.Concat(packets).Concat(new[] { "wait 300" }));
+            File.WriteAllLines(file, new[] { "wait-for 26 5" }.Concat(packets));
             string game = Path.Combine(PersistentPath, "game");
             Directory.CreateDirectory(game);
             var served = new List<string>();
@@ -34,7 +34,7 @@ namespace Game.Tests
             {
                 Boot.Player(game, Boot.InstallRun);
                 File.WriteAllText(Path.Combine(game, "AppConfig.json"), "\"server.port\": " + port + "\n");
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", "60000" }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", "150000" }).ToArray());
                 server.Kill();
                 server.WaitForExit();
                 return output;
@@ -50,18 +50,19 @@ namespace Game.Tests
                 "0 2 int64:3004 int:1 int:7 string:bat int:7000 int:7000 int:0 int:0 int:0 int:0 int:5 uint64:100 uint64:100 uint:300 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
                 "0 2 int64:3002 int:6 int:1 string:elder int:900 int:1000 int:0 int:0 int:0 int:0 int:1 uint64:100 uint64:100 uint:0 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
                 "0 2 int64:3003 int:4 int:1 string:pup int:1000 int:900 int:0 int:0 int:0 int:0 int:1 uint64:100 uint64:100 uint:600 int:0 int:0 int64:1001 uint:1 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
-                "15 2 int64:4001 int:0 int:1100 int:1100 int:0 int:0 uint:0 int:-1 int:100 int:60",
+                "15 2 int64:4001 int:1 int:1100 int:1100 int:7 int:0 uint:0 int:0 int:1 int:60",
                 "0 6 int64:3001 uchar:2 uchar:8 uint:40 uchar:0 uint:0",
                 "0 7 uchar:1 uchar:54 uint:1",
                 "4 1 int64:3001 int64:1001 int64:9001 int:501 int:30000 ushort:0 uchar:1 uchar:1 uchar:0",
                 "4 2 int64:3001 int64:9001",
                 "4 3 int64:9999 uchar:1",
                 "0 99 int:0",
+                "0 35 int64:3001 int64:1001 int:0",
                 "0 5 int64:3001",
                 "0 5 int64:3002");
 
             StateTests.InOrder(output, "Lua: state eGame",
-                "Lua: spawned hero (GameLogic.PlayerAvatar) at (10, 0, 10)",
+                "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)",
                 "Lua: spawned rival (GameLogic.OtherPlayer) at (13, 0, 10)",
                 "Lua: spawned wolf (GameLogic.Monster) at (12, 0, 10)",
                 "Lua: spawned bat (GameLogic.Monster) at (70, 0, 70), culled",
@@ -74,9 +75,10 @@ namespace Game.Tests
                 "Lua: wolf buff 501 removed (handle 9001)",
                 "Recv_DelOneTypeBuffer====>>>>>>>>>>eHandle:9999 bufferType:1",
                 "[Warning] Unhandled Protocl sysID = 0 funcID = 99",
+                "Lua: wolf dies",
                 "Lua: wolf removed",
                 "Lua: elder removed",
-                "Player: stopped after 60000 frames");
+                "Player: stopped after 150000 frames");
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
         }
 
@@ -84,8 +86,9 @@ namespace Game.Tests
         public void TheMovePacketWalksTheMonsterToItsTargetOverFramesAndATeleportPlacesItAtOnce()
         {
             List<string> output = Play(MainPlayer, Wolf,
+                "wait 1000",
                 "0 9 int64:3001 int:0 int:0 int:1500 int:1400",
-                "wait 300",
+                "wait 1000",
                 "0 27 int64:3001 ushort:0 int:1100 int:1200 ushort:180 uchar:1");
 
             StateTests.InOrder(output, "Lua: spawned wolf (GameLogic.Monster) at (12, 0, 10)",
