@@ -1,16 +1,12 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ActionSystem;
 using ConfigData;
 using Framework;
 using GameEffects;
 using GameLogic;
 using GameState;
-using NetWorkUnit;
-using PoolSystem;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -22,12 +18,6 @@ namespace Game.Tests
     // nodes, the flight paths of missiles.
     public class SkillTests : EngineTest
     {
-        public override void Dispose()
-        {
-            System.Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
-            base.Dispose();
-        }
-
         // The lines that start with these texts, in this order.
         static List<string> InOrder(List<string> output, params string[] starts)
         {
@@ -66,7 +56,7 @@ namespace Game.Tests
                 Directory.CreateDirectory(Path.Combine(game, "Lua"));
                 File.WriteAllText(Path.Combine(game, "Lua", "Main.lua"), File.ReadAllText(Path.Combine(root, "Assets", "StreamingAssets", "Lua", "Main.lua"))
                     + File.ReadAllText(Path.Combine(root, "tests", "Game.Tests", "runs", "skill.lua")));
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(Boot.GuiRun).Concat(new[] { "--frames", "150000" }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(MapTests.MapScenes).Concat(new[] { "--frames", "100000" }).ToArray());
                 server.Kill();
                 server.WaitForExit();
 
@@ -74,94 +64,28 @@ namespace Game.Tests
                 List<string> cast = InOrder(output, "Lua: skill 1001 learnt, its button pressed: 0", "Lua: skill request 1001",
                     hero + "PlayEffectBase starts", "AssetBundle fireball_cast.ab: assets/effects/fireball_cast.prefab loaded as a prefab with GameEffects.ParticleSystemLifeController",
                     hero + "PlayEffectBase ends", hero + "ShakeCamera starts", hero + "ShakeCamera ends", hero + "PlaySoundEffect starts",
-                    hero + "PlaySoundEffect ends", hero + "BulletTime starts", "Lua: bullet time starts", hero + "BulletTime ends", hero + "Wait starts",
-                    hero + "Wait ends");
-                InOrder(output, "Lua: bullet time starts", "Lua: bullet time ends");
+                    hero + "PlaySoundEffect ends", hero + "Wait starts", hero + "Wait ends", hero + "BulletTime starts", "Lua: bullet time starts",
+                    hero + "BulletTime ends", hero + "Wait starts", hero + "Wait ends");
                 Assert.InRange(Frame(cast[4]) - Frame(cast[2]), 12, 13);
-                Assert.Equal(Frame(cast[4]), Frame(cast[12]));
-                Assert.EndsWith("time scale 1)", cast[9]);
-                Assert.EndsWith("time scale 0.3)", cast[11]);
+                Assert.Equal(Frame(cast[4]), Frame(cast[9]));
+                Assert.InRange(Frame(cast[10]) - Frame(cast[9]), 3, 4);
+                Assert.EndsWith("time scale 1)", cast[11]);
+                Assert.EndsWith("time scale 0.3)", cast[13]);
+                // the map camera, shaken a tenth of a second into the shake, is back where it follows the player once the time is
+                string back = InOrder(output, "Lua: bullet time starts", "Lua: bullet time ends")[1];
+                Assert.Equal("camera at (-3.50, 8.71, -2.00)", back.Substring(back.IndexOf("camera at")));
+                Assert.NotEqual(back.Substring(back.IndexOf("camera at")), cast[12].Substring(cast[12].IndexOf("camera at")));
                 Assert.Contains("AssetBundle skill.ab: assets/sound/fireball_cast.ogg loaded as a blank AudioClip", output);
                 lock (served) InOrder(served, "client sent 34 1 (4 bytes)", "sent 34 3");
 
                 InOrder(output, "Lua: skill 1001 action 1001 hits 3001", "SceneHistory: 1001's skill 1001 action 1001 hit 3001",
                     "Lua: skill 1001 action 1001 hits its last targets", "SceneHistory: 1001's skill 1001 action 1001 hits 3001 again",
                     "Action skill_fireball of pup: PlayEffectBase starts", "Action skill_fireball of pup: Wait ends",
-                    "Lua: 1001 casts 1001: true", hero + "PlayEffectBase starts", hero + "Wait ends",
-                    "Lua: 1001 casts 4242: false", "Player: stopped after 150000 frames");
+                    "Lua: wolf casts 1001: true", "Action skill_fireball of wolf: PlayEffectBase starts", "Action skill_fireball of wolf: Wait ends",
+                    "Lua: wolf casts 4242: false", "Lua: wolf walks from (5, 0, 4.5) to (8, 0, 4.5)", "Player: stopped after 100000 frames");
                 Assert.Contains("[Error] 技能ID 未配置ID=4242", output);
                 Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
-                lock (served) Assert.Contains("sent 0 9 (24 bytes)", served);
             }
-        }
-
-        const long Wolf = 100;
-
-
-        // entityscriptoptions rows for the types the tests spawn (the game reads the table once): made in C#,
-        // spawn steps components/property/AI/finish, 3 command layers, 2D collider.
-        static void WriteEntityOptions(string persistentPath)
-        {
-            var types = new[] { eEntityType.eMonster, eEntityType.eDROP_OBJECT };
-            RawFile file = new RawFile();
-            file.StartWrite(256);
-            RawFileWritter.Write(file, entityscriptoptions.CRC);
-            RawFileWritter.Write(file, 14);
-            RawFileWritter.Write(file, types.Length);
-            foreach (eEntityType type in types)
-            {
-                RawFileWritter.Write(file, (int)type);
-                RawFileWritter.Write(file, false);
-                foreach (int[] list in new[] { new int[0], new[] { 1, 1, 0, 1, 0, 1 } })
-                {
-                    RawFileWritter.Write(file, list.Length);
-                    Array.ForEach(list, i => RawFileWritter.Write(file, i));
-                }
-                foreach (object cell in new object[] { 3, true, false, 0, 0, 0, 0, 0, 0, 0 })
-                {
-                    if (cell is bool b) RawFileWritter.Write(file, b); else RawFileWritter.Write(file, (int)cell);
-                }
-            }
-            Directory.CreateDirectory(Path.Combine(persistentPath, "config/rawdata"));
-            file.EndWrite(Path.Combine(persistentPath, "config/rawdata/entityscriptoptions.bytes"));
-        }
-
-        // The managers' object as the game scene holds it; StartupApplication's steps but the art model config.
-        static EntityManager World()
-        {
-            new GameObject("GameModeManager").AddComponent<GameState.GameModeManager>();
-            var go = new GameObject("Managers");
-            go.SetActive(false);
-            go.AddComponent<GameState.Command.CommandPool>();
-            var pools = go.AddComponent<ContainerObjectPoolManager>();
-            typeof(ContainerObjectPoolManager).GetField("EntityPool", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(pools, EntityPool.GetInstance());
-            var em = go.AddComponent<EntityManager>();
-            em.m_inputMainPlane = go.AddComponent<BoxCollider>();
-            go.SetActive(true);
-            em.mClientEntityMgr = go.AddComponent<ClientEntityManager>();
-            em.mClientEntityMgr.Init(em.mEntityChechRadiu, em.mEntityChechDeltaTime);
-            EntityPool.GetInstance().TRPoolTransform = em.entityRoot;
-            return em;
-        }
-
-        // A monster spawned as NetWorkProtocolParser does for a server spawn packet: 3 m/s, 100 of 100 HP.
-        static Creature Spawn()
-        {
-            var attr = new monster_attr();
-            attr.handle = Wolf;
-            attr.type = (int)eEntityType.eMonster;
-            attr.name = "wolf";
-            attr.id = 7;
-            attr.SetUInt((int)creature_def.P_SPEED, 300, false);
-            attr.maxHP = 100;
-            attr.hp = 100;
-            // The attribute types the protocol description gives NetWorkProtocolParser for a monster.
-            typeof(NetAttributeBase).GetField("_typelookup", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(attr, new Dictionary<int, int> { { (int)creature_def.P_HP, (int)NetWorkProtocolParser.eDataType.UInt64 } });
-            Creature cc = EntityManager.CreateNonPlayer(attr);
-            EntityManager.SpawnAndAddCreature(cc, attr, attr.type, -1);
-            Engine.Step();
-            return cc;
         }
 
         // The server's skill list gives a creature the table's cooldown once a skill is used; a skill it lists with no
@@ -169,34 +93,37 @@ namespace Game.Tests
         [Fact]
         public void CooldownOfTheTableHoldsAUsedSkillAndTheListsGroupAndTimeLeftCount()
         {
-            System.Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Boot.RepositoryRoot(), "Assets"));
-            Common.GamePath.Init();
-            RawDataConfig.s_RootPath = PersistentPath + "/";
-            WriteEntityOptions(PersistentPath);
-            World();
-            Creature wolf = Spawn();
-            // slot, skill, level, cooldown left (ms), last use, cooldown group, type, target type, priority
-            wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 1, 0, 0, 0 } }, SkillInitFlag.eInital);
-            SkillControl.SkillUsage fireball = wolf.FindUsableSkill(1001);
-            Assert.True(wolf.IsSkillUsable(fireball));
+            try
+            {
+                Boot.Run(300);
+                Creature wolf = EntityTests.SpawnWolf();
+                // slot, skill, level, cooldown left (ms), last use, cooldown group, type, target type, priority
+                wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 1, 0, 0, 0 } }, SkillInitFlag.eInital);
+                SkillControl.SkillUsage fireball = wolf.FindUsableSkill(1001);
+                Assert.True(wolf.IsSkillUsable(fireball));
 
-            wolf.OnSkillUse_START(1001, Time.unscaledTime);
-            Assert.False(wolf.IsSkillUsable(fireball));
-            Engine.Run(92);     // 3.07 s: the table's 3 s and the 0.1 s latency are not over
-            Assert.False(wolf.IsSkillUsable(fireball));
-            Engine.Run(2);
-            Assert.True(wolf.IsSkillUsable(fireball));
+                wolf.OnSkillUse_START(1001, Time.unscaledTime);
+                Assert.False(wolf.IsSkillUsable(fireball));
+                Engine.Run(92);     // 3.07 s: the table's 3 s and the 0.1 s latency are not over
+                Assert.False(wolf.IsSkillUsable(fireball));
+                Engine.Run(2);
+                Assert.True(wolf.IsSkillUsable(fireball));
 
-            wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 0, 0, 0, 0 } }, SkillInitFlag.eInital);
-            Assert.False(wolf.IsSkillUsable(wolf.FindUsableSkill(1001)));
+                wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 0, 0, 0, 0, 0, 0 } }, SkillInitFlag.eInital);
+                Assert.False(wolf.IsSkillUsable(wolf.FindUsableSkill(1001)));
 
-            // 2 s left of a 3 s cooldown
-            wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 2000, 0, 1, 0, 0, 0, 3000 } }, SkillInitFlag.eInital);
-            fireball = wolf.FindUsableSkill(1001);
-            Engine.Run(62);
-            Assert.False(wolf.IsSkillUsable(fireball));
-            Engine.Run(2);
-            Assert.True(wolf.IsSkillUsable(fireball));
+                // 2 s left of a 3 s cooldown
+                wolf.InitWithNetSkillList(new object[] { new object[] { 2, 1001, 1, 2000, 0, 1, 0, 0, 0, 3000 } }, SkillInitFlag.eInital);
+                fireball = wolf.FindUsableSkill(1001);
+                Engine.Run(62);
+                Assert.False(wolf.IsSkillUsable(fireball));
+                Engine.Run(2);
+                Assert.True(wolf.IsSkillUsable(fireball));
+            }
+            finally
+            {
+                Boot.Clear();
+            }
         }
 
         // A timeline as the exporter writes it (ActionDataSource's layout): a Sequence of an UntilTrue on the channel's
