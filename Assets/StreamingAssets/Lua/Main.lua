@@ -50,6 +50,24 @@ function OnPrintPacket(sid, pid, ...)
     print("packet", sid, pid, ...)
 end
 
+-- The main player's auto-battle: the AI manager's event (a tree's OnAIManagerEvent task, as in the
+-- player_ai tree) turns it on and off through the C# entries meant for it: AI module 2 (AIPlayerStateHook:
+-- find the nearest enemy, chase it, attack it) from its idle state, then no AI module. The hook's idle
+-- first looks for drops to pick up: the player gets its drop collector (pickup range, AI's drop range in m).
+PlayerAI = {}
+
+function PlayerAI:OnAIManagerEvent(on)
+    print("Lua: auto-battle " .. (on and "on" or "off"))
+    if on then
+        -- the monster types that the AI leaves alone (OptionInterface: none)
+        Framework.OptionInterface.SetMonsterTypesAboutTried({})
+        Framework.DropObjectInterface.Create_DropObjectCollector(self.handle, 1, 10)
+        Lua.EntityInterface.PlayerAvatar_StartAIModule(2, "idle", true)
+    else
+        Lua.EntityInterface.PlayerAvatar_StopAIModule()
+    end
+end
+
 -- The world: the spawn packets that the parser hands to Lua (entityscriptoptions' createEntityInLua:
 -- 0/3 the main player, 0/4 another player, 0/2 a monster, NPC or pet, 15/2 a drop) create their
 -- creatures through the C# entries meant for Lua, each with a table of its own (World.entities, by
@@ -57,6 +75,7 @@ end
 World = { entities = {} }
 local Entity = {}
 Entity.__index = Entity
+Entity.OnAIManagerEvent = function(self, on) PlayerAI.OnAIManagerEvent(self, on) end -- the main player's
 
 local function At(v)
     return string.format("(%g, %g, %g)", v.x, v.y, v.z)
