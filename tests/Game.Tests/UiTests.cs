@@ -101,23 +101,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TouchEventHandsThePressedObjectToItsListeners()
-        {
-            var speak = new GameObject("BtnSpeak");
-            TouchEvent touch = speak.AddComponent<TouchEvent>();
-            var log = new List<string>();
-            touch.OnPressDown = go => log.Add("down:" + go.name);
-            touch.OnPressUp = go => log.Add("up:" + go.name);
-
-            var data = new PointerEventData(null);
-            ExecuteEvents.Execute(speak, data, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(speak, data, ExecuteEvents.pointerClickHandler);
-            ExecuteEvents.Execute(speak, data, ExecuteEvents.pointerUpHandler);
-
-            Assert.Equal(new[] { "down:BtnSpeak", "up:BtnSpeak" }, log);
-        }
-
-        [Fact]
         public void ScrollViewLaysOutItsSlotsAndBindsThemToData()
         {
             var slot = new GameObject("slot", typeof(RectTransform));

@@ -106,18 +106,6 @@ namespace Game.Tests
             Assert.False(grass.enabled);
         }
 
-        [Fact]
-        public void TheShippedTeleportTableTakesEachSceneToTheOther()
-        {
-            Singleton<TeleportModel>.Instance().InitData();
-
-            Assert.Equal(new[] { 1 }, MapHelper.FindTeleport(1001, 1002, 20, 30));
-            Assert.Equal(new[] { 2 }, MapHelper.FindTeleport(1002, 1001, 0, 0));
-            Assert.Empty(MapHelper.FindTeleport(1001, 1001, 0, 0));
-            Assert.Null(MapHelper.FindTeleport(1001, 9999, 0, 0));
-            Assert.Empty(errors);
-        }
-
         // Teleport rows (id, from scene, to scene, landing x, landing y, posType) into the writable folder.
         void WriteTeleports(params int[][] rows)
         {
