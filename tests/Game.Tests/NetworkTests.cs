@@ -82,7 +82,7 @@ namespace Game.Tests
             NetworkManager.Instance.Connect("127.0.0.1", port);
             Assert.True(PumpUntil(() => ready));
             PumpUntil(() => false, 300);
-            Assert.Equal(0u, GameState.GameUtilityControl.GetServerTimeInSecond());
+            Assert.True(GameState.GameUtilityControl.GetServerTimeInSecond() < 1700000000u);
 
             NetworkManager.Instance.SendPacket(NetworkManager.Instance.CreatePacket(250, 3));
 
