@@ -24,7 +24,8 @@ namespace Game.Tests
         public const string GuiRoot = "UnityEngine.RectTransform,VELNOZO.VELNOZOManager{name=GUI_ROOT;UICamera.tag=UI_Camera;BottomUICamera.tag=UI_Camera_Bottom;"
             + "UICanvas=[11];UICanvas.0.name=ScenceUIContain;UICanvas.1.name=BottomUIContain;UICanvas.2.name=DialogUIContain;UICanvas.3.name=WindowUIContain;"
             + "UICanvas.4.name=ModelTipOnUITopContain;UICanvas.5.name=SystemTipContain;UICanvas.6.name=OverLayerContain;"
-            + "ToastPrefab=prefab{UnityEngine.RectTransform,VELNOZO.VELNOZOTextArea,VELNOZO.VELNOZOToast}},VisibleLogger";
+            + "ToastPrefab=prefab{UnityEngine.RectTransform,VELNOZO.VELNOZOTextArea,VELNOZO.VELNOZOToast};"
+            + "ErrorBoxPrefab=prefab{UnityEngine.RectTransform,UnityEngine.UI.ScrollRect{content={VELNOZO.VELNOZOTextArea}}}},VisibleLogger";
 
         public static readonly string[] LoadingRun =
         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Common;
 using ConfigJson;
 using LocalPersistences;
@@ -129,6 +130,25 @@ namespace Game.Tests
 
             Assert.Equal(ApplicationStateController.eApplicationState.eNone, RunStart());
             Assert.Contains("unable to load any AppConfig anywhere", errors);
+        }
+
+        // Strict mode (the app config's strict_mode): every warning and error shows in the GUI root's error box
+        // on the toast canvas, and the run goes on to its end.
+        [Fact]
+        public void StrictModeShowsEachErrorInTheErrorBoxAndTheRunGoesOn()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"strict_mode\": true\n");
+            string lua = Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"),
+                File.ReadAllText(lua) + File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs", "ui.lua")));
+
+            var output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "400", "--screen" }).ToArray());
+
+            StateTests.InOrder(output, "Player: text '[Error]:AssetBundleCacheManager: no file found for ui/shop.ab",
+                "' on GUI_ROOT/UICanvas10/ErrorBoxPrefab(Clone)/content/mTextComp", "ui: window MainUI created and bound", "Player: stopped after 400 frames");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
         }
 
         static LocalPersistence Reopen()

@@ -81,18 +81,44 @@ namespace UnityEngine
             targetFrameRate = -1;
         }
 
+        [ThreadStatic] private static bool s_InMainHandler;
+        [ThreadStatic] private static bool s_InThreadedHandler;
+
         internal static void RaiseMain(string condition, string stackTrace, LogType type)
         {
-            LogCallback handler = logMessageReceived;
-            if (handler != null)
-                handler(condition, stackTrace, type);
+            Raise(logMessageReceived, ref s_InMainHandler, condition, stackTrace, type);
         }
 
         internal static void RaiseThreaded(string condition, string stackTrace, LogType type)
         {
-            LogCallback handler = logMessageReceivedThreaded;
-            if (handler != null)
-                handler(condition, stackTrace, type);
+            Raise(logMessageReceivedThreaded, ref s_InThreadedHandler, condition, stackTrace, type);
+        }
+
+        // As Unity does: a handler's exception is logged and goes no further, and what a handler logs
+        // (that exception too) does not reach the handlers again.
+        private static void Raise(LogCallback handlers, ref bool raising, string condition, string stackTrace, LogType type)
+        {
+            if (handlers == null || raising)
+                return;
+            raising = true;
+            try
+            {
+                foreach (LogCallback handler in handlers.GetInvocationList())
+                {
+                    try
+                    {
+                        handler(condition, stackTrace, type);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+            finally
+            {
+                raising = false;
+            }
         }
 
         public static string dataPath
