@@ -69,9 +69,9 @@ function PlayerAI:OnAIManagerEvent(on)
 end
 
 -- The world: the spawn packets that the parser hands to Lua (entityscriptoptions' createEntityInLua:
--- 0/3 the main player, 0/4 another player, 0/2 a monster, NPC or pet, 15/2 a drop) create their
--- creatures through the C# entries meant for Lua, each with a table of its own (World.entities, by
--- handle) whose functions C# calls on the creature's events (entityscriptoptions' events).
+-- 0/3 the main player, 0/4 another player, 0/2 a monster, NPC, pet or map object, 0/52 a special NPC,
+-- 15/2 a drop) create their creatures through the C# entries meant for Lua, each with a table of its own
+-- (World.entities, by handle) whose functions C# calls on the creature's events (entityscriptoptions' events).
 World = { entities = {} }
 local Entity = {}
 Entity.__index = Entity
@@ -112,13 +112,22 @@ function Entity:OnAbnormalChange(condition, on)
     end
 end
 
+-- EntityEventType.eStopMove (eResetPosition): the server has set the main player's position (0/1).
+function Entity:OnEntityEvent(event, x, z)
+    if event == 1 then
+        print("Lua: " .. self.name .. " set at " .. At(Lua.EntityInterface.Creature_GetPosition3D(self.id)))
+    end
+end
+
 function Entity:OnRemove()
     print("Lua: " .. self.name .. " removed")
     World.entities[self.key] = nil
 end
 
--- The C# objects that the entries for Lua return, by entity type.
-local Getters = { [1] = "GetMonster", [2] = "GetOtherPlayer", [3] = "GetPlayerAvatar", [4] = "GetOtherPet", [21] = "GetPlayerPet" }
+-- The C# objects that the entries for Lua return, by entity type (a boss, elite, monster-human, carried
+-- one or animal is a monster too).
+local Getters = { [1] = "GetMonster", [2] = "GetOtherPlayer", [3] = "GetPlayerAvatar", [4] = "GetOtherPet", [21] = "GetPlayerPet",
+    [14] = "GetMonster", [15] = "GetMonster", [16] = "GetMonster", [17] = "GetMonster", [18] = "GetMonster" }
 local Creators = { [2] = "CreateOtherPlayer", [3] = "CreatePlayer" }
 
 local function Spawn(handle, name, id, type, attr, key)
@@ -148,7 +157,7 @@ local function OnDead(args)
     print("Lua: " .. (World.entities[handle] and World.entities[handle].name or handle) .. " dies")
 end
 
-local WorldSpawns = { ["0/2"] = Spawn, ["0/3"] = Spawn, ["0/4"] = Spawn, ["15/2"] = Spawn }
+local WorldSpawns = { ["0/2"] = Spawn, ["0/3"] = Spawn, ["0/4"] = Spawn, ["0/52"] = Spawn, ["15/2"] = Spawn }
 
 function World.Start()
     GameCore.MsgDispatcher.AddEventListener(GameCore.GlobalEventType.ECS_DEAD, OnDead)

@@ -22,7 +22,7 @@ import struct
 import sys
 
 # ActionSystem.ActionType: the kinds of node the trees use
-TYPES = {'Wait': 2, 'Sequence': 14, 'PlayEffectBase': 40, 'BulletTime': 43, 'PlaySoundEffect': 45, 'ShakeCamera': 60}
+TYPES = {'Idle': 1, 'Wait': 2, 'WaitMs': 3, 'Sequence': 14, 'RunAnimator': 23, 'PlayEffectBase': 40, 'BulletTime': 43, 'PlaySoundEffect': 45, 'ShakeCamera': 60}
 TYPE_INDEX = {'int': 0, 'bool': 1, 'float': 2, 'string': 3, 'vector3': 4, 'long': 5, 'vector4': 7}
 
 
