@@ -19,6 +19,8 @@ namespace Game.Tests
     {
         const string MainPlayer = "0 3 int64:1001 ushort:0 int:30 uint64:5000 int:800 uint:600 uint64:5000 uint:800 int:120 int:60 int:100 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:1 int:1 uint64:0 uint:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:0 string:hero int:3 int:1 int:1000 int:1000 int:0 int:0 int:1";
         const string Wolf = "0 2 int64:3001 int:1 int:7 string:wolf int:1200 int:1000 int:0 int:0 int:0 int:0 int:5 uint64:100 uint64:100 uint:300 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0";
+        const string Rival = "0 4 int64:2001 int:2 int:2 string:rival int:1300 int:1000 int:0 int:0 int:0 int:0 int:28 uint64:4000 uint64:4000 uint:600 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:2 int:2 uint:0 uint:0 uint:0 int:0 int:1 string: uchar:0 uchar:0";
+        const string Elder = "0 2 int64:3002 int:6 int:1 string:elder int:900 int:1000 int:0 int:0 int:0 int:0 int:1 uint64:100 uint64:100 uint:0 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0";
 
         // The install run, then the loading run to the game state against the stand-in server, which plays
         // `packets` once the client has asked for the server time; the Player's lines.
@@ -34,7 +36,7 @@ namespace Game.Tests
             {
                 Boot.Player(game, Boot.InstallRun);
                 File.WriteAllText(Path.Combine(game, "AppConfig.json"), "\"server.port\": " + port + "\n");
-                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(new[] { "--frames", "150000" }).ToArray());
+                List<string> output = Boot.Player(game, Boot.LoadingRun.Concat(MapTests.MapScenes).Concat(new[] { "--frames", "150000" }).ToArray());
                 server.Kill();
                 server.WaitForExit();
                 return output;
@@ -45,10 +47,10 @@ namespace Game.Tests
         public void TheServersCreaturesComeOutAsTheirClassesTakeItsChangesAndLeaveOnRemoval()
         {
             List<string> output = Play(MainPlayer,
-                "0 4 int64:2001 int:2 int:2 string:rival int:1300 int:1000 int:0 int:0 int:0 int:0 int:28 uint64:4000 uint64:4000 uint:600 int:0 int:0 uint:0 uint:0 uint:0 uint:0 uint:0 int:2 int:2 uint:0 uint:0 uint:0 int:0 int:1 string: uchar:0 uchar:0",
+                Rival,
                 Wolf,
                 "0 2 int64:3004 int:1 int:7 string:bat int:7000 int:7000 int:0 int:0 int:0 int:0 int:5 uint64:100 uint64:100 uint:300 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
-                "0 2 int64:3002 int:6 int:1 string:elder int:900 int:1000 int:0 int:0 int:0 int:0 int:1 uint64:100 uint64:100 uint:0 int:0 int:0 int64:0 uint:0 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
+                Elder,
                 "0 2 int64:3003 int:4 int:1 string:pup int:1000 int:900 int:0 int:0 int:0 int:0 int:1 uint64:100 uint64:100 uint:600 int:0 int:0 int64:1001 uint:1 uint:0 int:0 uint:0 int:0 int:0 uchar:0 uchar:0",
                 "15 2 int64:4001 int:1 int:1100 int:1100 int:7 int:0 uint:0 int:0 int:1 int:60",
                 "0 6 int64:3001 uchar:2 uchar:8 uint:40 uchar:0 uint:0",
@@ -96,6 +98,28 @@ namespace Game.Tests
                 "Lua: wolf arrives at (15, 0, 14) after 1.6 s",
                 "Lua: wolf teleported to (11, 0, 12)");
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        }
+
+        // In the shipped map, the other kinds of creature that the parser or EntityManager creates come out (entityscriptoptions;
+        // the rival in area 2 reads its sceneareaconfig row), the knocked-up wolf reacts and recovers and the NPC turns until the
+        // server gives it its direction (common_behavior_config 106 and 2101, their action trees), and Lua reports the main
+        // player where the server sets it.
+        [Fact]
+        public void EveryKindSpawnsTheHitReactionAndTheTurnRunAndEndAndTheSetPositionIsReported()
+        {
+            var kinds = new Dictionary<int, string> { { 5, "type 5" }, { 8, "type 8" }, { 9, "type 9" }, { 10, "type 10" }, { 11, "type 11" },
+                { 12, "type 12" }, { 15, "GameLogic.Monster" }, { 16, "GameLogic.HumanMonster" }, { 17, "GameLogic.Monster" }, { 18, "GameLogic.Monster" } };
+            List<string> output = Play(new[] { MainPlayer, "20 1 ushort:0 ushort:1001 int:1000 int:1000 int:0 string:town string:Map_1001 int:1", "wait-for 20 10",
+                Rival, Wolf, Elder, "0 52 int64:801 int:1 string:totem int:500 int:500 int:0 int:0 int:0 int:0 int:1 uint64:50 uint64:50 uint:0 int:0" }
+                .Concat(kinds.Keys.Select(k => Elder.Replace("3002 int:6", (5000 + k) + " int:" + k).Replace("string:elder int:900", "string:t" + k + " int:" + (100 * k - 300))))
+                .Concat(new[] { "wait 300", "26 12 int64:0 int64:3001 int:1 int:500", "26 92 int64:3002 uchar:3 int64:0 int:90", "wait 500",
+                    "26 93 int64:3002 uchar:3", "0 25 int64:3002 ushort:90", "0 1 int:1001 int:700 int:900 int:1" }).ToArray());
+
+            StateTests.InOrder(output, new[] { "Lua: spawned rival (GameLogic.OtherPlayer) at (13, 0, 10)", "Lua: spawned totem (GameLogic.Monster) at (5, 0, 5)" }
+                .Concat(kinds.Select(k => "Lua: spawned t" + k.Key + " (" + k.Value + ") at (" + (k.Key - 3) + ", 0, 10)")).ToArray());
+            SkillTests.InOrder(output, "Action hit_react of wolf: RunAnimator starts", "Action hit_react of wolf: WaitMs ends", "Action hit_react of wolf: RunAnimator ends");
+            SkillTests.InOrder(output, "Action npc_turn of elder: Idle starts", "Action npc_turn of elder: Idle stops", "Lua: hero set at (7, 0, 9)");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]") || l.Contains("no row"));
         }
 
         // A wolf spawned by the parser's C# path (EntityManager.CreateNonPlayer) in the world of the loading.

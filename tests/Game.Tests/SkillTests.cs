@@ -19,7 +19,7 @@ namespace Game.Tests
     public class SkillTests : EngineTest
     {
         // The lines that start with these texts, in this order.
-        static List<string> InOrder(List<string> output, params string[] starts)
+        internal static List<string> InOrder(List<string> output, params string[] starts)
         {
             var found = new List<string>();
             int at = 0;
