@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -52,6 +53,36 @@ namespace Game.Tests
                 NetWorkUnit.NetworkManager.Instance.SetOnSocketReceviePacketDelegate(null); // the main script's packet parser
                 UnityCommon.Singleton<NetWorkUnit.NetWorkProtocolParser>.Instance().OnLuaQuit();
             }
+        }
+
+        // Taps in the input run's map (README "UI"): on the player's feet (within TouchDownDragDistance) nothing moves;
+        // the ray hits the wolf's collider, which becomes the player's target; on the ground east of the player the
+        // player walks there, then on the way the finger pointed, up to the gate, and the server gets the moves.
+        [Fact]
+        public void TapsSelectTheWolfAndWalkThePlayer()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            string taps = Path.Combine(PersistentPath, "taps.txt");
+            File.WriteAllLines(taps, new[] { "14000 tap 640 326", "14100 tap 837 371", "14200 tap 782 419" });
+            var served = new List<string>();
+            int port;
+            List<string> output;
+            using (var server = Boot.Server(served, out port, Path.Combine(Root(), "tests", "Game.Tests", "runs", "input.packets")))
+            {
+                File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"server.port\": " + port + "\n");
+                output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "17000", "--input", taps,
+                    "--scene", "LoadScene=LoadScene", "--scene", "Map_1001=SceneMap.MapResInfo{tag=MapResInfoNode}" }).ToArray());
+                server.Kill();
+                server.WaitForExit();
+            }
+
+            List<string> beforeWalk = output.SkipWhile(l => !l.StartsWith("Lua: spawned wolf")).TakeWhile(l => l != "input: target none").ToList();
+            Assert.Equal(3, beforeWalk.Count(l => l.StartsWith("input: touch"))); // each tap reached Lua; the feet and the wolf ...
+            Assert.DoesNotContain(beforeWalk, l => l.StartsWith("Lua: hero walks")); // ... moved nothing
+            StateTests.InOrder(output, "input: target 3001", "input: target none", "Lua: hero walks from (3, 0, 4.5) to (7.89338, 0, 4.4727)",
+                "Lua: hero arrives at (11.95, 0, 4.45008) after 1.4 s");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
+            lock (served) Assert.Contains("client sent 1 1 (22 bytes)", served);
         }
 
         static string Root()

@@ -186,6 +186,11 @@ function PlayerInputHandler:onTouchStartDelegate(pos)
     return 0
 end
 
+-- The main player's target changed (a tap on a creature selects it): its handle, or none.
+function PlayerInputHandler:onSelectTarget(handle)
+    print("input: target " .. (handle or "none"))
+end
+
 -- ChatInterface calls this table's functions by name (BindLua) on every send and receive.
 LuaChat = {}
 

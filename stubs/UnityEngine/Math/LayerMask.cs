@@ -71,6 +71,17 @@ namespace UnityEngine
             names[2] = "Ignore Raycast";
             names[4] = "Water";
             names[5] = "UI";
+            // The project's own layers: its settings' layer list (ProjectSettings/TagManager.asset beside the data folder).
+            string settings = System.IO.Path.Combine(Application.dataPath, "..", "ProjectSettings", "TagManager.asset");
+            if (System.IO.File.Exists(settings))
+            {
+                string[] lines = System.IO.File.ReadAllLines(settings);
+                int first = System.Array.IndexOf(lines, "  layers:") + 1;
+                for (int i = 0; first > 0 && i < names.Length && first + i < lines.Length && lines[first + i].StartsWith("  -"); i++)
+                {
+                    names[i] = lines[first + i].Substring(3).Trim();
+                }
+            }
             return names;
         }
     }

@@ -159,26 +159,24 @@ namespace UnityEngine
         internal override bool RaycastShape(Transform t, Ray ray, float maxDistance, ref RaycastHit hitInfo)
         {
             Vector3 c = t.TransformPoint(center);
-            float r = radius * MaxAbsScale(t);
-            Vector3 m = ray.origin - c;
-            float b = Vector3.Dot(m, ray.direction);
-            float cc = Vector3.Dot(m, m) - r * r;
-            if (cc > 0f && b > 0f)
-            {
-                return false;
-            }
-            float discriminant = b * b - cc;
-            if (discriminant < 0f)
-            {
-                return false;
-            }
-            float distance = -b - Mathf.Sqrt(discriminant);
-            if (distance < 0f)
+            float distance;
+            if (!RaySphere(ray, c, radius * MaxAbsScale(t), out distance))
             {
                 return false;
             }
             Vector3 point = ray.origin + ray.direction * distance;
             return FinishHit(ray, point, point - c, maxDistance, ref hitInfo);
+        }
+
+        // Where a ray from outside a sphere enters it.
+        internal static bool RaySphere(Ray ray, Vector3 c, float r, out float distance)
+        {
+            Vector3 m = ray.origin - c;
+            float b = Vector3.Dot(m, ray.direction);
+            float cc = Vector3.Dot(m, m) - r * r;
+            float discriminant = b * b - cc;
+            distance = -b - Mathf.Sqrt(Mathf.Max(discriminant, 0f));
+            return !(cc > 0f && b > 0f) && discriminant >= 0f && distance >= 0f;
         }
     }
 
@@ -194,6 +192,44 @@ namespace UnityEngine
             var size = new Vector3(radius * 2f, radius * 2f, radius * 2f);
             size[Mathf.Clamp(direction, 0, 2)] = Mathf.Max(height, radius * 2f);
             return TransformBox(t, center, size);
+        }
+
+        // The nearest of the side between the two end spheres' centres and the end spheres.
+        internal override bool RaycastShape(Transform t, Ray ray, float maxDistance, ref RaycastHit hitInfo)
+        {
+            Vector3 half = Vector3.zero;
+            half[Mathf.Clamp(direction, 0, 2)] = Mathf.Max(height * 0.5f - radius, 0f);
+            Vector3 a = t.TransformPoint(center - half);
+            Vector3 axis = t.TransformPoint(center + half) - a;
+            float r = radius * MaxAbsScale(t);
+            float best = float.PositiveInfinity;
+            Vector3 normal = Vector3.zero;
+            float along = Vector3.Dot(axis, axis);
+            if (along > 0f)
+            {
+                Vector3 d = ray.direction - axis * (Vector3.Dot(ray.direction, axis) / along);
+                Vector3 m = ray.origin - a - axis * (Vector3.Dot(ray.origin - a, axis) / along);
+                float qa = Vector3.Dot(d, d);
+                float qb = Vector3.Dot(m, d);
+                float discriminant = qb * qb - qa * (Vector3.Dot(m, m) - r * r);
+                float side = qa > 0f && discriminant >= 0f ? (-qb - Mathf.Sqrt(discriminant)) / qa : -1f;
+                float s = Vector3.Dot(ray.origin + ray.direction * side - a, axis) / along;
+                if (side >= 0f && s >= 0f && s <= 1f)
+                {
+                    best = side;
+                    normal = ray.origin + ray.direction * side - (a + axis * s);
+                }
+            }
+            foreach (Vector3 c in new[] { a, a + axis })
+            {
+                float distance;
+                if (SphereCollider.RaySphere(ray, c, r, out distance) && distance < best)
+                {
+                    best = distance;
+                    normal = ray.origin + ray.direction * distance - c;
+                }
+            }
+            return !float.IsPositiveInfinity(best) && FinishHit(ray, ray.origin + ray.direction * best, normal, maxDistance, ref hitInfo);
         }
     }
 

@@ -54,14 +54,25 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
         }
 
+        // The nearest hit among the live colliders on the mask's layers (triggers too, unless told to ignore them).
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             hitInfo = new RaycastHit();
-            return false;
+            bool found = false;
+            foreach (Collider collider in Object.FindObjectsOfType<Collider>())
+            {
+                RaycastHit hit;
+                if ((layerMask & (1 << collider.gameObject.layer)) != 0 && !(collider.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore)
+                    && collider.Raycast(ray, out hit, maxDistance) && (!found || hit.distance < hitInfo.distance))
+                {
+                    hitInfo = hit;
+                    found = true;
+                }
+            }
+            return found;
         }
 
         public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
