@@ -63,7 +63,7 @@ namespace Game.Tests
         {
             Boot.Player(PersistentPath, Boot.InstallRun);
             string taps = Path.Combine(PersistentPath, "taps.txt");
-            File.WriteAllLines(taps, new[] { "14000 tap 640 326", "14100 tap 837 371", "14200 tap 782 419" });
+            File.WriteAllLines(taps, new[] { "14000 tap 640 316", "14100 tap 837 371", "14200 tap 782 419" });
             var served = new List<string>();
             int port;
             List<string> output;
