@@ -27,7 +27,7 @@ public static class Program
         int screen = Array.IndexOf(args, "--screen");
         if (screen >= 0)
         {
-            Engine.Drawn = (shown, on) => Console.WriteLine("Player: " + (on is UnityEngine.UI.Image ? "bar " + shown : "text '" + shown + "'")
+            Engine.Drawn = (shown, on) => Console.WriteLine("Player: " + (on is UnityEngine.UI.Image ? (shown.StartsWith("icon ") ? shown : "bar " + shown) : "text '" + shown + "'")
                 + " on " + (on is Component ? PathOf(((Component)on).transform) : "the GUI"));
             args = args.Where((arg, k) => k != screen).ToArray();
         }

@@ -12,7 +12,7 @@ namespace UnityEngine.StandIn
     // separated by semicolons:  Type{field=value;field.sub=value;list=[3];list.0.sub=value;tag=Name},OtherType
     // A value is a number, true/false, an enum member, text, `x,y,z` (a Vector3), `[N]` (a list of N blank elements; `[N:Type]`:
     // each element's object holds a component of that type),
-    // `<file` (a TextAsset holding the bytes of that file), `{Type{...},Type}` (for a field that refers
+    // `<file` (a TextAsset holding the bytes of that file), a name (for an asset field: a Sprite, a Material, ...: a blank asset of that name), `{Type{...},Type}` (for a field that refers
     // to a GameObject or a component: a child named after the field, holding those components;
     // `prefab{...}`: a prefab, outside every scene until it is instantiated) or `null`. `field.sub` gives a value to what the field holds (a component's or a [Serializable]
     // object's field, a list's element by its index). `name`, `tag` and `layer`, where the component
@@ -154,6 +154,22 @@ namespace UnityEngine.StandIn
             }
         }
 
+        // An asset of a bundle's listing (a ScriptableObject of the asked type), its values given as a component's.
+        internal static Object BuildAsset(Type type, string name, string spec, string folder)
+        {
+            Object asset = Engine.CreatePlaceholder(type, name);
+            int brace = spec.IndexOf('{');
+            var given = new Dictionary<string, string>();
+            foreach (string pair in SplitTop(brace < 0 ? string.Empty : spec.Substring(brace + 1, spec.LastIndexOf('}') - brace - 1), ';'))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 0)
+                    given[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
+            }
+            FillHeld(asset, given, null, name, folder, 0);
+            return asset;
+        }
+
         // `head.rest=value` pairs grouped by head.
         private static Dictionary<string, Dictionary<string, string>> Nested(Dictionary<string, string> given)
         {
@@ -194,7 +210,7 @@ namespace UnityEngine.StandIn
                 else if (f != null)
                     f.SetValue(held, Convert(pair.Value, f.FieldType, owner, pair.Key, folder, depth));
                 else
-                    Debug.LogError("Scene object " + owner.gameObject.name + ": " + name + " has no '" + pair.Key + "'");
+                    Debug.LogError("Scene object " + (owner == null ? "asset" : owner.gameObject.name) + ": " + name + " has no '" + pair.Key + "'");
             }
             foreach (KeyValuePair<string, Dictionary<string, string>> pair in nested)
             {
@@ -205,7 +221,7 @@ namespace UnityEngine.StandIn
                 else if (f != null)
                     FillHeld(f.GetValue(held), pair.Value, owner, pair.Key, folder, depth);
                 else
-                    Debug.LogError("Scene object " + owner.gameObject.name + ": " + name + " has no '" + pair.Key + "'");
+                    Debug.LogError("Scene object " + (owner == null ? "asset" : owner.gameObject.name) + ": " + name + " has no '" + pair.Key + "'");
             }
         }
 
@@ -285,6 +301,8 @@ namespace UnityEngine.StandIn
                 return new TextAsset(File.ReadAllBytes(Path.Combine(folder ?? string.Empty, value.Substring(1))), Path.GetFileNameWithoutExtension(value));
             if (type == typeof(string))
                 return value;
+            if (typeof(Object).IsAssignableFrom(type))
+                return Engine.CreatePlaceholder(type, value);
             if (type.IsEnum)
                 return Enum.Parse(type, value);
             if (type == typeof(Vector3))

@@ -92,6 +92,7 @@ namespace UnityEngine.UI
         }
 
         private int m_ShownTenths = -1;
+        private Sprite m_ShownSprite;
 
         protected override void UpdateGeometry()
         {
@@ -102,6 +103,12 @@ namespace UnityEngine.UI
                 StandIn.Engine.Drawn(tenths * 10 + "%", this);
             }
             m_ShownTenths = tenths;
+            Sprite shown = overrideSprite;
+            if (shown != null && shown != m_ShownSprite && StandIn.Engine.Drawn != null)
+            {
+                StandIn.Engine.Drawn("icon " + shown.name, this);
+            }
+            m_ShownSprite = shown;
         }
 
         // The sprite's size in pixels becomes the rectangle's size (anchors collapse onto anchorMin, as in Unity).

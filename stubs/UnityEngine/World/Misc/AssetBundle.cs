@@ -43,7 +43,7 @@ namespace UnityEngine
     // Art is not shipped, so a bundle file here is its table of contents: one asset name a line
     // (lines starting with '#' are comments; a listing of comments alone holds no asset). A prefab's
     // line may name its root's components, `name = Type{field=value},Type` (SceneObjects' short form,
-    // going on over the next lines while its braces are open);
+    // going on over the next lines while its braces are open), and an asset's line (a ScriptableObject) its values, `name = Type{field=value}`;
     // `name < file` gives the asset the bytes of that file (beside the listing): a TextAsset, or an
     // ISerializedAsset that reads them. A file that
     // lists nothing (a real Unity bundle, or an empty file) holds one asset named after the file. Assets load as blank placeholders of the asked
@@ -223,6 +223,11 @@ namespace UnityEngine
                 GameObject prefab = SceneObjects.Build(ShortName(asset), spec, m_Folder, 0);
                 obj = typeof(Component).IsAssignableFrom(type) ? (Object)prefab.GetComponent(type) : prefab;
                 Debug.Log("AssetBundle " + name + ": " + asset + " loaded as a prefab with " + spec);
+            }
+            else if (m_Prefabs.TryGetValue(asset, out spec) && typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                obj = SceneObjects.BuildAsset(type, ShortName(asset), spec, m_Folder);
+                Debug.Log("AssetBundle " + name + ": " + asset + " loaded as " + spec);
             }
             else if (m_Files.TryGetValue(asset, out file))
             {
