@@ -264,7 +264,7 @@ namespace Game.Tests
             StateTests.InOrder(outputs[0], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: public send\tfalse\t2",
                 "chat: private send with no one chosen\tfalse", "chat: public send\ttrue\t2", "voice: recording\ttrue",
                 "Player: text '请先选择聊天人' on GUI_ROOT/UICanvas10/ToastPrefab(Clone)/mTextComp", "chat: public message\t2\tLin\thello-hero",
-                "chat: private message\t42\tLin\tmeet-at-the-gate", "voice: recorded\t3", "chat: public send\ttrue\t2",
+                "chat: private message\t42\tLin\tmeet-at-the-gate<quad size=32 ani=1 />", "voice: recorded\t3", "chat: public send\ttrue\t2",
                 "chat: public message\t2\thero\t<v_o_i_c_elen=3id=voice1/>voice", "voice: playing\ttrue", "voice: playing\tfalse");
             Assert.DoesNotContain("chat: unread private chat from\t42\tLin", outputs[0].GetRange(0, outputs[0].IndexOf("chat: public send\tfalse\t2")));
             StateTests.InOrder(outputs[1], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: unread private chat from\t42\tLin", "chat: public send\tfalse\t2");

@@ -231,6 +231,31 @@ namespace Game.Tests
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("[Error] LoadMainAsset"));
         }
 
+        // The widgets window (ui/widgets.ab) from a run's Lua (runs/widgets.lua): each child kind set once through
+        // VELNOZOWidgetBase's calls; icons by their sprite name through the shipped atlas (an unknown name is the
+        // game's error), the emote's frames, texts and bars on the screen; a bad child index is a Lua error and the run goes on.
+        [Fact]
+        public void TheRunsLuaSetsEachWidgetKindOfTheShippedWindowAndIconsLoadFromTheAtlas()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"), File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua"))
+                + File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs", "widgets.lua")));
+
+            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "300", "--screen" }).ToArray());
+
+            const string on = " on GUI_ROOT/WindowUIContain/ui/widgets.ab/";
+            StateTests.InOrder(output, "widgets: slot panel found true", "widgets: slider at 30.0", "widgets: toggle on true", "widgets: list item 1", "widgets: list item 2",
+                "widgets: child 42 set: false (Index was outside the bounds of the array.)", "widgets: all set");
+            foreach (string shown in new[] { "icon quality_1" + on + "Slot/qualityIcon", "text 'x5'" + on + "Slot/txtCount", "text '30'" + on + "Volume/_numText",
+                "icon tab_selected" + on + "Tabs/RadioItemList1", "bar 60%" + on + "Exp/progressImage", "text '开'" + on + "Switch/_title", "icon icon_sword" + on + "Slot/icon",
+                "icon icon_shield" + on + "StarSlot/icon", "icon icon_potion" + on + "Icon/IconImage", "icon emote_1_1" + on + "Emote/visualize" })
+                Assert.Contains("Player: " + shown, output);
+            Assert.Contains("[Error] unable to load icon icon_axe", output);
+            Assert.Contains(output, l => l.StartsWith("Action skill_fireball of HalfBodyImageObj: PlayEffectBase starts"));
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.Contains("SpriteConfig"));
+        }
+
         // The HUD over a spawned creature in the shipped map (runs/hud.packets): its name and HP bar (a filled
         // image, shown at each tenth) from the boot prefab's HUD, the bar following its HP, and the combat text
         // that the run's Lua (runs/hud.lua) floats over it on each HP loss; the Player prints the screen.
