@@ -487,6 +487,18 @@ namespace LuaInterface
                     object a = table["a"];
                     return new Color(Num(table, "r", 1), Num(table, "g", 2), Num(table, "b", 3), a == null ? 1f : Convert.ToSingle(a));
                 }
+                Type dict = t;
+                while (dict != null && !(dict.IsGenericType && dict.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
+                    dict = dict.BaseType;
+                if (dict != null)
+                {
+                    // a table as a dictionary type (Lua.DataProp): its pairs, as the dictionary's key and value types
+                    System.Collections.IDictionary d = (System.Collections.IDictionary)Activator.CreateInstance(t);
+                    Type[] kv = dict.GetGenericArguments();
+                    foreach (System.Collections.DictionaryEntry e in table.ToDictTable().ToHashtable())
+                        d[ChangeType(e.Key, kv[0])] = ChangeType(e.Value, kv[1]);
+                    return d;
+                }
                 if (t.IsArray)
                 {
                     object[] items = table.ToArray();

@@ -26,6 +26,7 @@ public class VELNOZO_VELNOZOWidgetBaseWrap
 		L.RegFunction("SetChildSetRadio", SetChildSetRadio);
 		L.RegFunction("SetChildSimpleListAndWinlua", SetChildSimpleListAndWinlua);
 		L.RegFunction("SetChildProgress", SetChildProgress);
+		L.RegFunction("SetPointLineMap", SetPointLineMap);
 		L.RegFunction("__tostring", ToLua.op_ToString);
 		L.EndClass();
 	}
@@ -401,6 +402,25 @@ public class VELNOZO_VELNOZOWidgetBaseWrap
 			int arg1 = (int)LuaDLL.luaL_checknumber(L, 3);
 			int arg2 = (int)LuaDLL.luaL_checknumber(L, 4);
 			obj.SetChildProgress(arg0, arg1, arg2);
+			return 0;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int SetPointLineMap(IntPtr L)
+	{
+		try
+		{
+			ToLua.CheckArgsCount(L, 4);
+			VELNOZO.VELNOZOWidgetBase obj = (VELNOZO.VELNOZOWidgetBase)ToLua.CheckObject(L, 1, typeof(VELNOZO.VELNOZOWidgetBase));
+			int arg0 = (int)LuaDLL.luaL_checknumber(L, 2);
+			Lua.DataProp[] arg1 = (Lua.DataProp[])ToLua.CheckObject(L, 3, typeof(Lua.DataProp[]));
+			int arg2 = (int)LuaDLL.luaL_checknumber(L, 4);
+			obj.SetPointLineMap(arg0, arg1, arg2);
 			return 0;
 		}
 		catch (Exception e)
