@@ -27,6 +27,8 @@ public class VELNOZO_VELNOZOWidgetBaseWrap
 		L.RegFunction("SetChildSimpleListAndWinlua", SetChildSimpleListAndWinlua);
 		L.RegFunction("SetChildProgress", SetChildProgress);
 		L.RegFunction("SetPointLineMap", SetPointLineMap);
+		L.RegFunction("GetCommonComponent", GetCommonComponent);
+		L.RegFunction("SetChildBagScrollView_InitSlotArray", SetChildBagScrollView_InitSlotArray);
 		L.RegFunction("__tostring", ToLua.op_ToString);
 		L.EndClass();
 	}
@@ -421,6 +423,43 @@ public class VELNOZO_VELNOZOWidgetBaseWrap
 			Lua.DataProp[] arg1 = (Lua.DataProp[])ToLua.CheckObject(L, 3, typeof(Lua.DataProp[]));
 			int arg2 = (int)LuaDLL.luaL_checknumber(L, 4);
 			obj.SetPointLineMap(arg0, arg1, arg2);
+			return 0;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int GetCommonComponent(IntPtr L)
+	{
+		try
+		{
+			ToLua.CheckArgsCount(L, 3);
+			VELNOZO.VELNOZOWidgetBase obj = (VELNOZO.VELNOZOWidgetBase)ToLua.CheckObject(L, 1, typeof(VELNOZO.VELNOZOWidgetBase));
+			int arg0 = (int)LuaDLL.luaL_checknumber(L, 2);
+			string arg1 = ToLua.CheckString(L, 3);
+			UnityEngine.Component o = obj.GetCommonComponent(arg0, arg1);
+			ToLua.Push(L, o);
+			return 1;
+		}
+		catch (Exception e)
+		{
+			return LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int SetChildBagScrollView_InitSlotArray(IntPtr L)
+	{
+		try
+		{
+			ToLua.CheckArgsCount(L, 3);
+			VELNOZO.VELNOZOWidgetBase obj = (VELNOZO.VELNOZOWidgetBase)ToLua.CheckObject(L, 1, typeof(VELNOZO.VELNOZOWidgetBase));
+			int arg0 = (int)LuaDLL.luaL_checknumber(L, 2);
+			Lua.DataProp[] arg1 = (Lua.DataProp[])ToLua.CheckObject(L, 3, typeof(Lua.DataProp[]));
+			obj.SetChildBagScrollView_InitSlotArray(arg0, arg1);
 			return 0;
 		}
 		catch (Exception e)
