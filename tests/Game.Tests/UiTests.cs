@@ -211,6 +211,31 @@ namespace Game.Tests
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]") || l.StartsWith("ui: no window"));
         }
 
+        // One notice of each kind from a run's Lua (runs/notices.lua): each part of SystemMsgTip shows its text
+        // through the prefab its listing gives it; the marquee waits until the system notices are over.
+        [Fact]
+        public void EachKindOfNoticeShowsItsTextThroughItsPart()
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            string runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"), File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua"))
+                + File.ReadAllText(Path.Combine(runs, "ui.lua")) + File.ReadAllText(Path.Combine(runs, "notices.lua")));
+
+            List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "600", "--screen" }).ToArray());
+
+            const string tip = "' on GUI_ROOT/managers/systemmsgtip.ab(Clone)/";
+            foreach (string shown in new[] { "warning notice" + tip + "_playerWarnNotify/_tipTextPrefab(Clone)/_tipText", "seal notice" + tip + "_sealTip/msgText",
+                "notice at a position" + tip + "_WarnTipXY/_tipTextPrefab(Clone)/_tipText", "blessing +5" + tip + "_AdvanceTipXY/_tipTextPrefab(Clone)/_txtMeshProList0",
+                "exp +120" + tip + "BottomMsgTip/_playerAttrChange/TipPrefab(Clone)/TipLayout/TipItem(Clone)", "1500" + tip + "_FightTip/fight", "500" + tip + "_FightTip/Up" })
+            {
+                Assert.Single(output, "Player: text '" + shown);
+            }
+            StateTests.InOrder(output, "notices: one of each kind sent", "Player: text 'merged notice" + tip + "_systemNotify/_tipTextPrefab(Clone)/_tipText",
+                "Player: text 'lamp notice  " + tip + "_horseRaceLamp/_MsgRoot/_MsgText(Clone)");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
+        }
+
         // The UI actor preview from a run's Lua (runs/preview.lua): the stage shown, the actor of model 1 built on
         // its placeholder body through the game's Actor/ActorModelBuilder route and casting the fireball; the
         // window's 3D display stand builds its actor the same way (the body's bundle loads once for both).

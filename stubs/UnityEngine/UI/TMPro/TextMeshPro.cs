@@ -7,6 +7,24 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] protected string m_text = string.Empty;
+        private string m_Shown;
+
+        // Drawn as a UI Text is: the Player's screen prints it when it changes or shows again.
+        protected override void UpdateGeometry()
+        {
+            base.UpdateGeometry();
+            if (UnityEngine.StandIn.Engine.Drawn != null && !string.IsNullOrEmpty(m_text) && m_text != m_Shown)
+            {
+                UnityEngine.StandIn.Engine.Drawn(m_text, this);
+            }
+            m_Shown = m_text;
+        }
+
+        protected override void OnDisable()
+        {
+            m_Shown = null;
+            base.OnDisable();
+        }
 
         public virtual string text
         {
