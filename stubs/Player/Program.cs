@@ -29,6 +29,7 @@ public static class Program
         {
             Engine.Drawn = (shown, on) => Console.WriteLine("Player: " + (on is UnityEngine.UI.Image ? "bar " + shown : "text '" + shown + "'")
                 + " on " + (on is Component ? PathOf(((Component)on).transform) : "the GUI"));
+            Engine.Hidden = (shown, on) => Console.WriteLine("Player: text '" + shown + "' gone from " + PathOf(((Component)on).transform));
             args = args.Where((arg, k) => k != screen).ToArray();
         }
         var components = new List<string>();
@@ -97,6 +98,7 @@ public static class Program
         SceneObjects.Build(components[0], string.Join(",", components), Application.dataPath);
         int ran = Engine.Run(frames < 0 ? int.MaxValue : frames);
         Console.WriteLine("Player: stopped after " + ran + " frames" + (Application.isPlaying ? "" : " (Application.Quit)"));
+        Engine.Hidden = null;
         Engine.Quit();
         return 0;
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Common;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -82,6 +83,21 @@ namespace Game.Tests
             Assert.Contains("Lua update: group 1 is up to date", log);
             Assert.DoesNotContain(log, line => line.StartsWith("LuaApplication.onDownloadGroupProgress"));
             Assert.Contains("LuaApplication.onAppStart", log);
+        }
+
+        // The startup screen that the Loading scene holds (UIApplicationStartup on its window, README "Hot update"),
+        // through the Player: shown from the scene's load, closed by Main.lua once the update is over.
+        [Fact]
+        public void TheStartupScreenShowsDuringTheUpdateAndClosesAfterIt()
+        {
+            MakeCdn("extra bundle", 0);
+            Game.Tests.Boot.Player(PersistentPath, Game.Tests.Boot.InstallRun);
+
+            List<string> output = Game.Tests.Boot.Player(PersistentPath, Game.Tests.Boot.LoadingRun.Concat(new[] { "--frames", "200", "--screen",
+                "--scene", "Loading=UIApplicationStartup,Lua.VELNOZOWindowLua{ChildTransformArray=[1];ChildTransformArray.0={UnityEngine.UI.Text{text=Loading...}}}" }).ToArray());
+
+            StateTests.InOrder(output, "Player: scene 'Loading' loaded", "Player: text 'Loading...' on UIApplicationStartup/ChildTransformArray0",
+                "Lua update: group 1 downloaded extra.ab", "Lua update: done", "Player: text 'Loading...' gone from UIApplicationStartup/ChildTransformArray0");
         }
 
         [Fact]

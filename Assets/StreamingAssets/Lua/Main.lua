@@ -222,10 +222,12 @@ end
 -- update): its file list (assetbundleServerInfo.bytes at its root) replaces the installed one, then
 -- each group of UpdateGroups downloads its newer files ({cdn}/{version}/{path}) into the writable
 -- folder; progress goes to LuaApplication:onDownloadGroupProgress (group, percent of its files).
--- After the update (or its error), the application's handlers are handed to C# and the loading goes on.
+-- After the update (or its error), the startup screen closes, the application's handlers are handed to C#
+-- and the loading goes on.
 local UpdateGroups = { 1 }
 
 local function FinishUpdate()
+    Helpers.ResourceHelper.UpdateScript_CloseUILoading()
     StartChat()
     Framework.ScriptEventInterface.Instance():SetTable("LuaApplication")
     GameState.GameModeManager.Instance:StartLuaApplication()

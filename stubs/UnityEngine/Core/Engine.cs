@@ -22,6 +22,10 @@ namespace UnityEngine.StandIn
         // immediate-mode GUI text drawn in a frame and not in the one before, with null. The Player can print the screen.
         public static Action<string, Object> Drawn;
 
+        // Called when a UI text that was drawn leaves the screen (its object turned off or destroyed), with
+        // the text and its Text.
+        public static Action<string, Object> Hidden;
+
         // When true, Run sleeps so that each frame lasts at least its frame time in real time.
         public static bool Paced;
 

@@ -33,6 +33,10 @@ namespace UnityEngine.UI
 
         protected override void OnDisable()
         {
+            if (m_Shown != null && StandIn.Engine.Hidden != null)
+            {
+                StandIn.Engine.Hidden(m_Shown, this);
+            }
             m_Shown = null;
             base.OnDisable();
         }

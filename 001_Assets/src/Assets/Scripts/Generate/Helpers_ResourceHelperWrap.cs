@@ -9,6 +9,7 @@ public class Helpers_ResourceHelperWrap
         L.RegFunction("SetCDNBaseURL", SetCDNBaseURL);
         L.RegFunction("DownloadFileListManifest", DownloadFileListManifest);
         L.RegFunction("DownloadGroup", DownloadGroup);
+        L.RegFunction("UpdateScript_CloseUILoading", UpdateScript_CloseUILoading);
         L.EndStaticLibs();
     }
 
@@ -59,6 +60,21 @@ public class Helpers_ResourceHelperWrap
             float o = Helpers.ResourceHelper.DownloadGroup(arg0, arg1, arg2, arg3, arg4);
             LuaDLL.lua_pushnumber(L, o);
             return 1;
+        }
+        catch (Exception e)
+        {
+            return LuaDLL.toluaL_exception(L, e);
+        }
+    }
+
+    [MonoPInvokeCallback(typeof(LuaCSFunction))]
+    static int UpdateScript_CloseUILoading(IntPtr L)
+    {
+        try
+        {
+            ToLua.CheckArgsCount(L, 0);
+            Helpers.ResourceHelper.UpdateScript_CloseUILoading();
+            return 0;
         }
         catch (Exception e)
         {
