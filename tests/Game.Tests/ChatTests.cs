@@ -237,8 +237,10 @@ namespace Game.Tests
 
         // The chat as a run's Lua uses it (runs/chat.lua, README "UI") against the stand-in server: the empty
         // message and the private one to no one refused (a toast says why), the team message answered in the receive layout, a private message, the voice
-        // message recorded, sent, relayed by the server, fetched and played; at the next run, the private
-        // chat saved when the first left the game is noticed as soon as the main player is in.
+        // message recorded, sent, relayed by the server, fetched and played; the chat window's marker of the
+        // private channel and its contact's red point (unread) on the private message, cleared when the run picks
+        // that contact; the private message and voice sent to it (9/2); at the next run, the private
+        // chat saved when the first left the game is noticed as soon as the main player is in (Mei's: Lin's was read).
         [Fact]
         public void TheRunsChatGoesThroughTheServerAndThePrivateChatComesBackAtTheNextRun()
         {
@@ -263,13 +265,22 @@ namespace Game.Tests
 
             StateTests.InOrder(outputs[0], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: public send\tfalse\t2",
                 "chat: private send with no one chosen\tfalse", "chat: public send\ttrue\t2", "voice: recording\ttrue",
-                "Player: text '请先选择聊天人' on GUI_ROOT/UICanvas10/ToastPrefab(Clone)/mTextComp", "chat: public message\t2\tLin\thello-hero",
-                "chat: private message\t42\tLin\tmeet-at-the-gate", "voice: recorded\t3", "chat: public send\ttrue\t2",
+                "Player: text '请先选择聊天人' on GUI_ROOT/UICanvas10/ToastPrefab(Clone)/mTextComp", "chat: public send\ttrue\t2",
                 "chat: public message\t2\thero\t<v_o_i_c_elen=3id=voice1/>voice", "voice: playing\ttrue", "voice: playing\tfalse");
+            const string window = "' on GUI_ROOT/WindowUIContain/ui/chatwindow.ab/";
+            StateTests.InOrder(outputs[0], "chat window: open on channel\t1", "chat: private message\t42\tLin\tmeet-at-the-gate",
+                "chat window: contacts\t2-42-Lin-9-true-3;", "Player: text 'new" + window + "ButtonList4/Marker/ChildTransformArray0", "chat window: channel\t4",
+                "Player: text 'new' gone from GUI_ROOT/WindowUIContain/ui/chatwindow.ab/ButtonList4/Marker/ChildTransformArray0", "chat window: contacts\t2-42-Lin-9-false-3;",
+                "chat: private send\ttrue\t42\tLin\tsee-you-there", "Player: text 'Lin" + window + "TitleNameText",
+                "chat window: contacts\t1-43-Mei-12-true-2;2-42-Lin-9-false-3;");
+            Assert.Contains(outputs[0], l => l.StartsWith("chat: private send\ttrue\t42\tLin\t<v_o_i_c_e len=") && l.EndsWith(" id=voice2 />语音消息"));
+            Assert.Contains("chat: public message\t2\tLin\thello-hero", outputs[0]);
+            Assert.Contains("Player: text 'new" + window + "ButtonList3/Marker/ChildTransformArray0", outputs[0]);
             Assert.DoesNotContain("chat: unread private chat from\t42\tLin", outputs[0].GetRange(0, outputs[0].IndexOf("chat: public send\tfalse\t2")));
-            StateTests.InOrder(outputs[1], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: unread private chat from\t42\tLin", "chat: public send\tfalse\t2");
+            StateTests.InOrder(outputs[1], "Lua: main player hero (GameLogic.PlayerAvatar) at (10, 0, 10)", "chat: unread private chat from\t43\tMei", "chat: public send\tfalse\t2");
             Assert.DoesNotContain(outputs[0].Concat(outputs[1]), l => l.StartsWith("[Exception]"));
             lock (served) Assert.Equal(4, served.Count(l => l.StartsWith("client sent 9 1")));
+            lock (served) Assert.Equal(4, served.Count(l => l.StartsWith("client sent 9 2")));
         }
 
         // Voice over GVoice: the recording is uploaded, its text comes back and the chat sends it as a voice

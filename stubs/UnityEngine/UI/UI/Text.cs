@@ -33,7 +33,7 @@ namespace UnityEngine.UI
 
         protected override void OnDisable()
         {
-            if (m_Shown != null && StandIn.Engine.Hidden != null)
+            if (!string.IsNullOrEmpty(m_Shown) && StandIn.Engine.Hidden != null)
             {
                 StandIn.Engine.Hidden(m_Shown, this);
             }
