@@ -86,7 +86,8 @@ namespace Game.Tests
         }
 
         // The startup screen that the Loading scene holds (UIApplicationStartup on its window, README "Hot update"),
-        // through the Player: shown from the scene's load, closed by Main.lua once the update is over.
+        // through the Player: shown from the scene's load, closed by Main.lua once the update is over (at once:
+        // no close animation), before the Login scene would take it away.
         [Fact]
         public void TheStartupScreenShowsDuringTheUpdateAndClosesAfterIt()
         {
@@ -94,10 +95,11 @@ namespace Game.Tests
             Game.Tests.Boot.Player(PersistentPath, Game.Tests.Boot.InstallRun);
 
             List<string> output = Game.Tests.Boot.Player(PersistentPath, Game.Tests.Boot.LoadingRun.Concat(new[] { "--frames", "200", "--screen",
-                "--scene", "Loading=UIApplicationStartup,Lua.VELNOZOWindowLua{ChildTransformArray=[1];ChildTransformArray.0={UnityEngine.UI.Text{text=Loading...}}}" }).ToArray());
+                "--scene", "Loading=UIApplicationStartup,Lua.VELNOZOWindowLua{WindowKillTime=0;ChildTransformArray=[1];ChildTransformArray.0={UnityEngine.UI.Text{text=Loading...}}}" }).ToArray());
 
             StateTests.InOrder(output, "Player: scene 'Loading' loaded", "Player: text 'Loading...' on UIApplicationStartup/ChildTransformArray0",
-                "Lua update: group 1 downloaded extra.ab", "Lua update: done", "Player: text 'Loading...' gone from UIApplicationStartup/ChildTransformArray0");
+                "Lua update: group 1 downloaded extra.ab", "Lua update: done", "Player: text 'Loading...' gone from UIApplicationStartup/ChildTransformArray0",
+                "Lua: loading finished", "Player: scene 'Login' loaded");
         }
 
         [Fact]
