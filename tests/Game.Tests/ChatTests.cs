@@ -137,6 +137,7 @@ namespace Game.Tests
         public void PublicSendFollowsTheChannelsLevelAndCooldownAndLuaHearsEachSend()
         {
             ChatInterface chat = StartGame();
+            SceneObjects.Build("GUI_ROOT", Boot.GuiRoot, null);
             UnityEngine.Object.Instantiate(AssetBundle.LoadFromFile(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "LinuxPlayer", "managers", "systemmsgtip.ab")).LoadAsset<GameObject>("systemmsgtip"));
             Assert.False(ChatInterface.Req_SendPublicMsg((int)eChatChannel.eWorld, "before login"));
             LogIn(7, 5);
