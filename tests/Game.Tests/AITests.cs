@@ -15,22 +15,8 @@ namespace Game.Tests
         [Fact]
         public void TheTreesAutoBattleChoosesTheWolfWalksCastsAndStopsThePetFollowsAndTheNpcEntersAndLeavesItsState()
         {
-            string runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");
-            Boot.Player(PersistentPath, Boot.InstallRun);
-            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
-            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"),
-                File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua")) + File.ReadAllText(Path.Combine(runs, "ai.lua")));
             var served = new List<string>();
-            int port;
-            List<string> output;
-            using (var server = Boot.Server(served, out port, Path.Combine(runs, "ai.packets")))
-            {
-                File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"server.port\": " + port + "\n");
-                output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000", "--input", Path.Combine(runs, "ai.input"),
-                    "--scene", "LoadScene=LoadScene", "--scene", "Map_1001=SceneMap.MapResInfo{tag=MapResInfoNode}" }).ToArray());
-                server.Kill();
-                server.WaitForExit();
-            }
+            List<string> output = Run(Path.Combine(Runs, "ai.packets"), served);
 
             StateTests.InOrder(output, "Lua: pup joins the battle pets, its AI starts: true", "Lua: skill 1001 learnt", "Lua: tree of row 1 started",
                 "Lua: tree no_such_tree set: false", "Lua: UI message: open UIMain",
@@ -46,6 +32,46 @@ namespace Game.Tests
             Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
             lock (served) StateTests.InOrder(served, "sent 26 92 (21 bytes)", "client sent 1 1 (22 bytes)", "client sent 34 1 (4 bytes)",
                 "sent 26 93 (9 bytes)", "client sent 1 4 (30 bytes)");
+        }
+
+        // The same run with a drop 4 m from the main player (15/2, no owner's hold) and the server's answer to its
+        // pickup (15/1, result 0): the auto-battle walks to the drop before the wolf, the collector asks for it,
+        // the answer hands it to the player (Lua's CsharpCallOnDropObjectCollect) and removes it; then the wolf.
+        [Fact]
+        public void TheAutoBattlePicksUpANearDropBeforeTheWolfAndTheServersAnswerHandsItToThePlayer()
+        {
+            string packets = Path.Combine(PersistentPath, "drop.packets");
+            File.WriteAllText(packets, File.ReadAllText(Path.Combine(Runs, "ai.packets"))
+                .Replace("# a wolf", "15 2 int64:701 int:1 int:600 int:200 int:7 int:0 uint:0 int:0 int:1 int:0\n# a wolf")
+                .Replace("wait-for 34 1", "wait-for 15 1\n15 1 uchar:0 int64:701\nwait-for 34 1"));
+            var served = new List<string>();
+            List<string> output = Run(packets, served);
+
+            StateTests.InOrder(output, "Lua: spawned dropitem (type 22) at (6, 0, 2)", "Lua: auto-battle on", "Lua: hero walks from (3, 0, 4.5) to (6, 0, 2)",
+                "Lua: the main player collects item 1 x1", "Lua: dropitem removed", "Lua: skill request 1001");
+            lock (served) StateTests.InOrder(served, "sent 15 2 (44 bytes)", "client sent 15 1 (8 bytes)", "sent 15 1 (9 bytes)", "client sent 34 1 (4 bytes)");
+        }
+
+        static readonly string Runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");
+
+        // After the install run, the Player with Main.lua and runs/ai.lua against the server playing `packets`, and
+        // runs/ai.input, on the shipped map; `served` gets the server's lines.
+        List<string> Run(string packets, List<string> served)
+        {
+            Boot.Player(PersistentPath, Boot.InstallRun);
+            Directory.CreateDirectory(Path.Combine(PersistentPath, "Lua"));
+            File.WriteAllText(Path.Combine(PersistentPath, "Lua", "Main.lua"),
+                File.ReadAllText(Path.Combine(Boot.RepositoryRoot(), "Assets", "StreamingAssets", "Lua", "Main.lua")) + File.ReadAllText(Path.Combine(Runs, "ai.lua")));
+            int port;
+            using (var server = Boot.Server(served, out port, packets))
+            {
+                File.WriteAllText(Path.Combine(PersistentPath, "AppConfig.json"), "\"server.port\": " + port + "\n");
+                List<string> output = Boot.Player(PersistentPath, Boot.LoadingRun.Concat(new[] { "--frames", "20000", "--input", Path.Combine(Runs, "ai.input"),
+                    "--scene", "LoadScene=LoadScene", "--scene", "Map_1001=SceneMap.MapResInfo{tag=MapResInfoNode}" }).ToArray());
+                server.Kill();
+                server.WaitForExit();
+                return output;
+            }
         }
     }
 }

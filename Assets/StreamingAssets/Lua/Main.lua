@@ -112,6 +112,11 @@ function Entity:OnAbnormalChange(condition, on)
     end
 end
 
+-- DropObjectInterface calls this on the main player's table (with no self) when the server gives it a drop (15/1, result 0).
+function Entity.CsharpCallOnDropObjectCollect(id, count)
+    print("Lua: the main player collects item " .. id .. " x" .. count)
+end
+
 function Entity:OnRemove()
     print("Lua: " .. self.name .. " removed")
     World.entities[self.key] = nil

@@ -6,16 +6,17 @@ namespace ConfigData
     public static class EntityDefines
     {
         // Entity types 0..CampTypeMax-1 own one bit each in the collision flag; camps use the bits above.
-        public const int CampTypeMax = 20;
+        // (the highest is the drop's 22, DropObjectCollector's DropObjectFlag).
+        public const int CampTypeMax = 23;
 
-        public const int CampNeutralValue = 1 << 20;
-        public const int CampHostileValue = 1 << 21;
-        public const int CampPlayerFriendlyValue = 1 << 22;
-        public const int CampPlayerFoeValue = 1 << 23;
+        public const int CampNeutralValue = 1 << 23;
+        public const int CampHostileValue = 1 << 24;
+        public const int CampPlayerFriendlyValue = 1 << 25;
+        public const int CampPlayerFoeValue = 1 << 26;
         // Added to CampPlayerFriendlyValue for what the main player owns (its pets).
-        public const int CampPlayerOwnFlag = 1 << 24;
-        public const int CampDropItemValue = 1 << 25;
-        public const int CampDropMoneyValue = 1 << 26;
+        public const int CampPlayerOwnFlag = 1 << 27;
+        public const int CampDropItemValue = 1 << 28;
+        public const int CampDropMoneyValue = 1 << 29;
 
         public const float DEFAULT_MOVESPEED = 5f;
         // Degrees per second.
