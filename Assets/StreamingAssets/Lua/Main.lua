@@ -61,7 +61,7 @@ function PlayerAI:OnAIManagerEvent(on)
     if on then
         -- the monster types that the AI leaves alone (OptionInterface: none)
         Framework.OptionInterface.SetMonsterTypesAboutTried({})
-        Framework.DropObjectInterface.Create_DropObjectCollector(self.handle, 1, 10)
+        Framework.DropObjectInterface.Create_DropObjectCollector(self.handle, 5, 10)
         Lua.EntityInterface.PlayerAvatar_StartAIModule(2, "idle", true)
     else
         Lua.EntityInterface.PlayerAvatar_StopAIModule()
