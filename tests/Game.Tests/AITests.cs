@@ -36,21 +36,26 @@ namespace Game.Tests
 
         // The same run with a drop 8.3 m from the main player (15/2, no owner's hold) and the server's answer to its
         // pickup (15/1, result 0): the auto-battle walks to the drop before the wolf, the collector asks for it within
-        // its 5 m, the answer hands it to the player (Lua's CsharpCallOnDropObjectCollect) and removes it; then the
-        // wolf. (Whether it flies depends on where the answer finds the player, so on the machine's pace.)
+        // its 5 m, the answer hands it to the player (Lua's CsharpCallOnDropObjectCollect) and removes it; then a
+        // money drop of type 2 (no row -2: the default money look, row -255), picked up too; then the wolf.
+        // (Whether a drop flies depends on where the answer finds the player, so on the machine's pace.)
         [Fact]
         public void TheAutoBattlePicksUpANearDropBeforeTheWolfAndTheServersAnswerHandsItToThePlayer()
         {
             string packets = Path.Combine(PersistentPath, "drop.packets");
             File.WriteAllText(packets, File.ReadAllText(Path.Combine(Runs, "ai.packets"))
                 .Replace("# a wolf", "15 2 int64:701 int:1 int:1000 int:900 int:7 int:0 uint:0 int:0 int:1 int:0\n# a wolf")
-                .Replace("wait-for 34 1", "wait-for 15 1\n15 1 uchar:0 int64:701\nwait-for 34 1"));
+                .Replace("wait-for 34 1", "wait-for 15 1\n15 1 uchar:0 int64:701\n15 2 int64:902 int:0 int:300 int:600 int:7 int:0 uint:0 int:2 int:5 int:0\n"
+                    + "wait-for 15 1\n15 1 uchar:0 int64:902\nwait-for 34 1"));
             var served = new List<string>();
             List<string> output = Run(packets, served);
 
             StateTests.InOrder(output, "Lua: spawned dropitem (type 22) at (10, 0, 9)", "Lua: auto-battle on", "Lua: hero walks from (3, 0, 4.5) to (10, 0, 9)",
-                "Lua: the main player collects item 1 x1", "Lua: dropitem removed", "Lua: skill request 1001");
-            lock (served) StateTests.InOrder(served, "sent 15 2 (44 bytes)", "client sent 15 1 (8 bytes)", "sent 15 1 (9 bytes)", "client sent 34 1 (4 bytes)");
+                "Lua: the main player collects item 1 x1", "Lua: dropitem removed", "Lua: spawned dropitem (type 22) at (3, 0, 6)",
+                "Lua: the main player collects item 0 x5", "Lua: dropitem removed", "Lua: skill request 1001");
+            lock (served) StateTests.InOrder(served, "sent 15 2 (44 bytes)", "client sent 15 1 (8 bytes)", "sent 15 1 (9 bytes)", "sent 15 2 (44 bytes)",
+                "client sent 15 1 (8 bytes)", "sent 15 1 (9 bytes)", "client sent 34 1 (4 bytes)");
+            Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
         }
 
         static readonly string Runs = Path.Combine(Boot.RepositoryRoot(), "tests", "Game.Tests", "runs");

@@ -272,7 +272,7 @@ namespace Game.Tests
             const string on = " on GUI_ROOT/WindowUIContain/ui/widgets.ab/";
             StateTests.InOrder(output, "widgets: slot panel found true", "widgets: slider at 30.0", "widgets: toggle on true", "widgets: list item 1", "widgets: list item 2",
                 "widgets: child 42 set: false (Index was outside the bounds of the array.)", "widgets: all set");
-            foreach (string shown in new[] { "icon quality_1" + on + "Slot/qualityIcon", "text 'x5'" + on + "Slot/txtCount", "text '30'" + on + "Volume/_numText",
+            foreach (string shown in new[] { "icon quality_3" + on + "Slot/qualityIcon", "icon quality_5" + on + "Bag/content/slotItem(Clone)/qualityIcon", "text 'x5'" + on + "Slot/txtCount", "text '30'" + on + "Volume/_numText",
                 "icon tab_selected" + on + "Tabs/RadioItemList1", "bar 60%" + on + "Exp/progressImage", "text '开'" + on + "Switch/_title", "icon icon_sword" + on + "Slot/icon",
                 "icon icon_shield" + on + "StarSlot/icon", "icon icon_potion" + on + "Icon/IconImage", "icon emote_1_1" + on + "Emote/visualize", "icon line_off" + on + "PointMap/Context/Line(Clone)", "icon point_off" + on + "PointMap/Context/Point(Clone)",
                 "text 'sword'" + on + "Bag/content/slotItem(Clone)/nameText", "icon icon_shield" + on + "Bag/content/slotItem(Clone)/icon" })

@@ -6,7 +6,7 @@ WidgetsTry = {}
 
 function WidgetsTry:Start()
     local w = WidgetsTry.window
-    w:SetChildSlotItem(0, "icon_sword", 1)
+    w:SetChildSlotItem(0, "icon_sword", 3)
     w:SetChildSlotItemWithCount(0, "icon_sword", "x5")
     print("widgets: slot panel found " .. tostring(w:GetChildSlotItemPannel(1) ~= nil))
     w:SetChildStarLabelWithTemp(2, 3, 2)
@@ -27,7 +27,7 @@ function WidgetsTry:Start()
     w:SetChildProgress(13, 60, 100)
     w:SetPointLineMap(14, { { 0, 0 }, { 100, 0 }, { 100, 80 } }, 2)
     w:GetCommonComponent(15, "BagScrollView"):CreateGridsWithSize(1, 2)
-    w:SetChildBagScrollView_InitSlotArray(15, { { [1002] = "icon_sword", [1004] = 3, [1006] = "sword" }, { [1002] = "icon_shield", [1007] = 2 } })
+    w:SetChildBagScrollView_InitSlotArray(15, { { [1002] = "icon_sword", [1004] = 3, [1006] = "sword" }, { [1002] = "icon_shield", [1007] = 5 } })
     local ok, err = pcall(w.SetChildSlider, w, 42, 1, 2, 0)
     print("widgets: child 42 set: " .. tostring(ok) .. " (" .. tostring(err) .. ")")
     print("widgets: all set")

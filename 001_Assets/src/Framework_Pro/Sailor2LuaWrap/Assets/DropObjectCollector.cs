@@ -137,7 +137,7 @@ namespace GameLogic
                     continue;
                 }
 
-                bool canLoot = autoPickupSetting[dropObject.DropType];
+                bool canLoot = !autoPickupSetting.ContainsKey(dropObject.DropType) || autoPickupSetting[dropObject.DropType];
 
                 if (!canLoot)
                 {
