@@ -88,10 +88,16 @@ namespace UnityEngine.StandIn
         // The component type named by its full or short name, in any loaded assembly.
         public static Type FindType(string name)
         {
+            return FindType(name, typeof(Component));
+        }
+
+        // The type deriving from baseType named by its full or short name, in any loaded assembly.
+        public static Type FindType(string name, Type baseType)
+        {
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type type = assembly.GetType(name);
-                if (type != null && typeof(Component).IsAssignableFrom(type))
+                Type type = assembly.GetType(name, false);
+                if (type != null && baseType.IsAssignableFrom(type))
                     return type;
             }
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
@@ -107,7 +113,7 @@ namespace UnityEngine.StandIn
                 }
                 foreach (Type type in types)
                 {
-                    if (type != null && type.Name == name && typeof(Component).IsAssignableFrom(type))
+                    if (type != null && type.Name == name && baseType.IsAssignableFrom(type))
                         return type;
                 }
             }

@@ -26,29 +26,9 @@ namespace UnityEngine
 
         public static ScriptableObject CreateInstance(string className)
         {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type type = assembly.GetType(className, false);
-                if (type != null && typeof(ScriptableObject).IsAssignableFrom(type))
-                    return CreateInstance(type);
-            }
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try
-                {
-                    types = assembly.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types;
-                }
-                foreach (Type type in types)
-                {
-                    if (type != null && type.Name == className && typeof(ScriptableObject).IsAssignableFrom(type))
-                        return CreateInstance(type);
-                }
-            }
+            Type type = SceneObjects.FindType(className, typeof(ScriptableObject));
+            if (type != null)
+                return CreateInstance(type);
             Debug.LogError("Instance of " + className + " couldn't be created because there is no script with that name.");
             return null;
         }
