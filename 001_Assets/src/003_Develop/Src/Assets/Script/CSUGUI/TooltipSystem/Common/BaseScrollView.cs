@@ -79,7 +79,7 @@ namespace VELNOZO
                     if (IsHalfAnhorX)
                     {
                         tmp.transform.localPosition = new Vector3(-contentWidth / 2 + itemWidth / 2 + (itemWidth + spacePosX) * j + itemOffsetX,
-                       -(spacePosY + itemHeight / 2) * i + itemOffsetY, 0);
+                       -(spacePosY + itemHeight) * i + itemOffsetY, 0);
                     }
                     else
                     {
@@ -109,6 +109,8 @@ namespace VELNOZO
                         this.gridList.Add(tmp);
                     }
                 }
+                row = newRow;
+                SetContentSize();
             }
         }
 
