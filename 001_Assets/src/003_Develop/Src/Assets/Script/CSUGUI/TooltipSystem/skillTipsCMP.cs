@@ -79,7 +79,7 @@ namespace VELNOZO
                 tmp.transform.SetParent(this.gameObject.transform, false);
                 Vector3 localPos = checkRtf.localPosition + new Vector3(0, -40 * i, 0);
                 tmp.GetComponent<RectTransform>().localPosition = localPos;
-                this.gameObject.GetComponent<RectTransform>().sizeDelta += new Vector2(0, 40 * i);
+                this.gameObject.GetComponent<RectTransform>().sizeDelta += new Vector2(0, 40);
                 skillTipsItem item = tmp.GetComponent<skillTipsItem>();
                 item.SetWeaponId(_curWeaponId);
                 item.SetSkillInfo(_curSkillId);
