@@ -149,8 +149,8 @@ namespace VELNOZO
         */
         void FadeOut(float time)
         {
-            _fadeTime += FadeTime * time;
-            _canvasGroup.alpha = 1 - _fadeTime / FadeTime;
+            _fadeTime += time;
+            _canvasGroup.alpha = FadeTime > 0 ? Mathf.Clamp01(1 - _fadeTime / FadeTime) : 0;
 
             if(_fadeTime >= FadeTime)
             {
