@@ -109,6 +109,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                 else
                 {
                     IsSpotOn = true;
+                    SrcDistance = mapCamera.distance;
                 }
 
                 //开始镜头拉近
