@@ -22,6 +22,7 @@ public class EffectGhostMotion : MonoBehaviour
     public List<ActorSystem.eBodyParts> includeParts;
 
     private List<GameObject> ghostObjs = new List<GameObject>();
+    private Dictionary<GameObject, Mesh> ghostMeshes = new Dictionary<GameObject, Mesh>();
     private float lastGenerateTime = 0;
 
     private List<SkinnedMeshRenderer> smrs = new List<SkinnedMeshRenderer>();
@@ -100,6 +101,7 @@ public class EffectGhostMotion : MonoBehaviour
             meshFilter.mesh = ghostMesh;
             MeshRenderer meshRenderer = ghostObj.AddComponent<MeshRenderer>();
             meshRenderer.material = smr.sharedMaterial;
+            ghostMeshes[ghostObj] = ghostMesh;
 
             SetGhostGameObject(ghostObj, smr.gameObject);
         }
@@ -119,6 +121,15 @@ public class EffectGhostMotion : MonoBehaviour
     {
         if (ghostObjs.Contains(go)) {
             ghostObjs.Remove(go);
+        }
+        Mesh ghostMesh;
+        if (ghostMeshes.TryGetValue(go, out ghostMesh)) {
+            ghostMeshes.Remove(go);
+            DestroyImmediate(ghostMesh);
+        }
+        MeshRenderer ghostRenderer = go.GetComponent<MeshRenderer>();
+        if (ghostRenderer != null && ghostRenderer.sharedMaterial != null) {
+            DestroyImmediate(ghostRenderer.sharedMaterial);
         }
         DestroyImmediate(go);
     }
