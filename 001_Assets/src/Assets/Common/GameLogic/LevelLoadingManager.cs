@@ -144,6 +144,7 @@ namespace GameLogic {
 			if (aysncOp != null) {
 				aysncOp.allowSceneActivation = true;
 			}
+			LoadingRequest = aysncOp;
 			preloadSceneDic.Remove (name);
 		}
 
