@@ -40,7 +40,7 @@ namespace Framework
                         continue;
                     }
 
-                    if(leftWantLoadIds.Contains(id))
+                    if(System.Array.IndexOf(ids, id) >= 0)
                     {
                         //如果要继续加载的id已经加载过了，不需要处理
                         leftWantLoadIds.Remove(id);
