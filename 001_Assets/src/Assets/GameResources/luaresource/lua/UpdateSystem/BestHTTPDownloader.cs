@@ -104,7 +104,7 @@ namespace WebHelper
                     Directory.CreateDirectory(dir);
                 }
                 byte[] data = response.Data ?? new byte[0];
-                using (FileStream stream = new FileStream(m_SavePath, append ? FileMode.Append : FileMode.Create, FileAccess.Write))
+                using (FileStream stream = new FileStream(m_SavePath, append && response.StatusCode == 206 ? FileMode.Append : FileMode.Create, FileAccess.Write))
                 {
                     stream.Write(data, 0, data.Length);
                 }
