@@ -44,7 +44,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
         public override void OnStart()
         {
-
+            if (goList.Count == 0) OnAwake();
         }
 
         public override TaskStatus OnUpdate()
