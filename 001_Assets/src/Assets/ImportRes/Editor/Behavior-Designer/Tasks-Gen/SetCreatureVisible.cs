@@ -29,7 +29,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override void OnStart()
         {
             mStarted = true;
-            mCreature.SetRendererEnable(IsVisible,true, true, true);
+            mCreature.SetRendererEnable(IsVisible, withShadow, withHUD, withSelect);
         }
         public override void OnBehaviorComplete()
         {
