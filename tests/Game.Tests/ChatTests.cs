@@ -220,6 +220,19 @@ namespace Game.Tests
             packet.WriteString("meet at the gate");
             Receive(packet);
             Assert.Contains("chat: private message\t42\tLin\tmeet at the gate", log);
+            packet = NetworkManager.Instance.CreatePacket(9, 3);
+            packet.WriteUInt(43);
+            packet.WriteInt(1);
+            packet.WriteString("Mei-Ling");
+            packet.WriteUShort(12);
+            packet.WriteByte(2);
+            packet.WriteByte(3);
+            packet.WriteInt(0);
+            packet.WriteByte(0);
+            packet.WriteByte(0);
+            packet.WriteByte(0);
+            packet.WriteString("see you");
+            Receive(packet);
             chat.LeaveGameState();
             Engine.Reset();
             ApplicationStateController.m_Events.Clear();
@@ -230,6 +243,8 @@ namespace Game.Tests
 
             Assert.Equal("Lin", chat.mLianXiRenList[42].Name);
             Assert.Equal(9, chat.mLianXiRenList[42].Level);
+            Assert.Equal("Mei-Ling", chat.mLianXiRenList[43].Name);
+            Assert.Equal(12, chat.mLianXiRenList[43].Level);
             Assert.Equal("Lin", chat.RecentChatActorInfoList[0].actorName);
             chat.CurrentPrivateChatTarget = chat.RecentChatActorInfoList[0];
             var list = (RefList<ChatMessageBase>)typeof(ChatInterface).GetMethod("GetPrivateChatMessageList", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chat, null);

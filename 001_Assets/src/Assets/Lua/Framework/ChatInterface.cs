@@ -298,6 +298,8 @@ namespace Framework
             GameLogic.GUI.ChatWindow.HasInstance = false;
             GameLogic.GUI.ChatWindow.Instance = null;
             BlackList = null;
+            CurrentPrivateChatTarget = null;
+            RecentChatActorInfoList.Clear();
         }
         #endregion
 
@@ -1083,16 +1085,17 @@ namespace Framework
                 {
                     if (string.IsNullOrEmpty(itemsString[i])) continue;
                     string[] parts = itemsString[i].Split('-');
+                    int levelIndex = FindLianXiRenLevelIndex(parts);
 
                     LianXiRenItem item = new LianXiRenItem()
                     {
                         ActorId = Convert.ToUInt32(parts[1]),
                         Job = Convert.ToByte(parts[0]),
-                        Name = parts[2],
-                        Level = Convert.ToInt32(parts[3]),
-                        LastChatTime = Convert.ToDateTime(parts[4]),
-                        HasUnReadMsg = Convert.ToBoolean(parts[5]),
-                        Icon = Convert.ToByte(parts[6]),
+                        Name = string.Join("-", parts, 2, levelIndex - 2),
+                        Level = Convert.ToInt32(parts[levelIndex]),
+                        LastChatTime = Convert.ToDateTime(string.Join("-", parts, levelIndex + 1, parts.Length - levelIndex - 3)),
+                        HasUnReadMsg = Convert.ToBoolean(parts[parts.Length - 2]),
+                        Icon = Convert.ToByte(parts[parts.Length - 1]),
                     };
 
                     mLianXiRenList[item.ActorId] = item;
@@ -1133,6 +1136,20 @@ namespace Framework
             }
 
             pd.Dispose();
+        }
+
+        private static int FindLianXiRenLevelIndex(string[] parts)
+        {
+            int level;
+            DateTime time;
+            for (int k = 3; k <= parts.Length - 4; k++)
+            {
+                if (int.TryParse(parts[k], out level) && DateTime.TryParse(string.Join("-", parts, k + 1, parts.Length - k - 3), out time))
+                {
+                    return k;
+                }
+            }
+            return 3;
         }
 
         [NoToLuaAttribute]
@@ -1343,6 +1360,21 @@ namespace Framework
             info.serverID = serverID;
             info.vipinfo = new List<byte>(vipinfo);
             info.online = online;
+            for (int i = 0; i < RecentChatActorInfoList.Count; i++)
+            {
+                if (RecentChatActorInfoList[i].actorID == actorID)
+                {
+                    _SetCurrentChatByActorID(actorID);
+                    return;
+                }
+            }
+            if (GameLogic.GUI.ChatWindow.Instance != null && (CurrentPrivateChatTarget == null || CurrentPrivateChatTarget.actorID != actorID))
+            {
+                CurrentPrivateChatTarget = info;
+                RecentChatActorInfoList.Add(info);
+                GameLogic.GUI.ChatWindow.Instance.OnRecentChatActorAdd();
+                return;
+            }
             _SetCurrentChatByActorID(actorID);
         }
 
