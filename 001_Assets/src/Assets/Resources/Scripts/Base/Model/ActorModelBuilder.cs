@@ -294,6 +294,8 @@ namespace ActorSystem
 			{
 				TransformUtil.DestroyAllChildren(inActive_transform);
 			}
+			hasInActive_transfrom = false;
+			inActive_transform = null;
 			mIsRenderEnable = true;
 			_poseID = 0;
 			_animationID = 0;
