@@ -44,7 +44,7 @@ namespace ActorSystem
             _normalizeDistance = stageDistance;
             _stageOffset = offset;
 
-            if (_cameraRoot != null)
+            if (_cameraRoot != null && _stageRotaionRoot != null)
             {
                 Vector3 lerpVal = Vector3.LerpUnclamped(_cameraRoot.position, _orgPosition, _normalizeDistance);
                 _stageRotaionRoot.position = _orgStagePosition + lerpVal - _orgPosition;
