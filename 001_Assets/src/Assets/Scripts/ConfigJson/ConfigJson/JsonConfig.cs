@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Common;
 namespace ConfigJson
 {
@@ -96,6 +97,11 @@ namespace ConfigJson
 				return null;
 			}
 			object value = this._config[key];
+			JArray array = value as JArray;
+			if (array != null)
+			{
+				return array.ToObject<string[]>();
+			}
 			return (value as string[]);
 		}
 
@@ -122,7 +128,7 @@ namespace ConfigJson
 			}
 
 			object value = this._config[key];
-			if (value is double)
+			if (value is double || value is long || value is int)
 			{
 				return Convert.ToDouble(value);
 			}
