@@ -65,7 +65,7 @@ namespace NetWorkUnit
                         continue;
                     case eDataType.Int64:
                         var ulongvalue = Utils.ToUlong(info.attr_value, args[++i].attr_value);
-                        var longvalue = System.Convert.ToInt64(ulongvalue);
+                        var longvalue = unchecked((long)ulongvalue);
                         SetLong(info.attr_type, longvalue, true);
                         continue;
                     case eDataType.UInt64:
