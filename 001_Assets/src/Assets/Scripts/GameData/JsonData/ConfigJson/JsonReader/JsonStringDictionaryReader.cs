@@ -64,6 +64,13 @@ namespace ConfigJson
 			if (_mJsonData == null)
 			{
 				_mJsonData = this.Read(FileUrl);
+                if (_mJsonData != null)
+                {
+                    foreach (KeyValuePair<string, T1> de in _mJsonData)
+                    {
+                        de.Value.OnLoaded();
+                    }
+                }
 			}
 		}
 
