@@ -349,7 +349,7 @@ namespace GameLogic
                         else
                         {
                             float d = (src.transform.position - dst.transform.position).sqrMagnitude;
-                            if (d < dis)
+                            if (d < sqrDistance)
                             {
                                 dis = d;
                                 found_dst = kv.Value;
@@ -764,7 +764,7 @@ namespace GameLogic
         public static void SpawnAndAddCreature(Creature cc, NetWorkUnit.entity_attr attr, int entityoption, int teamID)
         {
             cc.InitWithAttr(attr);
-            SpawnCreature(cc, attr.type, teamID);
+            SpawnCreature(cc, entityoption, teamID);
             Instance.AddEntity(cc.Handle, cc);
         }
 
