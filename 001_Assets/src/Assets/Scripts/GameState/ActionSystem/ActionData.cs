@@ -121,6 +121,11 @@ namespace ActionSystem
 						}
 						return nums;
 					}
+				case ActionDefine.TypeIndex.eTypeVector4:
+					{
+						Vector4 v = new Vector4(br.ReadSingle(), br.ReadSingle(), br.ReadSingle(), br.ReadSingle());
+						return v;
+					}
 			}
 			Debug.LogErrorFormat("unknow data type {0}", new object[] { num });
 			return 0;
