@@ -7,6 +7,7 @@ namespace ActionSystem
     {
         private readonly Dictionary<string, ActionDataSource> mSources = new Dictionary<string, ActionDataSource>();
         private readonly Dictionary<string, Stack<Action>> mTrees = new Dictionary<string, Stack<Action>>();
+        private readonly Dictionary<Action, ActionDataSource> mOwners = new Dictionary<Action, ActionDataSource>();
 
         public ActionDataSource CreateActionDataSource(TextAsset asset)
         {
@@ -44,7 +45,12 @@ namespace ActionSystem
             {
                 return null;
             }
-            return source.Create();
+            Action tree = source.Create();
+            if (tree != null)
+            {
+                mOwners[tree] = source;
+            }
+            return tree;
         }
 
         public void Free(string name, Action root)
@@ -53,8 +59,10 @@ namespace ActionSystem
             {
                 return;
             }
-            if (name == null || !mSources.ContainsKey(name))
+            ActionDataSource owner;
+            if (name == null || !mSources.ContainsKey(name) || !mOwners.TryGetValue(root, out owner) || owner != mSources[name])
             {
+                mOwners.Remove(root);
                 root.KillSelf();
                 return;
             }
@@ -77,6 +85,7 @@ namespace ActionSystem
             {
                 foreach (Action root in trees)
                 {
+                    mOwners.Remove(root);
                     root.KillSelf();
                 }
             }
