@@ -348,7 +348,7 @@ namespace Lua
                         if (buffs != null && buffs.Count > 0) {
                             LuaDLL.lua_pushstring(L, "buffs");
                             LuaDLL.lua_createtable(L, buffs.Count, 0);
-                            for (int i = 0; i < buffs.Count; i++) {
+                            for (int i = 0, n = 0; i < buffs.Count; i++) {
                                 var buff = buffs[i];
                                 if (!entityScriptOption.CheckToLua(buff)) {
                                     continue;
@@ -369,7 +369,7 @@ namespace Lua
                                 LuaDLL.lua_pushstring(L, "layer");
                                 LuaDLL.lua_pushnumber(L, buff.layer);
                                 LuaDLL.lua_rawset(L, -3);
-                                LuaDLL.lua_rawseti(L, -2, i + 1);
+                                LuaDLL.lua_rawseti(L, -2, ++n);
                             }
                             LuaDLL.lua_rawset(L, -3);
                         }
@@ -381,7 +381,7 @@ namespace Lua
                         if (effs != null && effs.Count > 0) {
                             LuaDLL.lua_pushstring(L, "effs");
                             LuaDLL.lua_createtable(L, effs.Count, 0);
-                            for (int i = 0; i < effs.Count; i++) {
+                            for (int i = 0, n = 0; i < effs.Count; i++) {
                                 var eff = effs[i];
                                 if (!entityScriptOption.eff_lua_should_care_lookup.Contains(eff.id)) {
                                     continue;
@@ -396,7 +396,7 @@ namespace Lua
                                 LuaDLL.lua_pushstring(L, "time");
                                 LuaDLL.lua_pushnumber(L, eff.left_time);
                                 LuaDLL.lua_rawset(L, -3);
-                                LuaDLL.lua_rawseti(L, -2, i + 1);
+                                LuaDLL.lua_rawseti(L, -2, ++n);
                             }
                             LuaDLL.lua_rawset(L, -3);
                         }
