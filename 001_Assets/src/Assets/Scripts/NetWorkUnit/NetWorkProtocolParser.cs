@@ -1489,7 +1489,7 @@ namespace NetWorkUnit
                     if (lop == LuaTypes.LUA_TNUMBER)
                     {
                         var num = LuaDLL.lua_tonumber(L, param_index);
-                        pack.WriteBool(num == 0 ? true : false);
+                        pack.WriteBool(num != 0 ? true : false);
                         return true;
                     }
                     else
@@ -1501,6 +1501,7 @@ namespace NetWorkUnit
                     if (lop == LuaTypes.LUA_TNUMBER)
                     {
                         var num = (SByte)LuaDLL.lua_tonumber(L, param_index);
+                        _lastwritecount = num;
                         pack.WriteSByte(num);
                         return true;
                     }
@@ -1525,6 +1526,7 @@ namespace NetWorkUnit
                     if (lop == LuaTypes.LUA_TNUMBER)
                     {
                         var num = (Int16)LuaDLL.lua_tonumber(L, param_index);
+                        _lastwritecount = num;
                         pack.WriteShort(num);
                         return true;
                     }
