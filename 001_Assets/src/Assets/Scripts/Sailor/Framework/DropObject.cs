@@ -271,6 +271,7 @@ namespace GameLogic
 			            IsSelectable = false;
 
                         DropObjectInterface.AddDropObjectGroup(dc.Handle, dc.ThisTransform.position, halfVolume, dropDelay, this.Handle);
+                        _mDropTime = Time.time;
 
                         return;
                     }
