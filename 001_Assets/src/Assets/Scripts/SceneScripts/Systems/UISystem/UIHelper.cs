@@ -659,6 +659,8 @@ namespace Lua
         public static VELNOZO.CSGUIUISkinLoader AddCSGUIUISkinLoaderCompoment(GameObject obj)
         {
 			Image img = obj.GetComponent<Image>();
+            if (null != img)
+                UnityEngine.Object.DestroyImmediate((UnityEngine.Object)img);
             RawImage rawimg = obj.GetComponent<RawImage>();
             if (null == rawimg)
             {
@@ -880,6 +882,8 @@ namespace Lua
             item.SetItemCount(count);
             item.SetIconQuality(quality);
             item.SetBindIconActive(bindFlag);
+            item.SetNewFlag(newFlag);
+            item.SetUpIconActive(upFlag);
         }
 
         public static void VELNOZOWindowLua_InitSlotItemWithName(VELNOZOWindowLua comp, int index, string icon, string count, int quality, string indextext, int itemId, Int64 series)
