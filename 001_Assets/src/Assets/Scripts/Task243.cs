@@ -23,6 +23,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         public override void OnStart()
         {
+            HasError = false;
             if (EffectPtr.Value == null)
             {
                 HasError = true;
