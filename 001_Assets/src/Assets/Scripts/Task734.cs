@@ -55,7 +55,13 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         public override void OnBehaviorComplete()
         {
-            if (mStarted && RemoveOnComplete)
+            if (TriggerStage == eTriggerStage.eComplete)
+            {
+                ConfigData.buffconfig data = BufferModel.Instance().GetBuffer(BuffID);
+                m_buffHandle = GameState.BufferControl.GeneraterClientBufferHandle();
+                mCreature.stateEffect.StartBuff(m_buffHandle, data, true);
+            }
+            else if (mStarted && RemoveOnComplete)
             {
                 mCreature.stateEffect.EndBuff(m_buffHandle);
             }
