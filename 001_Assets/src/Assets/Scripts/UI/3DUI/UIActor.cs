@@ -123,7 +123,7 @@ namespace ActorSystem
 
             var charInfoCur = ActorModelBuilder.s_bodyConfig.Get( curModelID );
 
-            if ( charInfoCur.AssetbundleName == charInfoPre.AssetbundleName )
+            if ( charInfoCur == null || charInfoCur.AssetbundleName == charInfoPre.AssetbundleName )
             {
                 return false;
             }
