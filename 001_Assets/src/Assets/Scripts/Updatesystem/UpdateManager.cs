@@ -118,7 +118,11 @@ namespace UpdateSystem
                 using (MemoryStream stream = new MemoryStream(bytes)) {
                     Debug.Log("OnDownloadFileListManifest");
                     string header;
-                    int topVersion = ReadAssetbundleInfoList(stream, out m_ServerAssetBundleListExternal, out m_ServerAssetBundleLookupExternal ,out header);
+                    List<AssetBundleInfo> list;
+                    Dictionary<string, AssetBundleInfo> lookup;
+                    int topVersion = ReadAssetbundleInfoList(stream, out list, out lookup ,out header);
+                    m_ServerAssetBundleListExternal = list;
+                    m_ServerAssetBundleLookupExternal = lookup;
                     WriteExternalAssetbundleInfoList(bytes);
                     callback (null , topVersion);          
                 }
@@ -771,6 +775,7 @@ namespace UpdateSystem
             }
 
             m_LocalVersion.Clear();
+            SaveLocalVersionFile();
 
             if (UpdateDefines.UpdateLog) {
                 UpdateDefines.WriteUpdateLog(string.Format("delete all local file version"));
@@ -906,7 +911,10 @@ namespace UpdateSystem
             if (m_packInfo != null)
             {
                 PackInfo tempValue;
-                m_packInfo.TryGetValue(packId, out tempValue);
+                if (!m_packInfo.TryGetValue(packId, out tempValue) || tempValue.groupInfo == null)
+                {
+                    return needDownload.ToArray();
+                }
                 foreach (KeyValuePair<int,PackInfo.GroupInfo> pair in tempValue.groupInfo)
                 {
                     if(CheckDownloadInGroup(pair.Key)>0f)
