@@ -140,6 +140,11 @@ namespace VELNOZO
 
         public virtual void Update()
         {
+            if (AnimationDeltaValue == 0)
+            {
+                enabled = false;
+                return;
+            }
             //处理等待时间
             if (AnimationDelay > 0)
             {
