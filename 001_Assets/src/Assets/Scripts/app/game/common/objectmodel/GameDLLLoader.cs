@@ -34,7 +34,7 @@ namespace GameDLLBridge
                 return t;
             }
 
-            t = s_gameDLLAssembly.GetType(className);
+            t = s_gameDLLAssembly != null ? s_gameDLLAssembly.GetType(className) : Type.GetType(className);
             if (t == null)
             {
                 Debug.LogErrorFormat("GetType {0} not found", className);
