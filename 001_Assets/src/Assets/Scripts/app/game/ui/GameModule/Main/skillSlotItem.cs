@@ -447,7 +447,7 @@ namespace VELNOZO
 
         public void ClearSkillSlot()
         {
-            SetSkillId(-1);
+            SetSkillId(0);
         }
 
         public void SetClickDownEvent(OnPointerDownDelegate e)
