@@ -8,11 +8,13 @@ namespace Loaders
         protected Dictionary<int,int> m_loadingEntry = new Dictionary<int,int>();  
         private int m_loadSessionID = 0;
         protected LoadAssetMultiCallback<GameObject> m_callback;
+        private Dictionary<int, LoadAssetMultiCallback<GameObject>> m_callbacks = new Dictionary<int, LoadAssetMultiCallback<GameObject>>();
         public void LoadGameObject(string assetbundleName, string assetName, int id, LoadAssetMultiCallback<GameObject> callback, bool syncLoad = true, int cache = 0, AssetBundleBuilder.eABLoadPriority priority = AssetBundleBuilder.eABLoadPriority.eMid)
         {
             int ssid = ++m_loadSessionID;
             m_loadingEntry[id] = ssid;
             m_callback = callback;
+            m_callbacks[id] = callback;
 
             AssetLoader.LoadAssetAsGameObject(new object[] { ssid, id }, assetbundleName, assetName, syncLoad, cache, OnAssetRefLoaded, null, priority);
         }
@@ -53,14 +55,19 @@ namespace Loaders
         
         protected virtual void OnGameObjectLoaded(int key, GameObject prefab)
         {
-            var c = m_callback;
-            m_callback = null;
+            LoadAssetMultiCallback<GameObject> c;
+            if (!m_callbacks.TryGetValue(key, out c))
+                c = m_callback;
+            m_callbacks.Remove(key);
+            if (m_callbacks.Count == 0)
+                m_callback = null;
             c(key, prefab);
         }
 
         public void Unload(int id)
         {
             m_loadingEntry.Remove(id);
+            m_callbacks.Remove(id);
             UnloadAssetRef(id);
         }
 
