@@ -44,6 +44,8 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
         public override void OnStart()
         {
+            count = 2;
+            pingPong = true;
         }
         public override TaskStatus OnUpdate()
         {
