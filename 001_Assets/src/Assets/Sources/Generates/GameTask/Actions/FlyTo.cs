@@ -15,6 +15,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         [Sirenix.OdinInspector.LabelText("跳中动作每帧转身速度")]
         public SharedFloat TurnSpeed;
         protected GameLogic.Creature _mCreature;
+        private Tween _mTween;
         public virtual bool DoStart()
         {
             _mCreature.FaceToXZ(TargetPoint.Value.x, TargetPoint.Value.y, TargetPoint.Value.z);
@@ -27,6 +28,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
         public override void OnStart()
         {
+            _mTween = null;
             DoStart();
         }
       
@@ -44,17 +46,20 @@ namespace BehaviorDesigner.Runtime.Tasks
             Vector3 target = new Vector3(TargetPoint.Value.x, TargetPoint.Value.y+1, TargetPoint.Value.z);
             if (speed > 0)
             {
-                Vector3 delta = TargetPoint.Value - transform.position;
-                float duration = delta.magnitude / speed;
-                transform.DOKill(false);
-                transform.DOMove(target, duration, false).SetEase(EaseType);
+                if (_mTween == null)
+                {
+                    Vector3 delta = TargetPoint.Value - transform.position;
+                    float duration = delta.magnitude / speed;
+                    transform.DOKill(false);
+                    _mTween = transform.DOMove(target, duration, false).SetEase(EaseType);
+                }
                 IsComplete = false;
             }
             else
             {
                 IsComplete = true;
             }
-            if (transform.position.Equals(target))
+            if (transform.position.Equals(target) || (_mTween != null && !_mTween.IsActive()))
             {
                 return TaskStatus.Success;
             }
