@@ -19,6 +19,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override void OnStart()
         {
             GameLogic.Creature c = gameObject.GetComponent<GameLogic.Creature>();
+            IsOK = true;
             if (c.LastSkillUseOnMe == null)
             {
                 IsOK = false;
