@@ -15,6 +15,10 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             executionStatus = TaskStatus.Inactive;
         }
+        public override void OnEnd()
+        {
+            executionStatus = TaskStatus.Inactive;
+        }
         public override bool CanExecute()
         {
             if (executionStatus == TaskStatus.Success || executionStatus == TaskStatus.Failure)
