@@ -19,7 +19,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         private float checkTime;
         public override void OnStart()
         {
-            GameObject go = targetGameObject.Value;
+            GameObject go = (targetGameObject != null && targetGameObject.Value != null) ? targetGameObject.Value : gameObject;
             ActorSystem.Actor actor = go.GetComponent<ActorSystem.Actor>();
             if(actor != null)
             {
