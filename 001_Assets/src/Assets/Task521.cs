@@ -53,7 +53,8 @@ namespace BehaviorDesigner.Runtime.Tasks
             else if (FaceToTarget == Facing.eSrc)
             {
                 mSaveTurnSpeed = mCreature.TurnSpeed;
-                mCreature.FaceToXZWithOffset(_Target.x, _Target.z, TurnSpeed, AngleOffset, false);
+                Vector3 src = transform.position * 2f - _Target;
+                mCreature.FaceToXZWithOffset(src.x, src.z, TurnSpeed, AngleOffset, false);
             }
         }
 
