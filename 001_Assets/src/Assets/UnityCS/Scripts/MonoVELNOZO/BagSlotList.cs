@@ -84,7 +84,7 @@ namespace VELNOZO
         public void CreateGridsWithNum(int _column, int num)
         {
             column = _column;
-            row = num / _column + 1;
+            row = (num - 1) / _column + 1;
             totalNum = num;
             CreateGrids();
         }
@@ -352,19 +352,22 @@ namespace VELNOZO
                     return tempGrid;
                 }
             }
-            if ((lastIndex + 1) % column == 1) //如果刚才最后一个格子已经是在该行的最后一个，那么要换行
+            int firstCol = gridList.Count % column;
+            if (firstCol == 0) //如果刚才最后一个格子已经是在该行的最后一个，那么要换行
             {
                 row++;
+            }
+            {
                 for (int i = row - 1; i < row; i++)
                 {
-                    for (int j = 0; j < column; j++)
+                    for (int j = firstCol; j < column; j++)
                     {
                         GameObject newGrid = GameObject.Instantiate(slotItem);
                         BagGridItem gridItem = newGrid.GetComponent<BagGridItem>();
                         lastIndex = (i + 1) * column - (column - (j + 1));
                         gridItem.index = lastIndex;
                         gridItem.SetIdex(lastIndex);
-                        if (j == 0)
+                        if (j == firstCol)
                         {
                             tempGrid = newGrid;
                             gridItem.series = series;
@@ -374,6 +377,7 @@ namespace VELNOZO
                         newGrid.transform.localPosition = new Vector3((itemWidth + spacePosX) * j + itemOffsetX, -(spacePosY + itemHeight) * i + itemOffsetY, 0);
                         newGrid.transform.SetParent(content.transform, false);
                         gridList.Add(newGrid);
+                        EnableClickEvents(gridItem);
                     }
                 }
             }
