@@ -55,7 +55,7 @@ namespace VELNOZO
         {
             GameObject o;
 
-            if (ItemCache.TryGetValue(index, out o))
+            if (ItemCache.TryGetValue(index - 1, out o))
             {
                 CallLuaFunc(o, index,OnRefreshFun);
             }
