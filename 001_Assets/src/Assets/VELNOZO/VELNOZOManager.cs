@@ -195,7 +195,7 @@ namespace VELNOZO
             if (canvas != null)
             {
                 canvas.renderMode = RenderMode.ScreenSpaceCamera;
-                canvas.worldCamera = UICamera;
+                canvas.worldCamera = BottomUICamera;
             }
         }
 
