@@ -1030,8 +1030,16 @@ namespace GameLogic
             if (enableFabao == isActive)
                 return;
             enableFabao = isActive;
-            if (flow)
-                flow.SetEnabled(isActive);
+            foreach (var gos in mFlowList.Values)
+            {
+                foreach (object o in gos)
+                {
+                    GameObject g = o as GameObject;
+                    FlowObject f = g ? g.GetComponent<FlowObject>() : null;
+                    if (f)
+                        f.SetEnabled(isActive);
+                }
+            }
             if (follow)
                 follow.SetEnabled(isActive);
         }
