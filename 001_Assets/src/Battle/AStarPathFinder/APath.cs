@@ -135,7 +135,7 @@ namespace AStarPathFinder
 
 		public APathNode GetNodeByIndex(int index)
 		{
-			if(nodeList.Count >index)
+			if(index >= 0 && nodeList.Count >index)
 				return nodeList[index];
 
 			return null;
