@@ -260,7 +260,7 @@ namespace AStarPathFinder
 			{
 				int nx = sx + AROUND_X[i];
 				int nz = sz + AROUND_Z[i];
-				if (canMove(nx, nz))
+				if (inBound(nx, nz) && canMove(nx, nz))
 				{
 					int dx = targetX - nx;
 					int dz = targetZ - nz;
