@@ -88,7 +88,7 @@ namespace AStarPathFinder
 			{
 				Vector3 target_dir = (target- transform.position).normalized;
 
-				if ( hit.distance < System.Single.MinValue )
+				if ( hit.distance < System.Single.Epsilon )
 					NavMesh.FindClosestEdge(transform.position, out hit, NavMesh.AllAreas);
 
 				Vector3 startp = hit.position + hit.normal*redirectNormalDistance; //射线起点
