@@ -258,8 +258,8 @@ namespace AStarPathFinder
         {
             int col, row;
             this.transVector3ToIndex(position,out col,out row);
-            position.x = col + 0.5f;
-            position.z = row + 0.5f;
+            position.x = (col + 0.5f) * gridUnit;
+            position.z = (row + 0.5f) * gridUnit;
         }
 
 
