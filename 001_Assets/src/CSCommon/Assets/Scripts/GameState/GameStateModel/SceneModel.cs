@@ -58,7 +58,7 @@ namespace GameState
             var sceneConfigData = sceneConfig.Get(sceneID);
             if (sceneConfigData != null)
                 return string.Format("scenemap/{0}/scene_data.ab", sceneConfigData.scenedataname);
-            return string.Format("scenemap/{0}/scene_data.ab", sceneConfigData.mapfilename);
+            return string.Format("scenemap/{0}/scene_data.ab", sceneID);
         }
 
         public string GetAreaRegionDataName(int sceneID)
@@ -66,7 +66,7 @@ namespace GameState
             var sceneConfigData = sceneConfig.Get(sceneID);
             if (sceneConfigData != null)
                 return string.Format("scenemap/{0}/arearegion_data.ab", sceneConfigData.scenedataname);
-            return string.Format("scenemap/{0}/arearegion_data.ab", sceneConfigData.mapfilename);
+            return string.Format("scenemap/{0}/arearegion_data.ab", sceneID);
         }
 
         public string GetClientAreaTriggerName(int sceneID)
