@@ -84,7 +84,7 @@ namespace VELNOZO
 
             if (File.Exists(path_without_prefix))
             {
-                truePath = path_without_prefix;
+                truePath = "file://" + path_without_prefix;
                 return true;
             }
 
