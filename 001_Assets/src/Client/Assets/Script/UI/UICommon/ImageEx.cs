@@ -30,7 +30,7 @@ internal void Init()
         {
             _init = true;
             _orgMaterial = m_Material;
-            _orgMaterial = Graphic.s_DefaultUI;
+            if (_orgMaterial == null) _orgMaterial = Graphic.s_DefaultUI;
         }
     }
 
