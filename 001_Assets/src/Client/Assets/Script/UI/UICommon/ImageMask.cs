@@ -29,12 +29,6 @@ public class ImageMask : UnityEngine.UI.Image, IPointerClickHandler {
                 rayResult.RemoveAt(i);
                 break;
             }
-
-            if (ray.gameObject != this.gameObject)
-            {
-
-                ExecuteEvents.Execute<IPointerClickHandler>(ray.gameObject, eventData, ExecuteEvents.pointerClickHandler);
-            }
         }
 
         if ( canTouch )
