@@ -69,6 +69,9 @@ using System.Collections.Generic;
 				m_BuffIteamDic.Add(input[i].buff_handle, buffObj);
 				m_BuffData.Add(input[i].buff_handle, input[i]);
 				SetIteamData(buffObj, input[i], tmpBuffCfg);
+				Vector2 preSize = m_GridRoot.sizeDelta;
+				preSize.y += 100f;//IteamHeight
+				m_GridRoot.sizeDelta = preSize;
 			}
 		}
 
