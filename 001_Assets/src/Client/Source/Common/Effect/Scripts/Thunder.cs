@@ -46,7 +46,7 @@ public class Thunder : MonoBehaviour
 	public void Open()
 	{
 		IsOpenThunder = true;
-		Shader.EnableKeyword ("LIGHT_ON");
+		OnEnableTunder();
 	}
 
 	[Inspect]
