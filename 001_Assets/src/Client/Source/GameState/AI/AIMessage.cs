@@ -122,8 +122,10 @@ namespace GameState.AI
             {
                 foreach( var pair in Teams)
                 {
+                    message.Retain();
                     _BroadCast(pair.Key, message, except);
                 }
+                message.Release();
             }
             else
             {
