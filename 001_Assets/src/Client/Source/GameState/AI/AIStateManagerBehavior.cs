@@ -162,6 +162,10 @@ namespace GameState.AI
 
         public bool OnRecvAIMessage( AIMessage message)
         {
+            if( CurrentAIManager == null)
+            {
+                return false;
+            }
             return CurrentAIManager.OnRecvAIMessage( message);
         }
 
