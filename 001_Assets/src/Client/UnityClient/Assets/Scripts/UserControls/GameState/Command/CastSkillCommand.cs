@@ -90,7 +90,7 @@ namespace GameState.Command
 
         protected void DOSKillAlarm()
         {
-            if (_mConfig.alarmRegion == null)
+            if (_mConfig == null || _mAction == null || _mConfig.alarmRegion == null)
                 return;
 
             Vector3 basePos = mCreature.ThisTransform.position;
