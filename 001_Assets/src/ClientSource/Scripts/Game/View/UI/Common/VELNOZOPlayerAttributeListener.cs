@@ -33,7 +33,7 @@ namespace VELNOZO
             actor.OnUIntChangeEvent.AddListener(OnUIntChange);
             actor.OnIntChangeEvent.AddListener(OnIntChange);
             int HPPro = (int)(avatar.HPRatio * m_HPBar.Max);
-            int MPPro = (int)(((float)actor.hp / (float)actor.maxMP) * m_MPBar.Max);
+            int MPPro = (int)(((float)actor.mp / (float)actor.maxMP) * m_MPBar.Max);
             m_HPBar.Value = HPPro;
             m_HPBarValue.text = actor.hp.ToString();
             m_MPBar.Value = MPPro;
@@ -64,7 +64,7 @@ namespace VELNOZO
             {
                 case NetWorkUnit.actor_def.P_MAXMP:
                     {
-                        float mpratio = (float)((double)avatar.attribute.hp / (double)avatar.attribute.maxMP);
+                        float mpratio = (float)((double)avatar.attribute.mp / (double)avatar.attribute.maxMP);
                         m_MPBar.Animate((int)(mpratio * m_MPBar.Max), -1);
                     }
                     break;
