@@ -1338,9 +1338,9 @@ namespace GameLogic
 
                 }
 
-                if (settarget && tobj != null)
+                if (settarget && target != null)
                 {
-                    this.SetCurrentTarget(tobj, true);
+                    this.SetCurrentTarget(target, true);
                 }
             }
             else
