@@ -161,6 +161,7 @@ namespace VELNOZO
             if (duration <= 0)
             {
                 CDImage.fillAmount = src;
+                fCDEnd = 0;
                 if (src == 0)
                 {
                     if (onCoolDownEnd != null) onCoolDownEnd.Invoke();
