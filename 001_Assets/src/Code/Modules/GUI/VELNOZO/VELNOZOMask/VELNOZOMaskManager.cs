@@ -106,7 +106,7 @@ namespace VELNOZO
 
         public void UnMaskWindow(int maskTypeValue)
         {
-            this.currentMaskValue ^= maskTypeValue;
+            this.currentMaskValue &= ~maskTypeValue;
             for (int i = 0; i < this.guiMaskWindows.Count; i++)
             {
                 if (this.guiMaskWindows[i] != null)
