@@ -12,7 +12,7 @@ namespace VELNOZO
     {
     	public GameObject o;
     	private int _value;
-        private static Sprite[] _Srites = new Sprite[10];
+        private Sprite[] _Srites = new Sprite[10];
         [SerializeField]
         public Sprite[] Srites = new Sprite[10];
 
@@ -36,7 +36,7 @@ namespace VELNOZO
             }
             set
             {
-                if (value != _value)
+                if (value != _value || _spriteTexts.Count == 0)
                 {
                     _value = value;
                     int num = _value.ToString().Length;
@@ -97,9 +97,10 @@ namespace VELNOZO
 
             private void SetValue(int value)
             {
-                if (_Srites.Length>value&& value != _value)
+                Sprite[] sprites = _obj.transform.parent.GetComponent<CSGUSpriteText>()._Srites;
+                if (sprites.Length>value&& value != _value)
                 {
-                    _obj.gameObject.GetComponent<Image>().overrideSprite = _Srites[value];
+                    _obj.gameObject.GetComponent<Image>().overrideSprite = sprites[value];
                     _value = value;
                 }
             }
@@ -114,6 +115,7 @@ namespace VELNOZO
             {
                 _obj.gameObject.SetActive(false);
                 _obj.transform.SetParent(null);
+                _value = -1;
                 spriteList.Enqueue(this);
             }
 
