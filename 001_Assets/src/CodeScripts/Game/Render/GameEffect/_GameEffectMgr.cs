@@ -372,7 +372,7 @@ namespace GameEffects
         IEnumerator _SleepEffect(int handle, bool DetachOnRemove, float delay)
         {
             yield return Yielders.GetWaitForSeconds(delay);
-            this.StopEffect(handle);
+            this.SleepEffect(handle, DetachOnRemove);
         }
         public void SleepEffect(int handle, bool DetachOnRemove, float delay)
         {
