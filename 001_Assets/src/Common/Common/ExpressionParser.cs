@@ -104,7 +104,7 @@ namespace Common
 	    {
 		string temp = mcs[0].ToString();
 		float value = getSubOpera(temp);
-		expression = expression.Replace(temp, value + string.Empty);
+		expression = expression.Substring(0, mcs[0].Index) + value + expression.Substring(mcs[0].Index + mcs[0].Length);
 		return getOperations(expression);
 	    }
 
@@ -113,7 +113,7 @@ namespace Common
 	    {
 		string temp = mcs[0].ToString();
 		float value = getSubOpera(temp);
-		expression = expression.Replace(temp, value + string.Empty);
+		expression = expression.Substring(0, mcs[0].Index) + value + expression.Substring(mcs[0].Index + mcs[0].Length);
 		return getOperations(expression);
 	    }
 
@@ -122,11 +122,11 @@ namespace Common
 	    {
 		string temp = mcs[0].ToString();
 		float value = getSubOpera(temp);
-		expression = expression.Replace(temp, value + string.Empty);
+		expression = expression.Substring(0, mcs[0].Index) + value + expression.Substring(mcs[0].Index + mcs[0].Length);
 		return getOperations(expression);
 	    }
 
-	    return 0;
+	    return getParmValue(expression);
 	}
 
 	/// <summary>
@@ -248,7 +248,7 @@ namespace Common
 		{
 		    for (int i = 0; i < mcs.Count; i++)
 		    {
-			parms.Add(getParmValue(mcs[i].Value));
+			parms.Add(GetResult(mcs[i].Value));
 		    }
 		    return GetFunRealResult(funName, parms);
 		}
