@@ -76,6 +76,8 @@ namespace Framework
         public static void UnRegisterBattlePlayerPet(GameLogic.PlayerPet pet, int petPosType)
         {
             int index = (int)petPosType;
+            if (index < 0 || index >= mBattlePetOfAttackType.Count)
+                index = 0;
             mBattlePlayerPet.Remove(pet);
 
             List<GameLogic.PlayerPet> curlist = mBattlePetOfAttackType[index];
