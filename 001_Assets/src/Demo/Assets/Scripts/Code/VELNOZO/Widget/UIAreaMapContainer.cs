@@ -486,7 +486,7 @@ namespace VELNOZO.UIMapSystem
                 neighborPos = pos;
             }
 
-            if (allTransferPointList != null)
+            if (allTransferPointList != null && transferIndexlist != null && curTransferIndex < transferIndexlist.Count)
             {
                 // 当前传送点下标
                 int curT = transferIndexlist[curTransferIndex];
