@@ -364,7 +364,7 @@ namespace GameLogic
         //加入进初始化队列
         protected void AddCreatureToInitVisibleQueue(Creature creature)
         {
-            if (creature != null)
+            if (creature != null && !initVisibleQueue.Contains(creature.Handle))
                 initVisibleQueue.Enqueue(creature.Handle);
         }
 
