@@ -1438,8 +1438,8 @@ namespace Framework
 			List<VELNOZO.HUDCondtionSwitch> list = new List<VELNOZO.HUDCondtionSwitch>();
 			for (int i = 0; i < switchs.Length; i+=2)
 			{
-				int type = (int)switchs[i];
-				bool enable = (bool)switchs[i+1];
+				int type = Convert.ToInt32(switchs[i]);
+				bool enable = Convert.ToBoolean(switchs[i+1]);
 				
 				VELNOZO.HUDCondtionSwitch sw = new VELNOZO.HUDCondtionSwitch();
 				sw.type = (VELNOZO.HUDConditionType)type;
