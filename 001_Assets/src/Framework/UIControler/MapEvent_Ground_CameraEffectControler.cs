@@ -167,7 +167,7 @@ namespace Framework
                         tempEffectObj.transform.localEulerAngles = effectList[_eventId].angle;
                         tempEffectObj.transform.localScale = Vector3.one;
 
-                        effectObjList.Add(_eventId, tempEffectObj);
+                        effectObjList[_eventId] = tempEffectObj;
 
                         return tempEffectObj;
                     }
@@ -186,6 +186,12 @@ namespace Framework
         {
             if (e != null)
             {
+                if (tempEffectObj == e && IsInvoking("DelayHideEffect"))
+                {
+                    CancelInvoke("DelayHideEffect");
+                    tempEffectObj = null;
+                }
+
                 e.gameObject.SetActive(true);
 
                 if (e.ParSysCtrl != null && e.ParSysCtrl is ParticleSystemLifeFader)
