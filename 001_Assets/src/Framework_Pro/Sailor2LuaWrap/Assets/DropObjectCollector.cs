@@ -103,11 +103,11 @@ namespace GameLogic
             }
             else if (IsPickupItem)
             {
-                flag = DropObjectFlag | ConfigData.EntityDefines.CampDropItemValue;
+                flag = ConfigData.EntityDefines.CampDropItemValue;
             }
             else if (IsPickupMoney)
             {
-                flag = DropObjectFlag | ConfigData.EntityDefines.CampDropMoneyValue;
+                flag = ConfigData.EntityDefines.CampDropMoneyValue;
             }
             else
             {
