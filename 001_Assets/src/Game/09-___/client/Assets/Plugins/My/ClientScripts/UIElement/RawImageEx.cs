@@ -159,6 +159,7 @@ public class RawImageEx : RawImage, IBeginDragHandler, IDragHandler, IEndDragHan
 
         if (modelID == _modelID && -1 != _modelID)
         {
+            _actor.gameObject.SetActive(true);
             _actor._modelRoot.gameObject.SetActive(true);
 
             SetRenderTexture();
@@ -195,6 +196,7 @@ public class RawImageEx : RawImage, IBeginDragHandler, IDragHandler, IEndDragHan
             {
                 if (null != _actor)
                 {
+                    _actor.gameObject.SetActive(true);
                     _actor._modelRoot.gameObject.SetActive(true);
 
                     if (_animationID > 0)
@@ -356,6 +358,7 @@ public class RawImageEx : RawImage, IBeginDragHandler, IDragHandler, IEndDragHan
         _offset = Vector3.zero;
         _rotation = Vector3.zero;
         _rotationY = 0f;
+        _weaponID = 0;
         _actor = null;
 
         if (null != _renderTex)
@@ -448,6 +451,12 @@ public class RawImageEx : RawImage, IBeginDragHandler, IDragHandler, IEndDragHan
         {
             _actor.SetBodyLoadCallback(null, null);
             DestroyImmediate(_actor.gameObject);
+        }
+
+        if (null != _renderTex)
+        {
+            GameObject.Destroy(_renderTex);
+            _renderTex = null;
         }
     }
 
