@@ -57,14 +57,14 @@ public class RawImgUVAnimated : MonoBehaviour
 
 		if (PRECISION < Math.Abs(_offsetXSpeed))
 		{
-			if (MAX_VALUE <= Math.Abs(_rawImg.uvRect.x / sizeDelta.x))
+			if (MAX_VALUE <= Math.Abs(_rawImg.uvRect.x))
 			{
 				_rawImg.uvRect = new Rect(_initUVRect.x, _rawImg.uvRect.y, _rawImg.uvRect.width, _rawImg.uvRect.height);
 			}
 		}
 		if (PRECISION < Math.Abs(_offsetYSpeed))
 		{
-			if (MAX_VALUE <= Math.Abs(_rawImg.uvRect.y / sizeDelta.y))
+			if (MAX_VALUE <= Math.Abs(_rawImg.uvRect.y))
 			{
 				_rawImg.uvRect = new Rect(_rawImg.uvRect.x, _initUVRect.y, _rawImg.uvRect.width, _rawImg.uvRect.height);
 			}
