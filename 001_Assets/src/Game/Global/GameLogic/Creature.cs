@@ -4409,8 +4409,8 @@ namespace GameLogic
 
         public override void OnRecycle()
         {
-            NetBufferInfo.Clear();
             RemoveAllBuffer(true);
+            NetBufferInfo.Clear();
             StopMainCommand();
             StopMoveCommand(false);
 
@@ -4464,7 +4464,7 @@ namespace GameLogic
         {
             get
             {
-                if (IsDead && !mAbnormalConditions[(int)eAbnormalConditions.eForbidMove]
+                if (!IsDead && !mAbnormalConditions[(int)eAbnormalConditions.eForbidMove]
                     && !mAbnormalConditions[(int)eAbnormalConditions.eDizzy]
                     && !mAbnormalConditions[(int)eAbnormalConditions.eRestats]
                     && !mAbnormalConditions[(int)eAbnormalConditions.eTeleported]
