@@ -90,6 +90,10 @@ namespace GameDLL
                 loadCount = 0;
                 DoStart();
             }
+            else
+            {
+                StartCoroutine(DownloadFilesRoot(debugUploadUrl));
+            }
         }
 
 		void DoStart()
@@ -118,6 +122,7 @@ namespace GameDLL
             DebugText = new List<string>();
             yield return DownloadFiles(url, string.Empty);
             DebugLoadDone = true;
+            DoStart();
         }
 
         IEnumerator DownloadFiles(string url, string parent)
