@@ -244,7 +244,7 @@ namespace GameState
             {
                 return "已经满级";
             }
-            if (level >= data.desc.Count)
+            if (level > data.desc.Count)
             {
                 return data.desc[0];
             }
