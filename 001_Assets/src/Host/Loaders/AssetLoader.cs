@@ -308,7 +308,7 @@ namespace Loaders
 
                         yield return reqAsset;
 
-                        asset = holder.CreateSpriteMap(assetName, reqAsset.allAssets as Sprite[]);
+                        asset = holder.CreateSpriteMap(assetName, System.Array.ConvertAll<UnityEngine.Object, Sprite>(reqAsset.allAssets, o => o as Sprite));
                     }
                     else
                     {
@@ -367,7 +367,7 @@ namespace Loaders
                     AssetBundleRequest reqAsset = holder.LoadAllAssetsAsync<T>();
 
                     yield return reqAsset;
-                    assetList = reqAsset.allAssets as T[];
+                    assetList = System.Array.ConvertAll<UnityEngine.Object, T>(reqAsset.allAssets, o => o as T);
                 }
                 T[] asset = assetList;
                 if(request != null)
