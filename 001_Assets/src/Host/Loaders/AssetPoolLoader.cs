@@ -116,11 +116,11 @@ namespace Loaders
         {
             SpawnPool sp = GetSpawnPool(poolname);
             HashSet<string> cached = null;
-            if(s_Cache.TryGetValue(sp.poolName, out cached))
+            if(s_Cache.TryGetValue(poolname, out cached))
             {
                 foreach( var prefabName in cached)
                 {
-                    var pp = sp.GetPrefabPool(prefabName);
+                    var pp = sp != null ? sp.GetPrefabPool(prefabName) : null;
                     if(pp != null)
                     {
                         UnMarkCache(sp, pp);
@@ -138,7 +138,7 @@ namespace Loaders
                 var cached = result.Value;
                 foreach( var prefabName in cached)
                 {
-                    var pp = sp.GetPrefabPool(prefabName);
+                    var pp = sp != null ? sp.GetPrefabPool(prefabName) : null;
                     if(pp != null)
                     {
                         UnMarkCache(sp, pp);
