@@ -111,7 +111,7 @@ namespace SceneMap
             request.AutoReleaseAndUnloadFalse();
 
             mLoadSceneAsyncOperation = null;
-            MsgDispatcher.SendMessageDelay(GlobalEventType.UNITY_EVENT_SCENE_LOAD_FINISH, new object[] { scenename, (int)loadSceneMode });
+            MsgDispatcher.SendMessageDelay(GlobalEventType.UNITY_EVENT_SCENE_LOAD_FINISH, new object[] { scenename, (int)loadSceneMode, customID });
         }
 
         private IEnumerator DOUnloadScene(string scenename, bool reactive = true, string activename = null)
