@@ -44,9 +44,13 @@ namespace SceneMap
 
         public override void SetObjActive(bool active)
         {
-            if (this.gameObject.activeSelf != active)
+            if (IsObjActive() != active)
             {
-                this.gameObject.SetActive(active);
+                if (active)
+                {
+                    this.gameObject.SetActive(true);
+                }
+                _audio.enabled = active;
                 _removeMark = !active;
                 if (_removeMark)
                 {
@@ -57,7 +61,7 @@ namespace SceneMap
 
         public override bool IsObjActive()
         {
-            return gameObject.activeSelf;
+            return gameObject.activeSelf && _audio.enabled;
         }
 
         public override void DestroyObj()
