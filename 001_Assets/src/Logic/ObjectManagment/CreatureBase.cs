@@ -401,6 +401,8 @@ namespace GameLogic
                             mShadowNode = sn;
                         }
                     }
+                    if (mShadowNode == null)
+                        return;
                     if (!mShadowNode.gameObject.activeSelf)
                         mShadowNode.gameObject.SetActive(true);
                     mShadowNode.transform.localScale = new Vector3(mShadowScale, mShadowScale, mShadowScale);
