@@ -58,10 +58,11 @@ namespace Framework
 
         public virtual void StopMove()
         {
-            if (!moveing)
+            if (!moveing && !tmpMoveing)
                 return;
 
             moveing = false;
+            tmpMoveing = false;
             verts = null;
             ArrivalCallBack = null;
         }
