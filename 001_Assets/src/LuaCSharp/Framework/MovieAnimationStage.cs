@@ -192,6 +192,10 @@ namespace Framework
             }
 
             isAccount = false;
+            selfIsCompleteAction = false;
+            enemyIsCompleteAction = false;
+            selfNextActionTime = -1;
+            enemyNextActionTime = -1;
         }
 
         public void RunNextPlayback(string name)
@@ -330,7 +334,7 @@ namespace Framework
                     break;
                 case ePlaybackAction.eDamage:
                     Transform t;
-                    if (string.IsNullOrEmpty(config.target))
+                    if (!string.IsNullOrEmpty(config.target))
                         t = ActorPlane.Find(config.target);
                     else
                         t = ActorPlane.Find(config.self);
@@ -490,15 +494,20 @@ namespace Framework
         {
             if (currQueue.Count > 0)
             {
-                Playback pb;
+                Playback pb = null;
                 float totalDamage = 0;
                 do
                 {
-                    pb = currQueue.Dequeue();
-                    object[] complex = pb.event_complex as object[];
+                    Playback next = currQueue.Dequeue();
+                    object[] complex = next.event_complex as object[];
+                    if (complex == null)
+                        continue;
+                    pb = next;
                     totalDamage += float.Parse(complex[1].ToString());
                 } while (currQueue.Count > 0);
 
+                if (pb == null)
+                    return null;
                 (pb.event_complex as object[])[1] = totalDamage;
                 return pb;
             }
