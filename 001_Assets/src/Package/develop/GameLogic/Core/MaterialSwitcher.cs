@@ -50,7 +50,7 @@ namespace GameState.Effect
 
         private void _Change(int id)
         {
-            if (id >= 0 && id < mMaterialGroup.Count)
+            if (id >= 0)
             {
                 for(int i = 0; i < mMaterialGroup.Count; i++)
                 {
@@ -68,6 +68,7 @@ namespace GameState.Effect
             if (mMaterialIDStack.Count > 0)
             {
                 int id = mMaterialIDStack.Pop();
+                mMaterialID = id;
                 _Change(id);
             }
         }
