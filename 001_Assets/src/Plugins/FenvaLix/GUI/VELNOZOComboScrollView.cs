@@ -140,6 +140,8 @@ namespace VELNOZO
                 }
                 else
                 {
+                    mIsExpending = true;
+                    mSelectedItem.isExpanded = true;
                     if (_isHorizontal)
                     {
                         this.ExpandCallbackHorizontal();
@@ -640,6 +642,7 @@ namespace VELNOZO
             }
             this.mSubItemList.Clear();
             this._insertHight = 0;
+            this._insertWildth = 0;
             this._addCount = 0;
             this.ReverseContenSize();
             if (this.mReverseFinished != null)
