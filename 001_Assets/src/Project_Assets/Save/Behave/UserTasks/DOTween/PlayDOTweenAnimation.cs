@@ -33,10 +33,16 @@ namespace BehaviorDesigner.Runtime.Tasks
             else
             {
                 Tween = gameObject.GetComponent<DOTweenAnimation>();
-                Tween.DORestart(true);
-                IsComplete = false;
+                if (Tween != null)
+                {
+                    Tween.DORestart(true);
+                    IsComplete = false;
+                }
             }
-            Tween.tween.OnComplete(SetComplete);
+            if (!IsComplete)
+            {
+                Tween.tween.OnComplete(SetComplete);
+            }
         }
         public override TaskStatus OnUpdate()
         {
