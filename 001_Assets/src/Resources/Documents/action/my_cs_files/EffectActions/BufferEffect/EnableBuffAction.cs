@@ -75,7 +75,13 @@ namespace ActionSystem
         //-------------------------------------------------------------------
         public override void OnActionRunnerComplete()
         {
-            if (mIsEnableBuffActionStarted && RemoveOnComplete)
+            if (TriggerStage == eTriggerStage.eComplete)
+            {
+                ConfigData.buffconfig buff = BufferModel.Instance().GetBuffer(BuffID);
+                m_buffHandle = BufferControl.GeneraterClientBufferHandle();
+                mCreature.stateEffect.StartBuff(m_buffHandle, buff,true);
+            }
+            else if (mIsEnableBuffActionStarted && RemoveOnComplete)
             {
                 mCreature.stateEffect.EndBuff(m_buffHandle);
             }
