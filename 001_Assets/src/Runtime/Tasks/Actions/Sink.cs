@@ -26,7 +26,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
             // 下沉动画
             c.transform.DOMoveY(c.transform.position.y - SinkValue,
-                SinkValue / (SinkSpeed.Value * 0.01f)
+                SinkSpeed.Value > 0 ? SinkValue / (SinkSpeed.Value * 0.01f) : 0f
             ).SetEase(SinkEase).OnComplete(TweenComplete);
         }
 
