@@ -145,6 +145,11 @@ namespace Game.Tests
             Assert.Contains("gone.ab", error);
             bool needDownload;
             Assert.Null(AssetBundleCacheManager.LoadAssetBundleAsync("gone.ab", eABLoadPriority.eMid, out needDownload));
+
+            string queuedError = null;
+            AssetBundleWWWLoader.Instance.LoadWWW("gone.ab", m_BundlePath + "gone.ab", eABLoadPriority.eMid, (name, h, e) => queuedError = e, false);
+            Engine.Run(10);
+            Assert.Contains("gone.ab", queuedError);
         }
 
         [Fact]

@@ -77,6 +77,10 @@ namespace AssetBundleBuilder
             else
             {
                 Debug.LogErrorFormat("download assetbundle {0} error = {1}", abname, error);
+                for (int i = 0; i < callbacks.Count; ++i)
+                {
+                    callbacks[i](abname, holder, error);
+                }
             }
 
             callbacks.Clear();
