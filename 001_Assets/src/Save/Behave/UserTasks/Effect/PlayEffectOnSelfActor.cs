@@ -16,6 +16,10 @@ namespace BehaviorDesigner.Runtime.Tasks
         public bool FollowParent;
         public bool UnFollowParentWhenComplete;
 
+        private bool mRemoveConfigSaved;
+        private float mSavedDelayRemoveTime;
+        private bool mSavedRemoveWhenComplete;
+
 
         protected void AttachEffect(EffectObjectBase effect, GameLogic.Creature ent)
         {
@@ -72,6 +76,18 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override void OnStart()
         {
             RemoveTimePassed = 0;
+
+            if (!mRemoveConfigSaved)
+            {
+                mSavedDelayRemoveTime = DelayRemoveTime;
+                mSavedRemoveWhenComplete = RemoveWhenComplete;
+                mRemoveConfigSaved = true;
+            }
+            else
+            {
+                DelayRemoveTime = mSavedDelayRemoveTime;
+                RemoveWhenComplete = mSavedRemoveWhenComplete;
+            }
 
             GameLogic.Creature ent = gameObject.GetComponent<GameLogic.Creature>();
                     GameEffects.EffectObjectBase effect=null;
