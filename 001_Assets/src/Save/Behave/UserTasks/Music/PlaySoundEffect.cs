@@ -30,8 +30,8 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
 
         public override void OnStart() {
-            if (MaskWithoutPlayer.Value && mCreature.EntityType != ConfigData.eEntityType.ePlayerTeam 
-                && mCreature.EntityType != ConfigData.eEntityType.eNPCTeam)
+            if (MaskWithoutPlayer.Value && (mCreature == null || (mCreature.EntityType != ConfigData.eEntityType.ePlayerTeam 
+                && mCreature.EntityType != ConfigData.eEntityType.eNPCTeam)))
             {
                 return;
             }
