@@ -25,9 +25,9 @@ namespace BehaviorDesigner.Runtime.Tasks
             
             if (inclusive)
             {
-                result.x = Random.Range(min.Value.x, max.Value.x + 1); ;
-                result.y = Random.Range(min.Value.y, max.Value.y + 1); ;
-                result.z = Random.Range(min.Value.z, max.Value.z + 1); ;
+                result.x = Random.Range(min.Value.x, max.Value.x); ;
+                result.y = Random.Range(min.Value.y, max.Value.y); ;
+                result.z = Random.Range(min.Value.z, max.Value.z); ;
             }
             else
             {
