@@ -24,6 +24,7 @@ public class FirstInstallScript : MonoBehaviour
     string m_zip;
     int mUnZipCount = 0;
     float mockProgress = 0;
+    string mInstallError = null;
 
     void Start()
     {
@@ -122,6 +123,7 @@ public class FirstInstallScript : MonoBehaviour
                 else
                 {
                     Debug.LogErrorFormat("install_bundles {0} {1}", bundlepath, www.error);
+                    mInstallError = bundlename + " " + www.error;
                 }
             }
 
@@ -131,7 +133,7 @@ public class FirstInstallScript : MonoBehaviour
         yield return WaitUnZipFinish();
 
         UnityCommon.GameLogger.LogInfo("OnInstallFinish");
-        OnInstallFinish(null);
+        OnInstallFinish(mInstallError);
     }
 
     void OnUnZip(int code)
@@ -140,6 +142,7 @@ public class FirstInstallScript : MonoBehaviour
         if(code != 0)
         {
             Debug.LogError("unzip error");
+            mInstallError = "unzip error " + code;
         }
     }
 
