@@ -55,8 +55,7 @@ namespace ActorAnimator
             {
                 return value;
             }
-            m_groupActionLookup.TryGetValue(actionID, out value);
-            return value;
+            return m_groupActionLookup.TryGetValue(actionID, out value) ? value : -1;
         }
 
         public static bool ParseRegex(string input,out int poseID, out int actionID)
