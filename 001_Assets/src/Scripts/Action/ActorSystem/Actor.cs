@@ -421,7 +421,7 @@ namespace ActorSystem
             }
             else
             {
-                UnMount(false);
+                _UnMount(false);
                 if (id == mMountID)
                 {
                     IsMountGameObjectActive = true;
