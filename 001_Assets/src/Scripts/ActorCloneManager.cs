@@ -76,6 +76,11 @@ public class ActorCloneManager : MonoBehaviour
         if (handleList.Contains(handle))
         {
             HideCloneActor(handle);
+            Creature entity;
+            if (EntityManager.Instance.FindEntity(handle, out entity))
+            {
+                GameObject.Destroy(entity.gameObject);
+            }
             handleList.Remove(handle);
         }
     }
@@ -98,8 +103,6 @@ public class ActorCloneManager : MonoBehaviour
                 pet.HideHUDDisplay(false);
                 pet.HideHPBar(false);
             }
-
-            GameObject.Destroy(entity.gameObject);
         }
     }
 
