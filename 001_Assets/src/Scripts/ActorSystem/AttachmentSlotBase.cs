@@ -64,7 +64,11 @@ namespace ActorSystem
         {
             if (mLoadedGameObject != null)
             {
-                mLoadedGameObject.GetComponent<PoolSystem.PooledAsset>().Despawn();
+                var pooled = mLoadedGameObject.GetComponent<PoolSystem.PooledAsset>();
+                if (pooled != null)
+                    pooled.Despawn();
+                else
+                    GameObject.Destroy(mLoadedGameObject);
                 mLoadedGameObject = null;
             }
 
@@ -172,12 +176,12 @@ namespace ActorSystem
                 {
                     m_modelLoader = new GameObjectSpawner();
                     m_modelLoader.m_poolname = s_poolname;
-                    m_modelLoader.SetCallback(OnModelLoad);
                     if (enableLoadingEffect)
                     {
                         m_modelLoader.SetNeedDownloadCallback(OnShowDownloadEffect);
                     }
                 }
+                m_modelLoader.SetCallback(OnModelLoad);
                 m_modelLoader.SpawnGameObject(newABname, null, new object[] { newABname });
             }
 
