@@ -23,9 +23,14 @@ namespace Helpers
 
         public void OnUpdate()
         {
-            while (m_eventQueue.Count > 0)
+            while (true)
             {
-                string[] cbEvent = m_eventQueue.Dequeue();
+                string[] cbEvent;
+                lock (m_eventQueue)
+                {
+                    if (m_eventQueue.Count == 0) break;
+                    cbEvent = m_eventQueue.Dequeue();
+                }
                 CallLua(cbEvent[0], cbEvent[1]);
             }
         }
@@ -36,7 +41,7 @@ namespace Helpers
         public void Proxy(string funcName, string jsonStr)
         {
             //先记下来,然后在updata里面完成LuaFunction.Call调用
-            m_eventQueue.Enqueue(new string[] { funcName, jsonStr });
+            lock (m_eventQueue) { m_eventQueue.Enqueue(new string[] { funcName, jsonStr }); }
         }
 
         public void CallLua(string funcName, string jsonStr)
