@@ -34,6 +34,7 @@ public class CheckPlayerAIStateManager : MonoBehaviour
     }
 
     bool isExcudeCommane;
+    Command lastSkillCommand;
     private void UpdateCheckSkill()
     {
         if (GameState.PlayerAvatarControl.PlayerAvatar == null)
@@ -44,10 +45,15 @@ public class CheckPlayerAIStateManager : MonoBehaviour
         if (command != null)
         {
             PlayerSkillCommand psc = command as PlayerSkillCommand;
-            if (psc != null && !isExcudeCommane)
+            if (psc != null && (!isExcudeCommane || psc != lastSkillCommand))
             {
                 isExcudeCommane = true;
+                lastSkillCommand = psc;
                 UseSkill(psc.SkillID, psc.SkillLevel);
+            }
+            else if (psc == null)
+            {
+                isExcudeCommane = false;
             }
         }
         else
