@@ -5,11 +5,19 @@ public class CheckPlayerMoveStateManager : MonoBehaviour
 {
     public bool isMove;
     public Vector3 oldPos = Vector3.zero;
+    private bool hasOldPos;
 
     private void LateUpdate()
     {
         if (GameState.PlayerAvatarControl.PlayerAvatar == null)
         {
+            return;
+        }
+
+        if (!hasOldPos)
+        {
+            oldPos = GameState.PlayerAvatarControl.PlayerAvatar.transform.position;
+            hasOldPos = true;
             return;
         }
 
