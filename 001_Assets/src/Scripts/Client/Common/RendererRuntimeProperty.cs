@@ -73,7 +73,7 @@ namespace Common
             }
             else
             {
-                m_renderer.material.SetFloat(m_nameHash, m_nameHashDefaultSrcColor.a);
+                m_renderer.material.SetColor(m_nameHash, m_nameHashDefaultSrcColor);
             } 
         }
 
