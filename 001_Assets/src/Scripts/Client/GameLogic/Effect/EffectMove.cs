@@ -764,6 +764,11 @@ namespace GameEffects
         public override void Accept(EffectBallisticsConfig config, int index)
         {
             mConfig = config;
+            if (index >= config.Paths.Length)
+            {
+                // 特殊情况
+                index = Random.Range(0, config.Paths.Length);
+            }
             // 传入的index现在为组的index
             EffectBallisticsPath path = config.Paths[index];
 
