@@ -31,7 +31,7 @@ public class UIPolygonButton : Button
             {
                 continue;
             }
-            onClick.Invoke();
+            if (IsActive() && IsInteractable()) onClick.Invoke();
         }
     }
 }
