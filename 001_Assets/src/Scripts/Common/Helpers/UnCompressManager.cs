@@ -73,12 +73,13 @@ namespace CompressHelper
         static CommonStateCode Extract(byte[] package, string destFolder)
         {
             string root = Path.GetFullPath(string.IsNullOrEmpty(destFolder) ? "." : destFolder);
+            string prefix = root.EndsWith(Path.DirectorySeparatorChar.ToString()) ? root : root + Path.DirectorySeparatorChar;
             using (ZipArchive archive = new ZipArchive(new MemoryStream(package), ZipArchiveMode.Read))
             {
                 foreach (ZipArchiveEntry entry in archive.Entries)
                 {
                     string target = Path.GetFullPath(Path.Combine(root, entry.FullName));
-                    if (!target.StartsWith(root, StringComparison.Ordinal))
+                    if (!target.StartsWith(prefix, StringComparison.Ordinal))
                     {
                         return CommonStateCode.UnCompressError;
                     }
