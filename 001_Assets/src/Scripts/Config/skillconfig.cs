@@ -465,9 +465,9 @@ namespace ConfigData
                         {
                             continue;
                         }
-                        if (skilllevel >= this.eActionValue.Count)
+                        if (skilllevel >= this.eActionValue[i].Count)
                         {
-                            skilllevel = this.eActionValue.Count - 1;
+                            skilllevel = this.eActionValue[i].Count - 1;
                         }
                         nextSkillID = this.eActionValue[i][skilllevel][0];
                         nextSkillDelay = this.eActionValue[i][skilllevel][1] * TOSEC + TOMETER;
@@ -479,6 +479,7 @@ namespace ConfigData
             {
                 if (this.mainAction != null && this.mainAction.resultType == (int)GameState.eSkillResultType.triggered)
                 {
+                    --skilllevel;
                     if (skilllevel >= this.mActionvalue.Count)
                     {
                         skilllevel = this.mActionvalue.Count - 1;
