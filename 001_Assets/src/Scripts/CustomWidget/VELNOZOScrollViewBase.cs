@@ -74,7 +74,7 @@ namespace VELNOZO
 
                     if (IsHalfAnhorX)
                     {
-                        go.transform.localPosition = new Vector3(-this.contentWidth / 2 + itemWidth / 2 + (itemWidth + this.spacePosX) * j + itemOffsetX, -(spacePosY + itemHeight / 2) * i + itemOffsetY, 0);
+                        go.transform.localPosition = new Vector3(-this.contentWidth / 2 + itemWidth / 2 + (itemWidth + this.spacePosX) * j + itemOffsetX, -(spacePosY + itemHeight) * i + itemOffsetY, 0);
                     }
                     else
                     {
@@ -103,6 +103,8 @@ namespace VELNOZO
                         gridList.Add(go);
                     }
                 }
+                row = newRow;
+                this.SetContentSize();
             }
         }
 
