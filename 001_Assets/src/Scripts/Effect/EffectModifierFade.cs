@@ -50,6 +50,7 @@ namespace GameState.Effect
             if (m_TimePassed > m_Duration)
             {
                 enabled = false;
+                UpdateRender(m_IsFadeOut ? 0.0f : 1.0f);
                 if (m_IsFadeOut && m_ChangeRenderer)
                 {
                     OnRenderersHide();
