@@ -86,7 +86,7 @@ namespace GameEffects
             }
 
             Path.Speed = Speed;  // 全局速度
-            Vector3 start = Quaternion.LookRotation(pointA.position, pointA.forward) * Offset;
+            Vector3 start = pointA.position + pointA.rotation * Offset;
             
             Path.SetPositions(start, pointB.position);
             Path.Run();
