@@ -133,8 +133,8 @@ namespace EasyCollider2D
         {
             if (k == 0f)
             {
-                pProject.x = pLine.x;
-                pProject.y = pOut.y;
+                pProject.x = pOut.x;
+                pProject.y = pLine.y;
                 return;
             }
             pProject.x = (k * pLine.x + pOut.x / k + pOut.y - pLine.y) / (1f / k + k);
