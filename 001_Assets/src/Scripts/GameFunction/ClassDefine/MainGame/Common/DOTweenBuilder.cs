@@ -253,6 +253,7 @@ namespace Common
         private void OnDestroy()
         {
             base.transform.DOKill();
+            DOTween.Kill(base.gameObject);
         }
     }
 }
