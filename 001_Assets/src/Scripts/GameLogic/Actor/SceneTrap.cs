@@ -249,8 +249,11 @@ namespace GameLogic
         System.Collections.IEnumerator DelayHide(float time)
         {
             yield return new WaitForSeconds(time);
-            mSOBody.RequestSleep(true);
-            mSOBody = null;
+            if (mSOBody != null)
+            {
+                mSOBody.RequestSleep(true);
+                mSOBody = null;
+            }
         }
 
         public override void InitVisible()
