@@ -79,7 +79,7 @@ namespace ActionSystem
 
         public override ActionStatus OnUpdate()
         {
-            if (!mSkipped)
+            if (!mSkipped && MapCamera.Instance != null)
             {
                 MapCamera.Instance.DOTweenZoom(zoom, startDuration, startSpeedBase, startTweenEase, delay, endDuration, endSpeedBase, endTweenEase);
             }
