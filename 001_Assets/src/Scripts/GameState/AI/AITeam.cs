@@ -207,7 +207,7 @@ namespace GameState.AI
 			       Creature enemy = mate.CurrentTarget;
 			       if (enemy != null)
 			       {
-				       if (!self.IsAttackable(mate))
+				       if (!self.IsAttackable(enemy))
 					       continue;
 
 				       float d = self.Distance2D(enemy);
@@ -251,6 +251,7 @@ namespace GameState.AI
 
 		       sCreatureSorter.Sort();
 		       outtarget = (Creature)sCreatureSorter[0].Object;
+		       outskill = outtarget.GetUsableSkillByTags(skilltags);
 		       sCreatureSorter.Clear();
 		       return true;
 	       }
