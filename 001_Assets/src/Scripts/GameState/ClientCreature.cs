@@ -202,7 +202,7 @@ namespace GameLogic
                 {
                     _this_transform.position = new Vector3(_targetPosition.x, height, _targetPosition.y);
                     Vector3 nextPosition;
-                    if (mPath.MoveToNextNode(out nextPosition))
+                    if (!mPath.MoveToNextNode(out nextPosition))
                     {
                         _targetPosition.x = nextPosition.x;
                         _targetPosition.y = nextPosition.z;
