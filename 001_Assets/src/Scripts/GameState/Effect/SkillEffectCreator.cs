@@ -297,7 +297,7 @@ namespace GameState.Effect
                 posType = (eHitEffectPositionType)param[0];
                 if (param.Count > 2)
                 {
-                    effectID = param[UnityEngine.Random.Range(1, param.Count - 1)];
+                    effectID = param[UnityEngine.Random.Range(1, param.Count)];
                     if (effectID == 0)
                     {
                         return;
@@ -400,7 +400,7 @@ namespace GameState.Effect
                     }
                     break;
                 case eSkillRangeCenter.eTarget:
-                    if (dstPtr.IsVaild)
+                    if (dstPtr != null && dstPtr.IsVaild)
                     {
                         res = dstPtr.ThisTransform.position;
                     }
