@@ -301,7 +301,7 @@ namespace CustomShaders
 		{
 			if (paused == false)
 			{
-				if (scaleWidth == 0 || scaleHeight == 0)
+				if (resolution == null || !resolution.isOn || scaleWidth == 0 || scaleHeight == 0)
 				{
 					Screen.SetResolution(defaultWidth, defaultHeight, true);
 				}
