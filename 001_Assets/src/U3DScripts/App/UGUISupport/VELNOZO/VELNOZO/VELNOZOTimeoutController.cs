@@ -20,7 +20,7 @@ namespace VELNOZO
 
         public OnTimeout m_onTimeout;
 
-        protected bool m_finished;
+        protected bool m_finished = true;
 
         protected bool m_hasautostart;    
 
