@@ -746,6 +746,11 @@ namespace ActorSystem
         protected bool PlaySkillAction(int skillID)
         {
             _mConfig = UnityCommon.Singleton<GameState.SkillModel>.Instance().GetSkill(skillID);
+            if (_mConfig == null)
+            {
+                _mAction = null;
+                return false;
+            }
             if (_mConfig.mActionId > 0)
             {
                 _mAction = UnityCommon.Singleton<GameState.SkillModel>.Instance().GetSkillAction(_mConfig.mActionId);
