@@ -33,10 +33,10 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
         public override TaskStatus OnUpdate()
         {
-            dTime += Time.fixedDeltaTime;
+            dTime += Time.deltaTime;
             GravitySpeed.y = Gravity * dTime;
-            transform.position += MoveSpeed * Time.fixedDeltaTime;
-            transform.position += GravitySpeed * Time.fixedDeltaTime;
+            transform.position += MoveSpeed * Time.deltaTime;
+            transform.position += GravitySpeed * Time.deltaTime;
             if (transform.position.y < 0)
             {
                 return TaskStatus.Success;
