@@ -22,6 +22,7 @@ namespace VELNOZO
             if (mSequence != null)
             {
                 mSequence.Kill(false);
+                mSequence = DOTween.Sequence();
             }
             else
             {
