@@ -12,6 +12,7 @@ namespace VELNOZO
         MovieActor mActor;
         bool mBodyLoaded;
         int mSkillID;
+        int[] mComponents;
 
 
         // Shows model standID on the stand, dressed with its component ids (0: none), as MovieStage builds its actors.
@@ -36,7 +37,7 @@ namespace VELNOZO
             movieActor.InitActor(actor);
             mActor = movieActor;
 
-            int[] components = { component0, component1, component2 };
+            int[] components = mComponents = new int[] { component0, component1, component2 };
             actor.SetBodyLoadCallback((slot, changeSkeleton) =>
             {
                 for (int i = 0; i < components.Length; i++)
@@ -80,6 +81,10 @@ namespace VELNOZO
             for (int i = 0; i < ComponentParts.Length; i++)
             {
                 mActor.actor.RemoveAttachment(ActorModelBuilder.GetPartName(ComponentParts[i]));
+                if (mComponents[i] > 0 && PartOf(i, mComponents[i]) != ComponentParts[i])
+                {
+                    mActor.actor.RemoveAttachment(ActorModelBuilder.GetPartName(PartOf(i, mComponents[i])));
+                }
             }
         }
 
