@@ -34,7 +34,7 @@ namespace VELNOZO
         {
             Vector3[] v = new Vector3[4];
             this.m_thisRectTransform.GetWorldCorners(v);
-            return new Vector3(v[0].x + (v[2].x - v[0].x), v[0].y + (v[2].y - v[0].y), 0f);
+            return new Vector3(v[0].x + (v[2].x - v[0].x) * 0.5f, v[0].y + (v[2].y - v[0].y) * 0.5f, 0f);
         }
 
         public Vector3 GetWorldPosLB()
