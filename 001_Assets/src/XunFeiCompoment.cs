@@ -57,10 +57,21 @@ public class XunFeiCompoment : MonoBehaviour
 
     IEnumerator UploadVoice(string x)
     {
-        byte[] tbuff = _currModel.Buff;
-        if (ChatInterface.CurrentPonticello.Index != 1)
+        byte[] tbuff;
+        try
         {
-            tbuff = PonticelloHelper.Ponticello(_currModel.Buff, ChatInterface.CurrentPonticello.Tmpo, ChatInterface.CurrentPonticello.Pitch);
+            tbuff = _currModel.Buff;
+            if (ChatInterface.CurrentPonticello.Index != 1)
+            {
+                tbuff = PonticelloHelper.Ponticello(_currModel.Buff, ChatInterface.CurrentPonticello.Tmpo, ChatInterface.CurrentPonticello.Pitch);
+            }
+        }
+        catch (Exception ex)
+        {
+            SetErr(ex.ToString());
+            _currModel = null;
+            _canHandNext = true;
+            yield break;
         }
 
         SetErr("start upload");
@@ -529,11 +540,18 @@ public class XunFeiCompoment : MonoBehaviour
                 },
                 (result) =>
                 {
+                    if (!_handing || _currModel == null)
+                    {
+                        return;
+                    }
                     _res = result;
                     _handComplete = true;
                 },
                 (error) =>
                 {
+                    SetErr("onError");
+                    timeout = 0;
+                    _handing = true;
                 }
                 ));
         _xfAndroid.InitVoice();
