@@ -418,7 +418,7 @@ public class HUDComponent : HUDPooledAsset
             GameObject _go = AttachedSlot[slotindex];
             if (_go != null)
             {
-                DestroyEvent _de = GetComponent<DestroyEvent>();
+                DestroyEvent _de = _go.GetComponent<DestroyEvent>();
                 if (_de != null)
                 {
                     _de.onDestroyEvent.Invoke();
