@@ -52,9 +52,9 @@ namespace SceneMap
             Vector3 pos = input_pos - (this.position + this.activeBoundOffset);
             pos.y = 0;
 
-            float r1 = input_radius * input_radius;
+            float r1 = input_radius;
             float r2 = this.activeBoundRadius;
-            float dis = r1 + r2;
+            float dis = (r1 + r2) * (r1 + r2);
 
             return pos.sqrMagnitude < dis;
         }
