@@ -392,7 +392,7 @@ namespace VELNOZO.UIMapSystem{
 
 			}
 			//传送相关
-			if (this.allTransferPointList != null) {
+			if (this.allTransferPointList != null && this.curTransferIndex < this.transferIndexlist.Count) {
 				int startTransferPointIndex = this.transferIndexlist [this.curTransferIndex];
 				d = this.curTransferPointList.Count;
 				for (int i = startTransferPointIndex; i < d; i++) {
