@@ -42,7 +42,8 @@ namespace VELNOZO
             
             tipText.SetDestYPostion(0.0f);
             _tipTexts.Add(tipText);
-            tipText.gameObject.SetActive(true);
+            tipText.gameObject.SetActive(_tipTexts.Count == 1);
+            _tipTexts[0].gameObject.SetActive(true);
             
         }
 
