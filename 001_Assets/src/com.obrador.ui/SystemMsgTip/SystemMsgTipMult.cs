@@ -120,6 +120,7 @@ namespace VELNOZO
             }
 
             TipMults.Clear();
+            CurFlowTip = null;
         }
 
 
