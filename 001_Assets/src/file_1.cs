@@ -80,6 +80,7 @@ namespace ActorSystem
                 effect.transform.localPosition = new Vector3(effect.transform.localPosition.x, effect.transform.localPosition.y, maxZOffset);
                 UIEffectMark checker = effect.AddComponent<UIEffectMark>();
                 SetEffectLayer(effect, checker);
+                ReplayEffectShader(effect, checker);
             }
         }
 
