@@ -146,7 +146,7 @@ namespace  NetWorkUnit
         {
             unchecked
             {
-                return (int)WELLRNG512() % max;
+                return (int)((uint)WELLRNG512() % (uint)max);
             }
         }
 
