@@ -60,7 +60,7 @@ namespace Helpers
         [LuaInterface.NoToLua]
         public static void OnDeviceEvent(string func, string json)
         {
-            s_deviceEvents.Enqueue(new string[] { func, json });
+            lock (s_deviceEvents) { s_deviceEvents.Enqueue(new string[] { func, json }); }
         }
 
         [LuaInterface.NoToLua]
@@ -68,7 +68,7 @@ namespace Helpers
         {
             if (null != onDeviceEvent)
             {
-                s_deviceEvents.Enqueue(new string[] { func, json });
+                lock (s_deviceEvents) { s_deviceEvents.Enqueue(new string[] { func, json }); }
             }
         }
 
@@ -80,9 +80,16 @@ namespace Helpers
                 return;
             }
 
-            if (s_deviceEvents.Count > 0)
+            string[] param = null;
+            lock (s_deviceEvents)
             {
-                string[] param = s_deviceEvents.Dequeue();
+                if (s_deviceEvents.Count > 0)
+                {
+                    param = s_deviceEvents.Dequeue();
+                }
+            }
+            if (param != null)
+            {
                 onDeviceEvent(param[0], param[1]);
             }
         }
