@@ -381,7 +381,7 @@ namespace GameLogic
         {
             int isSwim = (newvalue >> 2) & 1;
             
-            bool swimScene = ((newvalue >> 5) & 1) == 1 ? true : false;
+            bool swimScene = ((newvalue >> 5) & 1) == 1;
             if (isSwimScene && !swimScene)
             {
                 m_actor.SetAnimationPose(0);

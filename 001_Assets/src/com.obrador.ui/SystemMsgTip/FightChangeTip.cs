@@ -112,8 +112,8 @@ namespace VELNOZO
         {
             Up.text = diffValue.ToString();
             Down.text = diffValue.ToString();
-            Up.gameObject.SetActive(diffValue > 0 ? true : false);
-            Down.gameObject.SetActive(diffValue < 0 ? true : false);
+            Up.gameObject.SetActive(diffValue > 0);
+            Down.gameObject.SetActive(diffValue < 0);
         }
 
         private void SetText(int text)

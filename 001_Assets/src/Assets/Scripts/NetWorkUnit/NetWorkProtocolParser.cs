@@ -1489,7 +1489,7 @@ namespace NetWorkUnit
                     if (lop == LuaTypes.LUA_TNUMBER)
                     {
                         var num = LuaDLL.lua_tonumber(L, param_index);
-                        pack.WriteBool(num != 0 ? true : false);
+                        pack.WriteBool(num != 0);
                         return true;
                     }
                     else

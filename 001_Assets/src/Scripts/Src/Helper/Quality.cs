@@ -239,10 +239,10 @@ namespace CustomShaders
 					QualitySettings.antiAliasing = ison ? 2 : 0;
 					break;
 				case "billboardsFaceCameraPosition":
-					QualitySettings.billboardsFaceCameraPosition = ison ? true : false;
+					QualitySettings.billboardsFaceCameraPosition = ison;
 					break;
 				case "softParticles":
-					QualitySettings.softParticles = ison ? true : false;
+					QualitySettings.softParticles = ison;
 					break;
 				case "resolution":
 					setDesignContentScale(ison);

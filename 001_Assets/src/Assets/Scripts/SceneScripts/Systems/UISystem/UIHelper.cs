@@ -90,7 +90,7 @@ namespace Lua
         {
             Image img = obj.GetComponent<Image>();
             if (null != img)
-                UnityEngine.Object.DestroyImmediate((UnityEngine.Object)img);
+                UnityEngine.Object.DestroyImmediate(img);
         }
         
         public static RawImage FindRawImage(GameObject root, string name)
@@ -276,7 +276,7 @@ namespace Lua
         {
             VELNOZO.VELNOZOImage img = obj.GetComponent<VELNOZO.VELNOZOImage>();
             if (null != img)
-                UnityEngine.Object.DestroyImmediate((UnityEngine.Object)img);
+                UnityEngine.Object.DestroyImmediate(img);
         }
 
         
@@ -660,7 +660,7 @@ namespace Lua
         {
 			Image img = obj.GetComponent<Image>();
             if (null != img)
-                UnityEngine.Object.DestroyImmediate((UnityEngine.Object)img);
+                UnityEngine.Object.DestroyImmediate(img);
             RawImage rawimg = obj.GetComponent<RawImage>();
             if (null == rawimg)
             {
