@@ -357,28 +357,26 @@ namespace VELNOZO
             {
                 row++;
             }
+            for (int i = row - 1; i < row; i++)
             {
-                for (int i = row - 1; i < row; i++)
+                for (int j = firstCol; j < column; j++)
                 {
-                    for (int j = firstCol; j < column; j++)
+                    GameObject newGrid = GameObject.Instantiate(slotItem);
+                    BagGridItem gridItem = newGrid.GetComponent<BagGridItem>();
+                    lastIndex = (i + 1) * column - (column - (j + 1));
+                    gridItem.index = lastIndex;
+                    gridItem.SetIdex(lastIndex);
+                    if (j == firstCol)
                     {
-                        GameObject newGrid = GameObject.Instantiate(slotItem);
-                        BagGridItem gridItem = newGrid.GetComponent<BagGridItem>();
-                        lastIndex = (i + 1) * column - (column - (j + 1));
-                        gridItem.index = lastIndex;
-                        gridItem.SetIdex(lastIndex);
-                        if (j == firstCol)
-                        {
-                            tempGrid = newGrid;
-                            gridItem.series = series;
-                            SetContentSize();
-                        }
-                        gridItem.scrollView = this;
-                        newGrid.transform.localPosition = new Vector3((itemWidth + spacePosX) * j + itemOffsetX, -(spacePosY + itemHeight) * i + itemOffsetY, 0);
-                        newGrid.transform.SetParent(content.transform, false);
-                        gridList.Add(newGrid);
-                        EnableClickEvents(gridItem);
+                        tempGrid = newGrid;
+                        gridItem.series = series;
+                        SetContentSize();
                     }
+                    gridItem.scrollView = this;
+                    newGrid.transform.localPosition = new Vector3((itemWidth + spacePosX) * j + itemOffsetX, -(spacePosY + itemHeight) * i + itemOffsetY, 0);
+                    newGrid.transform.SetParent(content.transform, false);
+                    gridList.Add(newGrid);
+                    EnableClickEvents(gridItem);
                 }
             }
             return tempGrid;            
