@@ -1307,7 +1307,7 @@ namespace Framework
             Instance._SetCurrentChatExternal(actorID, actorlevel, icon, vipinfo, actorName, serverID, online);
         }
 
-        bool _SetCurrentChatByActorID(uint actorID)
+        bool _SetCurrentChatByActorID(uint actorID, ChatActorInfo filledInfo = null)
         {
             if (GameLogic.GUI.ChatWindow.Instance == null)
             {
@@ -1335,9 +1335,13 @@ namespace Framework
                 }
             }
 
-            ChatActorInfo info = new ChatActorInfo();
-            info.actorName = Instance.actorName;
-            info.actorID = Instance.actorId;
+            ChatActorInfo info = filledInfo;
+            if (info == null)
+            {
+                info = new ChatActorInfo();
+                info.actorName = Instance.actorName;
+                info.actorID = Instance.actorId;
+            }
             CurrentPrivateChatTarget = info;
 
             RecentChatActorInfoList.Add(CurrentPrivateChatTarget);
@@ -1360,22 +1364,7 @@ namespace Framework
             info.serverID = serverID;
             info.vipinfo = new List<byte>(vipinfo);
             info.online = online;
-            for (int i = 0; i < RecentChatActorInfoList.Count; i++)
-            {
-                if (RecentChatActorInfoList[i].actorID == actorID)
-                {
-                    _SetCurrentChatByActorID(actorID);
-                    return;
-                }
-            }
-            if (GameLogic.GUI.ChatWindow.Instance != null && (CurrentPrivateChatTarget == null || CurrentPrivateChatTarget.actorID != actorID))
-            {
-                CurrentPrivateChatTarget = info;
-                RecentChatActorInfoList.Add(info);
-                GameLogic.GUI.ChatWindow.Instance.OnRecentChatActorAdd();
-                return;
-            }
-            _SetCurrentChatByActorID(actorID);
+            _SetCurrentChatByActorID(actorID, info);
         }
 
         void CheckRecentPrivateChatListSize()
