@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using AStarPathFinder;
 using Cameras;
+using GameCore;
 using GameState;
 using NetWorkUnit;
 using SceneMap;
@@ -93,6 +94,37 @@ namespace Game.Tests
         {
             Serve(string.Format("0 1 int:1001 int:{0} int:{1} int:0", x, y));
             Engine.Run(20);
+        }
+
+        // A change of game mode (SceneInterface.LoadSceneMap's) sends the leave event before the enter event; a scene's
+        // load finishing with no HUD canvases made still sends its end.
+        [Fact]
+        public void ChangingTheGameModeLeavesBeforeEnteringAndASceneLoadEndsWithoutHudCanvases()
+        {
+            var gameMode = new GameObject("#GameModeManager");
+            GameModeManager manager = gameMode.AddComponent<GameModeManager>();
+            gameMode.AddComponent<GameMode>().GameModeName = "town";
+            gameMode.AddComponent<GameMode>().GameModeName = "arena";
+            manager.ChangeMode("town");
+            var events = new List<string>();
+            MsgDispatcher.EventHandler onLeave = args => events.Add("leave");
+            MsgDispatcher.EventHandler onEnter = args => events.Add("enter");
+            MsgDispatcher.EventHandler onLoaded = args => events.Add("loaded");
+            MsgDispatcher.AddEventListener(GlobalEventType.LeaveGameMode, onLeave);
+            MsgDispatcher.AddEventListener(GlobalEventType.EnterGameMode, onEnter);
+            MsgDispatcher.AddEventListener(GlobalEventType.OnSceneLoadFinish, onLoaded);
+            try
+            {
+                manager.ChangeMode("arena");
+                manager.OnSceneLoadFinish();
+                Assert.Equal(new[] { "leave", "enter", "loaded" }, events);
+            }
+            finally
+            {
+                MsgDispatcher.RemoveEventListener(GlobalEventType.LeaveGameMode, onLeave);
+                MsgDispatcher.RemoveEventListener(GlobalEventType.EnterGameMode, onEnter);
+                MsgDispatcher.RemoveEventListener(GlobalEventType.OnSceneLoadFinish, onLoaded);
+            }
         }
 
         [Fact]

@@ -215,11 +215,11 @@ namespace GameState
 
 				if (oldMode == null)
 				{
-					MsgDispatcher.SendMessage(GlobalEventType.LeaveGameMode);
+					MsgDispatcher.SendMessage(GlobalEventType.EnterGameMode);
 				}
 				else
 				{
-					MsgDispatcher.SendMessage(GlobalEventType.LeaveGameMode, oldMode.name);
+					MsgDispatcher.SendMessage(GlobalEventType.EnterGameMode, oldMode.name);
 				}
 			}
 		}
@@ -229,11 +229,11 @@ namespace GameState
 			if (NewMode == null)
 			{
 				BeforeStartLoading ();
-				MsgDispatcher.SendMessage(GlobalEventType.EnterGameMode);
+				MsgDispatcher.SendMessage(GlobalEventType.LeaveGameMode);
 			}
 			else
 			{
-				MsgDispatcher.SendMessage(GlobalEventType.EnterGameMode, NewMode.name);
+				MsgDispatcher.SendMessage(GlobalEventType.LeaveGameMode, NewMode.name);
 			}
 			if (CurrentMode != null)
 			{
@@ -268,9 +268,14 @@ namespace GameState
 				MapCamera.Instance.gameObject.SetActive(true);
 			}
 			
-			HUDCanvas.Instance.Resume();
-			
-			CSGUIHUDTextCanvas.Instance.Resume();
+			if (HUDCanvas.Instance != null)
+			{
+				HUDCanvas.Instance.Resume();
+			}
+			if (CSGUIHUDTextCanvas.Instance != null)
+			{
+				CSGUIHUDTextCanvas.Instance.Resume();
+			}
 		}
 
 		public void OnSceneLoadStart()
