@@ -83,6 +83,8 @@ namespace Game.Tests
                     "Action skill_fireball of pup: PlayEffectBase starts", "Action skill_fireball of pup: Wait ends",
                     "Lua: wolf casts 1001: true", "Action skill_fireball of wolf: PlayEffectBase starts", "Action skill_fireball of wolf: Wait ends",
                     "Lua: wolf casts 4242: false", "Lua: wolf walks from (5, 0, 4.5) to (8, 0, 4.5)", "Player: stopped after 100000 frames");
+                // the fireball thrown at a point plays its hit effect on the wolf, once the missile's flight time is over
+                InOrder(output, "Lua: skill 1001 action 1002 hits 3001", "AssetBundle drop_trace.ab: assets/effects/drop_trace.prefab loaded");
                 Assert.Contains("[Error] 技能ID 未配置ID=4242", output);
                 Assert.DoesNotContain(output, l => l.StartsWith("[Exception]"));
             }

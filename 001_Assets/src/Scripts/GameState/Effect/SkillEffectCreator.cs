@@ -640,7 +640,7 @@ namespace GameState.Effect
                 };
             }
             movement.Run();
-            return false;
+            return true;
         }
     }
 }
