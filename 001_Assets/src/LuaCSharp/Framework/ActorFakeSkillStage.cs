@@ -198,7 +198,10 @@ namespace Framework
             hProxy.SetBehaviorValueInt("#DMG", pb.damage);
 
             if (pb._input_count == 10)
+            {
+                hProxy.SetBehaviorValueBool("#ISMOVE", false);
                 return;
+            }
             hProxy.SetBehaviorValueBool("#ISMOVE", pb._is_move);
 
             if (pb._is_move)
