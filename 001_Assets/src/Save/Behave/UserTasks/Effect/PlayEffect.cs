@@ -21,12 +21,12 @@ namespace BehaviorDesigner.Runtime.Tasks
 
             long handle = TargetHandle.Value;
             GameLogic.Creature creature=null;
-            if (GameLogic.EntityManager.Instance.FindEntity(handle, out creature) == false)
+            if (handle != 0 && GameLogic.EntityManager.Instance.FindEntity(handle, out creature) == false)
             {
                 return;
             }
 
-            EffectObject effect = SharedSingletonBehaviour<GameEffectMgr>.Instance.PlayEffect(EffectID.Value, creature.EffectLODLevel);
+            EffectObject effect = SharedSingletonBehaviour<GameEffectMgr>.Instance.PlayEffect(EffectID.Value, creature != null ? creature.EffectLODLevel : (byte)GameEffectMgr.DefaultEffectLODLevel);
             if (effect != null)
             {
                 Transform tsf = effect.transform;
