@@ -360,7 +360,8 @@ public class ActorCloneManager : MonoBehaviour
             return;
         }
         NetWorkUnit.monster_attr attr = new NetWorkUnit.monster_attr();
-        attr = petAttr;
+        attr._data = new Dictionary<int, object>(petAttr._data);
+        attr._typelookup = petAttr._typelookup;
         attr.name = cloneAttr.name + "_灵宠";
         attr.handle = GenerateClientHandle();
 
