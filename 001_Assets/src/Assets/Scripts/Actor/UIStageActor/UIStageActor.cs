@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 //角色展示类
-public class UIStageActor : MonoBehaviour
+public class UIStageActor
 {
 	public Transform actor_root;
 	protected int _index;
@@ -67,7 +67,7 @@ public class UIStageActor : MonoBehaviour
 		}
 		else
 		{
-			DestroyImmediate(actor_root.gameObject);
+			Object.DestroyImmediate(actor_root.gameObject);
 			_actor = null;
 		}
 		_lastmodelID = _modelID;
@@ -101,7 +101,7 @@ public class UIStageActor : MonoBehaviour
 
 	public int CheckActor(int instanceId)
 	{
-		if (instanceId == gameObject.GetInstanceID())
+		if (actor_root != null && instanceId == actor_root.gameObject.GetInstanceID())
 		{
 			return _index;
 		}
