@@ -84,7 +84,7 @@ namespace ActionSystem
         //-------------------------------------------------------------------
         public override void OnActionRunnerComplete()
         {
-            if (utilActionComplete)
+            if (utilActionComplete || !mHasStarted)
             {
                 ghostMotion.enabled = false;
             }
