@@ -276,6 +276,7 @@ namespace ActorSystem
 
         void OnMeshPreloadCallBack(object[] args, GameObject prefab)
         {
+            mLoadedMeshObject = prefab;
             if (prefab != null)
             {
                 AttachmentSlotCacheManager.Instane.AddPrefab((string)args[0], prefab);
@@ -285,6 +286,7 @@ namespace ActorSystem
         }
         void OnModelPreload(object[] args, GameObject prefab)
         {
+            mLoadedGameObject = prefab;
             if (prefab != null)
             {
                 AttachmentSlotCacheManager.Instane.AddPrefab((string)args[0], prefab);
