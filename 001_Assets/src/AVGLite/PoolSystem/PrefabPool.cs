@@ -195,6 +195,10 @@ namespace PoolSystem
             {
                 Transform t = _despawned[0];
                 _despawned.RemoveAt(0);
+                if (spawnPool != null)
+                {
+                    spawnPool.OnInstanceDestroyed(t);
+                }
                 if (t != null)
                 {
                     InstanceHandler.DestroyInstance(t.gameObject);

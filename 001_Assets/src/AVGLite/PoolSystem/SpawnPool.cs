@@ -182,6 +182,11 @@ namespace PoolSystem
             m_PoolOfInstance[instance] = prefabPool;
         }
 
+        internal void OnInstanceDestroyed(Transform instance)
+        {
+            m_PoolOfInstance.Remove(instance);
+        }
+
         public bool IsSpawned(Transform instance)
         {
             PrefabPool pp;
